@@ -1,0 +1,20 @@
+using System;
+
+namespace PelriBex.Dependency
+{
+	public enum LifetimeScope
+	{
+        Dependency,
+
+        Single,
+
+        Thread
+	}
+
+	public interface IDependencySupport
+	{
+        void Initialize();
+
+        void Release();
+	}
+}

@@ -1,0 +1,8 @@
+namespace NORVAVAN.PdmIR.Domain.Resource.Entity
+{
+    public class ResourceValue
+    {
+        public string FilePath { get; set; }
+
+    }
+}

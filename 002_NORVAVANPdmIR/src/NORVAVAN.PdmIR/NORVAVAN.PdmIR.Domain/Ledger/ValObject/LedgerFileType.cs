@@ -1,0 +1,9 @@
+namespace NORVAVAN.PdmIR.Domain.Ledger.ValObject
+{
+    public enum LedgerFileType
+    {
+        ZIP,
+        FZIP,
+        EXCEL
+    }
+}

@@ -1,0 +1,7 @@
+namespace NORVAVAN.PdmIR.Application.Resource.DTO
+{
+    public class ResourceValueDTO
+    {
+        public string FilePath { get; set; }
+    }
+}

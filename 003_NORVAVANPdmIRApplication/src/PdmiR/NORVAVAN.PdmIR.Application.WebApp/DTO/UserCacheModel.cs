@@ -1,0 +1,17 @@
+namespace NORVAVAN.PdmIR.Application.WebApp.DTO
+{
+    public class UserCacheModel
+    {
+        public string UserCode
+        {
+            get;
+            set;
+        }
+
+        public string Token
+        {
+            get;
+            set;
+        }
+    }
+}

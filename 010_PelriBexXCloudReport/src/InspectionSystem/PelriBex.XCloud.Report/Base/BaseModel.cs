@@ -1,0 +1,7 @@
+namespace PelriBex.XCloud.Report.Base
+{
+    public abstract class BaseModel
+    {
+        protected BaseModel() { }
+    }
+}

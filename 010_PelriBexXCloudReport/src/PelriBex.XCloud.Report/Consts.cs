@@ -1,0 +1,16 @@
+using NORVAVAN.PdmIR.Domain.Plan.Config;
+using NORVAVAN.PdmIR.Domain.Plan.Enum;
+using NORVAVAN.PdmIR.Domain.Plan.Model;
+using System;
+
+namespace PelriBex.XCloud.Report
+{
+    public class Consts
+    {
+        public Consts()
+        { } 
+        public static string ReportTemplate = Environment.CurrentDirectory + "\\Template";
+
+        public static string ReportTemplateImageFlag = "ImageTemp";
+    } 
+}

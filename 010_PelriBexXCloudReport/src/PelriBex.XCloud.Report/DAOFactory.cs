@@ -1,0 +1,17 @@
+using NORVAVAN.PdmIR.Domain.Plan.Repository;
+using PelriBex.XCloud.Report.Base;
+using PelriBex.XCloud.Report.DataBase.DAO;
+using NORVAVAN.PdmIR.Domain.Plan.Model;
+using PelriBex.XCloud.Report.DataBase;
+using NORVAVAN.PdmIR.Domain.Helper;
+
+namespace PelriBex.XCloud.Report
+{
+    public static class DAOFactory<T> where T : BaseModel
+    {
+        public static IDAOBase<T> CreateDAO()
+        {
+            return new DAOBaseImpl<T>();
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using PelriBex.XCloud.Report.WordUtils;
+using PelriBex.XCloud.Report.XReport;
+using System;
+using System.Collections.Generic;
+
+namespace PelriBex.XCloud.Report.Model.OtherModeData
+{
+    /// <summary>
+    /// 日常任务按设备统计
+    /// </summary>
+    public class ReportDataDailyStatistics
+    {
+        private List<DailyStatistic> DailyStatistics;
+        private ReportData reportData;
+
+        public ReportDataDailyStatistics(ReportData reportData)
+        {
+            this.reportData = reportData;
+            this.DailyStatistics = new List<DailyStatistic>();
+            reportData.DailyStatistics = DailyStatistics;
+        }
+
+        public void LoadData()
+        {
+            if (reportData.Dailys != null)
+            {
+                List<WordUtils.TestPoint> pointInfos = new List<WordUtils.TestPoint>();
+                foreach (var daily in reportData.Dailys)
+                {
+                    if (!pointInfos.Exists(a => String.Equals(a.ID, daily.PointInfo.ID)))
+                    {
+                        pointInfos.Add(daily.PointInfo);
+                    }
+                }
+                foreach (var pointInfo in pointInfos)
+                {
+                    var ls = reportData.Dailys.FindAll(a => String.Equals(a.PointInfo.ID, pointInfo.ID));
+                    DailyStatistic dailyStatistic = new DailyStatistic();
+                    dailyStatistic.Index = DailyStatistics.Count + 1;
+                    dailyStatistic.PointInfo = pointInfo;
+                    dailyStatistic.SumCount = ls.Count;
+                    int AttentionCount = 0;
+                    int CriticalDefectCount = 0;
+                    int EmergencyDefectCount = 0;
+                    int GeneralDefectCount = 0;
+                    int NormalCount = 0;
+                    foreach (var xx in ls)
+                    {
+                        if (xx.Targets != null && xx.Targets.Count > 0)
+                        {
+                            // 判断缺陷等级
+                            var defectType = xx.SystemDefectType;
+                            // 用户缺陷等级不为"未知"时用户添加的缺陷替换掉系统缺陷
+                            if (xx.UserDefectType != PelriBex.Navitir.Types.DefectType.Unknow)
+                            {
+                                defectType = xx.UserDefectType;
+                            }
+
+                            if (defectType == PelriBex.Navitir.Types.DefectType.InterestingPoint)     // 需注意
+                            {
+                                AttentionCount++;
+                            }
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.SerialDefects)   // 危急
+                            {
+                                CriticalDefectCount++;
+                            }
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.EmergencyDefects)    // 紧急
+                            {
+                                EmergencyDefectCount++;
+                            }
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.GeneralDefects)   // 一般
+                            {
+                                GeneralDefectCount++;
+                            }
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.Normal)   // 正常
+                            {
+                                NormalCount++;
+                            }
+                        }
+                    }
+                    dailyStatistic.AttentionCount = AttentionCount;
+                    dailyStatistic.CriticalDefectCount = CriticalDefectCount;
+                    dailyStatistic.EmergencyDefectCount = EmergencyDefectCount;
+                    dailyStatistic.GeneralDefectCount = GeneralDefectCount;
+                    dailyStatistic.NormalCount = NormalCount;
+                    DailyStatistics.Add(dailyStatistic);
+                }
+            }
+        }
+    }
+}

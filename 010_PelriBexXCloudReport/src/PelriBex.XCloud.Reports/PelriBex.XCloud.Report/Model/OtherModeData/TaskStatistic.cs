@@ -1,0 +1,32 @@
+using PelriBex.XCloud.Report.WordUtils;
+using PelriBex.XCloud.Report.XReport;
+using System;
+
+namespace PelriBex.XCloud.Report.Model.OtherModeData
+{
+    /// <summary>
+    /// 任务统计情况
+    /// </summary>
+    public class TaskStatistic
+    {
+        [BookMark("Index")]
+        public int Index { get; set; }
+        [BookMark("Name")]
+        public string Name { get; set; }
+        [BookMark("InspectPointCount")]
+        public int InspectPointCount { get; set; }
+        [BookMark("AttentionCount")]
+        public int AttentionCount { get; set; }
+        [BookMark("CriticalDefectCount")]
+        public int CriticalDefectCount { get; set; }
+        [BookMark("EmergencyDefectCount")]
+        public int EmergencyDefectCount { get; set; }
+        [BookMark("GeneralDefectCount")]
+        public int GeneralDefectCount { get; set; }
+        [BookMark("NormalCount")]
+        public int NormalCount { get; set; }
+
+        [BookMark("Site")]
+        public Site Site { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PelriBex.Navitir.ObjMatcher.Native.Model
+{
+    public struct PointInfo
+    {
+        public int X;
+        public int Y;
+    }
+}

@@ -1,0 +1,36 @@
+using PelriBex.FileUtils;
+using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.TypeConverter;
+using PelriBex.NaviTiR.Controller.Ledger;
+using PelriBex.NaviTiR.ViewModel.Ledger;
+using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
+using PelriBex.Navitir.BaseUIV2.GridView;
+using System.Windows;
+
+namespace PelriBex.NaviTiR.View.Ledger
+{
+    /// <summary>
+    /// DeviceTemplateImportForm.xaml 的交互逻辑
+    /// </summary>
+    public partial class DeviceTemplateImportForm : BaseCustomWindow,IDeviceTemplateListNotice
+    {
+        public DeviceTemplateImportForm(DeviceTemplateImportController controller)
+        {
+            InitializeComponent();
+            EnableAutoResize = true;
+            DataContext = new DeviceTemplateImportViewModel(this, controller);
+            GridViewInitial viewInitial = new GridViewInitial(dgvDevices);
+        }
+
+        #region IDeviceTemplateListNotice Members
+
+        public bool ShowEditTemplateForm(PointTemplateController controller)
+        {
+            Window frm = new DeviceTemplateForm(controller);
+            frm.Owner = this;
+            return frm.ShowDialog().Value;
+        }
+
+        #endregion
+    }
+}

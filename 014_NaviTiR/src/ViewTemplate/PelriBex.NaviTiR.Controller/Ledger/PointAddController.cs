@@ -1,0 +1,93 @@
+using PelriBex.Navitir.Controller.Common;
+using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.Controller.Message;
+using PelriBex.Navitir.Controller.PdmConfig;
+using PelriBex.XCloud.Domain.Infrastructure.EventBus;
+using PelriBex.XCloud.Application.Service.Ledger.Notice.Event;
+using PelriBex.XCloud.Infrastructure.Utils;
+using NORVAVAN.PdmIR.Application.Common;
+using NORVAVAN.PdmIR.Application.Ledger;
+using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using System;
+using System.Collections.Generic;
+using PelriBex.Navitir.CommonResource.Util.Convert;
+using System.Windows.Controls;
+using System.Windows;
+using PelriBex.Navitir.CommonResource.Convert;
+using PelriBex.Navitir.CommonResource.Util;
+using PelriBex.Navitir.Controller.VO.IR;
+using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+using Microsoft.Win32;
+using PelriBex.Navitir.Controller.Message.MessageDB;
+using PelriBex.NaviTiR.Controller.Service;
+using System.Runtime.InteropServices;
+using PelriBex.LanguageUtils;
+using System.Resources;
+using PelriBex.Navitir.Controller.VO;
+using PelriBex.Navitir.CommonResource;
+using PelriBex.XCloud.IR.Toolkit.Components.Zoom;
+using PelriBex.Navitir.Controller.Ledger.MnuCommand;
+using PelriBex.Navitir.Controller.Export;
+
+namespace PelriBex.NaviTiR.Controller.Ledger
+{
+	/// <summary>
+	/// 测试点添加
+	/// </summary>
+	public class PointAddController : TestPointAddBaseController
+	{
+		/// <summary>
+		/// 点位列表
+		/// </summary>
+		private List<InspectionPointDTO> inspectionPointList;
+		/// <summary>
+		/// 设备DTO
+		/// </summary>
+		private DeviceDTO deviceDTO;
+
+		/// <summary>
+		/// 构造函数
+		/// </summary>
+		/// <param name="inspectionPointList">点位列表</param>
+		public PointAddController(List<InspectionPointDTO> inspectionPointList,DeviceDTO deviceDTO)
+		{
+			this.inspectionPointList = inspectionPointList;
+			this.deviceDTO = deviceDTO;
+		}
+
+		/// <summary>
+		/// 点位是否已经存在
+		/// </summary>
+		public override bool IsInspectionPointExist
+		{
+			get
+			{
+				return inspectionPointList.Find(a => string.Equals(a.Part, view.AddTestPoint.Part) && string.Equals(a.Phase,view.AddTestPoint.Phase)) != null;
+			}
+		}
+
+		/// <summary>
+		/// 添加红外模板接口
+		/// </summary>
+		/// <param name="phase">相位</param>
+		/// <param name="part">部件</param>
+		public override void AddTemplatePort(string phase,string part)
+		{
+			if(!inspectionPointList.Exists(a=> string.Equals(a.Part, part) && string.Equals(a.Phase, phase)))
+			{
+				InspectionPointDTO inspectionPointDTO = new InspectionPointDTO
+				{
+					ID = Guid.NewGuid().ToString("N"),
+					LocationID = deviceDTO.LocationID,
+					DeviceID = deviceDTO.ID,
+					Part = part,
+					Phase = phase
+
+				};
+
+				inspectionPointList.Add(inspectionPointDTO);
+			}
+
+		}
+	}
+}

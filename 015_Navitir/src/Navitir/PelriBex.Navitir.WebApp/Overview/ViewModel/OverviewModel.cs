@@ -1,0 +1,4 @@
+namespace PelriBex.Navitir.WebApp.Overview.ViewModel
+{
+    using Newtonsoft.Json;
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace PelriBex.Navitir.WebApp.Overview.ViewModel
+{
+    /*
+     * 台账总览VIEW MODEL
+     */
+    public class LedgerOverViewModel
+    {
+        public List<LedgerInfoModel> LedgerInfoList { get; set; } = new List<LedgerInfoModel>();
+
+        public long? PointCount { get; set; }//测点量
+
+        public long Attention { get; set; }//关注
+
+        public long General { get; set; }//一般
+
+        public long Emergency { get; set; }//严重
+
+        public long Critical { get; set; }//危急
+
+        public long Normal { get; set; }//正常
+
+        public long Unknown { get; set; }//未知
+    }
+}

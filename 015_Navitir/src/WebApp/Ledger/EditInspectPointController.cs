@@ -1,0 +1,130 @@
+using System.Web.Http;
+using PelriBex.Navitir.IR.File.Model;
+using PelriBex.Navitir.Types;
+using PelriBex.Navitir.WebApp.Ledger.ViewModel;
+using PelriBex.Navitir.WebApp.Result;
+using PelriBex.Navitir.WebApp.Utils;
+using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Ledger;
+using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using NORVAVAN.PdmIR.Application.Ledger.Request;
+using PelriBex.Navitir.WebApp.Ledger.Converter;
+using DevServiceResult = NORVAVAN.PdmIR.Application.AppServiceResult;
+using LedgerID = PelriBex.Navitir.Types.LedgerID;
+
+namespace PelriBex.Navitir.WebApp.Ledger
+{
+    [ApiAuth]
+    [RoutePrefix("web/ledger/point")]
+    public class EditInspectPointController : ApiController
+    {
+        [Route("update")]
+        [HttpPost]
+        public ApiResult Update(TestPointModel testPointInfoModel)
+        {
+            ApiResult result = new ApiResult();
+            if (testPointInfoModel == null ||
+                string.IsNullOrEmpty(testPointInfoModel.LedgerID) ||
+                string.IsNullOrEmpty(testPointInfoModel.ID) || string.IsNullOrEmpty(testPointInfoModel.Part) )
+            {
+                result.IsFailed(9998);
+                return result;
+            }
+
+            AppServiceResult<LedgerDTO> r =
+                new QueryLocalLedgerService().GetLedger(new LedgerID(testPointInfoModel.LedgerID));
+            if (!r.IsSuccess || r.Data == null)
+            {
+                result.IsFailed(2001);
+                return result;
+            }
+
+            LedgerDTO ledger = r.Data;
+
+            InspectionPointDTO inspectionPointDTO =
+                     ledger.InspectionPointList.Find(a => string.Equals(a.ID,testPointInfoModel.ID ));
+
+            if (inspectionPointDTO == null)
+            {
+                result.IsFailed(2007);
+                return result;
+            }
+            
+
+            if (ledger.InspectionPointList.FindAll(a => string.Equals(a.DeviceID, inspectionPointDTO.DeviceID))
+                .Exists(a => !string.Equals(a.ID, inspectionPointDTO.ID)
+                       && string.Equals(inspectionPointDTO.Phase+"_"+inspectionPointDTO.Part,a.Phase+"_"+a.Part))
+            )
+            {
+                result.IsFailed(2006);
+                return result;
+            }
+
+            inspectionPointDTO.Part = testPointInfoModel.Part;
+            inspectionPointDTO.Phase = testPointInfoModel.Phase;
+            DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
+            if (!dr.IsSuccess)
+            {
+                result.IsFailed(9005);
+                return result;
+            }
+
+            result.IsSuccess();
+            result.Message = AttributeUtil.GetDescription(9004);
+            return result;
+        }
+
+        [Route("delete")]
+        [HttpPost]
+        public ApiResult Delete(InspectPointID inspectPointID)
+        {
+            ApiResult result = new ApiResult();
+            if (inspectPointID == null || string.IsNullOrEmpty(inspectPointID.LedgerID) ||
+                string.IsNullOrEmpty(inspectPointID.PointID))
+            {
+                result.IsFailed(9998);
+                return result;
+            }
+
+            AppServiceResult<LedgerDTO> r =
+                new QueryLocalLedgerService().GetLedger(new LedgerID(inspectPointID.LedgerID));
+            if (!r.IsSuccess || r.Data == null)
+            {
+                result.IsFailed(2001);
+                return result;
+            }
+
+            LedgerDTO ledger = r.Data;
+
+            InspectionPointDTO inspectionPointDTO =
+                ledger.InspectionPointList.Find(a => string.Equals(a.ID, inspectPointID.PointID));
+
+            if (inspectionPointDTO == null)
+            {
+                result.IsFailed(2007);
+                return result;
+            }
+
+            if (ledger.InspectionPointList.FindAll(a => string.Equals(a.DeviceID, inspectionPointDTO.DeviceID)
+            ).Count <= 1)
+            {
+                result.IsFailed(2010);
+                return result;
+            }
+
+            ledger.InspectionPointList.Remove(inspectionPointDTO);
+
+            DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
+            if (!dr.IsSuccess)
+            {
+                result.IsFailed(9007);
+                return result;
+            }
+
+            result.IsSuccess();
+            result.Message = AttributeUtil.GetDescription(9006);
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PelriBex.Navitir.Types
+{
+    public enum DefectType
+    {
+        Unknown,
+        OK,
+        Attention,
+        General,
+        Critical,
+        Emergency
+    }
+}

@@ -1,0 +1,8 @@
+namespace PelriBex.Navitir.Types
+{
+    public enum ImportType
+    {
+        Add,
+        Update
+    }
+}

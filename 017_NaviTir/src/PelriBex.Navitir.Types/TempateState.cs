@@ -1,0 +1,9 @@
+namespace PelriBex.Navitir.Types
+{
+    public enum TemplateState
+    {
+        Default=0,
+        Template=1,
+        BatchTemplate = 2,
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+using NORVAVAN.PdmIR.Application.Device;
+using NORVAVAN.PdmIR.Application.Device.DTO;
+using NORVAVAN.PdmIR.Application.Device.ValObject;
+using PelriBex.Navitir.Controller.VO.Device;
+
+namespace PelriBex.Navitir.Controller.Device
+{
+    public static class DeviceConverter
+    {
+        public static List<DeviceManagerVO> TotDeviceList(List<DeviceDTO> deviceList)
+        {
+            List<DeviceManagerVO> deviceInfoList = new List<DeviceManagerVO>();
+            deviceList?.ForEach(device =>
+            {
+                deviceInfoList.Add(new DeviceManagerVO()
+                {
+                    SerialNumber = device.SerialNumber,
+                    Model = device.Model,
+                    DeviceStatus = device.DeviceStatus,
+                    ConnectType = (DeviceConnectType) device.Type.GetHashCode(),
+                    ViewType = device.DeviceType == DeviceType.App? DeviceViewType.App: DeviceViewType.Device
+
+                });
+            });
+            return deviceInfoList;
+        }
+    }
+}

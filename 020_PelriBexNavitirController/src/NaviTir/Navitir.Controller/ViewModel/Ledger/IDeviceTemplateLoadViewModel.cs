@@ -1,0 +1,24 @@
+namespace PelriBex.Navitir.Controller.ViewModel.Ledger
+{
+    using PelriBex.Navitir.Controller.Device;
+    using PelriBex.Navitir.Controller.Ledger;
+    using PelriBex.Navitir.Controller.VO.Ledger;
+    using System.Collections.Generic;
+
+    public interface IDeviceTemplateLoadViewModel
+    {
+        List<DeviceVO> DeviceVOs
+        {
+            get;
+            set;
+        }
+
+        bool ShowEditTemplateForm(PointTemplateController controller);
+
+        void ShowMessage(string message);
+
+        bool AskYesORNo(string message);
+
+        void Success();
+    }
+}

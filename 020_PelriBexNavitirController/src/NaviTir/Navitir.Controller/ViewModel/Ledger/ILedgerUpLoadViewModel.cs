@@ -1,0 +1,35 @@
+using PelriBex.Navitir.Controller.Device;
+using PelriBex.Navitir.Controller.VO.Ledger;
+namespace PelriBex.Navitir.Controller.ViewModel.Ledger
+{
+    using PelriBex.Navitir.Controller.Ledger;
+    using System.Collections.Generic;
+    using System.Drawing;
+
+    public interface ILedgerUpLoadViewModel
+    {
+        List<LedgerUpLoadVO> LedgerUpLoadVOs
+        {
+            set;
+        }
+
+        string BtnText
+        {
+            get;
+            set;
+        }
+
+        bool BtnEnable
+        {
+            set;
+        }
+
+        void SetColumnText(int rowIndex, string content);
+
+        void SetColumnTipText(int rowIndex, string content);
+
+        void SetColumnColor(int rowIndex, Color color);
+
+        bool AskYesORNo(string message);
+    }
+}

@@ -1,0 +1,14 @@
+namespace PelriBex.Navitir.Controller.VO.Ledger
+{
+    public class EditBayVO
+    {
+        /// <summary>
+        /// 间隔
+        /// </summary>
+        public string BayName
+        {
+            get;
+            set;
+        }
+    }
+}

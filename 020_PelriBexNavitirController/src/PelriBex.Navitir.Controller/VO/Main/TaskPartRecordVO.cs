@@ -1,0 +1,63 @@
+using System;
+
+namespace PelriBex.Navitir.Controller.VO.Main
+{
+    public class TaskPartRecordVO
+    {
+        public string Index { get; set; }
+
+        public string TaskDate
+        {
+            get;
+            set;
+        }
+
+        public string TaskName
+        {
+            get;
+            set;
+        }
+
+        public string TargetName
+        {
+            get;
+            set;
+        }
+
+        public string SystemDefectType
+        {
+            get;
+            set;
+        }
+
+        public string UserDefectType
+        {
+            get;
+            set;
+        }
+
+        public string MaxTemperature
+        {
+            get;
+            set;
+        }
+
+        public string MinTemperature
+        {
+            get;
+            set;
+        }
+
+        public string ID
+        {
+            get;
+            set;
+        }
+
+        public string LookTask
+        {
+            get;
+            set;
+        }
+    }
+}

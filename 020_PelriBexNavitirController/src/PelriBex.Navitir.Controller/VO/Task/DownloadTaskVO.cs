@@ -1,0 +1,9 @@
+namespace PelriBex.Navitir.Controller.VO.Task
+{
+    public class DownloadTaskVO : TaskVO
+    {
+        public bool Success { get; set; }
+        public string ErrorMessage { get; set; }
+        public string Status { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using PelriBex.EventBus;
+
+namespace PelriBex.Navitir.Controller.Event
+{
+    public enum LedgerEventType
+    {
+        Add,
+        Import,
+        Update,
+        Delete,
+        Load
+    }
+}

@@ -1,0 +1,11 @@
+namespace PelriBex.Navitir.Controller.Types
+{
+    public enum EquipmentLedgerItemType
+    {
+        BayVoltageLevel,
+        Bay,
+        EquipmentVoltageLevel,
+        Equipment,
+        TestPoint
+    }
+}

@@ -1,0 +1,8 @@
+namespace PelriBex.Navitir.Controller.Types
+{
+    public enum MoveType
+    {
+        Up,
+        Down
+    }
+}

@@ -1,0 +1,9 @@
+namespace PelriBex.Navitir.Controller.VO.IR
+{
+    public enum IRMode
+    {
+        IR,
+        Mix,
+        DC
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace PelriBex.Navitir.Controller.VO.Daily
+{
+    public class DownloadShowVO
+    {
+        public int Index { get; set; }
+
+        public string Message { get; set; }
+    }
+}

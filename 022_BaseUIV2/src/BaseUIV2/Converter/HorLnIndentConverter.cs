@@ -1,0 +1,44 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+
+namespace PelriBex.Navitir.BaseUIV2.Converter
+{
+    /// <summary>
+    /// 左层级距离
+    /// </summary>
+    public class HorLnIndentConverter : IValueConverter
+    {
+        public double Indent { get; set; }
+
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var i = 30.0;
+            var x = 0.0;
+            try
+            {
+                UIElement element = value as TreeViewItem;
+                while (element.GetType() != typeof(TreeView))
+                {
+                    element = (UIElement)VisualTreeHelper.GetParent(element);
+                    if (element.GetType() == typeof(TreeViewItem))
+                    {
+                        x = x + i;
+                    }
+                }
+
+            }
+            catch (System.Exception)
+            {
+
+            }
+            return new Thickness(x + 10, 0, 0, 0);
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

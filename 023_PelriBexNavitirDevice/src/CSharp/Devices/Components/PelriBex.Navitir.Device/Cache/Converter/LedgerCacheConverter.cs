@@ -1,0 +1,29 @@
+using System.IO;
+using PelriBex.Navitir.Device.Cache;
+using PelriBex.XCloud.Infrastructure.Utils;
+using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+
+namespace PelriBex.Navitir.Device.Converter
+{
+    public class LedgerCacheConverter
+    {
+        public static DeviceLedgerCacheModel ToModel(string filePath)
+        {
+            if (!System.IO.File.Exists(filePath))
+            {
+                return new DeviceLedgerCacheModel();
+            }
+            string s = System.IO.File.ReadAllText(filePath);
+
+            return JsonUtil.FromJson<DeviceLedgerCacheModel>(s);
+
+        }
+
+        public static bool ToFile(DeviceLedgerCacheModel model, string filePath)
+        {
+            string json = JsonUtil.ToJson(model, false);
+            System.IO.File.WriteAllText(filePath,json);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PelriBex.Navitir.Device
+{
+    public interface IUnitOfWork
+    {
+        void Begin();
+
+        void Commit();
+
+        void Rollback();
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelriBex.Navitir.Device.Detector
+{
+    internal class DeviceConstant
+    {
+        public static readonly string MANUFACTURER = "Fotric";
+    }
+}
