@@ -57,7 +57,7 @@ namespace PelriBex.Dependency
             this.Register(typeof(T), typeof(TImpl), scope);
         }
 
-        public void Register<T, TImpl>(bool isAuto, bool isMulti, LifetimeScope scope = LifetimeScope.Dependency) where TImpl : T
+        public void Register<T, TImpl>(bool isAuto, bool isMulti = false, LifetimeScope scope = LifetimeScope.Dependency) where TImpl : T
         {
             this.Register(typeof(T), typeof(TImpl), scope, isAuto, isMulti);
         }

@@ -21,7 +21,7 @@ namespace PelriBex.Dependency
 
 
         void Register<T, TImpl>(LifetimeScope scope = LifetimeScope.Dependency) where TImpl : T;
-        void Register<T, TImpl>(bool isAuto, bool isMulti, LifetimeScope scope = LifetimeScope.Dependency) where TImpl : T;
+        void Register<T, TImpl>(bool isAuto, bool isMulti = false, LifetimeScope scope = LifetimeScope.Dependency) where TImpl : T;
 
         void Register(Assembly[] assemblies);
 

@@ -73,7 +73,7 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Service
 
                 foreach (List<NORVAVAN.PdmIR.Domain.Ledger.Entity.InspectionPoint> localList in downPointsList)
                 {
-                    Result<List<NORVAVAN.PdmIR.Domain.Ledger.Entity.InspectionPoint>> result = cloudLedgerRepository.DownloadTemplate(downloadLedger, localList);
+                    Result result = cloudLedgerRepository.DownloadTemplate(downloadLedger, localList);
                     if (result.IsSuccess)
                     {
                         var dir = downloadLedger.StorageDirectory;

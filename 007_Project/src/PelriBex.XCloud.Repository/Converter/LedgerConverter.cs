@@ -80,7 +80,7 @@ namespace PelriBex.XCloud.Repository.Converter
                                     Phase = orderModel.Phase,
                                     LocationID = location.ID,
                                     DeviceID = device.ID,
-                                    DatFilePath = string.IsNullOrEmpty(orderModel.DatPath) ? orderModel.DatPath : (Path.Combine(ledger.DataDirectory, orderModel.DatPath.FilterInvalidFileNameChars())),
+                                    DatFilePath = string.IsNullOrEmpty(orderModel.DatPath) ? orderModel.DatPath : (Path.Combine(ledger.DataDirectory, PathUtil.FilterInvalidFileNameChars(orderModel.DatPath))),
                                     CreateDate = "",
                                     UpdateDate = orderModel.ModifiedDate,
                                     UpdateTicks = orderModel.UpdateTicks,
@@ -174,7 +174,7 @@ namespace PelriBex.XCloud.Repository.Converter
                                     Phase = orderModel.PointPhase,
                                     LocationID = location.ID,
                                     DeviceID = device.ID,
-                                    DatFilePath = string.IsNullOrEmpty(orderModel.DatFile) ? orderModel.DatFile : (Path.Combine(ledger.DataDirectory, orderModel.DatFile.FilterInvalidFileNameChars())),
+                                    DatFilePath = string.IsNullOrEmpty(orderModel.DatFile) ? orderModel.DatFile : (Path.Combine(ledger.DataDirectory, PathUtil.FilterInvalidFileNameChars(orderModel.DatFile))),
                                     CreateDate = orderModel.CreateDate,
                                     UpdateDate = orderModel.CreateDate,
                                     UpdateTicks = orderModel.UpdateTicks,
@@ -201,7 +201,7 @@ namespace PelriBex.XCloud.Repository.Converter
 
         public static Ledger ToLedger(List<LedgerExcelFileRowModel> rowModelList)
         {
-            Ledger ledger = new Ledger(DataSourceType.Excel);
+            Ledger ledger = new Ledger(DataSourceType.EXCEL);
             if (rowModelList == null || rowModelList.Count == 0)
             {
                 return ledger;
@@ -209,7 +209,7 @@ namespace PelriBex.XCloud.Repository.Converter
 
             var firstRow = rowModelList[0];
 
-            ledger = new Ledger(DataSourceType.Excel)
+            ledger = new Ledger(DataSourceType.EXCEL)
             {
                 ID = Guid.NewGuid().ToString("N"),
                 Name = firstRow.LedgerName,

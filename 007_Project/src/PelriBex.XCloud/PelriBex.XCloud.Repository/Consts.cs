@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Repository.Base;
-using PelriBex.XCloud.Repository.Const.Enumeration;
 using PelriBex.XCloud.Repository.DataBase;
 using PelriBex.XCloud.Repository.DataBase.DAO;
 using PelriBex.XCloud.Repository.DataBase.Model;

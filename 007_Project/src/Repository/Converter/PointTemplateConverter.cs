@@ -25,11 +25,11 @@ namespace PelriBex.XCloud.Repository.Converter
             };
             if (pointTemplate.TemplateState == 0x02)
             {
-                pointTemplateDTO.State = PelriBex.Navitir.Types.TemplateState.SYNCHRONIZED;
+                pointTemplateDTO.State = PelriBex.Navitir.Types.TemplateState.BatchTemplate;
             }
             else
             {
-                pointTemplateDTO.State = PelriBex.Navitir.Types.TemplateState.APPENDED;
+                pointTemplateDTO.State = PelriBex.Navitir.Types.TemplateState.Template;
             }
             pointTemplate.DetectionTargetList?.ForEach(a =>
             {

@@ -298,7 +298,7 @@ namespace PelriBex.XCloud.Repository.Repository
                 }
             }
 
-            if (ledger.DataSourceType == DataSourceType.UserSource)
+            if (ledger.DataSourceType == DataSourceType.LOCAL)
             {
                 //清除掉缓存的台账
                 cacheProvider.Remove<Ledger>(new CacheDataKey(ledger.ID));
@@ -427,7 +427,7 @@ namespace PelriBex.XCloud.Repository.Repository
             PointTemplateModel currentModel = ledgerTemplateService.GetTemplateModel();
 
             //不是新模板，则合并不良点
-            if (!String.IsNullOrEmpty(datFilePath) && currentModel!=null && pointTemplateParams.TemplateState==TemplateState.BaseEdited)
+            if (!String.IsNullOrEmpty(datFilePath) && currentModel!=null && pointTemplateParams.TemplateState==TemplateState.Template)
             {
                 if (currentModel != null)
                 {
@@ -473,7 +473,7 @@ namespace PelriBex.XCloud.Repository.Repository
 
                 equipmentLedgerDAO.Update(equipmentLedgerModel);
 
-                if (ledger.DataSourceType == DataSourceType.UserSource)
+                if (ledger.DataSourceType == DataSourceType.LOCAL)
                 {
                     //清除掉缓存的台账 不改内存台账，但是删掉缓存的台账，缓存中的台账有些字段为空，再存会造成下次保存的时候不正确
                     cacheProvider.Remove<Ledger>(new CacheDataKey(ledger.ID));
@@ -588,7 +588,7 @@ namespace PelriBex.XCloud.Repository.Repository
                 }
             }
 
-            if (destLedger.DataSourceType == DataSourceType.UserSource)
+            if (destLedger.DataSourceType == DataSourceType.LOCAL)
             {
                 //清除掉缓存的台账
                 cacheProvider.Remove<Ledger>(new CacheDataKey(destLedger.ID));

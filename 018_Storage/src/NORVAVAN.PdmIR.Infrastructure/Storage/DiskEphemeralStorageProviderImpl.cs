@@ -49,6 +49,21 @@ namespace PelriBex.Navitir.Storage
             return Path.Combine(DATA_PATH_CACHE_DEVICE, deviceID.ID, "Daily", ledgerID.ID);
         }
 
+        public string GetLedgerEphemeralStorage(LedgerID ledgerID)
+        {
+            return Path.Combine(DATA_PATH_CACHE, GetDirName() + @"\Ledger", ledgerID.ID);
+        }
+
+        public string GetTaskEphemeralStorage(TaskID taskID)
+        {
+            return Path.Combine(DATA_PATH_CACHE, GetDirName() + @"\Task", taskID.ID);
+        }
+
+        public string GetDailyEphemeralStorage(LedgerID ledgerID)
+        {
+            return Path.Combine(DATA_PATH_CACHE, GetDirName() + @"\Daily", ledgerID.ID);
+        }
+
         public string GetDeviceDBEphemeralStorage(DeviceID deviceID)
         {
             return Path.Combine(DATA_PATH_CACHE_DEVICE, deviceID.ID);

@@ -1,4 +1,3 @@
-using PelriBex.XCloud.Infrastructure;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Daily.Repository;

@@ -126,10 +126,10 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Service
 							{
 								//delete template
 
-								File.Delete(inspectionPoint.Template.DCPath);
-								File.Delete(inspectionPoint.Template.IRPath);
-								File.Delete(inspectionPoint.Template.ORBPath);
-								File.Delete(inspectionPoint.DatFilePath);
+								System.IO.File.Delete(inspectionPoint.Template.DCPath);
+								System.IO.File.Delete(inspectionPoint.Template.IRPath);
+								System.IO.File.Delete(inspectionPoint.Template.ORBPath);
+								System.IO.File.Delete(inspectionPoint.DatFilePath);
 							}
 
 						}

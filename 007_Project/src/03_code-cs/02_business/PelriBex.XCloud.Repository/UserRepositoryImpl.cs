@@ -2,10 +2,9 @@
 
 using System.Collections.Generic;
 using PelriBex.XCloud.Repository.Base;
-using PelriBex.XCloud.Repository.DataBase.Dao;
+using PelriBex.XCloud.Repository.DataBase.DAO;
 using PelriBex.XCloud.Repository.DataBase.Model;
 using NORVAVAN.PdmIR.Domain;
-using NORVAVAN.PdmIR.Domain.Entity;
 using NORVAVAN.PdmIR.Domain.Helper;
 using NORVAVAN.PdmIR.Domain.User.ValObject;
 using NORVAVAN.PdmIR.Domain.User.Repository;

@@ -10,7 +10,6 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Storage;
-using PelriBex.XCloud.Repository.File.Converter;
 using PelriBex.XCloud.Repository.File.Model;
 
 
@@ -51,7 +50,7 @@ namespace PelriBex.XCloud.Repository.Converter
 					{
 						ledgerDatFileModel = Newtonsoft.Json.JsonConvert.DeserializeObject<LedgerDatFileModel>(sr.ReadToEnd());
 					}
-					Ledger ledger = LedgerConverter.ToLedger(ledgerDatFileModel, importEphemeralStorage_sz, DataSourceType.External);
+					Ledger ledger = LedgerConverter.ToLedger(ledgerDatFileModel, importEphemeralStorage_sz, DataSourceType.FZIP);
 
 					return new Result<Ledger>(success: true)
 					{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PelriBex.Navitir.Types;
-using PelriBex.Utils.Data;
 using PelriBex.XCloud.Repository.Base;
 using PelriBex.XCloud.Repository.Converter;
 using PelriBex.XCloud.Repository.DataBase.DAO;

@@ -1,7 +1,7 @@
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Repository.Base;
 using System;
-using DataStatusType = PelriBex.XCloud.Repository.Base.DataStatusType;
+using DataStatusType = PelriBex.XCloud.Repository.DataBase.Model.DataStatusType;
 
 namespace PelriBex.XCloud.Repository.DataBase.Model
 {

@@ -1,7 +1,7 @@
 using PelriBex.XCloud.Repository.Base;
 using System;
-using DataSubStatusType = PelriBex.XCloud.Repository.Base.DataSubStatusType;
-using DataStatusType = PelriBex.XCloud.Repository.Base.DataStatusType;
+using DataSubStatusType = PelriBex.XCloud.Repository.DataBase.Model.DataSubStatusType;
+using DataStatusType = PelriBex.XCloud.Repository.DataBase.Model.DataStatusType;
 
 namespace PelriBex.XCloud.Repository.DataBase.Model
 {

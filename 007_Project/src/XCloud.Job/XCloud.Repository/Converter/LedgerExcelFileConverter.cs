@@ -1,7 +1,6 @@
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Types;
-using PelriBex.XCloud.Infrastructure.Common;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.XCloud.Repository.File.Model;
 using NORVAVAN.PdmIR.Domain;

@@ -60,7 +60,7 @@ namespace NORVAVAN.PdmIR.Domain.Task.Entity
 
         public int GetCriticalCount()
         {
-            return this.TaskItemDataList.FindAll(item => item.DefectResult == DefectType.Severity).Count;
+            return this.TaskItemDataList.FindAll(item => item.DefectResult == DefectType.Critical).Count;
         }
 
         public int GetGeneralCount()
@@ -75,7 +75,7 @@ namespace NORVAVAN.PdmIR.Domain.Task.Entity
 
         public int GetTotalCount()
         {
-            return this.TaskItemDataList.FindAll(item => item.DefectResult != DefectType.UnInspection).Count;
+            return this.TaskItemDataList.FindAll(item => item.DefectResult != DefectType.Unknown).Count;
         }
     }
 }

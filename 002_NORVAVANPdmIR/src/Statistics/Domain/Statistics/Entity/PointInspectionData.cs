@@ -20,36 +20,36 @@ namespace NORVAVAN.PdmIR.Domain.Statistics.Entity
 
         public int GetCriticalCount()
         {
-            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Defect);
-            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Defect);
+            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Critical);
+            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Critical);
             return count;
         }
 
         public int GetGeneralCount()
         {
-            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Abnormal);
-            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Abnormal);
+            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.General);
+            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.General);
             return count;
         }
 
         public int GetAttentionCount()
         {
-            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Suspect);
-            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Suspect);
+            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Attention);
+            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Attention);
             return count;
         }
 
         public int GetNormalCount()
         {
-            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.Normal);
-            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.Normal);
+            int count = TaskItemDatas.Count(item => item.DefectResult == DefectType.OK);
+            count += DailyItemDatas.Count(item => item.DefectResult == DefectType.OK);
             return count;
         }
 
         public int GetTotalCount()
         {
-            int count = TaskItemDatas.Count(item => item.DefectResult != DefectType.None);
-            count += DailyItemDatas.Count(item => item.DefectResult != DefectType.None);
+            int count = TaskItemDatas.Count(item => item.DefectResult != DefectType.Unknown);
+            count += DailyItemDatas.Count(item => item.DefectResult != DefectType.Unknown);
             return count;
         }
 

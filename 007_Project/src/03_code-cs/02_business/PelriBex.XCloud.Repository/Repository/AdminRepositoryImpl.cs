@@ -1,5 +1,5 @@
 using PelriBex.XCloud.Repository.Base;
-using PelriBex.XCloud.Repository.DataBase.Dao;
+using PelriBex.XCloud.Repository.DataBase.DAO;
 using PelriBex.XCloud.Repository.DataBase.Model;
 using NORVAVAN.PdmIR.Domain.DataBase.Entity;
 using NORVAVAN.PdmIR.Domain.DataBase.Repository;

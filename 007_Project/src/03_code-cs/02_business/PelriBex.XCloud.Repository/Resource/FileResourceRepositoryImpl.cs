@@ -1,6 +1,6 @@
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Repository.Base;
-using PelriBex.XCloud.Repository.DataBase.Dao;
+using PelriBex.XCloud.Repository.DataBase.DAO;
 using PelriBex.XCloud.Repository.DataBase.Model;
 using NORVAVAN.PdmIR.Domain.Resource.Entity;
 using NORVAVAN.PdmIR.Domain.Resource.Repository;

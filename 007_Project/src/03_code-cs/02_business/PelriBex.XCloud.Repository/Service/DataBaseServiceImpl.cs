@@ -1,12 +1,14 @@
 using PelriBex.XCloud.Infrastructure.Log;
 using PelriBex.XCloud.Repository.Base;
-using PelriBex.XCloud.Repository.DataBase.Dao;
+using PelriBex.XCloud.Repository.DataBase.DAO;
 using PelriBex.XCloud.Repository.DataBase.Model;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.DataBase.Service;
 using NORVAVAN.PdmIR.Domain.Helper;
 using System;
+using System.IO;
 using System.Linq;
+using PelriBex.XCloud.Repository.DataBase;
 
 namespace PelriBex.XCloud.Repository.Service
 {
@@ -58,12 +60,26 @@ namespace PelriBex.XCloud.Repository.Service
         {
             try
             {
+                CreateDataBase();
                 adminDAO.GetByKey(0.ToString());
                 return true;
             }
             catch
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// 数据库没有表时（首次启动），按 DataBase/Navitir.sql 建立版本6的数据库
+        /// </summary>
+        private void CreateDataBase()
+        {
+            string dbFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + DbConfig.DB_PATH;
+            Directory.CreateDirectory(Path.GetDirectoryName(dbFile));
+            if (Convert.ToInt32(adminDAO.ExecuteScalar("select count(1) from sqlite_master where type='table'")) == 0)
+            {
+                adminDAO.Execute(System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataBase", "Navitir.sql")));
             }
         }
 
