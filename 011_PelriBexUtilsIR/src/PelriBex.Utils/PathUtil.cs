@@ -4,13 +4,13 @@ using System.IO;
 
 namespace PelriBex.Utils
 {
-    public class PathUtil
+    public static class PathUtil
     {
         /// <summary>
         /// Filters the invalid file name chars.
         /// </summary>
         /// <param name="fileName">Name of the file.</param>
-        public static string FilterInvalidFileNameChars(string fileName)
+        public static string FilterInvalidFileNameChars(this string fileName)
         {
             if (string.IsNullOrEmpty(fileName))
             {

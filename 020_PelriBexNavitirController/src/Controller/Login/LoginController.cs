@@ -47,7 +47,7 @@ namespace PelriBex.Navitir.Controller.Login
                 if (loginVo.RememberPassword)
                 {
                     string originalPassword = string.Empty;
-                    if (PasswordUtil.Decryption(loginUserDTO.Password, ref originalPassword))
+                    if (PasswordUtil.Decryption(loginUserDTO.Password, out originalPassword))
                     {
                         loginVo.Password = originalPassword;
                     }

@@ -5,6 +5,8 @@ using System.IO;
 using System;
 using System.Linq;
 using PelriBex.OTA.Base;
+using PelriBex.XCloud.Infrastructure.Http;
+using PelriBex.XCloud.Infrastructure.Extensions;
 using PelriBex.OTA.Model;
 using System.Net.Http;
 
@@ -36,7 +38,7 @@ namespace PelriBex.OTA.Api
                 payload.Add("versionName", versionName);
                 payload.Add("bundleID", bundleID);
 
-                CheckUpdateResult result = PelriBex.OTA.Base.HttpClient.DoRequest<CheckUpdateResult>(new JsonPostRequest<Dictionary<string, string>>(new HttpUri(url), payload));
+                CheckUpdateResult result = PelriBex.XCloud.Infrastructure.Http.HttpClient.DoRequest<CheckUpdateResult>(new JsonPostRequest<Dictionary<string, string>>(new HttpUri(url), payload));
 
                 if(result.Code == 1107)
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PelriBex.Dependency;
 using NORVAVAN.PdmIR.Domain.User.Repository;
-using NORVAVAN.PdmIR.Domain.Utils;
+using PelriBex.XCloud.Infrastructure.Utils;
 using PelriBex.LanguageUtils;
 
 namespace NORVAVAN.PdmIR.Domain.User.Entity
