@@ -66,6 +66,10 @@ namespace PelriBex.XCloud.Infrastructure.Http
                     stream.Write(body, 0, body.Length);
                 }
             }
+            else if (request.Method != HttpMethod.Get)
+            {
+                httpWebRequest.ContentLength = 0;
+            }
             #endregion
 
             try
