@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
+using Newtonsoft.Json;
 using PelriBex.Navitir.BaseUIV2;
 
 namespace PelriBex.Navitir.BaseUIV2.Controls
@@ -71,6 +72,7 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
         /// 图片
         /// </summary>
         private ImageSource image;
+        [JsonIgnore] // ComboBoxTreeExt 用 JsonUtil 复制树，抽象的 ImageSource 无法反序列化
         public ImageSource Image
         {
             get { return image; }
