@@ -4,7 +4,6 @@ using PelriBex.Navitir.IR.File.Adapter;
 using PelriBex.Navitir.IR.File.Model;
 using PelriBex.Navitir.IR.Native.File;
 using PelriBex.Navitir.IR.Native.File.Model;
-using PelriBex.Navitir.IR.Native.File.FJPG;
 using System;
 using System.IO;
 

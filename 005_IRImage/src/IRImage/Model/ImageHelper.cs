@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 
 namespace PelriBex.Navitir.IR.File.Model
 {
-    public class ImageHelper
+    public static class ImageHelper
     {
         /// <summary>
         /// 图片混合
@@ -12,7 +12,7 @@ namespace PelriBex.Navitir.IR.File.Model
         /// <param name="irImg"></param>
         /// <param name="dcImg"></param>
         /// <returns></returns>
-        public static Bitmap UniteImage(Image irImg, Image dcImg)
+        public static Bitmap UniteImage(this Image irImg, Image dcImg)
         {
             int width = irImg.Width;
             int height = irImg.Height;
@@ -36,7 +36,7 @@ namespace PelriBex.Navitir.IR.File.Model
         /// <param name="width"></param>
         /// <param name="height"></param>
         /// <returns></returns>
-        public static Bitmap Zoom(Image image, int width, int height)
+        public static Bitmap Zoom(this Image image, int width, int height)
         {
             Bitmap resized = new Bitmap(width, height);
             using (Graphics graphics = Graphics.FromImage(resized))
@@ -54,7 +54,7 @@ namespace PelriBex.Navitir.IR.File.Model
         /// <param name="img"></param>
         /// <param name="opacityvalue"></param>
         /// <returns></returns>
-        public static Bitmap ChangePictureAlpha(Image img, float opacityvalue)
+        public static Bitmap ChangePictureAlpha(this Image img, float opacityvalue)
         {
             Bitmap pimg = new Bitmap(img.Width, img.Height);
             Graphics graphics = Graphics.FromImage(pimg);

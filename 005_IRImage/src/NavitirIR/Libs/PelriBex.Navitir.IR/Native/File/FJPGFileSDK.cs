@@ -83,7 +83,7 @@ namespace PelriBex.Navitir.IR.Native.File
                 if (markerInfo.Name == "global") continue;
                 if (markerInfo.Name == name)
                 {
-                    if (markerInfo.Type == MarkerType.Rect)
+                    if (markerInfo.Type == FJPG.MarkerType.Rect)
                     {
                         Rectangle rectangle = new Rectangle();
                         rectangle.X = (int)markerInfo.PointInfoList[0].X;
@@ -299,7 +299,7 @@ namespace PelriBex.Navitir.IR.Native.File
             MarkerInfo markerInfo = new MarkerInfo();
             markerInfo.Name = marker.Name;
             markerInfo.Emissivity = marker.ThermalParams.Emissivity;
-            markerInfo.Type = MarkerType.Rect;
+            markerInfo.Type = FJPG.MarkerType.Rect;
             markerInfo.PointInfoList = new PointInfo[2];
             if (marker is MarkerRectangle)
             {

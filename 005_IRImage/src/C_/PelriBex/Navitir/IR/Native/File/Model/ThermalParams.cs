@@ -1,4 +1,4 @@
-namespace PelriBex.NaviTiR.Controls.IR.Model
+namespace PelriBex.Navitir.IR.Native.File.Model
 {
     public struct ThermalParams
     {
