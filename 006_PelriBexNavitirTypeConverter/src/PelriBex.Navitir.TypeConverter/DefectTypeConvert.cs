@@ -11,11 +11,11 @@ namespace PelriBex.Navitir.TypeConverter
         {
             switch (defectType)
             {
-                case DefectType.ORNORMAL: return LanguageUtil.GetLanguageStr("ResNormal");
-                case DefectType.ORATTENTION:return LanguageUtil.GetLanguageStr("ResAttention"); ;
-                case DefectType.ORTYPEI: return LanguageUtil.GetLanguageStr("ResGeneralDefect");
-                case DefectType.ORTYPEII: return LanguageUtil.GetLanguageStr("ResSevere");
-                case DefectType.ORTYPEIII: return LanguageUtil.GetLanguageStr("ResCritical");
+                case DefectType.OK: return LanguageUtil.GetLanguageStr("ResNormal");
+                case DefectType.Attention:return LanguageUtil.GetLanguageStr("ResAttention"); ;
+                case DefectType.General: return LanguageUtil.GetLanguageStr("ResGeneralDefect");
+                case DefectType.Critical: return LanguageUtil.GetLanguageStr("ResSevere");
+                case DefectType.Emergency: return LanguageUtil.GetLanguageStr("ResCritical");
                 default: return LanguageUtil.GetLanguageStr("ResUnknow");
 
             }
@@ -26,17 +26,17 @@ namespace PelriBex.Navitir.TypeConverter
         public static DefectType GetDefectType(string defectTypeDescribe)
         {
             if (defectTypeDescribe == LanguageUtil.GetLanguageStr("ResCritical"))
-                return DefectType.ORTYPEIII;
+                return DefectType.Emergency;
             else if (defectTypeDescribe == LanguageUtil.GetLanguageStr("ResSevere"))
-                return DefectType.ORTYPEII;
+                return DefectType.Critical;
             else if (defectTypeDescribe == LanguageUtil.GetLanguageStr("ResGeneralDefect"))
-                return DefectType.ORTYPEI;
+                return DefectType.General;
             else if (defectTypeDescribe == LanguageUtil.GetLanguageStr("ResNormal"))
-                return DefectType.ORNORMAL;
+                return DefectType.OK;
             else if (defectTypeDescribe == LanguageUtil.GetLanguageStr("ResAttention"))
-                return DefectType.ORATTENTION;
+                return DefectType.Attention;
             else
-                return DefectType.ORERROR;
+                return DefectType.Unknown;
         }
     }
 }
