@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NORVAVAN.PdmIR.Domain;
+using NORVAVAN.PdmIR.Domain.Cache;
+using NORVAVAN.PdmIR.Domain.DataBase.Entity;
+using NORVAVAN.PdmIR.Domain.DataBase.Repository;
+using NORVAVAN.PdmIR.Domain.DataBase.Service;
+using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+using NORVAVAN.PdmIR.Domain.Ledger.Repository;
+using NORVAVAN.PdmIR.Domain.Preference.Repository;
+using NORVAVAN.PdmIR.Domain.Preference.ValObject;
+using NORVAVAN.PdmIR.Domain.Task.Entity;
+using NORVAVAN.PdmIR.Domain.Task.Repository;
+using NORVAVAN.PdmIR.Domain.User.Entity;
+using NORVAVAN.PdmIR.Domain.User.Repository;
+using NORVAVAN.PdmIR.Domain.User.ValObject;
+using PelriBex.Dependency;
+using PelriBex.Dependency.Autofac;
+using PelriBex.Navitir.Config;
+using PelriBex.Navitir.Config.NaviTiR;
+using PelriBex.Navitir.Storage;
+using PelriBex.Navitir.Types;
+using PelriBex.XCloud.Repository;
+using PelriBex.XCloud.Repository.DataBase;
+using PelriBex.XCloud.Repository.DataBase.Model;
+using Xunit;
+
+namespace NaviTiR.Tests
+{
+    /// <summary>
+    /// The data layer on a real SQLite file in a temp folder, joined as the program joins it.
+    /// </summary>
+    public class DataLayerTests
+    {
+        /// <summary>
+        /// NaviTiR's configuration with the database in the test's temp folder (DBPath is read after CommonApplicationData).
+        /// </summary>
+        public class TempDbConfiguration : NaviTiRConfiguration, IConfiguration
+        {
+            public new string DBPath => "/../.." + DbFile;
+        }
+
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "navitir-data-" + Guid.NewGuid().ToString("N"));
+        static readonly string DbFile = Path.Combine(Root, "db", "Navitir.db");
+        static bool dbExistedBeforeStart;
+        static bool mapped;
+
+        /// <summary>
+        /// The program's start: container, configuration, storage, repositories, mappers; then the launcher's TestConnection.
+        /// </summary>
+        static void Join()
+        {
+            DependencyContainer.SetContainer(new AutofacContainer());
+            PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
+            PelriBex.Navitir.Storage.DIManager.RegisterImpl();
+            PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
+            if (!mapped)
+            {
+                MapperManager.Init();
+                mapped = true;
+                dbExistedBeforeStart = File.Exists(DbFile);
+                Assert.True(IoCHelper.GetInstance<IDataBaseService>().TestConnection());
+                Assert.True(IoCHelper.GetInstance<IPreferenceRepository>().Save(new PreferenceItem("FilePath", Path.Combine(Root, "data"))));
+                Assert.True(DiskStorageProviderImpl.Instance.Init().IsSuccess);
+            }
+        }
+
+        [Fact]
+        public void DataBase_CreatedFromNothingAtVersion6_AndUpgradeFromVersion5KeepsOneTemplateRow()
+        {
+            Join();
+            Assert.False(dbExistedBeforeStart);
+            Assert.True(File.Exists(DbFile));
+            Admin admin = IoCHelper.GetInstance<IAdminRepository>().Get();
+            Assert.Equal(6, admin.Version);
+            Assert.False(admin.CheckUpdate());
+
+            var adminDAO = DAOFactory<AdminModel>.CreateDAO();
+            adminDAO.Execute("update PM_Admin set Version=5");
+            Assert.True(IoCHelper.GetInstance<IAdminRepository>().Get().CheckUpdate());
+            IoCHelper.GetInstance<IDataBaseService>().UpdateDataBase();
+            Assert.Equal(6, IoCHelper.GetInstance<IAdminRepository>().Get().Version);
+            Assert.Equal(2L, adminDAO.ExecuteScalar("select count(1) from PM_ReportTemplate"));
+        }
+
+        [Fact]
+        public void Ledger_SavedWithRegionEquipmentAndPoints_ReadBack_ThenPointUpdatedAndRemoved()
+        {
+            Join();
+            var ledger = new Ledger { ID = Guid.NewGuid().ToString("N"), Name = "220kV站", CreateDate = "2024-01-01 08:00:00" };
+            ledger.LocationList.Add(new Location { ID = "L1", Name = "1号间隔", LedgerID = ledger.ID });
+            ledger.DeviceList.Add(new Device { ID = "D1", Name = "主变", DeviceNo = "T1", LocationID = "L1" });
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "套管", Phase = "A", LocationID = "L1", DeviceID = "D1" });
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "套管", Phase = "B", LocationID = "L1", DeviceID = "D1" });
+
+            Result<Ledger> saved = ledger.Save();
+            Assert.True(saved.IsSuccess, saved.Message);
+            Assert.True(Directory.Exists(ledger.StorageDirectory));
+
+            var repository = IoCHelper.GetInstance<ILedgerRepository>();
+            Ledger read = repository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false });
+            Assert.Equal("220kV站", read.Name);
+            Assert.Equal("1号间隔", read.LocationList.Single().Name);
+            Assert.Equal("T1", read.DeviceList.Single().DeviceNo);
+            Assert.Equal(new[] { "A", "B" }, read.InspectionPointList.Select(p => p.Phase));
+            Assert.Equal(ledger.InspectionPointList[1].ID, read.GetInspectionPoint(new PointID(ledger.InspectionPointList[1].ID)).ID);
+            Assert.Contains(repository.QueryList(), l => l.ID == ledger.ID);
+
+            ledger.InspectionPointList[0].Part = "接头";
+            ledger.InspectionPointList.RemoveAt(1);
+            Assert.True(ledger.Save().IsSuccess);
+            read = repository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false });
+            Assert.Equal("接头", read.InspectionPointList.Single().Part);
+            Assert.Equal(ledger.ID, repository.GetLedgerID(new PointID(ledger.InspectionPointList[0].ID)).ID);
+
+            Assert.True(repository.Delete(ledger).IsSuccess);
+            Assert.Null(repository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false }));
+        }
+
+        [Fact]
+        public void Task_WithItemsRoisAndAttachments_SavedQueriedDeleted()
+        {
+            Join();
+            string taskID = Guid.NewGuid().ToString("N");
+            var item = new TaskItemData
+            {
+                ID = Guid.NewGuid().ToString("N"),
+                TaskID = taskID,
+                PointID = "P1",
+                Weather = "晴",
+                Temperature = 25.5f,
+                IRPath = "a-IR.jpg",
+                DCPath = "a-DC.jpg",
+                ShotDate = new DateTime(2024, 5, 6, 7, 8, 9),
+                ModifiedDate = new DateTime(2024, 5, 6, 7, 8, 9),
+                TargetList = new List<TargetData>(),
+                AttachmentList = new List<AttachData>()
+            };
+            item.TargetList.Add(new TargetData { ID = "1", TaskItemID = item.ID, Name = "R1", MaxTemperature = 80.5f, MinTemperature = 20f, SystemDefectType = DefectType.General });
+            item.TargetList.Add(new TargetData { ID = "2", TaskItemID = item.ID, Name = "R2", MaxTemperature = 95f, MinTemperature = 21f, UserDefectType = DefectType.Critical });
+            item.AttachmentList.Add(new AttachData { ID = 1, TaskItemID = item.ID, IRPath = "b-IR.jpg", DCPath = "b-DC.jpg", ShotDate = item.ShotDate });
+            item.AttachmentList.Add(new AttachData { ID = 2, TaskItemID = item.ID, IRPath = "c-IR.jpg", DCPath = "c-DC.jpg", ShotDate = item.ShotDate });
+            var task = new TaskData { ID = taskID, Name = "巡检任务", CreatedDate = new DateTime(2024, 5, 6), LedgerID = "LEDGER-T", TaskItemDataList = new List<TaskItemData> { item } };
+
+            var repository = IoCHelper.GetInstance<ITaskRepository>();
+            var cache = IoCHelper.GetInstance<ICacheProvider>();
+            Assert.True(repository.Save(task).IsSuccess);
+            cache.Remove<TaskData>(new CacheDataKey(taskID));
+
+            TaskData read = repository.QueryList(new LedgerID("LEDGER-T")).Single();
+            TaskItemData readItem = read.TaskItemDataList.Single();
+            Assert.Equal("巡检任务", read.Name);
+            Assert.Equal(item.ShotDate, readItem.ShotDate);
+            Assert.Equal(new[] { "R1", "R2" }, readItem.TargetList.Select(t => t.Name));
+            Assert.Equal(DefectType.Critical, readItem.DefectResult);
+            Assert.Equal(new[] { 2, 1 }, readItem.AttachmentList.Select(a => a.ID));
+            Assert.EndsWith("c-IR.jpg", readItem.AttachmentList[0].IRPath);
+            Assert.Equal(1, read.GetCriticalCount());
+
+            readItem.TargetList.RemoveAt(1);
+            Assert.True(read.UpdateTaskItem(readItem).IsSuccess);
+            cache.Remove<TaskData>(new CacheDataKey(taskID));
+            Assert.Equal(DefectType.General, repository.GetTask(new TaskID(taskID)).TaskItemDataList.Single().DefectResult);
+
+            Assert.True(repository.Delete(repository.GetTask(new TaskID(taskID))).IsSuccess);
+            Assert.Null(repository.GetTask(new TaskID(taskID)));
+            Assert.Equal(0L, DAOFactory<TaskItemRoiModel>.CreateDAO().ExecuteScalar("select count(1) from PM_TaskItemROI where TaskItemUUID='" + item.ID + "'"));
+            Assert.Equal(0L, DAOFactory<TaskItemExModel>.CreateDAO().ExecuteScalar("select count(1) from PM_TaskItemEx where TaskItemUUID='" + item.ID + "'"));
+        }
+
+        [Fact]
+        public void User_SavedWithMenusAndFound_AndSeedAdminLogsIn()
+        {
+            Join();
+            var repository = IoCHelper.GetInstance<IUserRepository>();
+            var user = new LocalUser { UserCode = "u" + Guid.NewGuid().ToString("N").Substring(0, 8), UserName = "巡检员", Password = "pw", MenuList = new List<Menu> { new Menu { ID = 2 }, new Menu { ID = 3 } } };
+            Assert.True(repository.Save(user).IsSuccess);
+
+            LocalUser found = repository.GetLocalUser(new UserCode(user.UserCode));
+            Assert.Equal("巡检员", found.UserName);
+            Assert.Equal(new[] { 2, 3 }, found.MenuList.Select(m => m.ID).OrderBy(i => i));
+
+            user.MenuList = new List<Menu> { new Menu { ID = 1 } };
+            Assert.True(repository.Save(user).IsSuccess);
+            Assert.Equal(new[] { 1 }, repository.GetLocalUser(new UserCode(user.UserCode)).MenuList.Select(m => m.ID));
+            Assert.Contains(repository.Query(), u => u.UserCode == user.UserCode);
+
+            Assert.True(new LocalUser { UserCode = "admin", Password = "admin" }.Login().IsSuccess);
+            Assert.False(new LocalUser { UserCode = "admin", Password = "wrong" }.Login().IsSuccess);
+        }
+    }
+}
