@@ -9,6 +9,7 @@ using NORVAVAN.PdmIR.Domain.DataBase.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Service;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
+using NORVAVAN.PdmIR.Domain.Ledger.Service;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
@@ -117,6 +118,42 @@ namespace NaviTiR.Tests
 
             Assert.True(repository.Delete(ledger).IsSuccess);
             Assert.Null(repository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false }));
+        }
+
+        [Fact]
+        public void Ledger_ImportedAgain_MatchedByChecker_KeepsLocalPointIDsAndTemplates()
+        {
+            Join();
+            var local = new Ledger { ID = Guid.NewGuid().ToString("N"), Name = "导入站" + Guid.NewGuid().ToString("N").Substring(0, 6) };
+            local.LocationList.Add(new Location { ID = "L1", Name = "间隔" });
+            local.DeviceList.Add(new Device { ID = "D1", Name = "开关", LocationID = "L1" });
+            local.InspectionPointList.Add(new InspectionPoint { ID = "P-LOCAL", Part = "触头", Phase = "A", LocationID = "L1", DeviceID = "D1", RelationIDList = new List<string> { "P-CLOUD" } });
+            Assert.True(local.Save().IsSuccess);
+            var repository = IoCHelper.GetInstance<ILedgerRepository>();
+            var point = repository.GetLedger(new LedgerID(local.ID) { ChacheEnable = false }).InspectionPointList.Single();
+            point.DatFilePath = Path.Combine(local.StorageDirectory, "p.dat");
+            point.UpdateTicks = 42;
+            Assert.True(repository.UpadtePointDatTicks(new LedgerID(local.ID), point).IsSuccess);
+
+            var imported = new Ledger(DataSourceType.FZIP) { ID = local.ID, Name = local.Name };
+            imported.LocationList.Add(new Location { ID = "L9", Name = "间隔" });
+            imported.DeviceList.Add(new Device { ID = "D9", Name = "开关", LocationID = "L9" });
+            imported.InspectionPointList.Add(new InspectionPoint { ID = "P-CLOUD", Part = "触头2", Phase = "A", LocationID = "L9", DeviceID = "D9", DatFilePath = "cloud.dat" });
+            imported.InspectionPointList.Add(new InspectionPoint { ID = "P-NEW", Part = "引线", Phase = "B", LocationID = "L9", DeviceID = "D9" });
+
+            Result<Ledger> check = new ImportLedgerChecker().Check(imported);
+            Assert.True(check.IsSuccess);
+            Assert.Equal(local.ID, check.Data.ID);
+            Assert.True(new DownloadLedgerDomainService().SaveLedger(imported, check.Data).IsSuccess);
+
+            Ledger read = repository.GetLedger(new LedgerID(local.ID) { ChacheEnable = false });
+            InspectionPoint kept = read.GetInspectionPoint(new PointID("P-CLOUD"));
+            Assert.Equal("P-LOCAL", kept.ID);
+            Assert.Equal("触头2", kept.Part);
+            Assert.Equal(42, kept.UpdateTicks);
+            Assert.EndsWith("p.dat", kept.DatFilePath);
+            Assert.Equal("引线", read.GetInspectionPoint(new PointID("P-NEW")).Part);
+            Assert.Equal(2, read.InspectionPointList.Count);
         }
 
         [Fact]
