@@ -158,7 +158,7 @@ namespace PelriBex.XCloud.Infrastructure.Drives
                     }
                 }
             }
-            return ips.Select(ip => new IPAddress(BitConverter.GetBytes(ip).Reverse().ToArray())).ToList();
+            return ips.Select(ip => new IPAddress(Enumerable.Reverse(BitConverter.GetBytes(ip)).ToArray())).ToList();
         }
 
         private static uint ToUInt(IPAddress ip)
