@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Cache;
+using NORVAVAN.PdmIR.Domain.Daily.Entity;
+using NORVAVAN.PdmIR.Domain.Daily.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Entity;
 using NORVAVAN.PdmIR.Domain.DataBase.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Service;
@@ -205,6 +207,35 @@ namespace NaviTiR.Tests
             Assert.Null(repository.GetTask(new TaskID(taskID)));
             Assert.Equal(0L, DAOFactory<TaskItemRoiModel>.CreateDAO().ExecuteScalar("select count(1) from PM_TaskItemROI where TaskItemUUID='" + item.ID + "'"));
             Assert.Equal(0L, DAOFactory<TaskItemExModel>.CreateDAO().ExecuteScalar("select count(1) from PM_TaskItemEx where TaskItemUUID='" + item.ID + "'"));
+        }
+
+        [Fact]
+        public void Daily_SavedForAPoint_ReadBackWithTargets_AndFilteredByShotTime()
+        {
+            Join();
+            var ledger = new Ledger { ID = Guid.NewGuid().ToString("N"), Name = "日常站" };
+            ledger.LocationList.Add(new Location { ID = "L1", Name = "间隔" });
+            ledger.DeviceList.Add(new Device { ID = "D1", Name = "刀闸", LocationID = "L1" });
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "触头", LocationID = "L1", DeviceID = "D1" });
+            Assert.True(ledger.Save().IsSuccess);
+            var daily = new DailyInspectData
+            {
+                ID = Guid.NewGuid().ToString("N"),
+                PointID = ledger.InspectionPointList[0].ID,
+                IRPath = "d-IR.jpg",
+                DCPath = "d-DC.jpg",
+                ShotDateTime = new DateTime(2024, 3, 4, 10, 0, 0),
+                TargetList = new List<TargetData> { new TargetData { ID = "1", Name = "R1", MaxTemperature = 70f, SystemDefectType = DefectType.Attention } },
+                AttachmentList = new List<AttachData>()
+            };
+
+            var repository = IoCHelper.GetInstance<ILedgerDailyRepository>();
+            Assert.True(repository.Save(ledger, daily));
+            DailyInspectData read = repository.GetLedgerDailyData(ledger).PointDailyDataList.Single().InspectDataList.Single();
+            Assert.Equal(daily.ShotDateTime, read.ShotDateTime);
+            Assert.Equal(DefectType.Attention, read.DefectResult);
+            Assert.Single(repository.GetLedgerDailyData(ledger, new QueryTime(new DateTime(2024, 3, 4), new DateTime(2024, 3, 5))).PointDailyDataList.Single().InspectDataList);
+            Assert.Empty(repository.GetLedgerDailyData(ledger, new QueryTime(new DateTime(2024, 3, 5), new DateTime(2024, 3, 6))).PointDailyDataList.Single().InspectDataList);
         }
 
         [Fact]
