@@ -6,6 +6,8 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Cache;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Daily.Repository;
+using NORVAVAN.PdmIR.Domain.Device.Entity;
+using NORVAVAN.PdmIR.Domain.Device.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Entity;
 using NORVAVAN.PdmIR.Domain.DataBase.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Service;
@@ -236,6 +238,22 @@ namespace NaviTiR.Tests
             Assert.Equal(DefectType.Attention, read.DefectResult);
             Assert.Single(repository.GetLedgerDailyData(ledger, new QueryTime(new DateTime(2024, 3, 4), new DateTime(2024, 3, 5))).PointDailyDataList.Single().InspectDataList);
             Assert.Empty(repository.GetLedgerDailyData(ledger, new QueryTime(new DateTime(2024, 3, 5), new DateTime(2024, 3, 6))).PointDailyDataList.Single().InspectDataList);
+        }
+
+        [Fact]
+        public void IPSegment_AddedUpdatedByKeyAndDeleted()
+        {
+            Join();
+            var repository = IoCHelper.GetInstance<IIPSegmentRepository>();
+            var segment = new IPSegment { ID = Guid.NewGuid().ToString("N"), IPBegin = "127.0.0.1", IPEnd = "127.0.0.10" };
+            Assert.True(repository.Add(segment));
+            segment.IPEnd = "127.0.0.20";
+            Assert.True(repository.Update(segment));
+            Assert.Equal("127.0.0.20", repository.Get(new IPSegmentID(segment.ID)).IPEnd);
+            Assert.Single(repository.QueryList(), s => s.ID == segment.ID);
+
+            Assert.True(repository.Delete(segment));
+            Assert.DoesNotContain(repository.QueryList(), s => s.ID == segment.ID);
         }
 
         [Fact]
