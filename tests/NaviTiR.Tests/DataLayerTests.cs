@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using NORVAVAN.PdmIR.Domain;
@@ -12,8 +13,10 @@ using NORVAVAN.PdmIR.Domain.DataBase.Entity;
 using NORVAVAN.PdmIR.Domain.DataBase.Repository;
 using NORVAVAN.PdmIR.Domain.DataBase.Service;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+using NORVAVAN.PdmIR.Domain.Ledger.File;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Service;
+using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
@@ -22,6 +25,8 @@ using NORVAVAN.PdmIR.Domain.User.Entity;
 using NORVAVAN.PdmIR.Domain.User.Repository;
 using NORVAVAN.PdmIR.Domain.User.ValObject;
 using PelriBex.Dependency;
+using PelriBex.LanguageUtils;
+using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.Dependency.Autofac;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
@@ -158,6 +163,37 @@ namespace NaviTiR.Tests
             Assert.EndsWith("p.dat", kept.DatFilePath);
             Assert.Equal("引线", read.GetInspectionPoint(new PointID("P-NEW")).Part);
             Assert.Equal(2, read.InspectionPointList.Count);
+        }
+
+        [Fact]
+        public void Ledger_ReadFromExcel_GroupsRegionsAndEquipment_AndRejectsAnInvalidRow()
+        {
+            Join();
+            var table = new DataTable();
+            foreach (string key in new[] { "ResLocationName", "ResDeviceName", "ResDeviceNo", "ResPart2" })
+            {
+                table.Columns.Add(key);
+            }
+            table.Rows.Add("*" + LanguageUtil.GetLanguageStr("ResLocationName"), "*" + LanguageUtil.GetLanguageStr("ResDeviceName"), LanguageUtil.GetLanguageStr("ResDeviceNo"), "*" + LanguageUtil.GetLanguageStr("ResPart2"));
+            table.Rows.Add("1号间隔", "主变", "T1", "套管");
+            table.Rows.Add("1号间隔", "主变", "T1", "本体");
+            table.Rows.Add("2号间隔", "开关", "K2", "触头");
+            var set = new DataSet();
+            set.Tables.Add(table);
+            string file = Path.Combine(Root, "ledger.xlsx");
+            ExcelHelper.WriteExcel(new FileInfo(file), set, 2);
+
+            var repository = IoCHelper.GetInstance<ILedgerFileRepository>();
+            Result<Ledger> result = repository.ConvertLedger(LedgerFile.ExcelFile(file));
+            Assert.True(result.IsSuccess, result.Message);
+            Assert.Equal(new[] { "1号间隔", "2号间隔" }, result.Data.LocationList.Select(l => l.Name));
+            Assert.Equal(new[] { "T1", "K2" }, result.Data.DeviceList.Select(d => d.DeviceNo));
+            Assert.Equal(new[] { "套管", "本体", "触头" }, result.Data.InspectionPointList.Select(p => p.Part));
+            Assert.Same(result.Data, repository.GetLedger(new LedgerID(result.Data.ID)));
+
+            table.Rows.Add("3号间隔", "刀闸", "", "触头/引线");
+            ExcelHelper.WriteExcel(new FileInfo(file), set, 2);
+            Assert.False(repository.ConvertLedger(LedgerFile.ExcelFile(file)).IsSuccess);
         }
 
         [Fact]
