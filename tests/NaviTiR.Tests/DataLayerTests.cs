@@ -293,7 +293,7 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
-        public void User_SavedWithMenusAndFound_AndSeedAdminLogsIn()
+        public void User_SavedWithMenusAndFound()
         {
             Join();
             var repository = IoCHelper.GetInstance<IUserRepository>();
@@ -308,9 +308,6 @@ namespace NaviTiR.Tests
             Assert.True(repository.Save(user).IsSuccess);
             Assert.Equal(new[] { 1 }, repository.GetLocalUser(new UserCode(user.UserCode)).MenuList.Select(m => m.ID));
             Assert.Contains(repository.Query(), u => u.UserCode == user.UserCode);
-
-            Assert.True(new LocalUser { UserCode = "admin", Password = "admin" }.Login().IsSuccess);
-            Assert.False(new LocalUser { UserCode = "admin", Password = "wrong" }.Login().IsSuccess);
         }
     }
 }

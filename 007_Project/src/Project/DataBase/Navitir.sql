@@ -238,5 +238,3 @@ INSERT INTO "PM_ReportTemplate" ("Name", "ReportType", "ModifiedDate") VALUES ('
 INSERT INTO "PM_Menus" ("ID", "MenuName", "Type") VALUES (1, '用户管理', 0);
 INSERT INTO "PM_Menus" ("ID", "MenuName", "Type") VALUES (2, '台账管理', 0);
 INSERT INTO "PM_Menus" ("ID", "MenuName", "Type") VALUES (3, '任务管理', 0);
--- the first user, super user admin / admin (password as PasswordUtil.Encryption stores it)
-INSERT INTO "PM_User" ("Domain", "UserCode", "Password", "UserName", "SuperUser") VALUES ('', 'admin', 'oF0jsFjSWws=', 'admin', 1);
