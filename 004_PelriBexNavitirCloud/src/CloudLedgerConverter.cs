@@ -20,7 +20,7 @@ namespace PelriBex.Navitir.Cloud.Converter
             }
 
             var ledger =
-                new Ledger(DataSourceType.Cloud)
+                new Ledger(DataSourceType.CLOUD)
                 {
                     ID = ledgerModel.Id,
                     Name = ledgerModel.Site,

@@ -6,9 +6,9 @@ using PelriBex.EventBus;
 
 namespace PelriBex.Navitir.Cloud.Api
 {
-    public class ResponseVerifier
+    public static class ResponseVerifier
     {
-        public static CloudApiPageResult<T> VerifyResponse<T>(PageResponse<T> response)
+        public static CloudApiPageResult<T> VerifyResponse<T>(this PageResponse<T> response)
         {
             if (response.Code < ApiCode.OK)
             {
@@ -25,7 +25,7 @@ namespace PelriBex.Navitir.Cloud.Api
             if (response.Code == ApiCode.TOKEN_INVALID)
             {
                 //token超时，直接退出登录重新登录
-                EventBus.Current.Publish(DomainLoginEvent.TokenInvalid());
+                PelriBex.EventBus.EventBus.Current.Publish(DomainLoginEvent.TokenInvalid());
                 return new CloudApiPageResult<T>(false)
                 {
                     Code = ApiCode.TOKEN_ERROR,
@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.Cloud.Api
             };
         }
 
-        public static CloudApiResult<T> VerifyResponse<T>(Response<T> response)
+        public static CloudApiResult<T> VerifyResponse<T>(this Response<T> response)
         {
 
             if (response.Code < ApiCode.OK)
@@ -55,7 +55,7 @@ namespace PelriBex.Navitir.Cloud.Api
             if (response.Code == ApiCode.TOKEN_INVALID)
             {
                 //token超时，直接退出登录重新登录
-                EventBus.Current.Publish(DomainLoginEvent.TokenInvalid());
+                PelriBex.EventBus.EventBus.Current.Publish(DomainLoginEvent.TokenInvalid());
                 return new CloudApiResult<T>(false)
                 {
                     Code = ApiCode.TOKEN_ERROR,

@@ -2,7 +2,6 @@ using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Cloud.Converter;
 using PelriBex.Navitir.Cloud.Model;
 using PelriBex.Navitir.Cloud.Service;
-using PelriBex.Navitir.Cloud.Token;
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.XCloud.Infrastructure.Http;

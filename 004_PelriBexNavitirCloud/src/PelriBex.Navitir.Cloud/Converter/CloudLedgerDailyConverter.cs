@@ -13,7 +13,7 @@ using System.IO;
 using PelriBex.Navitir.Types;
 namespace PelriBex.Navitir.Cloud.Converter
 {
-    internal class CloudLedgerDailyConverter
+    internal static class CloudLedgerDailyConverter
     {
         private static string CombineFileName(string directory, string name)
         {
@@ -55,7 +55,7 @@ namespace PelriBex.Navitir.Cloud.Converter
             return pointDailyView;
         }
 
-        internal static XCloudDailyMainDatModel ToXCloudDailyMainDatModel(List<DailyInspectData> dailyInspectDatas, LedgerID ledgerID) {
+        internal static XCloudDailyMainDatModel ToXCloudDailyMainDatModel(this List<DailyInspectData> dailyInspectDatas, LedgerID ledgerID) {
             XCloudDailyMainDatModel xCloudDailyMainDatModel = new XCloudDailyMainDatModel();
             dailyInspectDatas.ForEach(daily => {
                 xCloudDailyMainDatModel.DailyTasks.Add(new XCloudDailyDatPathModel {
@@ -70,7 +70,7 @@ namespace PelriBex.Navitir.Cloud.Converter
             return xCloudDailyMainDatModel;
         }
 
-        public static DailyInspectDataModel ToDailyInspectDataModel(DailyInspectData dailyInspectData,LedgerID ledgerID) {
+        public static DailyInspectDataModel ToDailyInspectDataModel(this DailyInspectData dailyInspectData,LedgerID ledgerID) {
             DailyInspectDataModel dailyInspectDataModel = new DailyInspectDataModel();
             dailyInspectDataModel.ID = dailyInspectData.ID;
             dailyInspectDataModel.SiteId = ledgerID.ID;

@@ -1,12 +1,9 @@
-using PelriBex.Navitir.Cloud.Bridge;
 using PelriBex.Navitir.Cloud.Model.Task;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.ResourceLoader;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
-using NORVAVAN.PdmIR.Domain.Task.Service;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using PelriBex.Navitir.Cloud.Cache;
-using PelriBex.Navitir.Cloud.Model.Ledger;
 using Newtonsoft.Json;
 using System;
 using System.IO;

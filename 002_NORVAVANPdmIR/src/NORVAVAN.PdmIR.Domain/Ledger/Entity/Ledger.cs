@@ -80,6 +80,14 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Entity
 		/// 检测点列表
 		/// </summary>
 		public List<InspectionPoint> InspectionPointList { get; set; }
+		/// <summary>
+		/// 检测点个数（云端台账）
+		/// </summary>
+		public int InspectPointCount { get; set; }
+		/// <summary>
+		/// 已有模板的检测点个数（云端台账）
+		/// </summary>
+		public int TemplateInspectPointCount { get; set; }
 
 		/// <summary>
 		/// 按ID或关联ID获取检测点

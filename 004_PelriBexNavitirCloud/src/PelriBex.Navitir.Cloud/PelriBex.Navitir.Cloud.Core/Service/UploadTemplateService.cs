@@ -3,7 +3,6 @@ using PelriBex.Navitir.Cloud.Api;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
-using NORVAVAN.PdmIR.Domain.Page.Repositore;
 using NORVAVAN.PdmIR.Domain.Storage;
 using System.Threading.Tasks;
 

@@ -6,7 +6,6 @@ using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
-using NORVAVAN.PdmIR.Domain.Page.Repositore;
 using NORVAVAN.PdmIR.Domain.Storage;
 using System;
 using System.IO;

@@ -5,7 +5,6 @@ using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
-using NORVAVAN.PdmIR.Domain.Page.Repositore;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using System.Collections.Generic;

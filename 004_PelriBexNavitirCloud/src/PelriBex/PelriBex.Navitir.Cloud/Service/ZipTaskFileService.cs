@@ -9,7 +9,6 @@ using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
-using NORVAVAN.PdmIR.Domain.Task.ValObject;
 using System;
 using System.Collections.Generic;
 using System.IO;
