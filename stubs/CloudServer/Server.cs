@@ -691,6 +691,20 @@ namespace CloudServer
                             File.Copy(file, Path.Combine(directory, Path.GetFileName(name)), true);
                         }
                     }
+                    // 记录的 .dat 不带图片名（004 ToDailyInspectDataModel），图片名取自 dailyTask.dat
+                    string datFile = Path.Combine(directory, SafeName((string)record["datPath"]));
+                    if (File.Exists(datFile))
+                    {
+                        var saved = JObject.Parse(File.ReadAllText(datFile));
+                        foreach (var key in new[] { "irPath", "dcPath" })
+                        {
+                            if (string.IsNullOrEmpty((string)saved[key]))
+                            {
+                                saved[key] = record[key];
+                            }
+                        }
+                        File.WriteAllText(datFile, saved.ToString(Formatting.None));
+                    }
                 }
                 return Answer(CODE_OK, null);
             }
