@@ -109,7 +109,15 @@ namespace CloudServer
             }
             catch (Exception ex)
             {
-                WriteJson(context, Answer(CODE_ERROR, ex.Message));
+                try
+                {
+                    context.Response.StatusCode = 500;
+                    WriteJson(context, Answer(CODE_ERROR, ex.Message));
+                }
+                catch (Exception)
+                {
+                    // 应答已开始发送
+                }
             }
             finally
             {
@@ -158,6 +166,12 @@ namespace CloudServer
             string token = context.Request.Headers["token"];
             if (token == null || !sessions.TryGetValue(token, out session) || session.Expire < DateTime.Now)
             {
+                // 下载接口的错误以 HTTP 状态码回答（客户端把 200 的应答体存为文件）
+                if (path.EndsWith("/download"))
+                {
+                    context.Response.StatusCode = 401;
+                    return;
+                }
                 WriteJson(context, Answer(CODE_TOKEN_INVALID, "token失效"));
                 return;
             }
@@ -524,7 +538,7 @@ namespace CloudServer
             var ledger = ReadLedger(LedgerFile(root, siteId));
             if (ledger == null)
             {
-                WriteJson(context, Answer(CODE_NOT_FOUND, "台账不存在"));
+                context.Response.StatusCode = 404;
                 return;
             }
             string modelDirectory = Path.Combine(root, "model", SafeName(siteId));
@@ -635,7 +649,7 @@ namespace CloudServer
             var task = ReadTask(taskDirectory);
             if (task == null)
             {
-                WriteJson(context, Answer(CODE_NOT_FOUND, "任务不存在"));
+                context.Response.StatusCode = 404;
                 return;
             }
             var itemIds = request["taskItemIdList"]?.Select(id => (string)id).ToList() ?? new List<string>();
