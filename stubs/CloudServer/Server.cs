@@ -469,7 +469,7 @@ namespace CloudServer
                 long localTicks = (long?)point["templateUpdateTicks"] ?? 0;
                 JToken savedPoint;
                 bool haveModel = savedPoints.TryGetValue((string)point["id"], out savedPoint) && (bool?)savedPoint["haveModel"] == true;
-                long savedTicks = haveModel ? (long)savedPoint["templateUpdateTicks"] : 0;
+                long savedTicks = haveModel ? (long?)savedPoint["templateUpdateTicks"] ?? 0 : 0;
                 point["haveModel"] = haveModel;
                 point["templateUpdateTicks"] = savedTicks;
                 point["datPath"] = haveModel ? savedPoint["datPath"] : null;
@@ -544,7 +544,7 @@ namespace CloudServer
             string modelDirectory = Path.Combine(root, "model", SafeName(siteId));
             var pointIds = request["pointIdList"]?.Select(id => (string)id).ToList() ?? new List<string>();
             var files = new List<string>();
-            foreach (var point in ledger["testPoints"].Where(p => pointIds.Contains((string)p["id"]) && (bool?)p["haveModel"] == true))
+            foreach (var point in (ledger["testPoints"] as JArray ?? new JArray()).Where(p => pointIds.Contains((string)p["id"]) && (bool?)p["haveModel"] == true))
             {
                 string datFile = Path.Combine(modelDirectory, (string)point["datPath"]);
                 if (!File.Exists(datFile))
