@@ -11,6 +11,7 @@ using NORVAVAN.PdmIR.Domain.Event;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Service;
+using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
 using NORVAVAN.PdmIR.Domain.User.Entity;
@@ -117,6 +118,36 @@ namespace NaviTiR.Tests
             var ledgerRepository = IoCHelper.GetInstance<ILedgerRepository>();
             var cloudLedgerRepository = IoCHelper.GetInstance<ICloudLedgerRepository>();
             Ledger ledger = SavedLedger("云台账");
+            // Point A gets a template (LedgerRepository.SavePointTemplate, as the template editor saves it).
+            InspectionPoint point = ledger.InspectionPointList[0];
+            string picture = Path.Combine(ServerData, "..", "navitir-template-" + ledger.ID + ".jpg");
+            using (var bmp = new System.Drawing.Bitmap(64, 48))
+            {
+                var random = new Random(3);
+                for (int y = 0; y < 48; y++)
+                {
+                    for (int x = 0; x < 64; x++)
+                    {
+                        int v = random.Next(256);
+                        bmp.SetPixel(x, y, System.Drawing.Color.FromArgb(v, v, v));
+                    }
+                }
+                bmp.Save(picture, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+            var target = new InspectionTarget { Id = "1", Name = "R1", X = 10, Y = 8, Width = 20, Height = 16, Emissivity = 0.95f };
+            Assert.True(ledgerRepository.SavePointTemplate(ledger, point, new PointTemplateParams
+            {
+                DCFilePath = picture,
+                IRFilePath = picture,
+                IRSize = new System.Drawing.Size(64, 48),
+                InspectionTargetList = new List<InspectionTarget> { target },
+                TemplateState = TemplateState.Template
+            }));
+            ledger = ledgerRepository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false });
+            point = ledger.InspectionPointList.Single(p => p.ID == point.ID);
+            Assert.True(point.IsTemplateValid);
+            var templateFiles = new[] { point.DatFilePath, point.Template.IRPath, point.Template.DCPath, point.Template.ORBPath };
+            var templateBytes = templateFiles.Select(File.ReadAllBytes).ToList();
 
             // UploadLedgerService.Upload
             Result uploaded = new UploadLedgerDomainService().Upload(ledger);
@@ -131,6 +162,7 @@ namespace NaviTiR.Tests
 
             // DownloadLedgerService.Download, into a database that no longer holds the ledger
             Assert.True(ledgerRepository.Delete(ledger).IsSuccess);
+            Array.ForEach(templateFiles, File.Delete);
             Result<Ledger> cloudLedger = cloudLedgerRepository.GetLedger(new LedgerID(ledger.ID));
             Assert.True(cloudLedger.IsSuccess, cloudLedger.Message);
             Result<Ledger> downloaded = new DownloadLedgerDomainService().Download(cloudLedger.Data);
@@ -141,6 +173,10 @@ namespace NaviTiR.Tests
             Assert.Equal(ledger.LocationList.Select(l => l.Name), read.LocationList.Select(l => l.Name));
             Assert.Equal(ledger.DeviceList.Select(d => d.Name + d.DeviceNo), read.DeviceList.Select(d => d.Name + d.DeviceNo));
             Assert.Equal(ledger.InspectionPointList.Select(p => p.ID + p.Part + p.Phase), read.InspectionPointList.Select(p => p.ID + p.Part + p.Phase));
+            InspectionPoint readPoint = read.GetInspectionPoint(new PointID(point.ID));
+            Assert.Equal(point.UpdateTicks, readPoint.UpdateTicks);
+            Assert.Equal(templateBytes, new[] { readPoint.DatFilePath, readPoint.Template.IRPath, readPoint.Template.DCPath, readPoint.Template.ORBPath }.Select(File.ReadAllBytes));
+            Assert.Equal("R1", readPoint.Template.InspectionTargetList.Single().Name);
         }
 
         [Fact]
