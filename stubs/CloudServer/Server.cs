@@ -614,6 +614,19 @@ namespace CloudServer
             try
             {
                 var uploaded = JObject.Parse(File.ReadAllText(Path.Combine(uploadDirectory, "task.dat")));
+                // 目标没有ID（004 ToTaskModel 不上传），由云端按序编号
+                foreach (var item in uploaded["taskItems"] as JArray ?? new JArray())
+                {
+                    int targetId = 0;
+                    foreach (var target in item["itemROIs"] as JArray ?? new JArray())
+                    {
+                        targetId++;
+                        if (string.IsNullOrEmpty((string)target["id"]))
+                        {
+                            target["id"] = targetId.ToString();
+                        }
+                    }
+                }
                 string taskDirectory = Path.Combine(root, "task", SafeName((string)uploaded["id"]));
                 var task = ReadTask(taskDirectory);
                 if (task != null)

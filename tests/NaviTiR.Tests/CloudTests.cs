@@ -180,7 +180,7 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
-        public void Task_UploadedWithItsImages_AndListed()
+        public void Task_UploadedWithItsImages_Listed_AndDownloadedBackIntoTheLocalDatabase()
         {
             LoggedIn();
             Ledger ledger = SavedLedger("任务站");
@@ -222,6 +222,24 @@ namespace NaviTiR.Tests
             Assert.Equal(2, listed.InspectPointCount);
             Assert.Equal(1, listed.GeneralDefectCount);
             Assert.Equal(1, listed.OKCount);
+
+            // DownloadTaskService.Download: the cloud task, its ledger, then its items and images into the local database
+            Result<TaskData> cloudTask = cloudTaskRepository.GetTask(new TaskID(taskID));
+            Assert.True(cloudTask.IsSuccess, cloudTask.Message);
+            Assert.True(new DownloadLedgerDomainService().Download(IoCHelper.GetInstance<ICloudLedgerRepository>().GetLedger(new LedgerID(ledger.ID)).Data).IsSuccess);
+            Result downloaded = new NORVAVAN.PdmIR.Domain.Task.Service.DownloadTaskService().Download(cloudTask.Data);
+            Assert.True(downloaded.IsSuccess, downloaded.Message);
+            IoCHelper.GetInstance<NORVAVAN.PdmIR.Domain.Cache.ICacheProvider>().Remove<TaskData>(new NORVAVAN.PdmIR.Domain.Cache.CacheDataKey(taskID));
+            TaskData read = IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(taskID));
+            Assert.Equal("云任务", read.Name);
+            foreach (TaskItemData item in task.TaskItemDataList)
+            {
+                TaskItemData readItem = read.TaskItemDataList.Single(i => i.ID == item.ID);
+                Assert.Equal(item.PointID, readItem.PointID);
+                Assert.Equal(item.TargetList.Single().SystemDefectType, readItem.DefectResult);
+                Assert.Equal(File.ReadAllText(Path.Combine(task.DataDirectory, item.IRPath)), File.ReadAllText(readItem.IRPath));
+                Assert.Equal(File.ReadAllText(Path.Combine(task.DataDirectory, item.DCPath)), File.ReadAllText(readItem.DCPath));
+            }
         }
 
         [Fact]
