@@ -170,7 +170,7 @@ namespace PelriBex.NaviTiR
             colLeft.Width = new GridLength(0);
             imgItem0.Visibility = Visibility.Visible;
             col1.Width = new GridLength(0);
-            btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconExpand.png"));
+            btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconExpand.png"));
         }
 
         private void Expand()
@@ -190,7 +190,7 @@ namespace PelriBex.NaviTiR
             colLeft.Width = new GridLength(1, GridUnitType.Star);
             imgItem0.Visibility = Visibility.Collapsed;
             col1.Width = new GridLength(5);
-            btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconCollapse.png"));
+            btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconCollapse.png"));
         }
 
         /// <summary>

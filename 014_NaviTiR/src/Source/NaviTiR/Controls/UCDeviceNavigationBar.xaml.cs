@@ -254,7 +254,7 @@ namespace PelriBex.NaviTiR
             this.imgConnectType.Visibility = Visibility.Collapsed;
 
             this.colLeft.Width = new GridLength(0);
-            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconExpand.png", UriKind.Absolute));
+            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconExpand.png", UriKind.Absolute));
         }
 
         private void Expand()
@@ -277,7 +277,7 @@ namespace PelriBex.NaviTiR
             this.imgConnectType.Visibility = Visibility.Visible;
 
             this.colLeft.Width = new GridLength(1, GridUnitType.Star);
-            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconCollapse.png", UriKind.Absolute));
+            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconCollapse.png", UriKind.Absolute));
         }
 
         private void Grid_MouseLeave(object sender, MouseEventArgs e)
