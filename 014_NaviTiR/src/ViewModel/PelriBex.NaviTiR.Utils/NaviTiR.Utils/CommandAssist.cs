@@ -7,7 +7,8 @@ namespace PelriBex.NaviTiR.Utils
 {
     /// <summary>
     /// 事件转命令：元素的Event事件发生时执行Command（参数CommandParameter），
-    /// XAML中如 u:CommandAssist.Event="Loaded" u:CommandAssist.Command="{Binding LoadCommand}"
+    /// XAML中如 u:CommandAssist.Event="Loaded" u:CommandAssist.Command="{Binding LoadCommand}"；
+    /// 元素本身没有该事件时，按名称监听从子元素冒泡上来的路由事件
     /// </summary>
     public static class CommandAssist
     {
@@ -31,7 +32,22 @@ namespace PelriBex.NaviTiR.Utils
 
         private static void OnEventChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            EventInfo eventInfo = d.GetType().GetEvent((string)e.NewValue);
+            string name = (string)e.NewValue;
+            EventInfo eventInfo = d.GetType().GetEvent(name);
+            if (eventInfo == null)
+            {
+                //子元素的类型此时可能尚未加载，其路由事件在Loaded时才能按名称找到
+                FrameworkElement element = (FrameworkElement)d;
+                RoutedEventHandler loaded = null;
+                loaded = (sender, args) =>
+                {
+                    element.Loaded -= loaded;
+                    RoutedEvent routedEvent = Array.Find(EventManager.GetRoutedEvents(), r => r.Name == name);
+                    element.AddHandler(routedEvent, new RoutedEventHandler(OnEvent));
+                };
+                element.Loaded += loaded;
+                return;
+            }
             MethodInfo handler = typeof(CommandAssist).GetMethod("OnEvent", BindingFlags.NonPublic | BindingFlags.Static);
             eventInfo.AddEventHandler(d, Delegate.CreateDelegate(eventInfo.EventHandlerType, handler));
         }
