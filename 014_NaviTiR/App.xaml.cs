@@ -50,10 +50,18 @@ namespace PelriBex.NaviTiR
 
         protected override void OnExit(ExitEventArgs e)
         {
+            StopSystem();
+            base.OnExit(e);
+        }
+
+        /// <summary>
+        /// 停止设备检测和本地Web服务（程序退出时）
+        /// </summary>
+        public static void StopSystem()
+        {
             SystemManager.Stop();
             PelriBex.Navitir.WebApi.ApiManager.Stop();
             PelriBex.Navitir.WebApp.ApiManager.Stop();
-            base.OnExit(e);
         }
     }
 }

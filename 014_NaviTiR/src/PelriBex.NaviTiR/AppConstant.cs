@@ -1,12 +1,8 @@
 using System.Windows;
-using PelriBex.NaviTiR.Common;
 using PelriBex.Navitir.Controller;
 using PelriBex.Navitir.Types;
-using Microsoft.WindowsAPICodePack.Shell;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Settings;
-using NORVAVAN.PdmIR.Application.Settings.Service;
-using NORVAVAN.PdmIR.Application.Setting.Service;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;
 using PelriBex.Utils;
 

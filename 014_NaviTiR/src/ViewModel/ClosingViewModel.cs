@@ -44,7 +44,7 @@ namespace PelriBex.NaviTiR.ViewModel
             {
                 return new DelegateCommand(obj =>
                     {
-                        if (AppSystem.CloseType == SystemCloseType.EXIT)
+                        if (AppSystem.CloseType == SystemCloseType.Close)
                         {
                             ExitApp = true;
                             MinToTray = false;
@@ -65,14 +65,14 @@ namespace PelriBex.NaviTiR.ViewModel
                 return new DelegateCommand(obj =>
                     {
 
-                        Navitir.Controller.Types.CloseAction type = Navitir.Controller.Types.CloseAction.CLOSE_APP;
+                        Navitir.Controller.Types.CloseAction type = Navitir.Controller.Types.CloseAction.Close;
                         if (ExitApp)
                         {
-                            type = Navitir.Controller.Types.CloseAction.CLOSE_APP;
+                            type = Navitir.Controller.Types.CloseAction.Close;
                         }
                         else
                         {
-                            type = Navitir.Controller.Types.CloseAction.MIN_TO_TRAY;
+                            type = Navitir.Controller.Types.CloseAction.Hide;
                         }
 
                         AppSystem.CloseAction = type;

@@ -10,7 +10,6 @@ using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using PelriBex.NaviTiR.Controller.Ledger;
 using System.Windows;
-using PelriBex.NaviTiR.TypeConverter.Device;
 using System.Windows.Input;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Controller.VO.Ledger;

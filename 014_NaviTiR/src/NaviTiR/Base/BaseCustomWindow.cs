@@ -7,7 +7,6 @@ using PelriBex.NaviTiR.Utils;
 using PelriBex.LanguageUtils;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
-using Navitir.Controls.FileDialog;
 using System;
 using System.Windows;
 using System.Windows.Controls;

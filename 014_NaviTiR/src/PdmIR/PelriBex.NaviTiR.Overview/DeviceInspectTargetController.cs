@@ -379,6 +379,14 @@ namespace PelriBex.NaviTiR.Overview
             this.view.OpenDataItemDetailForm(controller);
         }
 
+        /// <summary>
+        /// 设备数据不在界面上生成报告（ExportReportVisibility为Collapsed），报告取本地同一台账测点的数据
+        /// </summary>
+        public override Navitir.Controller.Report.ReportManagerController CreateReportManagerController()
+        {
+            return new Navitir.Controller.Report.ReportManagerController(ledgerDTO.ID, pointDTO.ID, QueryDateTime);
+        }
+
         public override DataItemDetailController CreateLedgerDailyDataItemEditController(string id)
         {
             InspectDataDTO inspectDataDTO = pointInspectDataViewDTO.InspectDataList.Find(a => string.Equals(a.ID, id));

@@ -1,7 +1,5 @@
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.NaviTiR.Controller.Ledger;
-using PelriBex.NaviTiR.Controller.Notice;
-using PelriBex.NaviTiR.Controller.VO;
 using PelriBex.NaviTiR.ViewModel.Ledger;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using System.Windows;

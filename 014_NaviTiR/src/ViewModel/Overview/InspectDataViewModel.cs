@@ -1,20 +1,15 @@
 using NORVAVAN.PdmIR.Application.Localization;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
-using PelriBex.Navitir.Controller.System;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.Exception;
 using PelriBex.Navitir.Types;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.EventBus;
-using PelriBex.IrModule.Report;
-using PelriBex.IrModule.ViewModel.Custom;
 using LiveCharts;
 using PelriBex.LanguageUtils;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Event;
 using PelriBex.NaviTiR.Overview;
-using PelriBex.NaviTiR.Run;
 using PelriBex.NaviTiR.Utils;
 using PelriBex.NaviTiR.ViewModel.Device;
 using PelriBex.NaviTiR.ViewModel.Overview.Model;
@@ -29,13 +24,9 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using LiveCharts.Configurations;
-using LiveCharts.Defaults;
-using LiveCharts.Helpers;
 using PelriBex.Navitir.Controller.VO.Task;
 using LiveCharts.Wpf;
-using PelriBex.Navitir.Controller.VO.Common.Media;
 using PelriBex.NaviTiR.ViewModel.Device.Model;
-using PelriBex.NaviTiR.ViewModel.Task;
 
 namespace PelriBex.NaviTiR.ViewModel.Overview
 {

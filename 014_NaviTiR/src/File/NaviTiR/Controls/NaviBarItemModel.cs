@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PelriBex.Navitir.BaseUIV2.Controls;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.IR.VO;
 using PelriBex.NaviTiR.Utils;
 
 namespace PelriBex.NaviTiR.Controls

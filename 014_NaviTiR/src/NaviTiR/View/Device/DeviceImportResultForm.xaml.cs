@@ -3,8 +3,6 @@ using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.NaviTiR.Controller.Device;
 using PelriBex.NaviTiR.Controller.Ledger;
-using PelriBex.NaviTiR.Controller.VO.Device;
-using PelriBex.NaviTiR.Controller.VO.Model;
 using PelriBex.NaviTiR.ViewModel.Device;
 using System.Windows;
 

@@ -9,7 +9,6 @@ using PelriBex.NaviTiR.ViewModel.Device;
 using PelriBex.NaviTiR.ViewModel.Device.Notice;
 using PelriBex.NaviTiR.ViewModel.Ledger;
 using PelriBex.NaviTiR.ViewModel.Shared;
-using PelriBex.NaviTiR.ViewModel.UploadAttachment;
 using System.Windows;
 
 namespace PelriBex.NaviTiR.View.Device

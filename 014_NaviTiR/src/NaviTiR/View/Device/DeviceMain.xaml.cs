@@ -6,7 +6,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Navitir.ViewModel.Device;
-using NORVAVAN.PdmIR.Application.Device.Command;
 using PelriBex.Dependency;
 
 namespace PelriBex.NaviTiR.View.Device {

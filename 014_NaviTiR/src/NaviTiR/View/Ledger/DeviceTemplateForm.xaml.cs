@@ -1,13 +1,7 @@
-using PelriBex.FileUtils;
-using PelriBex.Navitir.Controller.Command;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.NaviTiR.Controller.Ledger;
-using PelriBex.NaviTiR.Controller.Messaging.Event;
 using PelriBex.NaviTiR.Utils;
-using PelriBex.NaviTiR.View.Account;
-using PelriBex.NaviTiR.ViewModel.Account.SelectUser;
 using PelriBex.NaviTiR.ViewModel.Ledger;
-using PelriBex.NaviTiR.ViewModel.Ledger.LocalUpload;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using System.Windows;
 using System.Windows.Input;

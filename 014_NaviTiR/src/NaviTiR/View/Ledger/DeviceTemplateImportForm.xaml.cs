@@ -1,4 +1,3 @@
-using PelriBex.FileUtils;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.NaviTiR.Controller.Ledger;

@@ -1,12 +1,7 @@
-using PelriBex.FileUtils;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.NaviTiR.Controller.Ledger;
-using PelriBex.NaviTiR.Controller.Notice;
-using PelriBex.NaviTiR.Controller.VO.Model;
 using PelriBex.NaviTiR.Utils;
-using PelriBex.NaviTiR.View.Inspection;
-using PelriBex.NaviTiR.View.Operation;
 using PelriBex.NaviTiR.ViewModel.Ledger;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using PelriBex.Navitir.BaseUIV2.GridView;

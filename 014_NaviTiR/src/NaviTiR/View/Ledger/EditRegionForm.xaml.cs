@@ -3,7 +3,6 @@ using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Controller.Ledger;
-using PelriBex.NaviTiR.Controller.VO.Model;
 using PelriBex.NaviTiR.ViewModel.Ledger;
 
 namespace PelriBex.NaviTiR.View.Ledger

@@ -2,7 +2,6 @@ namespace PelriBex.NaviTiR.Controller.Main
 {
     using PelriBex.EventBus;
     using PelriBex.Navitir.Controller.Event;
-    using PelriBex.Navitir.Controller.DeviceControl;
     using PelriBex.Navitir.Controller.Utils;
     using PelriBex.Navitir.Controller.VO.Main;
     using PelriBex.Navitir.Types;

@@ -11,6 +11,7 @@ namespace PelriBex.NaviTiR
         {
             try
             {
+                App.StopSystem();
                 System.Diagnostics.Process.GetCurrentProcess().Kill();
             }
             catch { }
@@ -22,30 +23,30 @@ namespace PelriBex.NaviTiR
             {
                 switch (CloseType)
                 {
-                    case SystemCloseType.CLOSE:
-                        return CloseAction.CLOSE;
+                    case SystemCloseType.Close:
+                        return CloseAction.Close;
 
-                    case SystemCloseType.RESTART:
-                        return CloseAction.RESTART;
+                    case SystemCloseType.Hide:
+                        return CloseAction.Hide;
 
-                    case SystemCloseType.RESTART_SERVER:
-                        return CloseAction.RESTART_SERVER;
+                    case SystemCloseType.API:
+                        return CloseAction.API;
 
                     default:
-                        return CloseAction.CLOSE;
+                        return CloseAction.Close;
                 }
             }
             set
             {
-                SystemCloseType closeType = SystemCloseType.CLOSE;
+                SystemCloseType closeType = SystemCloseType.Close;
                 switch (value)
                 {
-                    case CloseAction.RESTART:
-                        closeType = SystemCloseType.RESTART;
+                    case CloseAction.Hide:
+                        closeType = SystemCloseType.Hide;
                         break;
 
-                    case CloseAction.RESTART_SERVER:
-                        closeType = SystemCloseType.RESTART_SERVER;
+                    case CloseAction.API:
+                        closeType = SystemCloseType.API;
                         break;
                 }
                 new SystemSettings().SetSystemCloseType(closeType);

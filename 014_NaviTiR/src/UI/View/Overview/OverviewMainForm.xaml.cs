@@ -1,6 +1,5 @@
 using PelriBex.NaviTiR;
 using PelriBex.NaviTiR.Overview;
-using PelriBex.NaviTiR.Overview.Controller;
 using PelriBex.NaviTiR.ViewModel.Overview;
 using PelriBex.NaviTiR.ViewModel.Overview.Notice;
 using PelriBex.Navitir.BaseUIV2.Controls;

@@ -1,11 +1,7 @@
-using PelriBex.Navitir.CommonResource.Util;
-using PelriBex.Navitir.Controller.Common;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.VO.IR;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
-using PelriBex.XCloud.IR.Toolkit.Components.Zoom;
-using NORVAVAN.PdmIR.Application.Common;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System;
@@ -14,32 +10,16 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using PelriBex.XCloud.Infrastructure.Utils;
-using PelriBex.Navitir.CommonResource.Util.Convert;
 using System.Windows.Controls;
-using PelriBex.Navitir.Controller.PdmConfig;
-using PelriBex.Navitir.Controller.Message;
-using PelriBex.XCloud.BaseUI.Approach.WPF;
-using PelriBex.Navitir.CommonResource.Convert;
-using PelriBex.Navitir.CommonResource;
 
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using Microsoft.Win32;
-using PelriBex.Navitir.Controller.Message.MessageDB;
-using PelriBex.Navitir.Controller.Tool;
-using PelriBex.Navitir.Controller.DataProcessing;
-using PelriBex.Navitir.Controller.Ledger.MnuCommand;
-using PelriBex.Navitir.Controller.Export;
-using PelriBex.NaviTiR.Controller.Service;
-using PelriBex.Navitir.Ledger.Service;
 using PelriBex.Navitir.Types;
-using PelriBex.Navitir.Controller.Collector;
 using PelriBex.LanguageUtils;
 using System.Resources;
 using PelriBex.Navitir.Controller.VO;
 using PelriBex.Navitir.TypeConverter;
 using IR = NORVAVAN.PdmIR.Domain.Ledger.Entity.IR;
-using PelriBex.XCloud.Domain.Infrastructure.EventBus;
-using PelriBex.XCloud.Application.Service.Ledger.Notice.Event;
 
 namespace PelriBex.NaviTiR.Controller.Ledger
 {

@@ -1,33 +1,18 @@
-using PelriBex.Navitir.Controller.Common;
 using PelriBex.Navitir.Controller.Ledger;
-using PelriBex.Navitir.Controller.Message;
-using PelriBex.Navitir.Controller.PdmConfig;
-using PelriBex.XCloud.Domain.Infrastructure.EventBus;
-using PelriBex.XCloud.Application.Service.Ledger.Notice.Event;
 using PelriBex.XCloud.Infrastructure.Utils;
-using NORVAVAN.PdmIR.Application.Common;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System;
 using System.Collections.Generic;
-using PelriBex.Navitir.CommonResource.Util.Convert;
 using System.Windows.Controls;
 using System.Windows;
-using PelriBex.Navitir.CommonResource.Convert;
-using PelriBex.Navitir.CommonResource.Util;
 using PelriBex.Navitir.Controller.VO.IR;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using Microsoft.Win32;
-using PelriBex.Navitir.Controller.Message.MessageDB;
-using PelriBex.NaviTiR.Controller.Service;
 using System.Runtime.InteropServices;
 using PelriBex.LanguageUtils;
 using System.Resources;
 using PelriBex.Navitir.Controller.VO;
-using PelriBex.Navitir.CommonResource;
-using PelriBex.XCloud.IR.Toolkit.Components.Zoom;
-using PelriBex.Navitir.Controller.Ledger.MnuCommand;
-using PelriBex.Navitir.Controller.Export;
 
 namespace PelriBex.NaviTiR.Controller.Ledger
 {

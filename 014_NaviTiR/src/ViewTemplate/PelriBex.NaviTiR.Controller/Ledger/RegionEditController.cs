@@ -1,5 +1,4 @@
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
-using PelriBex.Navitir.CommonResource.Convert;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;

@@ -3,7 +3,6 @@ using PelriBex.Navitir.Controller.VO.Helper;
 using PelriBex.Navitir.Controller.ViewModel;
 using PelriBex.NaviTiR.ViewModel.Setting.Notice;
 using PelriBex.NaviTiR.Base;
-using PelriBex.NaviTiR.ViewNotice.Common;
 using NORVAVAN.PdmIR.Application.OTA;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;

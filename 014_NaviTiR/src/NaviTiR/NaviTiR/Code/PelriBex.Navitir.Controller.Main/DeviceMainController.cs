@@ -7,7 +7,6 @@ using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Application;
-using NORVAVAN.PdmIR.Application.Base.Enum;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;

@@ -12,7 +12,6 @@ using PelriBex.EventBus;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.Types.BE;
 using NORVAVAN.PdmIR.Application.Device;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;

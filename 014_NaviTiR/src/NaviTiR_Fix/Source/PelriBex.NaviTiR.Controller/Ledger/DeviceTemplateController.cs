@@ -1,4 +1,3 @@
-using PelriBex.Navitir.Controller.Service.Main;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;

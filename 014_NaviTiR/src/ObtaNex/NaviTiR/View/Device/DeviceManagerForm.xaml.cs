@@ -16,7 +16,6 @@ using System.Windows.Controls;
 using NaviTiR.View.Device;
 using Navitir.ViewModel.Device;
 using PelriBex.Dependency;
-using NORVAVAN.PdmIR.Application.Device.Command;
 
 namespace PelriBex.NaviTiR.View.Device {
     /// <summary>

@@ -1,11 +1,7 @@
-using _164B.NaviTiR.ViewModel;
 using PelriBex.Navitir.Controller.ViewModel.Device;
 using PelriBex.NaviTiR.Base;
-using PelriBex.NaviTiR.Controller.Device.Datum;
 using PelriBex.NaviTiR.Device.Model;
-using PelriBex.NaviTiR.View.Common.Wait;
 using PelriBex.NaviTiR.ViewModel.Device.Notice;
-using PelriBex.NaviTiR.ViewModel.RawData;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;
 using System;
 

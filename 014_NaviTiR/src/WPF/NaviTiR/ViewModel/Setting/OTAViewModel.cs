@@ -1,4 +1,3 @@
-using _164B.NaviTiR.ViewModel;
 using PelriBex.Navitir.BaseUIV2;
 using PelriBex.NaviTiR.Controller.OTA;
 using PelriBex.Navitir.Controller.VO.Helper;
@@ -8,7 +7,6 @@ using PelriBex.Navitir.IR;
 using PelriBex.NaviTiR.ViewModel.Setting.Notice;
 using PelriBex.NaviTiR.Base;
 using NORVAVAN.PdmIR.Application.Settings;
-using NORVAVAN.PdmIR.Application.Settings.Fileds;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;
 using System;
 using System.Diagnostics;

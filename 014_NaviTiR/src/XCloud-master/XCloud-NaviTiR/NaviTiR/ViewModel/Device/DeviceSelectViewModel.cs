@@ -4,8 +4,6 @@ using PelriBex.Navitir.Controller.ViewModel.Device;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Ledger;
-using PelriBex.Navitir.Device.resource;
-using PelriBex.NaviTiR.DevicePdm;
 using PelriBex.NaviTiR.ViewModel.Device.Notice;
 using NaviTiR.ViewModel.Device.Model;
 using NaviTiR.ViewModel.Ledger.Model;
