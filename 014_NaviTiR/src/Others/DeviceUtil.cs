@@ -17,10 +17,10 @@ namespace PelriBex.NaviTiR.Utils
         {
             switch (deviceType)
             {
-                case DeviceType.BOEING:
+                case DeviceType.Falcon:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/DeviceFalcon.png"));
 
-                case DeviceType.BOMBARDIER:
+                case DeviceType.Moth:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/DeviceMoth.png"));
 
                 default:
@@ -51,13 +51,13 @@ namespace PelriBex.NaviTiR.Utils
         {
             switch (connectType)
             {
-                case ConnectType.USB:
+                case ConnectType.MTP_USB:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/IconUsb.png"));
-                case ConnectType.SDIO:
+                case ConnectType.SDCard:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/IconSDCard.png"));
-                case ConnectType.TCPIP:
+                case ConnectType.WiFi:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/IconWiFi@32.png"));
-                case ConnectType.USB_TCPIP:
+                case ConnectType.WiFi_USB:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/IconWiFiUsb@42.png"));
                 default:
                     return new BitmapImage(new Uri(@"pack://application:,,,/Image/IconNavitir.png"));

@@ -406,9 +406,9 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 return new DelegateCommand((obj) =>
                 {
                     IRModelList = new List<IRViewModeItemVO>();
-                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResIR"), Mode = IRMode._IR });
-                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResMIX"), Mode = IRMode._MIX });
-                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResDC"), Mode = IRMode._DC });
+                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResIR"), Mode = IRMode.IR });
+                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResMIX"), Mode = IRMode.Mix });
+                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResDC"), Mode = IRMode.DC });
 
                     this.controller.LoadData();
                 });

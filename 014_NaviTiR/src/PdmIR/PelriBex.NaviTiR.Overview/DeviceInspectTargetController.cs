@@ -80,7 +80,7 @@ namespace PelriBex.NaviTiR.Overview
         {
             if (this.pointDTO.Template == null)
             {
-                view.TemplateStatus = TemplateStatus.None;
+                view.TemplateStatus = TemplateStatus.NoTemplate;
             }
             else
             {

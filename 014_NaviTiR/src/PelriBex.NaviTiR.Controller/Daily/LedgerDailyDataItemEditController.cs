@@ -120,7 +120,7 @@ namespace PelriBex.NaviTiR.Controller.Daily {
 
             view.TaskDataItem = taskDataItemVO;
             if (inspectionPointDTO.Template == null) {
-                view.TemplateState = TemplateStatus.None;
+                view.TemplateState = TemplateStatus.NoTemplate;
             }
             else {
                 view.TemplateState = inspectionPointDTO.Template.State;
@@ -148,7 +148,7 @@ namespace PelriBex.NaviTiR.Controller.Daily {
 
                         AppServiceResult result = saveLedgerDailyService.UpdateItemData(ledgerDTO, inspectDataDTO);
                         if (result.IsSuccess) {
-                            EventBus.Current.Publish(new DailyEvent(DailyEventType.DailyInspectDataChanged));
+                            EventBus.Current.Publish(new DailyEvent(DailyEventType.Update));
 
                             view.OnSaveSuccessed();
                         }
@@ -176,7 +176,7 @@ namespace PelriBex.NaviTiR.Controller.Daily {
             //保存判断   获取保存时的判断方式
             if (CheckIsNeedSave(taskDataItemVO)) {
                 EnumAsk result = view.AskOKCancel(LanguageUtil.GetLanguageStr("ResAskSaveData"));
-                if (result == EnumAsk.OK) {
+                if (result == EnumAsk.Yes) {
                     if (string.IsNullOrEmpty(view.VerifyDataItem())) {
                         Save();
                     }

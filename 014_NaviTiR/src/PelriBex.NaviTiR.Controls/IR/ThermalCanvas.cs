@@ -35,7 +35,7 @@ namespace PelriBex.NaviTiR.Controls.IR
             {
                 foreach (Marker marker in markers)
                 {
-                    if (marker.Type == MarkerType.RECTANGLE)
+                    if (marker.Type == MarkerType.Rectangle)
                     {
                         if (selectMarker?.Name == marker.Name)
                         {

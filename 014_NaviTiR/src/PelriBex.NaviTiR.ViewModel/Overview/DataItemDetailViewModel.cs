@@ -296,8 +296,8 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
 
                     IRModelList = new List<IRViewModeItemVO>();
                     IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResIR"), Mode = Navitir.Controller.VO.IR.IRMode.IR });
-                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResMIX"), Mode = Navitir.Controller.VO.IR.IRMode.Mixing });
-                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResDC"), Mode = Navitir.Controller.VO.IR.IRMode.HotCold});
+                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResMIX"), Mode = Navitir.Controller.VO.IR.IRMode.Mix });
+                    IRModelList.Add(new IRViewModeItemVO() { Name = LanguageUtil.GetLanguageStr("ResDC"), Mode = Navitir.Controller.VO.IR.IRMode.DC});
 
 
                     DefectList = new List<string>();
@@ -331,7 +331,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                         DeviceDailyRecordDetailController deviceDailyRecordDetailController = controller as DeviceDailyRecordDetailController;
                         if (deviceDailyRecordDetailController != null)
                         {
-                            if (templateStatus == TemplateStatus.Untemplated)
+                            if (templateStatus == TemplateStatus.NoTemplate)
                             {
                                 view.ShowInformation(LanguageUtil.GetLanguageStr("ResDeviceNoTemplate") );
                                 return;
@@ -498,7 +498,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                 newVO.UserDefectType = target.UserDefectType;
                 newVO.UserDefectText = target.UserDefectText;
 
-                DefectType finalDefectType = target.UserDefectType == DefectType.Null ? target.SystemDefectType : target.UserDefectType;
+                DefectType finalDefectType = target.UserDefectType == DefectType.Unknown ? target.SystemDefectType : target.UserDefectType;
                 newVO.DefectResult = Navitir.TypeConverter.DefectTypeConvert.GetDefectDescribe(finalDefectType);
                 newVO.DefectResultColor = ColorConverter.GetDefectColor(finalDefectType);
 

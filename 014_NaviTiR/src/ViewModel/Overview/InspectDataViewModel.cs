@@ -1245,7 +1245,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                     CountIndex = this.shotTimeList[taskItem.ShotDate]
                 };
                 DefectType dt = taskItem.UserDefectType;
-                if (dt == DefectType.None)
+                if (dt == DefectType.Unknown)
                 {
                     dt = taskItem.SystemDefectType;
                 }
@@ -1317,15 +1317,15 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
         {
             SystemTemperatureUnit tempUnit = systemSettings.GetSystemTemperatureUnit();
             string resTemperature = LanguageUtil.GetLanguageStr("ResTemperature"); ;
-            if (tempUnit == SystemTemperatureUnit.Celsius)
+            if (tempUnit == SystemTemperatureUnit.C)
             {
                 resTemperature += "℃";
             }
-            else if (tempUnit == SystemTemperatureUnit.Fahrenheit)
+            else if (tempUnit == SystemTemperatureUnit.F)
             {
                 resTemperature += "F";
             }
-            else if (tempUnit == SystemTemperatureUnit.Kelvin)
+            else if (tempUnit == SystemTemperatureUnit.K)
             {
                 resTemperature += "K";
             }

@@ -201,16 +201,16 @@ namespace PelriBex.NaviTiR.Controls
         /// </summary>
         private void SetDeviceStatus(DeviceManagerVO deviceInfo, UCDevice deviceControl)
         {
-            if (deviceInfo.DeviceStatus == DeviceStatus.Loading)
+            if (deviceInfo.DeviceStatus == DeviceStatus.Connecting)
             {
                 deviceControl.Start();
 
             }
-            else if (deviceInfo.DeviceStatus == DeviceStatus.Valid)
+            else if (deviceInfo.DeviceStatus == DeviceStatus.Connected)
             {
                 deviceControl.HideImage();
             }
-            else if (deviceInfo.DeviceStatus == DeviceStatus.Invalid || deviceInfo.DeviceStatus == DeviceStatus.Exception)
+            else if (deviceInfo.DeviceStatus == DeviceStatus.VersionNoMatching || deviceInfo.DeviceStatus == DeviceStatus.ConnectError)
             {
                 deviceControl.SetImage();
                 deviceControl.Stop();

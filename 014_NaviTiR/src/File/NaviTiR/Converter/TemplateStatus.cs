@@ -22,7 +22,7 @@ namespace PelriBex.NaviTiR.Converter
 
             var status = (TemplateStatus) value;
 
-            if (status == TemplateStatus.NotCreateModule)
+            if (status == TemplateStatus.NoTemplate)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor5").Color;
             }
@@ -49,7 +49,7 @@ namespace PelriBex.NaviTiR.Converter
 
             var status = (TemplateStatus) value;
 
-            if (status == TemplateStatus.NotCreateModule)
+            if (status == TemplateStatus.NoTemplate)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor5");
             }
@@ -80,11 +80,11 @@ namespace PelriBex.NaviTiR.Converter
             {
                 var status = (TemplateStatus) value;
 
-                if (status == TemplateStatus.ExactModuel)
+                if (status == TemplateStatus.Template)
                 {
                     displayContent = LanguageUtil.GetLanguageStr("ResAccurateModule");
                 }
-                else if (status == TemplateStatus.BatchModuels)
+                else if (status == TemplateStatus.BatchTemplate)
                 {
                     displayContent = LanguageUtil.GetLanguageStr("ResBatchCreateMoodules");
                 }

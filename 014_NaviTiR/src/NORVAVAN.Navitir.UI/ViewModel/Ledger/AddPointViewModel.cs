@@ -220,7 +220,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     if (this.upDownSelected)
                     {
                         this.UpDownColor = new SolidColorBrush(Color.FromRgb(107, 107, 107));
-                        this.pointTemplateType = EnumPortTemplateType.TwoWay2Six;
+                        this.pointTemplateType = EnumPortTemplateType.UpDown;
                     }
                     else
                     {
@@ -250,7 +250,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     if (this.leftRightSelected)
                     {
                         this.LeftRightColor = new SolidColorBrush(Color.FromRgb(107, 107, 107));
-                        this.pointTemplateType = EnumPortTemplateType.ThreeWay2Three2One;
+                        this.pointTemplateType = EnumPortTemplateType.LeftRight;
                     }
                     else
                     {
@@ -310,7 +310,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     if (this.hSixSelected)
                     {
                         this.HSixColor = new SolidColorBrush(Color.FromRgb(107, 107, 107));
-                        this.pointTemplateType = EnumPortTemplateType.Six;
+                        this.pointTemplateType = EnumPortTemplateType.SixH;
                     }
                     else
                     {
@@ -340,7 +340,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     if (this.vSixSelected)
                     {
                         this.VSixColor = new SolidColorBrush(Color.FromRgb(107, 107, 107));
-                        this.pointTemplateType = EnumPortTemplateType.VSix;
+                        this.pointTemplateType = EnumPortTemplateType.SixV;
                     }
                     else
                     {

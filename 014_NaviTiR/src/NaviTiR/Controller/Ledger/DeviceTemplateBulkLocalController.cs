@@ -143,7 +143,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 request.InspectionTargetList = this.ConvertTargetDTO(this.view.TargetList);
                 request.IRSize = this.adapterController.GetIRSize();
                 request.IRFilePath = this.saveFilePath;
-                request.TemplateState = TemplateState.Batch;
+                request.TemplateState = TemplateState.BatchTemplate;
 
                 if (string.IsNullOrWhiteSpace(request.DCFilePath))
                 {
@@ -182,7 +182,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 
         protected override TemplateState GetTemplateState()
         {
-            return TemplateState.Batch;
+            return TemplateState.BatchTemplate;
         }
 
         private bool CheckPointHasTemplate()

@@ -54,7 +54,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
                 else
                 {
-                    deviceVO.TemplateStatus = TemplateStatus.Null;
+                    deviceVO.TemplateStatus = TemplateStatus.NoTemplate;
                 }
                 deviceVO.PointID = point.ID;
                 deviceVO.Number = number;

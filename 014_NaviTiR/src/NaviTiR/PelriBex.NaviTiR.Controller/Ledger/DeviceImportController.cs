@@ -44,7 +44,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 if (System.IO.File.Exists(fileName))
                 {
                     AppServiceResult<LedgerDTO> convertResult = null;
-                    request = new ConvertLedgerFileRequest(LedgerFileType.Excel, fileName);
+                    request = new ConvertLedgerFileRequest(LedgerFileType.EXCEL, fileName);
                     view.OnImportStart(() =>
                     {
                         convertResult = convertLedgerFileService.Convert(request);

@@ -104,7 +104,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 
             DeviceBaseController deviceController;
 
-            if (view.SelectedTreeNodeTag.Type == TreeNodeType.Region)
+            if (view.SelectedTreeNodeTag.Type == TreeNodeType.Bay)
             {
                 LocationDTO LocationDTO = ledgerDTO.LocationList.Find(
                 delegate (LocationDTO a)
@@ -264,7 +264,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             if (view.ShowEditRegionForm(ctr))
             {
                 LoadData();
-                LedgerTreeItemVO item = view.LedgerTreeData.FindLedgerTreeItem(location.Name, LedgerTreeItemType.Region);
+                LedgerTreeItemVO item = view.LedgerTreeData.FindLedgerTreeItem(location.Name, LedgerTreeItemType.Bay);
                 view.SetSelectedTreeItem(item);
 
                 isChanged = true;
@@ -278,7 +278,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
         {
 
             string selectText = view.SelectedTreeNodeTag.TreeNode;
-            if (view.SelectedTreeNodeTag.Type == TreeNodeType.Region)
+            if (view.SelectedTreeNodeTag.Type == TreeNodeType.Bay)
             {
 
                 List<LocationDTO> locations = ledgerDTO.LocationList;
@@ -308,7 +308,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
 
                 view.LedgerTreeData = LedgerHelper.ToLedgerTreeVO(ledgerDTO);
-                LedgerTreeItemVO item = view.LedgerTreeData.FindLedgerTreeItem(selectText, LedgerTreeItemType.Region);
+                LedgerTreeItemVO item = view.LedgerTreeData.FindLedgerTreeItem(selectText, LedgerTreeItemType.Bay);
                 view.SetSelectedTreeItem(item);
             }
             else

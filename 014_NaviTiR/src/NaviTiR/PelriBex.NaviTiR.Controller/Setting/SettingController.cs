@@ -66,7 +66,7 @@ namespace PelriBex.NaviTiR.Controller.Setting
 
         public string GetLangStr(int index)
         {
-            if (systemSettings.GetSystemLanguageType() == SystemLanguageType.ChineseSimplified)
+            if (systemSettings.GetSystemLanguageType() == SystemLanguageType.Chinese)
             {
                 return "zh-CN";
             }

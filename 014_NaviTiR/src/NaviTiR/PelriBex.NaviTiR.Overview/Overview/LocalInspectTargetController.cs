@@ -46,7 +46,7 @@ namespace PelriBex.NaviTiR.Overview
 
             if (pointDTO.Template == null)
             {
-                view.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.NotConfigured;
+                view.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.NoTemplate;
             }
             else
             {
@@ -110,7 +110,7 @@ namespace PelriBex.NaviTiR.Overview
                 inspectDataModel.SystemDefect = DefectTypeConvert.GetDefectDescribe(model.SystemDefectResult);
                 inspectDataModel.SystemDefectColor = ColorConverter.GetDefectColor(model.SystemDefectResult);
 
-                if (model.UserDefectResult == Navitir.Types.DefectType.None)
+                if (model.UserDefectResult == Navitir.Types.DefectType.Unknown)
                 {
                     inspectDataModel.UserDefect = LanguageUtil.GetLanguageStr("ResUnknow");
                     inspectDataModel.UserDefectColor = ResourceUtil.GetResource<System.Windows.Media.SolidColorBrush>("Generic.xaml", "ThemeColor5");

@@ -50,7 +50,7 @@ namespace PelriBex.NaviTiR.View.Ledger
             menuItemMoveUp.Visibility = Visibility.Visible;
             menuItemMoveDown.Visibility = Visibility.Visible;
             sptMove.Visibility = Visibility.Visible;
-            if ((treeViewItem.Header as PelriBex.NaviTiR.ViewModel.Overview.Model.TreeNodeModel).Type == PelriBex.Navitir.Controller.Enums.TreeNodeType.Kilomertage)
+            if ((treeViewItem.Header as PelriBex.NaviTiR.ViewModel.Overview.Model.TreeNodeModel).Type == PelriBex.NaviTiR.ViewModel.Overview.Model.NoteType.Ledger)
             {
                 menuItemMoveUp.Visibility = Visibility.Collapsed;
                 menuItemMoveDown.Visibility = Visibility.Collapsed;

@@ -38,7 +38,7 @@ namespace PelriBex.NaviTiR.View.Overview
             {
                 return EnumAsk.No;
             }
-            return EnumAsk.Cancle;
+            return EnumAsk.Cancel;
         }
 
         public bool ShowEditTemplateForm(PointTemplateController controller)

@@ -928,7 +928,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         {
             LedgerTreeVO ledgerTree = legerTreeList.First();
             LedgerTreeItemType itemType = LedgerTreeItemType.Bay;
-            TreeNodeType treeNodeType = TreeNodeType.Ledger;
+            TreeNodeType treeNodeType = TreeNodeType.Site;
             if (treeNodeModel.Type == NoteType.Bay)
             {
                 treeNodeType = TreeNodeType.Bay;

@@ -46,7 +46,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 
         private void LedgerEventHandler(LedgerEvent ledgerEvent)
         {
-            if (ledgerEvent.EventType == LedgerEventType.EditLedger)
+            if (ledgerEvent.EventType == LedgerEventType.Update)
             {
                 Task loadLegeder = new Task(LoadData);
                 loadLegeder.Start();
@@ -98,7 +98,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             {
                 ID = Guid.NewGuid().ToString("N")
             };
-            if (vm.SelectedTreeNodeTag.Type == TreeNodeType.区域)
+            if (vm.SelectedTreeNodeTag.Type == TreeNodeType.Bay)
             {
                 LocationDTO locationDTO = ledgerDTO.LocationList.Find(a => string.Equals(vm.SelectedTreeNodeTag.TreeNode, a.Name));
                 device.LocationID = locationDTO.ID;
@@ -118,7 +118,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                     return;
                 }
                 LoadData();
-                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(device.Name, LedgerTreeItemType.设备);
+                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(device.Name, LedgerTreeItemType.Device);
                 vm.SetSelectedTreeItem(itemVO);
             }
         }
@@ -137,7 +137,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                     return;
                 }
                 LoadData();
-                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(deviceDTO.Name, LedgerTreeItemType.设备);
+                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(deviceDTO.Name, LedgerTreeItemType.Device);
                 vm.SetSelectedTreeItem(itemVO);
             }
         }
@@ -206,7 +206,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             {
                 saveLocalLedgerService.Save(ledgerDTO);
                 LoadData();
-                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(locationDTO.Name, LedgerTreeItemType.区域);
+                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(locationDTO.Name, LedgerTreeItemType.Bay);
                 vm.SetSelectedTreeItem(itemVO);
             }
         }
@@ -373,7 +373,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
         public void MoveNode(MoveType moveType)
         {
             string selectText = vm.SelectedTreeNodeTag.TreeNode;
-            if (vm.SelectedTreeNodeTag.Type == TreeNodeType.区域)
+            if (vm.SelectedTreeNodeTag.Type == TreeNodeType.Bay)
             {
                 //区域
                 var list = ledgerDTO.LocationList;
@@ -404,7 +404,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
 
                 RefreshTreeView();
-                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(selectText, LedgerTreeItemType.区域);
+                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(selectText, LedgerTreeItemType.Bay);
                 vm.SetSelectedTreeItem(itemVO);
             }
             else
@@ -438,7 +438,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
 
                 RefreshTreeView();
-                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(selectText, LedgerTreeItemType.设备);
+                LedgerTreeItemVO itemVO = ledgerTreeVO.FindLedgerTreeItem(selectText, LedgerTreeItemType.Device);
                 vm.SetSelectedTreeItem(itemVO);
             }
 
@@ -483,18 +483,18 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
                 else
                 {
-                    ledgerDeviceVo.TemplateStatus = TemplateStatus.UnKown;
+                    ledgerDeviceVo.TemplateStatus = TemplateStatus.NoTemplate;
                 }
 
                 ledgerDeviceVo.PointID = testPointVO.TestPointID;
                 ledgerDeviceVo.Number = number;
                 if (testPointVO.IsTemplateValid)
                 {
-                    if (testPointVO.TemplateState == TemplateState.Single)
+                    if (testPointVO.TemplateState == TemplateState.Template)
                     {
                         ledgerDeviceVo.HasTemplate = LanguageUtil.GetLanguageStr("ResAccurateModule");
                     }
-                    else if (testPointVO.TemplateState == TemplateState.Bulk)
+                    else if (testPointVO.TemplateState == TemplateState.BatchTemplate)
                     {
                         ledgerDeviceVo.HasTemplate = LanguageUtil.GetLanguageStr("ResBatchCreateMoodules");
                     }

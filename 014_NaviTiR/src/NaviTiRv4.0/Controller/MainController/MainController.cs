@@ -57,8 +57,8 @@ namespace PelriBex.NaviTiR.Controller.Main
         /// <param name="taskEvent"></param>
         private void TaskEventHandler(TaskEvent taskEvent)
         {
-            if (taskEvent.EventType == TaskEventType.FINISH
-                || taskEvent.EventType == TaskEventType.DELETE)
+            if (taskEvent.EventType == TaskEventType.Import
+                || taskEvent.EventType == TaskEventType.Delete)
             {
                 Task task = new Task(LoadInspectPointData);
                 task.Start();
@@ -69,8 +69,8 @@ namespace PelriBex.NaviTiR.Controller.Main
         private void DailyEventHandler(DailyEvent dailyEvent)
         {
 
-            if (dailyEvent.EventType == DailyEventType.DAILY_DELETE
-                || dailyEvent.EventType == DailyEventType.DAILY_FINISH)
+            if (dailyEvent.EventType == DailyEventType.Delete
+                || dailyEvent.EventType == DailyEventType.Update)
             {
                 Task task = new Task(LoadInspectPointData);
                 task.Start();
@@ -80,10 +80,10 @@ namespace PelriBex.NaviTiR.Controller.Main
         /// <param name="ledgerEvent"></param>
         private void LedgerEventHandler(LedgerEvent ledgerEvent)
         {
-            if (ledgerEvent.EventType == LedgerEventType.LOAD
-                || ledgerEvent.EventType == LedgerEventType.UPDATE
-                || ledgerEvent.EventType == LedgerEventType.DELETE
-                || ledgerEvent.EventType == LedgerEventType.CREATE)
+            if (ledgerEvent.EventType == LedgerEventType.Load
+                || ledgerEvent.EventType == LedgerEventType.Update
+                || ledgerEvent.EventType == LedgerEventType.Delete
+                || ledgerEvent.EventType == LedgerEventType.Import)
             {
                 Task task = new Task(LoadData);
 
@@ -172,7 +172,7 @@ namespace PelriBex.NaviTiR.Controller.Main
 
                                 if (pointDTO.Template == null)
                                 {
-                                    vo.TemplateStatus = TemplateStatus.NOTEMPLATE;
+                                    vo.TemplateStatus = TemplateStatus.NoTemplate;
                                 }
                                 else
                                 {

@@ -85,7 +85,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNWSE;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitTopLeft;
                     return true;
                 }
@@ -93,7 +93,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNS;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitTop;
                     return true;
 
@@ -102,7 +102,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNESW;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitTopRight;
                     return true;
                 }
@@ -110,7 +110,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeWE;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitRight;
                     return true;
                 }
@@ -118,7 +118,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNWSE;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitBottomRight;
                     return true;
                 }
@@ -126,7 +126,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNS;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitBottom;
                     return true;
                 }
@@ -134,7 +134,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeNESW;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitBottomLeft;
                     return true;
 
@@ -143,7 +143,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeWE;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitLeft;
                     return true;
                 }
@@ -151,7 +151,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
                 {
                     Cursor = System.Windows.Input.Cursors.SizeAll;
                     name = marker.Name;
-                    markerType = MarkerType.RECTANGLE;
+                    markerType = MarkerType.Rectangle;
                     hitType = TrackerHitType.hitMiddle;
                     return true;
                 }
@@ -180,7 +180,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
             if (tracker.PrevPos.X != point.X || tracker.PrevPos.Y != point.Y)
             {
                 System.Drawing.Rectangle rectangle = new System.Drawing.Rectangle(0, 0, thermalSize.Width - 1, thermalSize.Height - 1);
-                if (tracker.MarkerType == MarkerType.SPOT)
+                if (tracker.MarkerType == MarkerType.Spot)
                 {
                     var marker = markers.Find(delegate (Marker p)
                     {
@@ -198,7 +198,7 @@ namespace PelriBex.NaviTiR.Controls.IR.Model
 
 
                 }
-                else if (tracker.MarkerType == MarkerType.RECTANGLE)
+                else if (tracker.MarkerType == MarkerType.Rectangle)
                 {
                     var markerRect = markers.Find(delegate (Marker p)
                     {

@@ -8,19 +8,19 @@ namespace PelriBex.NaviTiR.Converter
     {
         public static SolidColorBrush GetDefectColor(DefectType defectType)
         {
-            if (defectType == DefectType.Minor)
+            if (defectType == DefectType.Attention)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor18");
             }
-            else if (defectType == DefectType.Significant)
+            else if (defectType == DefectType.Critical)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor16");
             }
-            else if (defectType == DefectType.Serious)
+            else if (defectType == DefectType.Emergency)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor15");
             }
-            else if (defectType == DefectType.Medium)
+            else if (defectType == DefectType.General)
             {
                 return ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor17");
             }

@@ -70,7 +70,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 				var tempView = view as IDeviceTemplateLocalViewModel;
 				if(tempView != null)
 				{
-					tempView.IsBatch = pointTemplate.State == TemplateState.Typical ? false : true;
+					tempView.IsBatch = pointTemplate.State == TemplateState.Template ? false : true;
 				}
 			}
 			if(readOnlyView)
@@ -78,7 +78,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 				view.TitleContent = LanguageUtil.GetLanguageStr("ResCheckModule");
 				return;
 			}
-			if(pointTemplate != null && pointTemplate.State == TemplateState.Typical)
+			if(pointTemplate != null && pointTemplate.State == TemplateState.Template)
 			{
 				view.TitleContent = LanguageUtil.GetLanguageStr("ResAccurateModule");
 				return;
@@ -260,7 +260,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 			if(openFileDialog.ShowDialog() == true)
 			{
 				var origState = this.pointTemplate.State;
-				this.pointTemplate.State = TemplateState.Typical;
+				this.pointTemplate.State = TemplateState.Template;
 				if(SetFile(openFileDialog.FileName))
 				{
 					var tempView = view as IDeviceTemplateLocalViewModel;

@@ -707,7 +707,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
         private void SetTreeNodeTag(TreeNodeModel treeNodeModel)
         {
-            var ledgerTreeType = LedgerTreeItemType.Site;
+            var ledgerTreeType = LedgerTreeItemType.Bay;
             var treeNodeType = TreeNodeType.Site;
 
             if (treeNodeModel.Type == NoteType.Bay)
@@ -753,7 +753,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     DeviceName = point.DeviceName,
                     PointName = point.Part,
                     PointID = point.TestPointID,
-                    Status = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Navitir.Types.ImportType.Repeat : Navitir.Types.ImportType.Repeat,
+                    Status = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Navitir.Types.ImportType.Update : Navitir.Types.ImportType.Update,
                     AddVisibility = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Visibility.Collapsed : Visibility.Visible,
                     UpdateVisibility = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Visibility.Visible : Visibility.Collapsed
                 });

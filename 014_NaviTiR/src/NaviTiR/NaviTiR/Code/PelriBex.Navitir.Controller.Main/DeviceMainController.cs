@@ -110,7 +110,7 @@ namespace PelriBex.NaviTiR.Controller.Main
                                         };
                                         if (pointDTO.Template == null)
                                         {
-                                            deviceModel.TemplateStatus = TemplateStatus.Untemplated;
+                                            deviceModel.TemplateStatus = TemplateStatus.NoTemplate;
                                         }
                                         else
                                         {

@@ -149,7 +149,7 @@ namespace PelriBex.NaviTiR.Controller.Device
                             }
                             else
                             {
-                                model.TemplateStatus = TemplateStatus.Unused;
+                                model.TemplateStatus = TemplateStatus.NoTemplate;
                             }
                             this.ledgerDeviceVOList.Add(model);
                         }

@@ -65,7 +65,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
                 else
                 {
-                    vo.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.Exist;
+                    vo.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.NoTemplate;
                 }
                 vo.PointID = point.ID;
                 vo.Number = ord;

@@ -225,11 +225,11 @@ namespace PelriBex.NaviTiR.Utils
         {
             if (noteType == NoteType.Bay)
             {
-                return LedgerTreeItemType.BayNode;
+                return LedgerTreeItemType.Bay;
             }
             else
             {
-                return LedgerTreeItemType.DeviceNode;
+                return LedgerTreeItemType.Device;
             }
         }
         /// <summary>
@@ -241,15 +241,15 @@ namespace PelriBex.NaviTiR.Utils
         {
             if (noteType == NoteType.Ledger)
             {
-                return Navitir.Controller.VO.Main.TreeNodeType.LedgerNode;
+                return Navitir.Controller.VO.Main.TreeNodeType.Site;
             }
             else if (noteType == NoteType.Bay)
             {
-                return Navitir.Controller.VO.Main.TreeNodeType.BayNode;
+                return Navitir.Controller.VO.Main.TreeNodeType.Bay;
             }
             else
             {
-                return Navitir.Controller.VO.Main.TreeNodeType.DeviceNode;
+                return Navitir.Controller.VO.Main.TreeNodeType.Device;
             }
         }
 
@@ -370,7 +370,7 @@ namespace PelriBex.NaviTiR.Utils
                     {
                         TreeViewItem itemContainer = node1.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
 
-                        if ((item.Name == selectedItem.Name) && selectedItem.Type == LedgerTreeItemType.BayNode)
+                        if ((item.Name == selectedItem.Name) && selectedItem.Type == LedgerTreeItemType.Bay)
                         {
                             itemContainer.IsSelected = true;
                             itemContainer.UpdateLayout();
@@ -387,7 +387,7 @@ namespace PelriBex.NaviTiR.Utils
                             {
                                 TreeViewItem subContainer = itemContainer.ItemContainerGenerator.ContainerFromItem(subItem) as TreeViewItem;
 
-                                if ((subItem.Name == selectedItem.Name) && selectedItem.Type == LedgerTreeItemType.DeviceNode)
+                                if ((subItem.Name == selectedItem.Name) && selectedItem.Type == LedgerTreeItemType.Device)
                                 {
                                     subContainer.IsSelected = true;
                                     subContainer.UpdateLayout();
