@@ -22,6 +22,7 @@ namespace PelriBex.NaviTiR.View.Device {
             this.EnableAutoResize = true;
             this.DataContext = viewModel;
             this.ucNavigatBar.BtnClickEventHandler += UcNavigatBar_BtnClickEventHandler;
+            this.ucNavigatBar.SelectEventHandler += ShowForm;
             this.Closed += DeviceMain_Closed;
         }
 

@@ -19,6 +19,7 @@ namespace PelriBex.NaviTiR
     public partial class UCDeviceNavigationBar : UserControl
     {
         public event SelectItemDelegate SelectEventHandler;
+        public event EventHandler BtnClickEventHandler;
 
         private GridLength colTitleWidth;
         private GridLength colImageLeftWidth;
@@ -103,6 +104,20 @@ namespace PelriBex.NaviTiR
             });
 
             this.btnExpand.MouseUp += new MouseButtonEventHandler(BtnExpand_MouseUp);
+            this.imageBtn.Click += ImageBtn_Click;
+        }
+
+        private void ImageBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (BtnClickEventHandler != null)
+            {
+                BtnClickEventHandler(sender, e);
+            }
+        }
+
+        public void Relase()
+        {
+            PelriBex.EventBus.EventBusExtension.Unsubscribe<ConnectTypeChangeDeviceEvent>(PelriBex.EventBus.EventBus.Current, ConnectTypeChangeDeviceEventHandler);
         }
 
         private void BtnExpand_MouseUp(object sender, MouseButtonEventArgs e)

@@ -19,7 +19,6 @@ using PelriBex.LanguageUtils;
 using System.Resources;
 using PelriBex.Navitir.Controller.VO;
 using PelriBex.Navitir.TypeConverter;
-using IR = NORVAVAN.PdmIR.Domain.Ledger.Entity.IR;
 
 namespace PelriBex.NaviTiR.Controller.Ledger
 {

@@ -6,7 +6,6 @@ using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.NaviTiR.ViewModel.Device.Notice;
 using NaviTiR.ViewModel.Device.Model;
-using NaviTiR.ViewModel.Ledger.Model;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System;
 using System.Collections.Generic;
