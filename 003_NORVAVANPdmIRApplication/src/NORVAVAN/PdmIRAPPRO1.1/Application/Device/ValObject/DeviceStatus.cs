@@ -14,5 +14,7 @@ namespace NORVAVAN.PdmIR.Application.Device.ValObject
         ConnectError,
         [Description("PC版本不匹配")]
         PCVersionNoMatching,
+        [Description("设备禁用")]
+        Disable,
     }
 }

@@ -16,6 +16,11 @@ namespace NORVAVAN.PdmIR.Application.Settings.ValObject
         /// 英文
         /// </summary>
         [Description("英文")]
-        English
+        English,
+        /// <summary>
+        /// 越南文
+        /// </summary>
+        [Description("越南文")]
+        Vietnamese
     }
 }
