@@ -21,7 +21,7 @@ namespace PelriBex.NaviTiR.Controls
         public Border Border { get; set; }
         public Border Border2 { get; set; }
         public Image Image { get; set; }
-        public ImageButton ImageBtn { get; set; }
+        public OnlyImageButton ImageBtn { get; set; }
         public bool IsSelect { get; set; }
     }
 }
