@@ -93,7 +93,12 @@ namespace NaviTiR.Tests
                 ResourceSet set = resources.GetResourceSet(new CultureInfo(culture), true, false);
                 missing.AddRange(keys.Where(k => string.IsNullOrEmpty(set.GetString(k))).Select(k => culture + ":" + k));
             }
-            // 014's AppLanguageUtil reads its own Languages/Resource.
+            // 014's AppLanguageUtil reads its own Languages/Resource, and so does its XAML through {u:LocalizedLang Key}.
+            foreach (string file in Directory.GetFiles(Path.Combine(root, "014_NaviTiR"), "*.xaml", SearchOption.AllDirectories))
+            {
+                appKeys.UnionWith(Regex.Matches(File.ReadAllText(file), "LocalizedLang\\s+(?:Key=)?(\\w+)").Cast<Match>().Select(m => m.Groups[1].Value));
+            }
+            Assert.True(appKeys.Count > 90);
             foreach (string resx in new[] { "Resource.resx", "Resource.en.resx" })
             {
                 var names = XDocument.Load(Path.Combine(root, "014_NaviTiR", "Languages", resx)).Root.Elements("data").Select(d => (string)d.Attribute("name"));
