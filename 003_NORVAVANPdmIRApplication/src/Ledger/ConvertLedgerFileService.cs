@@ -22,7 +22,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger
         public AppServiceResult<LedgerDTO> Convert(ConvertLedgerFileRequest ledgerFileInfo)
         {
             LedgerFile ledgerFile;
-            if (ledgerFileInfo.FileType == LedgerFileType.ZipLedgerFile)
+            if (ledgerFileInfo.FileType == ValObject.LedgerFileType.ZIP)
             {
                 ledgerFile = LedgerFile.FZipFile(ledgerFileInfo.FilePath);
             }

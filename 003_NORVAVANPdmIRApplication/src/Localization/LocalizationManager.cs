@@ -38,15 +38,15 @@ namespace NORVAVAN.PdmIR.Application.Localization
             SystemTemperatureUnit systemUnit = systemSettings.GetSystemTemperatureUnit();
             if (systemUnit == SystemTemperatureUnit.C)
             {
-                temperatureConverter = new TemperatureConverter(TemperatureUnit.C);
+                temperatureConverter = new TemperatureConverter(TemperatureUnit.Celsiur);
             }
             else if (systemUnit == SystemTemperatureUnit.F)
             {
-                temperatureConverter = new TemperatureConverter(TemperatureUnit.F);
+                temperatureConverter = new TemperatureConverter(TemperatureUnit.Fahrenheit);
             }
             else if (systemUnit == SystemTemperatureUnit.K)
             {
-                temperatureConverter = new TemperatureConverter(TemperatureUnit.K);
+                temperatureConverter = new TemperatureConverter(TemperatureUnit.Kelvin);
             }
         }
 

@@ -10,7 +10,6 @@ using NORVAVAN.PdmIR.Application.Login.DTO;
  
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Event;
-using NORVAVAN.PdmIR.Domain.Task.ValObject;
 using PelriBex.XCloud.Infrastructure.Utils;
 using System.IO;
 using NORVAVAN.PdmIR.Application.User.Assembler;
@@ -55,7 +54,7 @@ namespace NORVAVAN.PdmIR.Application.Login
         {
             LoginEvent lEvent = new LoginEvent();
             lEvent.EventType = loginEvent.EventType; 
-            if (loginEvent.EventType == DomainLoginEventType.DESTROYCLOUD)
+            if (loginEvent.EventType == DomainLoginEventType.CLOUD_TOKEN_INVALID)
             {
                 LogoutCloud(); 
             } 

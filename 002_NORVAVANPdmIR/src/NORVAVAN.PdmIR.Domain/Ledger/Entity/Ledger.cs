@@ -80,6 +80,14 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Entity
 		/// 检测点列表
 		/// </summary>
 		public List<InspectionPoint> InspectionPointList { get; set; }
+		/// <summary>
+		/// 检测点个数（云端台账）
+		/// </summary>
+		public int InspectPointCount { get; set; }
+		/// <summary>
+		/// 已有模板的检测点个数（云端台账）
+		/// </summary>
+		public int TemplateInspectPointCount { get; set; }
 
 		/// <summary>
 		/// 按ID或关联ID获取检测点
@@ -147,6 +155,27 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Entity
 			LocationList = ledger.LocationList;
 			DeviceList = ledger.DeviceList;
 			InspectionPointList = ledger.InspectionPointList;
+		}
+
+		/// <summary>
+		/// 获取检测点的模板
+		/// </summary>
+		public PointTemplate GetPointTemplate(PointID pointID)
+		{
+			return GetInspectionPoint(pointID)?.Template;
+		}
+
+		/// <summary>
+		/// 保存检测点的模板
+		/// </summary>
+		public Result SavePointTemplate(PointID pointID, PointTemplateParams pointTemplateParams)
+		{
+			InspectionPoint point = GetInspectionPoint(pointID);
+			if (point == null || !IoCHelper.GetInstance<ILedgerRepository>().SavePointTemplate(this, point, pointTemplateParams))
+			{
+				return new Result(false) { Message = PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResSaveError") };
+			}
+			return Result.SuccessResult();
 		}
 	}
 }

@@ -71,7 +71,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
 
         public DefectType DefectResult {
             get {
-                if (UserDefectResult != DefectType.NoDefect)
+                if (UserDefectResult != DefectType.Unknown)
                 {
                     return UserDefectResult;
                 }

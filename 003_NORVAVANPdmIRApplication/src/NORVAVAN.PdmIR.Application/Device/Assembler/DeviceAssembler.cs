@@ -54,7 +54,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Assembler
         }
         static DeviceStatus GetDeviceStatus(Domain.Device.ValObject.DeviceStatus deviceStatus)
         {
-            if (deviceStatus == Domain.Device.ValObject.DeviceStatus.Connecting)
+            if (deviceStatus == Domain.Device.ValObject.DeviceStatus.Loading)
             {
                 return DeviceStatus.Connecting;
             }
@@ -66,7 +66,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Assembler
             {
                 return DeviceStatus.VersionNoMatching;
             }
-            else if (deviceStatus == Domain.Device.ValObject.DeviceStatus.ConnectError)
+            else if (deviceStatus == Domain.Device.ValObject.DeviceStatus.LoadError)
             {
                 return DeviceStatus.ConnectError;
             }

@@ -4,6 +4,7 @@ using PelriBex.EventBus;
 using System.Net;
 using System.Collections.Generic;
 using PelriBex.Navitir.Types;
+using NORVAVAN.PdmIR.Domain.Device.Service;
 
 namespace NORVAVAN.PdmIR.Application.Device.Service
 {

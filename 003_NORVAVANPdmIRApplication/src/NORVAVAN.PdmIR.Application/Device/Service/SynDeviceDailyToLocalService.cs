@@ -10,9 +10,9 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <summary>
         /// 同步设备日巡检数据到本地
         /// </summary>
-        public async Task Syn(LedgerID ledgerID, DeviceID deviceID, ISynDeviceDailyListener synDeviceDailyListener)
+        public async System.Threading.Tasks.Task Syn(LedgerID ledgerID, DeviceID deviceID, ISynDeviceDailyListener synDeviceDailyListener)
         {
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 SynDeviceDailyDomainService SynDeviceDailyDomainService = new SynDeviceDailyDomainService();
                 SynDeviceDailyDomainService.SynToLocal(ledgerID, deviceID, synDeviceDailyListener);
@@ -22,9 +22,9 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <summary>
         /// 同步设备点的日巡检数据到本地
         /// </summary>
-        public async Task Syn(LedgerID ledgerID, List<PointID> pointIDList, DeviceID deviceID, ISynDeviceDailyListener synDeviceDailyListener)
+        public async System.Threading.Tasks.Task Syn(LedgerID ledgerID, List<PointID> pointIDList, DeviceID deviceID, ISynDeviceDailyListener synDeviceDailyListener)
         {
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 SynDeviceDailyDomainService SynDeviceDailyDomainService = new SynDeviceDailyDomainService();
                 SynDeviceDailyDomainService.SynToLocal(ledgerID, pointIDList, deviceID, synDeviceDailyListener);

@@ -7,8 +7,6 @@ using System;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System.Collections.Generic;
 using NORVAVAN.PdmIR.Domain.Helper;
-using NORVAVAN.PdmIR.Domain.Exception;
-using NORVAVAN.PdmIR.Domain.Log;
 
 namespace NORVAVAN.PdmIR.Application.Device.Service
 {

@@ -2,7 +2,6 @@ using Microsoft.VisualBasic.FileIO;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Device.Repository;
 using NORVAVAN.PdmIR.Domain.Device.Service;
-using NORVAVAN.PdmIR.Domain.Exception;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
@@ -10,7 +9,6 @@ using PelriBex.Navitir.Types;
 using System;
 using System.IO;
 using NORVAVAN.PdmIR.Domain.Helper;
-using NORVAVAN.PdmIR.Domain.Log;
 
 namespace NORVAVAN.PdmIR.Application.Device.Service
 {

@@ -9,9 +9,9 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <summary>
         /// 同步巡视任务到本地
         /// </summary>
-        public async Task Syn(TaskID taskID, DeviceID deviceID, ISynDeviceTaskListener synDeviceTaskListener)
+        public async System.Threading.Tasks.Task Syn(TaskID taskID, DeviceID deviceID, ISynDeviceTaskListener synDeviceTaskListener)
         {
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 SynDeviceTaskDomainService synDeviceTaskDomainService = new SynDeviceTaskDomainService();
                 synDeviceTaskDomainService.SynToLocal(taskID, deviceID, synDeviceTaskListener);

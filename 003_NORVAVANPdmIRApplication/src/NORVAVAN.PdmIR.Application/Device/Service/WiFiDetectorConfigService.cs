@@ -26,7 +26,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <returns>本地IP段列表</returns>
         public List<IPSegmentDTO> QueryLocalIPSegmentList()
         {
-            return IPSegmentAssembler.ToIPSegmentDTO(manageIPSegmentService.QueryList().FindAll(a => { return a.IPSegmentType == Domain.Device.ValObject.IPSegmentType.Local; }));
+            return IPSegmentAssembler.ToIPSegmentDTO(manageIPSegmentService.QueryList().FindAll(a => { return a.IPSegmentType == Domain.Device.ValObject.IPSegmentType.LOCAL; }));
         }
         /// <summary>
         /// 查询自定义IP段列表
@@ -34,7 +34,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <returns>自定义IP段列表</returns>
         public List<IPSegmentDTO> QueryCustomizeIPSegmentList()
         {
-            return IPSegmentAssembler.ToIPSegmentDTO(manageIPSegmentService.QueryList().FindAll(a => { return a.IPSegmentType == Domain.Device.ValObject.IPSegmentType.Manual; }));
+            return IPSegmentAssembler.ToIPSegmentDTO(manageIPSegmentService.QueryList().FindAll(a => { return a.IPSegmentType == Domain.Device.ValObject.IPSegmentType.CUSTOMIZE; }));
         }
         /// <summary>
         /// 新增IP段

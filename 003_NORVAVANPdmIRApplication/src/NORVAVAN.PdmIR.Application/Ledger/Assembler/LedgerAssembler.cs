@@ -128,7 +128,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.Assembler
 
         public static Domain.Ledger.Entity.Ledger ToLedger(LedgerDTO ledgerDTO)
         {
-            Domain.Ledger.Entity.Ledger ledger = new Domain.Ledger.Entity.Ledger(Domain.Ledger.Entity.DataSourceType.Local)
+            Domain.Ledger.Entity.Ledger ledger = new Domain.Ledger.Entity.Ledger(Domain.Ledger.Entity.DataSourceType.LOCAL)
             {
                 ID = ledgerDTO.ID,
                 Name = ledgerDTO.Name,

@@ -54,7 +54,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.DTO
         {
             if (this.IsCloudTemplate)
             {
-                return TemplateState.Downloaded;
+                return TemplateState.Template;
             }
 
             if (this.IsTemplateValid)
@@ -62,7 +62,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.DTO
                 return this.Template.State;
             }
 
-            return TemplateState.NotCreate;
+            return TemplateState.Default;
         }
 
         public bool IsTemplateValid

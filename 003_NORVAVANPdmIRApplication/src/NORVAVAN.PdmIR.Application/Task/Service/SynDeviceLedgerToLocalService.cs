@@ -10,9 +10,9 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <summary>
         /// 同步设备巡视账本到本地
         /// </summary>
-        public async Task Syn(LedgerID ledgerID, DeviceID deviceID, ISynDeviceLedgerListener synDeviceLedgerListener)
+        public async System.Threading.Tasks.Task Syn(LedgerID ledgerID, DeviceID deviceID, ISynDeviceLedgerListener synDeviceLedgerListener)
         {
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 SynDeviceLedgerDomainService synDeviceLedgerDomainService = new SynDeviceLedgerDomainService();
                 synDeviceLedgerDomainService.SynToLocal(ledgerID, deviceID, synDeviceLedgerListener);
@@ -22,9 +22,9 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         /// <summary>
         /// 同步设备巡视账本到本地
         /// </summary>
-        public async Task Syn(LedgerID ledgerID, List<PointID> pointIDList, DeviceID deviceID, ISynDeviceLedgerListener synDeviceLedgerListener)
+        public async System.Threading.Tasks.Task Syn(LedgerID ledgerID, List<PointID> pointIDList, DeviceID deviceID, ISynDeviceLedgerListener synDeviceLedgerListener)
         {
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 SynDeviceLedgerDomainService synDeviceLedgerDomainService = new SynDeviceLedgerDomainService();
                 synDeviceLedgerDomainService.SynToLocal(ledgerID, pointIDList, deviceID, synDeviceLedgerListener);

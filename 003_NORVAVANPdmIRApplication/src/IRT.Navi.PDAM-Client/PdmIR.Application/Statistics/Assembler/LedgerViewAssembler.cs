@@ -17,7 +17,7 @@ namespace NORVAVAN.PdmIR.Application.Statistics.Assembler
     /// </summary>
     public class LedgerViewAssembler
     {
-        public static LedgerInspectionStatisticsDTO ToLedgerInspectionStatisticsDTO(Ledger ledger, LedgerInspectionData ledgerInspectionData)
+        public static LedgerInspectionStatisticsDTO ToLedgerInspectionStatisticsDTO(Domain.Ledger.Entity.Ledger ledger, LedgerInspectionData ledgerInspectionData)
         {
             LedgerInspectionStatisticsDTO result = new LedgerInspectionStatisticsDTO();
             result.Ledger = LedgerAssembler.ToLedgerDTO(ledger);
@@ -125,7 +125,7 @@ namespace NORVAVAN.PdmIR.Application.Statistics.Assembler
             });
             if (taskItemData.AttachmentList != null)
                 taskItemData.AttachmentList.ForEach(at=>inspectData.AttachmentList.Add(new AttachmentDTO() { ID = at.ID, DCPath = at.DCPath, IRPath = at.IRPath, ShotDate = at.ShotDate}));
-            inspectData.Type = PelriBex.Navitir.Types.DataType.TaskData;
+            inspectData.Type = PelriBex.Navitir.Types.DataType.Task;
             inspectData.Humidity = taskItemData.Humidity;
             inspectData.ID = taskItemData.ID;
             inspectData.PointID = taskItemData.PointID;
@@ -165,7 +165,7 @@ namespace NORVAVAN.PdmIR.Application.Statistics.Assembler
                 tid.ShotDateTime = dailyInspectData.ShotDateTime;
                 inspectData.TargetInspectDataList.Add(tid);
             });
-            inspectData.Type = PelriBex.Navitir.Types.DataType.DailyData;
+            inspectData.Type = PelriBex.Navitir.Types.DataType.Daily;
             inspectData.Humidity = dailyInspectData.Humidity;
             inspectData.ID = dailyInspectData.ID;
             inspectData.PointID = dailyInspectData.PointID;

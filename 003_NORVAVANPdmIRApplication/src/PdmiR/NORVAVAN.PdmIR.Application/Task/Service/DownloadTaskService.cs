@@ -5,7 +5,6 @@ using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Helper;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Service;
-using NORVAVAN.PdmIR.Domain.Task.Service;
 using System;
 using System.Threading.Tasks;
 using System.IO;

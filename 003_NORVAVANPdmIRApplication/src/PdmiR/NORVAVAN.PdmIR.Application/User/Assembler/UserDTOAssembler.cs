@@ -43,7 +43,7 @@ namespace NORVAVAN.PdmIR.Application.User.Assembler
             {
                 Code = localUser.UserCode,
                 Name = localUser.UserName,
-                Type = localUser.SuperUser ? UserType.Admin : UserType.Normal,
+                Type = localUser.SuperUser ? UserType.Admin : UserType.User,
                 Password = localUser.Password
             };
 

@@ -5,7 +5,6 @@ using NORVAVAN.PdmIR.Application.Task.Request;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Helper;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
-using NORVAVAN.PdmIR.Domain.Task.Service;
 
 namespace NORVAVAN.PdmIR.Application.Task.Service
 {

@@ -4,7 +4,6 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Service;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
-using NORVAVAN.PdmIR.Domain.Task.Service;
 
 namespace NORVAVAN.PdmIR.Application.Task.Service
 {

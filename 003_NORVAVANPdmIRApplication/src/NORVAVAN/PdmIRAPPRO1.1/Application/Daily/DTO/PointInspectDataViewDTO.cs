@@ -21,7 +21,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return InspectDataList.FindAll(a => a.DefectResult == DefectType.紧急缺陷).Count;
+                return InspectDataList.FindAll(a => a.DefectResult == DefectType.Emergency).Count;
             }
         }
 
@@ -32,7 +32,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return InspectDataList.FindAll(a => a.DefectResult == DefectType.严重缺陷).Count;
+                return InspectDataList.FindAll(a => a.DefectResult == DefectType.Critical).Count;
             }
         }
 
@@ -43,7 +43,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return InspectDataList.FindAll(a => a.DefectResult == DefectType.一般缺陷).Count;
+                return InspectDataList.FindAll(a => a.DefectResult == DefectType.General).Count;
             }
         }
 
@@ -54,7 +54,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return InspectDataList.FindAll(a => a.DefectResult == DefectType.注意区).Count;
+                return InspectDataList.FindAll(a => a.DefectResult == DefectType.Attention).Count;
             }
         }
 
@@ -65,7 +65,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return InspectDataList.FindAll(a => a.DefectResult == DefectType.正常).Count;
+                return InspectDataList.FindAll(a => a.DefectResult == DefectType.OK).Count;
             }
         }
 
@@ -155,7 +155,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.紧急缺陷).Count;
+                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.Emergency).Count;
             }
         }
 
@@ -166,7 +166,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.严重缺陷).Count;
+                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.Critical).Count;
             }
         }
 
@@ -177,7 +177,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.一般缺陷).Count;
+                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.General).Count;
             }
         }
 
@@ -188,7 +188,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.注意区).Count;
+                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.Attention).Count;
             }
         }
 
@@ -199,7 +199,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.正常).Count;
+                return TargetInspectDataList.FindAll(a => a.DefectResult == DefectType.OK).Count;
             }
         }
 

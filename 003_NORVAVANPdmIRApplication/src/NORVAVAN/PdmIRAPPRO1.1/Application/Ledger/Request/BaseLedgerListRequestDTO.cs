@@ -1,4 +1,3 @@
-using NORVAVAN.PdmIR.Application.Ledger.Sort;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;

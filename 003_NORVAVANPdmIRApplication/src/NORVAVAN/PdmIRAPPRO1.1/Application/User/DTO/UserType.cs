@@ -1,4 +1,3 @@
-using NORVAVAN.PdmIR.Application.Settings.DTO;
 using System.ComponentModel;
 
 namespace NORVAVAN.PdmIR.Application.User.DTO

@@ -129,11 +129,11 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
                     {
                         defectCount++;
                     }
-                    if (maxDefectType == DefectType.Warning)
+                    if (maxDefectType == DefectType.Attention)
                     {
                         dto.AttentionDefectCount++;
                     }
-                    else if (maxDefectType == DefectType.Major)
+                    else if (maxDefectType == DefectType.Critical)
                     {
                         dto.CriticalDefectCount++;
                     }
@@ -141,11 +141,11 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
                     {
                         dto.EmergencyDefectCount++;
                     }
-                    else if (maxDefectType == DefectType.Minor)
+                    else if (maxDefectType == DefectType.General)
                     {
                         dto.GeneralDefectCount++;
                     }
-                    else if (maxDefectType == DefectType.Normal)
+                    else if (maxDefectType == DefectType.OK)
                     {
                         dto.NormalDefectCount++;
                     }
@@ -263,19 +263,19 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
                     switch (maxDefectType)
                     {
                         case DefectType.Unknown: break;
-                        case DefectType.Normal:
+                        case DefectType.OK:
                             taskItemViewDTO.NormalCount++;
                             taskItemViewDTO.TotalCount++;
                             break;
-                        case DefectType.Warning:
+                        case DefectType.Attention:
                             taskItemViewDTO.AttentionCount++;
                             taskItemViewDTO.TotalCount++;
                             break;
-                        case DefectType.Minor:
+                        case DefectType.General:
                             taskItemViewDTO.GeneralDefectCount++;
                             taskItemViewDTO.TotalCount++;
                             break;
-                        case DefectType.Major:
+                        case DefectType.Critical:
                             taskItemViewDTO.CriticalDefectCount++;
                             taskItemViewDTO.TotalCount++;
                             break;

@@ -12,10 +12,10 @@ namespace NORVAVAN.PdmIR.Application.Statistics.DTO
         public string TargetName { get; set; }
         public bool IsDeleted { get; set; }
         public int EmergencyDefectCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Emergency); } }
-        public int CriticalDefectCounts { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Major); } }
-        public int GeneralDefectCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Minor); } }
-        public int AttentionCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Warning); } }
-        public int NormalCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Normal); } }
+        public int CriticalDefectCounts { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Critical); } }
+        public int GeneralDefectCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.General); } }
+        public int AttentionCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.Attention); } }
+        public int NormalCount { get { return TargetInspectionDataList.Count(p => p.DefectResult == DefectType.OK); } }
         public int TotalCount { get { return TargetInspectionDataList.Count(p => p.DefectResult != DefectType.Unknown); } }
         public List<TargetInspectDataDTO> TargetInspectionDataList { get; set; }
     }
