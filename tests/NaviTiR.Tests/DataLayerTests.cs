@@ -44,45 +44,22 @@ namespace NaviTiR.Tests
     /// </summary>
     public class DataLayerTests
     {
-        /// <summary>
-        /// NaviTiR's configuration with the database in the test's temp folder (DBPath is read after CommonApplicationData).
-        /// </summary>
-        public class TempDbConfiguration : NaviTiRConfiguration, IConfiguration
-        {
-            public new string DBPath => "/../.." + DbFile;
-        }
-
-        static readonly string Root = Path.Combine(Path.GetTempPath(), "navitir-data-" + Guid.NewGuid().ToString("N"));
-        static readonly string DbFile = Path.Combine(Root, "db", "Navitir.db");
-        static bool dbExistedBeforeStart;
-        static bool mapped;
+        static readonly string Root = TestSystem.Root;
 
         /// <summary>
-        /// The program's start: container, configuration, storage, repositories, mappers; then the launcher's TestConnection.
+        /// The program's start (TestSystem): container, configuration, storage, repositories, mappers, the launcher's TestConnection.
         /// </summary>
         static void Join()
         {
-            DependencyContainer.SetContainer(new AutofacContainer());
-            PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
-            PelriBex.Navitir.Storage.DIManager.RegisterImpl();
-            PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
-            if (!mapped)
-            {
-                MapperManager.Init();
-                mapped = true;
-                dbExistedBeforeStart = File.Exists(DbFile);
-                Assert.True(IoCHelper.GetInstance<IDataBaseService>().TestConnection());
-                Assert.True(IoCHelper.GetInstance<IPreferenceRepository>().Save(new PreferenceItem("FilePath", Path.Combine(Root, "data"))));
-                Assert.True(DiskStorageProviderImpl.Instance.Init().IsSuccess);
-            }
+            TestSystem.Start();
         }
 
         [Fact]
         public void DataBase_CreatedFromNothingAtVersion6_AndUpgradeFromVersion5KeepsOneTemplateRow()
         {
             Join();
-            Assert.False(dbExistedBeforeStart);
-            Assert.True(File.Exists(DbFile));
+            Assert.False(TestSystem.DbExistedBeforeStart);
+            Assert.True(File.Exists(TestSystem.DbFile));
             Admin admin = IoCHelper.GetInstance<IAdminRepository>().Get();
             Assert.Equal(6, admin.Version);
             Assert.False(admin.CheckUpdate());
