@@ -4,13 +4,32 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Daily.DTO;
+using NORVAVAN.PdmIR.Application.Daily.Service;
+using NORVAVAN.PdmIR.Application.Localization;
+using NORVAVAN.PdmIR.Application.Login;
+using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.Settings;
+using NORVAVAN.PdmIR.Application.Settings.ValObject;
+using NORVAVAN.PdmIR.Application.Statistics.Service;
+using NORVAVAN.PdmIR.Application.Task.DTO;
+using NORVAVAN.PdmIR.Application.Task.Request;
+using NORVAVAN.PdmIR.Application.Task.Service;
+using NORVAVAN.PdmIR.Application.User;
+using NORVAVAN.PdmIR.Application.User.Command;
+using NORVAVAN.PdmIR.Application.User.DTO;
+using NORVAVAN.PdmIR.Domain;
+using NORVAVAN.PdmIR.Domain.Task.Entity;
+using NORVAVAN.PdmIR.Domain.Task.Repository;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger.Request;
 using NORVAVAN.PdmIR.Application.Ledger.ValObject;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Types;
+using PelriBex.Utils;
 using PelriBex.XCloud.Infrastructure.Helper;
+using PelriBex.XCloud.Infrastructure.Utils;
 using Xunit;
 
 namespace NaviTiR.Tests
@@ -143,6 +162,148 @@ namespace NaviTiR.Tests
                 Assert.Equal(400, image.Width);
             }
             Assert.Equal(2, reports.Count);
+        }
+
+        /// <summary>
+        /// A task of the ledger as a device or the cloud hands it over: one item per point, one target each.
+        /// </summary>
+        static TaskData StoredTask(LedgerDTO ledger, params DefectType[] defects)
+        {
+            var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "巡检任务", CreatedDate = new DateTime(2024, 5, 6), LedgerID = ledger.ID, TaskItemDataList = new List<TaskItemData>() };
+            for (int i = 0; i < defects.Length; i++)
+            {
+                var item = new TaskItemData { ID = Guid.NewGuid().ToString("N"), TaskID = task.ID, PointID = ledger.InspectionPointList[i].ID, IRPath = "t-IR.jpg", DCPath = "t-DC.jpg", ShotDate = new DateTime(2024, 5, 6, 9, i, 0), ModifiedDate = new DateTime(2024, 5, 6, 9, i, 0), AttachmentList = new List<AttachData>() };
+                item.TargetList = new List<TargetData> { new TargetData { ID = "1", TaskItemID = item.ID, Name = "R1", MaxTemperature = 60f + i, SystemDefectType = defects[i] } };
+                task.TaskItemDataList.Add(item);
+            }
+            Assert.True(IoCHelper.GetInstance<ITaskRepository>().Save(task).IsSuccess);
+            return task;
+        }
+
+        static InspectDataDTO DailyRecord(LedgerDTO ledger, int point, DefectType defect, DateTime shot)
+        {
+            return new InspectDataDTO
+            {
+                ID = Guid.NewGuid().ToString("N"),
+                PointID = ledger.InspectionPointList[point].ID,
+                IRPath = "d-IR.jpg",
+                DCPath = "d-DC.jpg",
+                ShotDateTime = shot,
+                ModifiedDateTime = shot,
+                TargetInspectDataList = new List<TargetInspectDataDTO> { new TargetInspectDataDTO { ID = "1", Name = "R1", MaxTemperature = 70f, SystemDefectType = defect } }
+            };
+        }
+
+        [Fact]
+        public void Task_QueriedWithItems_ItemJudgedAndSaved_ItemThenTaskDeleted()
+        {
+            LedgerDTO ledger = SavedLedger("任务站");
+            TaskData task = StoredTask(ledger, DefectType.General, DefectType.OK);
+            var query = new QueryLocalTaskService();
+
+            TaskDTO read = query.QueryTask(new LedgerID(ledger.ID), new QueryTime(DateTime.MinValue, DateTime.MaxValue)).Data.Single();
+            Assert.Equal(ledger.Name, read.LedgerName);
+            Assert.Equal(2, read.TaskItemList.Count);
+            Assert.Equal(new[] { 1, 1, 0 }, new[] { read.GeneralDefectCount, read.NormalDefectCount, read.CriticalDefectCount });
+            Assert.Empty(query.QueryTask(new LedgerID(ledger.ID), new QueryTime(new DateTime(2024, 6, 1), DateTime.MaxValue)).Data);
+            Assert.Equal(1, query.QueryLedgerTask(new LedgerID(ledger.ID), null).Data.GeneralDefectCount);
+
+            TaskItemDTO item = read.TaskItemList.Single(i => i.PointId == ledger.InspectionPointList[0].ID);
+            item.TargetList[0].UserDefectType = DefectType.Critical;
+            AppServiceResult saved = new SaveLocalTaskService().SaveTask(new SaveTaskItemRequest { TaskID = task.ID, TaskItemDTO = item });
+            Assert.True(saved.IsSuccess, saved.Message);
+            read = query.GetTask(new TaskID(task.ID)).Data;
+            Assert.Equal(new[] { 0, 1 }, new[] { read.GeneralDefectCount, read.CriticalDefectCount });
+
+            Assert.True(new DeleteLocalTaskService().DeleteTaskItem(new TaskItemID(task.ID, item.ID)).IsSuccess);
+            Assert.Equal(ledger.InspectionPointList[1].ID, query.GetTask(new TaskID(task.ID)).Data.TaskItemList.Single().PointId);
+            Assert.True(new DeleteLocalTaskService().DeleteTask(new TaskID(task.ID)).IsSuccess);
+            Assert.False(query.GetTask(new TaskID(task.ID)).IsSuccess);
+            Assert.False(new VerifyLocalTaskService().IsTaskExist(new TaskID(task.ID)));
+        }
+
+        [Fact]
+        public void Daily_RecordsSaved_CountedPerPointAndByTime_OneThenAllDeleted()
+        {
+            LedgerDTO ledger = SavedLedger("日常站");
+            InspectDataDTO march = DailyRecord(ledger, 0, DefectType.Critical, new DateTime(2024, 3, 4, 10, 0, 0));
+            InspectDataDTO april = DailyRecord(ledger, 0, DefectType.Attention, new DateTime(2024, 4, 4, 10, 0, 0));
+            InspectDataDTO other = DailyRecord(ledger, 2, DefectType.OK, new DateTime(2024, 4, 5, 10, 0, 0));
+            foreach (InspectDataDTO record in new[] { march, april, other })
+            {
+                AppServiceResult saved = new SaveLedgerDailyService().UpdateItemData(ledger, record);
+                Assert.True(saved.IsSuccess, saved.Message);
+            }
+            var query = new QueryLocalLedgerDailyService();
+
+            LedgerDailyViewDTO view = query.GetLedgerDailyView(new LedgerID(ledger.ID));
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { view.CriticalDefectCount, view.AttentitionCount, view.NormalCount });
+            Assert.Equal(2, view.PointDailyViewList.Single(p => p.PointID == march.PointID).TotalCount);
+            view = query.GetLedgerDailyView(new LedgerID(ledger.ID), new QueryTime(new DateTime(2024, 4, 1), new DateTime(2024, 5, 1)));
+            Assert.Equal(new[] { 0, 1, 1 }, new[] { view.CriticalDefectCount, view.AttentitionCount, view.NormalCount });
+
+            april.TargetInspectDataList[0].UserDefectType = DefectType.Emergency;
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, april).IsSuccess);
+            Assert.Equal(new[] { 1, 0 }, new[] { query.GetLedgerDailyView(new LedgerID(ledger.ID)).EmergencyDefectCount, query.GetLedgerDailyView(new LedgerID(ledger.ID)).AttentitionCount });
+
+            Assert.True(new DeleteLocalLedgerDailyService().Delete(march).IsSuccess);
+            Assert.Equal(1, query.GetLedgerDailyView(new LedgerID(ledger.ID)).PointDailyViewList.Single(p => p.PointID == march.PointID).TotalCount);
+            Assert.True(new DeleteLocalLedgerDailyService().Delete(new LedgerID(ledger.ID)).IsSuccess);
+            Assert.Equal(0, query.GetLedgerDailyView(new LedgerID(ledger.ID)).PointDailyViewList.Sum(p => p.TotalCount));
+        }
+
+        [Fact]
+        public void Statistics_CountTaskAndDailyDefectsOfALedger()
+        {
+            LedgerDTO ledger = SavedLedger("统计站");
+            StoredTask(ledger, DefectType.Emergency, DefectType.General, DefectType.OK);
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, DailyRecord(ledger, 1, DefectType.Critical, new DateTime(2024, 5, 7))).IsSuccess);
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, DailyRecord(ledger, 1, DefectType.Attention, new DateTime(2023, 1, 1))).IsSuccess);
+
+            var statistics = new QueryStatisticsService().GetLedgerInspectionStatistics(new LedgerID(ledger.ID), new QueryTime(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31))).Data;
+            Assert.Equal(ledger.Name, statistics.Ledger.Name);
+            Assert.Equal(new[] { 1, 1, 1, 0, 1, 4 }, new[] { statistics.EmergencyDefectCount, statistics.CriticalDefectCount, statistics.GeneralDefectCount, statistics.AttentionCount, statistics.NormalCount, statistics.TotalCount });
+            Assert.Equal(2, statistics.PointInspectionStaticsList.Single(p => p.PointID == ledger.InspectionPointList[1].ID).TotalCount);
+        }
+
+        [Fact]
+        public void User_FirstStartRegistersTheSuperUser_ThenLoginWithRightAndWrongPassword()
+        {
+            Assert.False(TestSystem.SuperUserExistedAtStart);
+            var admin = new UserDTO { Code = "admin" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "管理员", Password = "Admin123", Type = UserType.Admin };
+            admin.PermissionsList.Add(new PermissionsDTO { ID = 1, Name = "台账" });
+            Assert.True(new AddUserService().Add(admin).IsSuccess);
+            Assert.True(QueryUserService.GetInstance().IsSuperUserExist());
+
+            AppServiceResult wrong = LoginService.Instance().Login(new LoginCommand(admin.Code, "admin123"));
+            Assert.False(wrong.IsSuccess);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResPswError"), wrong.Message);
+            Assert.True(LoginService.Instance().Login(new LoginCommand(admin.Code, "Admin123", true)).IsSuccess);
+            Assert.Equal(admin.Code, LoginService.Instance().GetLoggedUser().LocalUser.Code);
+            Assert.Equal(UserType.Admin, LoginService.Instance().GetLoggedUser().LocalUser.Type);
+            Assert.Equal("Admin123", PasswordUtil.Decryption(LoginService.Instance().GetLoginUser().Password));
+        }
+
+        [Fact]
+        public void Preferences_LanguageTemperatureUnitAndWebPorts_SavedAndReadBack()
+        {
+            var settings = new SystemSettings();
+            settings.SetSystemLanguageType(SystemLanguageType.English);
+            settings.SetSystemTemperatureUnit(SystemTemperatureUnit.F);
+            settings.SetWebApiPort(new WebApiPortDTO { ApiPort = 9100, WebSitePort = 9101 });
+
+            var read = new SystemSettings();
+            Assert.Equal(SystemLanguageType.English, read.GetSystemLanguageType());
+            Assert.Equal(SystemTemperatureUnit.F, read.GetSystemTemperatureUnit());
+            Assert.Equal(9101, read.GetWebApiPort().WebSitePort);
+            Assert.Equal(9100, read.GetWebApiPort().ApiPort);
+            LocalizationManager.CreateInstance();
+            Assert.Equal(TemperatureUnit.Fahrenheit, LocalizationManager.GetInstance().CurrentTemperatureConverter.LocalTemperatureUnit);
+            Assert.Equal(212f, LocalizationManager.GetInstance().CurrentTemperatureConverter.CelsiurToLocal(100f), 1);
+
+            settings.SetSystemTemperatureUnit(SystemTemperatureUnit.C);
+            settings.SetSystemLanguageType(SystemLanguageType.Chinese);
+            LocalizationManager.CreateInstance();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Statistics.Service;
+using NORVAVAN.PdmIR.Application.User;
 using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
@@ -33,6 +34,7 @@ namespace NaviTiR.Tests
         public static readonly string Root = Path.Combine(Path.GetTempPath(), "navitir-" + Guid.NewGuid().ToString("N"));
         public static readonly string DbFile = Path.Combine(Root, "db", "Navitir.db");
         public static bool DbExistedBeforeStart { get; private set; }
+        public static bool SuperUserExistedAtStart { get; private set; }
         static bool launched;
 
         public static void Start()
@@ -59,6 +61,7 @@ namespace NaviTiR.Tests
             Assert.True(IoCHelper.GetInstance<IPreferenceRepository>().Save(new PreferenceItem("FilePath", Path.Combine(Root, "data"))));
             Assert.True(new StorageManager().InitStorage().IsSuccess);
             new PreLoadDataService().PreLoadData();
+            SuperUserExistedAtStart = QueryUserService.GetInstance().IsSuperUserExist();
         }
     }
 }
