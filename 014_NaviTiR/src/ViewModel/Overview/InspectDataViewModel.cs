@@ -1,20 +1,15 @@
 using NORVAVAN.PdmIR.Application.Localization;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
-using PelriBex.Navitir.Controller.System;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.Exception;
 using PelriBex.Navitir.Types;
 using PelriBex.Navitir.TypeConverter;
 using PelriBex.EventBus;
-using PelriBex.IrModule.Report;
-using PelriBex.IrModule.ViewModel.Custom;
 using LiveCharts;
 using PelriBex.LanguageUtils;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Event;
 using PelriBex.NaviTiR.Overview;
-using PelriBex.NaviTiR.Run;
 using PelriBex.NaviTiR.Utils;
 using PelriBex.NaviTiR.ViewModel.Device;
 using PelriBex.NaviTiR.ViewModel.Overview.Model;
@@ -29,13 +24,9 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using LiveCharts.Configurations;
-using LiveCharts.Defaults;
-using LiveCharts.Helpers;
 using PelriBex.Navitir.Controller.VO.Task;
 using LiveCharts.Wpf;
-using PelriBex.Navitir.Controller.VO.Common.Media;
 using PelriBex.NaviTiR.ViewModel.Device.Model;
-using PelriBex.NaviTiR.ViewModel.Task;
 
 namespace PelriBex.NaviTiR.ViewModel.Overview
 {
@@ -1254,7 +1245,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                     CountIndex = this.shotTimeList[taskItem.ShotDate]
                 };
                 DefectType dt = taskItem.UserDefectType;
-                if (dt == DefectType.None)
+                if (dt == DefectType.Unknown)
                 {
                     dt = taskItem.SystemDefectType;
                 }
@@ -1326,15 +1317,15 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
         {
             SystemTemperatureUnit tempUnit = systemSettings.GetSystemTemperatureUnit();
             string resTemperature = LanguageUtil.GetLanguageStr("ResTemperature"); ;
-            if (tempUnit == SystemTemperatureUnit.Celsius)
+            if (tempUnit == SystemTemperatureUnit.C)
             {
                 resTemperature += "℃";
             }
-            else if (tempUnit == SystemTemperatureUnit.Fahrenheit)
+            else if (tempUnit == SystemTemperatureUnit.F)
             {
                 resTemperature += "F";
             }
-            else if (tempUnit == SystemTemperatureUnit.Kelvin)
+            else if (tempUnit == SystemTemperatureUnit.K)
             {
                 resTemperature += "K";
             }

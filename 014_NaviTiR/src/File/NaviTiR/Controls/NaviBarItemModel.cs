@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PelriBex.Navitir.BaseUIV2.Controls;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.IR.VO;
 using PelriBex.NaviTiR.Utils;
 
 namespace PelriBex.NaviTiR.Controls
@@ -22,7 +21,7 @@ namespace PelriBex.NaviTiR.Controls
         public Border Border { get; set; }
         public Border Border2 { get; set; }
         public Image Image { get; set; }
-        public ImageButton ImageBtn { get; set; }
+        public OnlyImageButton ImageBtn { get; set; }
         public bool IsSelect { get; set; }
     }
 }
