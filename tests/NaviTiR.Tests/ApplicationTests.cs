@@ -306,6 +306,61 @@ namespace NaviTiR.Tests
             LocalizationManager.CreateInstance();
         }
 
+        [Fact]
+        public void LedgerNames_ExistenceChecked_AndAZipRenamedOntoAnotherLedgersNameRefused()
+        {
+            LedgerDTO ledger = SavedLedger("重名站");
+            Assert.True(new VerifyLocalLedgerService().ExistLedger(new LedgerName(ledger.Name)));
+            Assert.False(new VerifyLocalLedgerService().ExistLedger(new LedgerName(ledger.Name + "-")));
+            string exportDir = Path.Combine(TestSystem.Root, "export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(exportDir);
+            Assert.True(new ExportLedgerService().Export(new ExportLedgerRequest(ledger.ID, exportDir)).IsSuccess);
+
+            string oldName = ledger.Name;
+            ledger.Name = oldName + "改";
+            Assert.True(new SaveLocalLedgerService().Save(ledger).IsSuccess);
+            LedgerDTO other = NewLedger(oldName);
+            Assert.True(new SaveLocalLedgerService().Save(other).IsSuccess);
+
+            AppServiceResult<LedgerDTO> converted = new ConvertLedgerFileService().Convert(new ConvertLedgerFileRequest(LedgerFileType.ZIP, Path.Combine(exportDir, oldName + ".zip")));
+            Assert.True(converted.IsSuccess, converted.Message);
+            AppServiceResult imported = new ImportLedgerService().Import(converted.Data);
+            Assert.False(imported.IsSuccess);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResLedgerNameNeedDelete").Replace("{0}", oldName), imported.Message);
+            Assert.Equal(oldName + "改", new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data.Name);
+        }
+
+        [Fact]
+        public void Password_ChangeNeedsTheOldOneAndANewOne_LoginFollowsIt_UnknownUserRefused()
+        {
+            var user = new UserDTO { Code = "u" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "巡检员", Password = "old-pw", Type = UserType.User };
+            Assert.True(new AddUserService().Add(user).IsSuccess);
+            var service = new UpdateUserService();
+
+            AppServiceResult result = service.Update(new UpdatePasswordCommand(user.Code, PasswordUtil.Encryption("new-pw"), PasswordUtil.Encryption("wrong")));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResOriginalPasswordError"), result.Message);
+            result = service.Update(new UpdatePasswordCommand(user.Code, PasswordUtil.Encryption("old-pw"), PasswordUtil.Encryption("old-pw")));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResOriginalEqualNewPsw"), result.Message);
+            Assert.True(service.Update(new UpdatePasswordCommand(user.Code, PasswordUtil.Encryption("new-pw"), PasswordUtil.Encryption("old-pw"))).IsSuccess);
+
+            Assert.False(LoginService.Instance().Login(new LoginCommand(user.Code, "old-pw")).IsSuccess);
+            Assert.True(LoginService.Instance().Login(new LoginCommand(user.Code, "new-pw")).IsSuccess);
+            Assert.Equal(UserType.User, LoginService.Instance().GetLoggedUser().LocalUser.Type);
+            result = LoginService.Instance().Login(new LoginCommand(user.Code + "x", "new-pw"));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResUserNameNotExit").Replace("{0}", user.Code + "x"), result.Message);
+        }
+
+        [Fact]
+        public void MissingLedgerOrTask_RefusedWithItsMessage()
+        {
+            var missing = new LedgerID(Guid.NewGuid().ToString("N"));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResSiteNoFound"), new QueryLocalLedgerService().GetLedger(missing).Message);
+            Assert.False(new VerifyLocalLedgerService().ExistLedger(missing));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResNotFoundTheLedger"), new QueryStatisticsService().GetLedgerInspectionStatistics(missing, new QueryTime(DateTime.MinValue, DateTime.MaxValue)).Message);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResTaskNotExist"), new QueryLocalTaskService().GetTask(new TaskID(missing.ID)).Message);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResTaskNotExist"), new SaveLocalTaskService().SaveTask(new SaveTaskItemRequest { TaskID = missing.ID, TaskItemDTO = new TaskItemDTO() }).Message);
+        }
+
         /// <summary>
         /// IProgress that records at once (Progress&lt;T&gt; posts to the thread pool).
         /// </summary>
