@@ -3,10 +3,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Daily.Service;
+using NORVAVAN.PdmIR.Application.Event;
+using NORVAVAN.PdmIR.Application.Ledger;
+using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using NORVAVAN.PdmIR.Application.Login;
+using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.Task.DTO;
+using NORVAVAN.PdmIR.Application.Task.Service;
+using NORVAVAN.PdmIR.Application.User;
+using NORVAVAN.PdmIR.Application.User.DTO;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Daily.Repository;
-using NORVAVAN.PdmIR.Domain.Daily.Service;
 using NORVAVAN.PdmIR.Domain.Event;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
@@ -25,8 +35,8 @@ using Xunit;
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The cloud client (004) through the domain services and repositories as 003's cloud services call them, against
-    /// the cloud stand-in (stubs/CloudServer) on the port of App.config's ServerCloud, with the data layer on a temp DB.
+    /// The cloud client (004) through 003's cloud services, against the cloud stand-in (stubs/CloudServer) on the port of
+    /// App.config's ServerCloud, with the program's joining on a temp data folder (TestSystem).
     /// </summary>
     public class CloudTests
     {
@@ -38,17 +48,15 @@ namespace NaviTiR.Tests
         static CloudServer.Server server;
 
         /// <summary>
-        /// The data layer as DataLayerTests joins it, the cloud APIs as 009's DIManager registers them, and the stand-in
-        /// started once with one user of the domain.
+        /// The program's joining, and the stand-in started once with one user of the domain.
         /// </summary>
         static void Join()
         {
-            DataLayerTests.Join();
-            PelriBex.Navitir.Cloud.DIManager.RegisterApiImpl();
+            TestSystem.Start();
             if (server == null)
             {
                 Directory.CreateDirectory(ServerData);
-                // The cloud keeps the password as the program sends it (LoginService: PasswordUtil.Encryption).
+                // The cloud keeps the password as the program sends it (LoginService.LoginCloud: PasswordUtil.Encryption).
                 File.WriteAllText(Path.Combine(ServerData, "users.json"), JsonConvert.SerializeObject(new[]
                 {
                     new { domain = Domain, userCode = UserCode, password = PasswordUtil.Encryption(Password), name = "巡检员" }
@@ -59,21 +67,21 @@ namespace NaviTiR.Tests
         }
 
         /// <summary>
-        /// LoginService.LoginCloud: the logged local user logs in to the cloud with the encrypted password.
+        /// A new local user logged in (LoginService.Login), not yet on the cloud.
         /// </summary>
-        static Result LoginCloud(UserLogin userLogin, string password)
-        {
-            var cloudUser = new CloudUser { UserCode = UserCode, Password = PasswordUtil.Encryption(password), DomainInfo = new UserDomainInfo { Domain = Domain } };
-            return userLogin.LoginCloud(cloudUser);
-        }
-
-        static UserLogin LoggedIn()
+        static void LocalLogin()
         {
             Join();
-            var userLogin = new UserLogin { LocalUser = new LocalUser { UserCode = "admin" } };
-            Result result = LoginCloud(userLogin, Password);
+            var user = new UserDTO { Code = "cloud" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "本地用户", Password = "Local123", Type = UserType.User };
+            Assert.True(new AddUserService().Add(user).IsSuccess);
+            Assert.True(LoginService.Instance().Login(new LoginCommand(user.Code, "Local123")).IsSuccess);
+        }
+
+        static void LoggedIn()
+        {
+            LocalLogin();
+            AppServiceResult result = LoginService.Instance().LoginCloud(new LoginCloudCommand(Domain, UserCode, Password));
             Assert.True(result.IsSuccess, result.Message);
-            return userLogin;
         }
 
         /// <summary>
@@ -95,20 +103,21 @@ namespace NaviTiR.Tests
         [Fact]
         public void Login_RightPasswordKeepsTheToken_WrongPasswordRefused()
         {
-            Join();
-            var userLogin = new UserLogin { LocalUser = new LocalUser { UserCode = "admin" } };
-            Result wrong = LoginCloud(userLogin, "wrong");
+            LocalLogin();
+            AppServiceResult wrong = LoginService.Instance().LoginCloud(new LoginCloudCommand(Domain, UserCode, "wrong"));
             Assert.False(wrong.IsSuccess);
-            Assert.False(userLogin.IsCloudOnline);
+            Assert.False(LoginService.Instance().GetLoggedUser().IsCloudOnline);
 
-            Result right = LoginCloud(userLogin, Password);
+            AppServiceResult right = LoginService.Instance().LoginCloud(new LoginCloudCommand(Domain, UserCode, Password));
             Assert.True(right.IsSuccess, right.Message);
-            Assert.True(userLogin.IsCloudOnline);
+            var logged = LoginService.Instance().GetLoggedUser();
+            Assert.True(logged.IsCloudOnline);
+            Assert.Equal("巡检员", logged.CloudUser.UserName);
+            Assert.Equal(Domain, LoginService.Instance().GetLastLoginCloudUser().Domain);
+            UserLogin userLogin = LoginStatusService.GetInstance().LoggedUser;
             Assert.False(string.IsNullOrEmpty(userLogin.CloudUser.TokenInfo.Token));
             Assert.Equal(userLogin.CloudUser.TokenInfo.Token, CloudConfig.GetApiToken());
-            Assert.Equal("巡检员", userLogin.CloudUser.UserName);
-            Assert.Equal("127.0.0.1", userLogin.CloudUser.DomainInfo.Host);
-            Assert.Equal(Domain, IoCHelper.GetInstance<NORVAVAN.PdmIR.Domain.User.Repository.IUserRepository>().GetCloudUser(userLogin.LocalUser).DomainInfo.Domain);
+            Assert.Equal(UserCode, IoCHelper.GetInstance<NORVAVAN.PdmIR.Domain.User.Repository.IUserRepository>().GetCloudUser(userLogin.LocalUser).UserCode);
         }
 
         [Fact]
@@ -149,23 +158,20 @@ namespace NaviTiR.Tests
             var templateFiles = new[] { point.DatFilePath, point.Template.IRPath, point.Template.DCPath, point.Template.ORBPath };
             var templateBytes = templateFiles.Select(File.ReadAllBytes).ToList();
 
-            // UploadLedgerService.Upload
-            Result uploaded = new UploadLedgerDomainService().Upload(ledger);
+            // UploadLedgerService, QueryCloudLedgerService
+            AppServiceResult uploaded = new UploadLedgerService().Upload(new LedgerID(ledger.ID));
             Assert.True(uploaded.IsSuccess, uploaded.Message);
-
-            // QueryCloudLedgerService
-            Result<List<Ledger>> list = cloudLedgerRepository.QueryList();
+            AppServiceResult<List<LedgerInfoDTO>> list = new QueryCloudLedgerService().QueryLedgerInfoList();
             Assert.True(list.IsSuccess, list.Message);
-            Ledger listed = list.Data.Single(l => l.ID == ledger.ID);
+            LedgerInfoDTO listed = list.Data.Single(l => l.ID == ledger.ID);
             Assert.Equal(ledger.Name, listed.Name);
             Assert.Equal(2, listed.InspectPointCount);
+            Assert.Equal(1, listed.TemplateInspectPointCount);
 
-            // DownloadLedgerService.Download, into a database that no longer holds the ledger
+            // DownloadLedgerService, into a database that no longer holds the ledger nor its template files
             Assert.True(ledgerRepository.Delete(ledger).IsSuccess);
             Array.ForEach(templateFiles, File.Delete);
-            Result<Ledger> cloudLedger = cloudLedgerRepository.GetLedger(new LedgerID(ledger.ID));
-            Assert.True(cloudLedger.IsSuccess, cloudLedger.Message);
-            Result<Ledger> downloaded = new DownloadLedgerDomainService().Download(cloudLedger.Data);
+            AppServiceResult downloaded = new DownloadLedgerService().Download(new LedgerID(ledger.ID));
             Assert.True(downloaded.IsSuccess, downloaded.Message);
 
             Ledger read = ledgerRepository.GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false });
@@ -186,60 +192,92 @@ namespace NaviTiR.Tests
             Ledger ledger = SavedLedger("任务站");
             string taskID = Guid.NewGuid().ToString("N");
             var task = new TaskData { ID = taskID, Name = "云任务", CreatedDate = new DateTime(2024, 6, 2, 9, 0, 0), LedgerID = ledger.ID, TaskItemDataList = new List<TaskItemData>() };
-            task.DataDirectory = Path.Combine(ServerData, "..", "navitir-task-" + taskID);
-            Directory.CreateDirectory(task.DataDirectory);
             foreach (InspectionPoint point in ledger.InspectionPointList)
             {
-                var item = new TaskItemData
+                string itemID = Guid.NewGuid().ToString("N");
+                task.TaskItemDataList.Add(new TaskItemData
                 {
-                    ID = Guid.NewGuid().ToString("N"),
+                    ID = itemID,
                     TaskID = taskID,
                     PointID = point.ID,
                     IRPath = point.Phase + "-IR.jpg",
                     DCPath = point.Phase + "-DC.jpg",
                     ShotDate = new DateTime(2024, 6, 2, 9, 30, 0),
                     ModifiedDate = new DateTime(2024, 6, 2, 9, 30, 0),
-                    TargetList = new List<TargetData> { new TargetData { ID = "1", Name = "R1", MaxTemperature = 60f, MinTemperature = 20f, SystemDefectType = point.Phase == "A" ? DefectType.General : DefectType.OK } },
+                    TargetList = new List<TargetData> { new TargetData { ID = "1", TaskItemID = itemID, Name = "R1", MaxTemperature = 60f, MinTemperature = 20f, SystemDefectType = point.Phase == "A" ? DefectType.General : DefectType.OK } },
                     AttachmentList = new List<AttachData>()
-                };
-                File.WriteAllText(Path.Combine(task.DataDirectory, item.IRPath), "IR " + point.Phase);
-                File.WriteAllText(Path.Combine(task.DataDirectory, item.DCPath), "DC " + point.Phase);
-                task.TaskItemDataList.Add(item);
+                });
             }
+            var taskRepository = IoCHelper.GetInstance<ITaskRepository>();
+            Assert.True(taskRepository.Save(task).IsSuccess);
+            TaskData local = taskRepository.GetTask(new TaskID(taskID));
+            Directory.CreateDirectory(local.DataDirectory);
+            local.TaskItemDataList.ForEach(item =>
+            {
+                File.WriteAllText(item.IRPath, "IR " + item.PointID);
+                File.WriteAllText(item.DCPath, "DC " + item.PointID);
+            });
 
-            // UploadTaskService.Upload: the ledger first, then the task
-            Assert.True(new UploadLedgerDomainService().Upload(ledger).IsSuccess);
-            var cloudTaskRepository = IoCHelper.GetInstance<ICloudTaskRepository>();
-            Result uploaded = cloudTaskRepository.Upload(ledger, task);
+            // UploadTaskService (the ledger first, then the task), QueryCloudTaskService
+            AppServiceResult uploaded = new UploadTaskService().Upload(new TaskID(taskID));
             Assert.True(uploaded.IsSuccess, uploaded.Message);
-
-            // QueryCloudTaskService
-            Result<List<TaskInfo>> list = cloudTaskRepository.QueryList();
+            AppServiceResult<List<TaskInfoDTO>> list = new QueryCloudTaskService().QueryTask();
             Assert.True(list.IsSuccess, list.Message);
-            TaskInfo listed = list.Data.Single(t => t.ID == taskID);
+            TaskInfoDTO listed = list.Data.Single(t => t.ID == taskID);
             Assert.Equal("云任务", listed.Name);
             Assert.Equal(ledger.Name, listed.LedgerName);
             Assert.Equal(2, listed.InspectPointCount);
-            Assert.Equal(1, listed.GeneralDefectCount);
-            Assert.Equal(1, listed.OKCount);
+            Assert.Equal(1, listed.DefectCount);
 
-            // DownloadTaskService.Download: the cloud task, its ledger, then its items and images into the local database
-            Result<TaskData> cloudTask = cloudTaskRepository.GetTask(new TaskID(taskID));
-            Assert.True(cloudTask.IsSuccess, cloudTask.Message);
-            Assert.True(new DownloadLedgerDomainService().Download(IoCHelper.GetInstance<ICloudLedgerRepository>().GetLedger(new LedgerID(ledger.ID)).Data).IsSuccess);
-            Result downloaded = new NORVAVAN.PdmIR.Domain.Task.Service.DownloadTaskService().Download(cloudTask.Data);
-            Assert.True(downloaded.IsSuccess, downloaded.Message);
-            IoCHelper.GetInstance<NORVAVAN.PdmIR.Domain.Cache.ICacheProvider>().Remove<TaskData>(new NORVAVAN.PdmIR.Domain.Cache.CacheDataKey(taskID));
-            TaskData read = IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(taskID));
-            Assert.Equal("云任务", read.Name);
-            foreach (TaskItemData item in task.TaskItemDataList)
+            // DownloadTaskController: the ledger, then DownloadTaskService item by item, into a database without the task
+            Action<TaskData> assertTaskBack = read =>
             {
-                TaskItemData readItem = read.TaskItemDataList.Single(i => i.ID == item.ID);
-                Assert.Equal(item.PointID, readItem.PointID);
-                Assert.Equal(item.TargetList.Single().SystemDefectType, readItem.DefectResult);
-                Assert.Equal(File.ReadAllText(Path.Combine(task.DataDirectory, item.IRPath)), File.ReadAllText(readItem.IRPath));
-                Assert.Equal(File.ReadAllText(Path.Combine(task.DataDirectory, item.DCPath)), File.ReadAllText(readItem.DCPath));
-            }
+                Assert.Equal("云任务", read.Name);
+                foreach (TaskItemData item in task.TaskItemDataList)
+                {
+                    TaskItemData readItem = read.TaskItemDataList.Single(i => i.ID == item.ID);
+                    Assert.Equal(item.PointID, readItem.PointID);
+                    Assert.Equal(item.TargetList.Single().SystemDefectType, readItem.DefectResult);
+                    Assert.Equal("IR " + item.PointID, File.ReadAllText(readItem.IRPath));
+                    Assert.Equal("DC " + item.PointID, File.ReadAllText(readItem.DCPath));
+                }
+            };
+            var cache = IoCHelper.GetInstance<NORVAVAN.PdmIR.Domain.Cache.ICacheProvider>();
+            Assert.True(taskRepository.Delete(local).IsSuccess);
+            Directory.Delete(local.DataDirectory, true);
+            Assert.True(new DownloadLedgerService().Download(new LedgerID(ledger.ID)).IsSuccess);
+            var listener = new TaskListener();
+            new DownloadTaskService().Download(new TaskID(taskID), listener).Wait();
+            Assert.Null(listener.Failed);
+            Assert.Equal(2, listener.Succeeded.Count);
+            cache.Remove<TaskData>(new NORVAVAN.PdmIR.Domain.Cache.CacheDataKey(taskID));
+            assertTaskBack(taskRepository.GetTask(new TaskID(taskID)));
+
+            // DownloadTaskService.Download(taskID) after its backup of the local task (Microsoft.VisualBasic, which Mono lacks)
+            Assert.True(taskRepository.Delete(taskRepository.GetTask(new TaskID(taskID))).IsSuccess);
+            Directory.Delete(local.DataDirectory, true);
+            Result downloaded = new NORVAVAN.PdmIR.Domain.Task.Service.DownloadTaskService().Download(IoCHelper.GetInstance<ICloudTaskRepository>().GetTask(new TaskID(taskID)).Data);
+            Assert.True(downloaded.IsSuccess, downloaded.Message);
+            cache.Remove<TaskData>(new NORVAVAN.PdmIR.Domain.Cache.CacheDataKey(taskID));
+            assertTaskBack(taskRepository.GetTask(new TaskID(taskID)));
+        }
+
+        /// <summary>
+        /// Records what a task sync reports (SynTaskBaseController shows it).
+        /// </summary>
+        class TaskListener : ISynTaskListener
+        {
+            public List<InspectDataID> Succeeded = new List<InspectDataID>();
+            public string Failed;
+            public void OnBegin(TaskID taskID) { }
+            public void OnComplate(TaskID taskID, List<InspectDataID> successList, List<InspectDataID> failedList) { Succeeded = successList; }
+            public void OnFailed(TaskID taskID, string message) { Failed = message; }
+            public void OnTaskBegin(TaskID taskID, List<InspectDataID> taskItemIDList) { }
+            public void OnTaskItemBegin(TaskID taskID, InspectDataID taskItemID) { }
+            public void OnTaskItemSuccess(TaskID taskID, InspectDataID taskItemID) { }
+            public void OnTaskItemFailed(TaskID taskID, InspectDataID taskItemID, string message) { Failed = message; }
+            public void OnTaskProcess(TaskID taskID, int totalCount, int value) { }
+            public void OnTaskComplate(TaskID taskID) { }
         }
 
         [Fact]
@@ -267,51 +305,45 @@ namespace NaviTiR.Tests
             File.WriteAllText(saved.IRPath, "IR daily");
             File.WriteAllText(saved.DCPath, "DC daily");
 
-            // UploadLedgerDailyService.Upload: the ledger, then its daily records
-            Assert.True(new UploadLedgerDomainService().Upload(ledger).IsSuccess);
-            Result uploaded = new UploadInspectDataDomainService().Upload(ledgerDailyRepository.GetLedgerDailyData(ledger));
+            // UploadLedgerDailyService: the ledger, then its daily records
+            AppServiceResult uploaded = new UploadLedgerDailyService().Upload(new LedgerID(ledger.ID));
             Assert.True(uploaded.IsSuccess, uploaded.Message);
 
-            // DownloadLedgerDailyService.Download, into a database that no longer holds the ledger nor its record
+            // DownloadLedgerDailyService, into a database that no longer holds the ledger nor its record
             Assert.True(ledgerDailyRepository.Delete(ledgerDailyRepository.GetLedgerDailyData(ledger)).IsSuccess);
             Assert.True(IoCHelper.GetInstance<ILedgerRepository>().Delete(ledger).IsSuccess);
             Directory.Delete(Path.GetDirectoryName(saved.IRPath), true);
-            Result<Ledger> cloudLedger = IoCHelper.GetInstance<ICloudLedgerRepository>().GetLedger(new LedgerID(ledger.ID));
-            Assert.True(cloudLedger.IsSuccess, cloudLedger.Message);
-            Result<Ledger> downloadedLedger = new DownloadLedgerDomainService().Download(cloudLedger.Data);
-            Assert.True(downloadedLedger.IsSuccess, downloadedLedger.Message);
-            Result<List<DailyInspectData>> query = new QueryDownloadInspectDataDomainService().Query(new LedgerID(ledger.ID));
-            Assert.True(query.IsSuccess, query.Message);
-            Assert.Equal(daily.ID, query.Data.Single().ID);
-            Result downloaded = new DownloadInspectDataDomainService().Download(downloadedLedger.Data, query.Data);
+            AppServiceResult downloaded = new DownloadLedgerDailyService().Download(new LedgerID(ledger.ID));
             Assert.True(downloaded.IsSuccess, downloaded.Message);
 
-            DailyInspectData read = ledgerDailyRepository.GetLedgerDailyData(downloadedLedger.Data).PointDailyDataList.Single(p => p.PointID == point.ID).InspectDataList.Single();
-            Assert.Equal(daily.ShotDateTime, read.ShotDateTime);
-            Assert.Equal(1000, read.UpdateTicks);
-            Assert.Equal(75.5f, read.TargetList.Single().MaxTemperature);
-            Assert.Equal(DefectType.Critical, read.DefectResult);
-            Assert.Equal("IR daily", File.ReadAllText(read.IRPath));
-            Assert.Equal("DC daily", File.ReadAllText(read.DCPath));
+            Ledger read = IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(ledger.ID) { ChacheEnable = false });
+            DailyInspectData readDaily = ledgerDailyRepository.GetLedgerDailyData(read).PointDailyDataList.Single(p => p.PointID == point.ID).InspectDataList.Single();
+            Assert.Equal(daily.ID, readDaily.ID);
+            Assert.Equal(daily.ShotDateTime, readDaily.ShotDateTime);
+            Assert.Equal(1000, readDaily.UpdateTicks);
+            Assert.Equal(75.5f, readDaily.TargetList.Single().MaxTemperature);
+            Assert.Equal(DefectType.Critical, readDaily.DefectResult);
+            Assert.Equal("IR daily", File.ReadAllText(readDaily.IRPath));
+            Assert.Equal("DC daily", File.ReadAllText(readDaily.DCPath));
         }
 
         [Fact]
-        public void ExpiredToken_AnsweredAsTokenError_AndTheTokenInvalidEventPublished()
+        public void ExpiredToken_AnsweredAsTokenError_AndTheLoginEventTellsTheProgram()
         {
             Join();
-            var published = new List<DomainLoginEvent>();
-            Action<DomainLoginEvent> handler = e => published.Add(e);
+            var published = new List<LoginEvent>();
+            Action<LoginEvent> handler = e => published.Add(e);
             server.TokenSeconds = 2;
             try
             {
                 LoggedIn();
                 System.Threading.Thread.Sleep(2500);
                 EventBusExtension.Subscribe(EventBus.Current, handler);
-                Result<List<Ledger>> list = IoCHelper.GetInstance<ICloudLedgerRepository>().QueryList();
+                AppServiceResult<List<LedgerInfoDTO>> list = new QueryCloudLedgerService().QueryLedgerInfoList();
                 Assert.False(list.IsSuccess);
-                Assert.Equal(501, list.Code);
                 Assert.Equal(LanguageUtil.GetLanguageStr("ResUserLoginError"), list.Message);
                 Assert.Contains(published, e => e.EventType == DomainLoginEventType.CLOUD_TOKEN_INVALID);
+                Assert.Equal(501, IoCHelper.GetInstance<ICloudLedgerRepository>().QueryList().Code);
             }
             finally
             {

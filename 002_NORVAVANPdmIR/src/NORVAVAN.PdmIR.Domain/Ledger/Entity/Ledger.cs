@@ -156,5 +156,26 @@ namespace NORVAVAN.PdmIR.Domain.Ledger.Entity
 			DeviceList = ledger.DeviceList;
 			InspectionPointList = ledger.InspectionPointList;
 		}
+
+		/// <summary>
+		/// 获取检测点的模板
+		/// </summary>
+		public PointTemplate GetPointTemplate(PointID pointID)
+		{
+			return GetInspectionPoint(pointID)?.Template;
+		}
+
+		/// <summary>
+		/// 保存检测点的模板
+		/// </summary>
+		public Result SavePointTemplate(PointID pointID, PointTemplateParams pointTemplateParams)
+		{
+			InspectionPoint point = GetInspectionPoint(pointID);
+			if (point == null || !IoCHelper.GetInstance<ILedgerRepository>().SavePointTemplate(this, point, pointTemplateParams))
+			{
+				return new Result(false) { Message = PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResSaveError") };
+			}
+			return Result.SuccessResult();
+		}
 	}
 }

@@ -6,7 +6,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Navitir.ViewModel.Device;
-using NORVAVAN.PdmIR.Application.Device.Command;
 using PelriBex.Dependency;
 
 namespace PelriBex.NaviTiR.View.Device {
@@ -23,6 +22,7 @@ namespace PelriBex.NaviTiR.View.Device {
             this.EnableAutoResize = true;
             this.DataContext = viewModel;
             this.ucNavigatBar.BtnClickEventHandler += UcNavigatBar_BtnClickEventHandler;
+            this.ucNavigatBar.SelectEventHandler += ShowForm;
             this.Closed += DeviceMain_Closed;
         }
 

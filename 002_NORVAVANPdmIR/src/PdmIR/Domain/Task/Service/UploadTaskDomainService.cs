@@ -1,7 +1,5 @@
-using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
-using NORVAVAN.PdmIR.Domain.Ledger.Service;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
 
@@ -27,7 +25,7 @@ namespace NORVAVAN.PdmIR.Domain.Task.Service
         }
 
         /// <summary>
-        /// 上传任务：先同步台账，再逐项上传任务项
+        /// 上传任务：逐项上传任务项（台账先由调用方上传）
         /// </summary>
         /// <param name="taskID">任务ID</param>
         /// <param name="synTaskListener">进度监听器</param>
@@ -35,23 +33,7 @@ namespace NORVAVAN.PdmIR.Domain.Task.Service
         {
             synTaskListener.OnBegin(taskID);
             TaskData taskData = taskRepository.GetTask(taskID);
-            if (taskData == null)
-            {
-                synTaskListener.OnFailed(taskID, LanguageUtil.GetLanguageStr("ResTaskNotExist"));
-                return;
-            }
             Ledger.Entity.Ledger ledger = ledgerRepository.GetLedger(new LedgerID(taskData.LedgerID));
-            if (ledger == null)
-            {
-                synTaskListener.OnFailed(taskID, LanguageUtil.GetLanguageStr("ResTaskLedgerNoFound"));
-                return;
-            }
-            Result ledgerResult = new UploadLedgerDomainService().Upload(ledger);
-            if (!ledgerResult.IsSuccess)
-            {
-                synTaskListener.OnFailed(taskID, ledgerResult.Message);
-                return;
-            }
             cloudTaskRepository.Upload(ledger, taskData, taskData.TaskItemDataList, synTaskListener);
         }
     }
