@@ -20,7 +20,6 @@ using NORVAVAN.PdmIR.Domain.Daily.Repository;
 using NORVAVAN.PdmIR.Domain.Event;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
-using NORVAVAN.PdmIR.Domain.Ledger.Service;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
@@ -125,11 +124,10 @@ namespace NaviTiR.Tests
         {
             LoggedIn();
             var ledgerRepository = IoCHelper.GetInstance<ILedgerRepository>();
-            var cloudLedgerRepository = IoCHelper.GetInstance<ICloudLedgerRepository>();
             Ledger ledger = SavedLedger("云台账");
             // Point A gets a template (LedgerRepository.SavePointTemplate, as the template editor saves it).
             InspectionPoint point = ledger.InspectionPointList[0];
-            string picture = Path.Combine(ServerData, "..", "navitir-template-" + ledger.ID + ".jpg");
+            string picture = Path.Combine(TestSystem.Root, "template-" + ledger.ID + ".jpg");
             using (var bmp = new System.Drawing.Bitmap(64, 48))
             {
                 var random = new Random(3);
