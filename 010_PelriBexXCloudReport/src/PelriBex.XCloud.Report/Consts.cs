@@ -9,7 +9,7 @@ namespace PelriBex.XCloud.Report
     {
         public Consts()
         { } 
-        public static string ReportTemplate = Environment.CurrentDirectory + "\\Template";
+        public static string ReportTemplate = System.IO.Path.Combine(Environment.CurrentDirectory, "Template");
 
         public static string ReportTemplateImageFlag = "ImageTemp";
     } 

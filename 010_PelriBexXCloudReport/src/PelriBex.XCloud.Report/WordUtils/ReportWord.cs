@@ -40,13 +40,13 @@ namespace PelriBex.XCloud.Report.WordUtils
 
                 if (reportWordElement.IsMultPage)
                 {
-                    var rootDataItem = dataAnalysis.GetDataItemByName(reportWordElement.MultDataName);                    
+                    var rootDataItem = dataAnalysis.GetDataItemByName(reportWordElement.MultDataName, 0);                    
                     if (rootDataItem!=null&&rootDataItem.DataItems!=null)
                     {
                         for (int i = 0; i < rootDataItem.DataItems.Count; i++)
                         {
                             var pagepath = GetSavePath(i + 1);
-                            pagepath = Path.GetDirectoryName(pagepath) + "\\" + DateTime.Now.AsDateToTicks() + "_" + Path.GetFileName(pagepath);
+                            pagepath = Path.Combine(Path.GetDirectoryName(pagepath), DateTime.Now.AsDateToTicks() + "_" + Path.GetFileName(pagepath));
                             this.CreateWordGetElement(pagepath, templatePath);
                             SetDataContent(i);
                             reportExtract.Save();
@@ -58,7 +58,7 @@ namespace PelriBex.XCloud.Report.WordUtils
                 }
                 else
                 {
-                    string pagepath =dirctoryName+"\\"+DateTime.Now.AsDateToTicks()+"_"+ Path.GetFileName(savePath);
+                    string pagepath =Path.Combine(dirctoryName, DateTime.Now.AsDateToTicks()+"_"+ Path.GetFileName(savePath));
                     CreateWordGetElement(pagepath, templatePath);
                     SetDataContent(0);
                     reportExtract.Save();
@@ -91,7 +91,7 @@ namespace PelriBex.XCloud.Report.WordUtils
             string fileShortName = filename.Substring(0, filename.IndexOf("."));
             string suffix = filename.Substring(filename.IndexOf('.') + 1, filename.Length - (filename.IndexOf('.')) - 1);
 
-            return string.Format("{0}\\{1}.{2}.{3}", directory, fileShortName, pageIndex, suffix);
+            return Path.Combine(directory, string.Format("{0}.{1}.{2}", fileShortName, pageIndex, suffix));
 
         }
 

@@ -153,7 +153,7 @@ namespace PelriBex.XCloud.Report.WordUtils
         {
             try
             {
-                Image fromImage = Image.FromFile(fromImagePath);
+                System.Drawing.Image fromImage = System.Drawing.Image.FromFile(fromImagePath);
 
                 Bitmap image = new Bitmap(fromImage.Width, fromImage.Height);
 
@@ -161,7 +161,7 @@ namespace PelriBex.XCloud.Report.WordUtils
 
                 g.DrawImage(fromImage, 0, 0, new Rectangle(offsetX, offsetY, fromImage.Width, fromImage.Height), GraphicsUnit.Pixel);
 
-                Bitmap b = Image.FromHbitmap(image.GetHbitmap());
+                Bitmap b = System.Drawing.Image.FromHbitmap(image.GetHbitmap());
 
                 b.Save(toImagePath, ImageFormat.Png);
 

@@ -21,7 +21,7 @@ namespace PelriBex.XCloud.Report.Service
             DataExtract dataExtract = new DataExtract(reportData);
 
             // 创建临时目录
-            string tmpPath = PelriBex.Navitir.Storage.DiskEphemeralStorageProvider.Instance.GetReportTemplateEphemeralStorage() + "\\" + TypeConversion.AsDateToTicks(DateTime.Now);
+            string tmpPath = Path.Combine(PelriBex.Navitir.Storage.DiskEphemeralStorageProvider.Instance.GetReportTemplateEphemeralStorage(), TypeConversion.AsDateToTicks(DateTime.Now));
             ReportWord reportWord = null;
 
             // 获取这次生成报表所需要的所有报表模板
@@ -40,7 +40,7 @@ namespace PelriBex.XCloud.Report.Service
             Dictionary<string, string> dictPath = new Dictionary<string, string>();
             foreach (var fileTemplate in filelists)
             {
-                string outPath = tmpPath + "\\" + Path.GetFileName(fileTemplate);
+                string outPath = Path.Combine(tmpPath, Path.GetFileName(fileTemplate));
                 reportWord = new ReportWord(fileTemplate, outPath, dataExtract);
                 List<string> filePaths = reportWord.Save();
                 if (filePaths.Count <= 0)
@@ -51,7 +51,7 @@ namespace PelriBex.XCloud.Report.Service
             }
 
             // 合并报表模板
-            string multipleFilePath = tmpPath + "\\合并后的Word.docx";
+            string multipleFilePath = Path.Combine(tmpPath, "合并后的Word.docx");
             if (reportWord.MegerWord(dictPath, multipleFilePath))
             {
                 try

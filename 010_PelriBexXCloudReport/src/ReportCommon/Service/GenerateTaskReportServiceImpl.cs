@@ -20,7 +20,7 @@ namespace PelriBex.XCloud.Report.Service
             reportData.LoadOtherData();
             DataExtract dataExtract = new DataExtract(reportData);
 
-            string tmpPath = PelriBex.Navitir.Storage.DiskEphemeralStorageProvider.Instance.GetReportTemplateEphemeralStorage() + "\\" + TypeConversion.AsDateToTicks(DateTime.Now);
+            string tmpPath = Path.Combine(PelriBex.Navitir.Storage.DiskEphemeralStorageProvider.Instance.GetReportTemplateEphemeralStorage(), TypeConversion.AsDateToTicks(DateTime.Now));
             ReportWord reportWord = null;
             List<string> filelists = new List<string>();
             if (report.Template.CoverTemplates != null)
@@ -34,7 +34,7 @@ namespace PelriBex.XCloud.Report.Service
             Dictionary<string, string> dictPath = new Dictionary<string, string>();
             foreach (var fileTemplate in filelists)
             {
-                string outPath = tmpPath + "\\" + Path.GetFileName(fileTemplate);
+                string outPath = Path.Combine(tmpPath, Path.GetFileName(fileTemplate));
                 reportWord = new ReportWord(fileTemplate, outPath, dataExtract);
                 List<string> filePaths = reportWord.Save();
                 if (filePaths.Count <= 0)
@@ -44,7 +44,7 @@ namespace PelriBex.XCloud.Report.Service
                 filePaths.ForEach(filePath => { dictPath.Add(filePath, fileTemplate); });
             }
 
-            string multipleFilePath = tmpPath + "\\合并后的Word.docx";
+            string multipleFilePath = Path.Combine(tmpPath, "合并后的Word.docx");
             if (reportWord.MegerWord(dictPath, multipleFilePath))
             {
                 try

@@ -69,7 +69,7 @@ namespace PelriBex.XCloud.Report.Repository
             if (files != null && files.Length > 0)
             {
                 string zipfilePath = files[0];
-                string unZipFilePath = Consts.ReportTemplate + "\\" + Path.GetFileNameWithoutExtension(zipfilePath);
+                string unZipFilePath = Path.Combine(Consts.ReportTemplate, Path.GetFileNameWithoutExtension(zipfilePath));
 
                 if (!this.unZipService.UnZip(zipfilePath, unZipFilePath))
                 {
@@ -179,7 +179,7 @@ namespace PelriBex.XCloud.Report.Repository
                 return new Result(false) { Message = PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResFileExist") };
             }
 
-            string target = Consts.ReportTemplate + "\\" + Path.GetFileName(filePath);
+            string target = Path.Combine(Consts.ReportTemplate, Path.GetFileName(filePath));
             File.Copy(tempFile, target, true);
 
             return Result.SuccessResult();

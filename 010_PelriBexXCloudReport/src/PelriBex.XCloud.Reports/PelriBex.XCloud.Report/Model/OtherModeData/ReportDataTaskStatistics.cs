@@ -45,28 +45,28 @@ namespace PelriBex.XCloud.Report.Model.OtherModeData
                             // 判断缺陷等级
                             var defectType = item.SystemDefectType;
                             // 用户缺陷等级不为"未知"时用户添加的缺陷替换掉系统缺陷
-                            if (item.UserDefectType != PelriBex.Navitir.Types.DefectType.Unknow)
+                            if (item.UserDefectType != PelriBex.Navitir.Types.DefectType.Unknown)
                             {
                                 defectType = item.UserDefectType;
                             }
 
-                            if (defectType == PelriBex.Navitir.Types.DefectType.InterestingPoint)     // 需注意
+                            if (defectType == PelriBex.Navitir.Types.DefectType.Attention)     // 需注意
                             {
                                 AttentionCount++;
                             }
-                            else if (defectType == PelriBex.Navitir.Types.DefectType.SerialDefects)   // 危急
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.Critical)   // 危急
                             {
                                 CriticalDefectCount++;
                             }
-                            else if (defectType == PelriBex.Navitir.Types.DefectType.EmergencyDefects)    // 紧急
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.Emergency)    // 紧急
                             {
                                 EmergencyDefectCount++;
                             }
-                            else if (defectType == PelriBex.Navitir.Types.DefectType.GeneralDefects)   // 一般
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.General)   // 一般
                             {
                                 GeneralDefectCount++;
                             }
-                            else if (defectType == PelriBex.Navitir.Types.DefectType.Normal)   // 正常
+                            else if (defectType == PelriBex.Navitir.Types.DefectType.OK)   // 正常
                             {
                                 NormalCount++;
                             }
