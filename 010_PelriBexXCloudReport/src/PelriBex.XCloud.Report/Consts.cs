@@ -1,6 +1,3 @@
-using NORVAVAN.PdmIR.Domain.Plan.Config;
-using NORVAVAN.PdmIR.Domain.Plan.Enum;
-using NORVAVAN.PdmIR.Domain.Plan.Model;
 using System;
 
 namespace PelriBex.XCloud.Report

@@ -1,7 +1,5 @@
-using NORVAVAN.PdmIR.Domain.Plan.Repository;
 using PelriBex.XCloud.Report.Base;
 using PelriBex.XCloud.Report.DataBase.DAO;
-using NORVAVAN.PdmIR.Domain.Plan.Model;
 using PelriBex.XCloud.Report.DataBase;
 using NORVAVAN.PdmIR.Domain.Helper;
 

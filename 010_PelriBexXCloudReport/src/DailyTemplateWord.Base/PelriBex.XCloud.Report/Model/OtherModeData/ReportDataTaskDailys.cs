@@ -1,5 +1,4 @@
 using PelriBex.XCloud.Report.WordUtils;
-using PelriBex.XCloud.Report.XReport;
 using System;
 using System.Collections.Generic;
 

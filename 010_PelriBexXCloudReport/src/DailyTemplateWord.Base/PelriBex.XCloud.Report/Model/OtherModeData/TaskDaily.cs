@@ -1,6 +1,5 @@
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Report.WordUtils;
-using PelriBex.XCloud.Report.XReport;
 using System;
 using System.Collections.Generic;
 
