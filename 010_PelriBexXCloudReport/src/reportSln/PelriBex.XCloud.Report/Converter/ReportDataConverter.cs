@@ -133,7 +133,7 @@ namespace PelriBex.XCloud.Report.Converter
             }
 
             //未设置显示缺陷类型  置缺陷类型
-            if (inspectionData.UserDefectResult != PelriBex.Navitir.Types.DefectType.None)
+            if (inspectionData.UserDefectResult != PelriBex.Navitir.Types.DefectType.Unknown)
             {
                 if (!string.IsNullOrEmpty(daily.UserDefectText))
                 {
@@ -232,7 +232,7 @@ namespace PelriBex.XCloud.Report.Converter
                 ID = taskItemData.ID,
                 Weather = taskItemData.Weather,
                 WindSpeed = taskItemData.WindSpeed,
-                Temperature = temperatureConverter.ToLocal(taskItemData.Temperature, PelriBex.Utils.TemperatureUnit.Celsius),
+                Temperature = temperatureConverter.ToLocal(taskItemData.Temperature, PelriBex.Utils.TemperatureUnit.Celsiur),
                 Humidity = taskItemData.Humidity,
                 Distance = taskItemData.Distance,
                 Emissivity = taskItemData.Emissivity,
@@ -290,7 +290,7 @@ namespace PelriBex.XCloud.Report.Converter
             }
 
             //未设置显示缺陷类型  置缺陷类型
-            if (taskItemData.UserDefectType != PelriBex.Navitir.Types.DefectType.None)
+            if (taskItemData.UserDefectType != PelriBex.Navitir.Types.DefectType.Unknown)
             {
                 if (!string.IsNullOrEmpty(taskItem.UserDefectText))
                 {
