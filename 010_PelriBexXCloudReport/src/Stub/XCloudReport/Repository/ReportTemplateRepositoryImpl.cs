@@ -143,7 +143,7 @@ namespace PelriBex.XCloud.Report.Repository
 
         public Result Import(string filePath)
         {
-            string tempPath = System.IO.Path.Combine(Environment.GetEnvironmentVariable("TMP"), Guid.NewGuid().ToString());
+            string tempPath = System.IO.Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(tempPath);
             string tempFile = Path.Combine(tempPath, Path.GetFileName(filePath));
             File.Copy(filePath, tempFile, true);
@@ -181,6 +181,7 @@ namespace PelriBex.XCloud.Report.Repository
 
             string target = Path.Combine(Consts.ReportTemplate, Path.GetFileName(filePath));
             File.Copy(tempFile, target, true);
+            ReportTemplateDAO.Insert(new ReportTemplateModel { Name = template.Name, ReportType = template.ReportType, ModifiedDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), TemplateFileName = Path.GetFileName(filePath) });
 
             return Result.SuccessResult();
         }
