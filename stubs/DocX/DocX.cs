@@ -41,7 +41,7 @@ namespace Xceed.Words.NET
         private readonly string filePath;
         private MemoryStream stream;
         private WordprocessingDocument package;
-        private uint pictureId;
+        private uint lastId;
 
         private DocX(string filePath, byte[] content)
         {
@@ -54,7 +54,9 @@ namespace Xceed.Words.NET
             stream = new MemoryStream();
             stream.Write(content, 0, content.Length);
             package = WordprocessingDocument.Open(stream, true);
-            pictureId = package.MainDocumentPart.Document.Descendants<DW.DocProperties>().Select(d => d.Id.Value).DefaultIfEmpty(0U).Max();
+            var document = package.MainDocumentPart.Document;
+            lastId = document.Descendants<DW.DocProperties>().Select(d => d.Id.Value)
+                .Concat(document.Descendants<W.BookmarkStart>().Select(b => uint.TryParse(b.Id, out uint id) ? id : 0U)).DefaultIfEmpty(0U).Max();
         }
 
         internal W.Body Body => package.MainDocumentPart.Document.Body;
@@ -124,9 +126,12 @@ namespace Xceed.Words.NET
             return ImagePartType.Png;
         }
 
-        internal uint NextPictureId()
+        /// <summary>
+        /// 文档内未用过的编号（图片、书签）
+        /// </summary>
+        internal uint NextId()
         {
-            return ++pictureId;
+            return ++lastId;
         }
 
         /// <summary>

@@ -27,11 +27,17 @@ namespace Xceed.Words.NET
         public string CustomTableDesignName => Xml.GetFirstChild<W.TableProperties>()?.TableStyle?.Val;
 
         /// <summary>
-        /// 复制 row 插到第 index 行；keepFormatting 为 false 时不带文字格式
+        /// 复制 row 插到第 index 行（书签换新编号）；keepFormatting 为 false 时不带文字格式
         /// </summary>
         public Row InsertRow(Row row, int index, bool keepFormatting)
         {
             var copy = (W.TableRow)row.Xml.CloneNode(true);
+            foreach (var start in copy.Descendants<W.BookmarkStart>())
+            {
+                var id = Document.NextId().ToString();
+                copy.Descendants<W.BookmarkEnd>().Where(e => e.Id == start.Id).ToList().ForEach(e => e.Id = id);
+                start.Id = id;
+            }
             if (!keepFormatting)
             {
                 copy.Descendants<W.RunProperties>().ToList().ForEach(p => p.Remove());
