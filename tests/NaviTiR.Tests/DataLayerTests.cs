@@ -60,7 +60,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The program's start: container, configuration, storage, repositories, mappers; then the launcher's TestConnection.
         /// </summary>
-        static void Join()
+        internal static void Join()
         {
             DependencyContainer.SetContainer(new AutofacContainer());
             PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using NORVAVAN.PdmIR.Domain;
+using NORVAVAN.PdmIR.Domain.Cache;
+using NORVAVAN.PdmIR.Domain.Daily.Entity;
+using NORVAVAN.PdmIR.Domain.Daily.Repository;
+using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+using NORVAVAN.PdmIR.Domain.Ledger.Repository;
+using NORVAVAN.PdmIR.Domain.Report.Entity;
+using NORVAVAN.PdmIR.Domain.Report.Repository;
+using NORVAVAN.PdmIR.Domain.Task.Entity;
+using NORVAVAN.PdmIR.Domain.Task.Repository;
+using PelriBex.LanguageUtils;
+using PelriBex.Navitir.Types;
+using PelriBex.Utils.IR;
+using PelriBex.XCloud.Infrastructure.Helper;
+using PelriBex.XCloud.Report;
+using PelriBex.XCloud.Report.DataBase.Model;
+using Xunit;
+
+// The program's container and database connections are process-wide: test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NaviTiR.Tests
+{
+    /// <summary>
+    /// Word reports (010) from the templates shipped in Template/, filled through the DocX stand-in; the .docx read back with OpenXml.
+    /// </summary>
+    public class ReportTests
+    {
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "navitir-report-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>
+        /// The program's joining with the report part (on the data layer's test database); the shipped templates
+        /// copied to a folder of the test's own.
+        /// </summary>
+        static IReportTemplateRepository Join()
+        {
+            DataLayerTests.Join();
+            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
+            if (!Directory.Exists(Root))
+            {
+                PelriBex.XCloud.Report.DataBase.MapperManager.Init();
+                Directory.CreateDirectory(Path.Combine(Root, "Template"));
+                foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template")))
+                {
+                    File.Copy(file, Path.Combine(Root, "Template", Path.GetFileName(file)));
+                }
+                Consts.ReportTemplate = Path.Combine(Root, "Template");
+            }
+            return IoCHelper.GetInstance<IReportTemplateRepository>();
+        }
+
+        /// <summary>
+        /// A ledger with one region, one equipment and two points, saved as the program saves it.
+        /// </summary>
+        static Ledger SavedLedger()
+        {
+            var ledger = new Ledger { ID = Guid.NewGuid().ToString("N"), Name = "110kV东郊变电站", ModifiedDate = "2024-05-01 08:00:00" };
+            ledger.LocationList.Add(new Location { ID = "R1", Name = "1号主变间隔", LedgerID = ledger.ID });
+            ledger.DeviceList.Add(new Device { ID = "E1", Name = "1号主变", DeviceNo = "T1", LocationID = "R1" });
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "高压套管", Phase = "A", DeviceID = "E1", LocationID = "R1" });
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "低压套管", Phase = "B", DeviceID = "E1", LocationID = "R1" });
+            Assert.True(ledger.Save().IsSuccess);
+            return ledger;
+        }
+
+        /// <summary>
+        /// The IR file of a record, where the storage keeps it.
+        /// </summary>
+        static void IRImage(string path)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var bitmap = new Bitmap(64, 48))
+            {
+                bitmap.Save(path, ImageFormat.Jpeg);
+            }
+        }
+
+        static List<TargetData> Targets(string itemID, float maxKelvin)
+        {
+            return new List<TargetData> { new TargetData { ID = "1", TaskItemID = itemID, Name = "R1", MaxTemperature = maxKelvin, MinTemperature = 293.15f } };
+        }
+
+        /// <summary>
+        /// The text of the report and of the documents merged into it (altChunks), and the number of pictures in them.
+        /// </summary>
+        static string ReadReport(string path, out int pictures)
+        {
+            using (var doc = WordprocessingDocument.Open(path, false))
+            {
+                var main = doc.MainDocumentPart;
+                var text = new StringBuilder(main.Document.Body.InnerText);
+                pictures = main.Document.Body.Descendants<Drawing>().Count();
+                foreach (var chunk in main.Document.Body.Descendants<AltChunk>())
+                {
+                    var chunkPath = Path.Combine(Root, Guid.NewGuid().ToString("N") + ".docx");
+                    using (var source = main.GetPartById(chunk.Id).GetStream())
+                    using (var target = File.Create(chunkPath))
+                    {
+                        source.CopyTo(target);
+                    }
+                    text.Append(ReadReport(chunkPath, out int chunkPictures));
+                    pictures += chunkPictures;
+                }
+                return text.ToString();
+            }
+        }
+
+        [Fact]
+        public void TaskReport_FromShippedTemplate_HoldsLedgerPointsTemperaturesAndImages()
+        {
+            var repository = Join();
+            var ledger = SavedLedger();
+            var shot = new DateTime(2024, 5, 2, 9, 0, 0);
+            var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "五月例行检测", LedgerID = ledger.ID, CreatedDate = shot, TaskItemDataList = new List<TaskItemData>() };
+            for (int i = 0; i < 2; i++)
+            {
+                var id = Guid.NewGuid().ToString("N");
+                task.TaskItemDataList.Add(new TaskItemData
+                {
+                    ID = id, TaskID = task.ID, PointID = ledger.InspectionPointList[i].ID, IRPath = "I" + i + "-IR.jpg", DCPath = "I" + i + "-DC.jpg",
+                    ShotDate = shot, ModifiedDate = shot, TargetList = Targets(id, 308.4f + 6.5f * i), AttachmentList = new List<AttachData>()
+                });
+            }
+            Assert.True(IoCHelper.GetInstance<ITaskRepository>().Save(task).IsSuccess);
+            IoCHelper.GetInstance<ICacheProvider>().Remove<TaskData>(new CacheDataKey(task.ID));
+
+            // As GenerateReportService.GenerateReport(TaskReportRequest) reads them.
+            TaskData taskData = IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID));
+            taskData.TaskItemDataList.ForEach(item => IRImage(item.IRPath));
+            var report = new TaskReport
+            {
+                Ledger = IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(taskData.LedgerID)),
+                Task = taskData,
+                Template = repository.GetReportTemplate(new ReportTemplateID("ResTaskReport")),
+                SaveFilePath = Path.Combine(Root, "task.docx")
+            };
+
+            Result result = report.GenerateReport(new TemperatureConverter());
+
+            Assert.True(result.IsSuccess, result.Message);
+            var text = ReadReport(report.SaveFilePath, out int pictures);
+            Assert.Contains("五月例行检测", text);
+            Assert.Contains("110kV东郊变电站", text);
+            Assert.Contains("高压套管", text);
+            Assert.Contains("低压套管", text);
+            Assert.Contains("35.25", text);
+            Assert.Contains("41.75", text);
+            Assert.Equal(2, pictures);
+        }
+
+        [Fact]
+        public void PointInspectionReport_FromShippedTemplate_HoldsLedgerPointTemperaturesAndImages()
+        {
+            var repository = Join();
+            var ledger = SavedLedger();
+            var point = ledger.InspectionPointList[1];
+            for (int i = 0; i < 2; i++)
+            {
+                var id = Guid.NewGuid().ToString("N");
+                Assert.True(IoCHelper.GetInstance<ILedgerDailyRepository>().Save(ledger, new DailyInspectData
+                {
+                    ID = id, PointID = point.ID, IRPath = "D" + i + "-IR.jpg", DCPath = "D" + i + "-DC.jpg",
+                    ShotDateTime = new DateTime(2024, 5, 3 + i, 9, 0, 0), TargetList = Targets(id, 308.4f + 6.5f * i), AttachmentList = new List<AttachData>()
+                }));
+            }
+
+            // As GenerateReportService.GenerateReport(InspectionPointReportRequest) reads them.
+            List<InspectionData> inspectionData = IoCHelper.GetInstance<IReportDataRepository>().GetInspectionData(new PointID(point.ID), new QueryTime(DateTime.MinValue, DateTime.MaxValue));
+            inspectionData.ForEach(data => IRImage(data.IRPath));
+            var report = new InspectionPointReport
+            {
+                Ledger = IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(ledger.ID)),
+                InspectionPointList = inspectionData,
+                Template = repository.GetReportTemplate(new ReportTemplateID("ResPointInspectionReport")),
+                SaveFilePath = Path.Combine(Root, "point.docx")
+            };
+
+            Result result = report.GenerateReport(new TemperatureConverter());
+
+            Assert.True(result.IsSuccess, result.Message);
+            var text = ReadReport(report.SaveFilePath, out int pictures);
+            Assert.Contains("110kV东郊变电站", text);
+            Assert.Contains("低压套管", text);
+            Assert.DoesNotContain("高压套管", text);
+            Assert.Contains("2024-05-04 09:00:00", text);
+            Assert.Contains("35.25", text);
+            Assert.Contains("41.75", text);
+            Assert.Equal(2, pictures);
+        }
+
+        /// <summary>
+        /// A zip holding a template manifest (and the file it names), as a user imports it.
+        /// </summary>
+        static string TemplateZip(string name, string manifest)
+        {
+            var folder = Path.Combine(Root, Path.GetFileNameWithoutExtension(name));
+            Directory.CreateDirectory(folder);
+            var files = new List<string> { Path.Combine(folder, "Cover.docx") };
+            File.WriteAllText(files[0], "");
+            if (manifest != null)
+            {
+                files.Add(Path.Combine(folder, "template.json"));
+                File.WriteAllText(files[1], manifest);
+            }
+            var path = Path.Combine(Root, name);
+            Assert.True(ZipHelper.Zip(files, path));
+            return path;
+        }
+
+        [Fact]
+        public void ImportTemplate_AddsItToTheList_ThenRefusesTheSameNameAndAZipWithoutManifest()
+        {
+            var repository = Join();
+            int before = repository.QueryList(new ReportType(1)).Count;
+            var zip = TemplateZip("自定义任务报告.zip", "{\"Name\":\"自定义任务报告.zip\",\"ReportType\":1,\"Images\":[],\"CoverTemplates\":[\"Cover.docx\"],\"DataTemplates\":[],\"LastTemplates\":[]}");
+
+            Result imported = repository.Import(zip);
+
+            Assert.True(imported.IsSuccess, imported.Message);
+            Assert.True(File.Exists(Path.Combine(Consts.ReportTemplate, "自定义任务报告.zip")));
+            var list = repository.QueryList(new ReportType(1));
+            Assert.Equal(before + 1, list.Count);
+            Assert.All(list, t => Assert.Equal("ResTaskReport", t.Name));
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileExist"), repository.Import(zip).Message);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileFormatError"), repository.Import(TemplateZip("empty.zip", null)).Message);
+            Assert.Equal(before + 1, repository.QueryList(new ReportType(1)).Count);
+            // The test database is shared with DataLayerTests, which counts the seeded rows.
+            DAOFactory<ReportTemplateModel>.CreateDAO().Delete(new ReportTemplateModel { Name = "自定义任务报告.zip" });
+        }
+    }
+}
