@@ -9,7 +9,6 @@ using NORVAVAN.PdmIR.Domain.Report.Repository;
 using NORVAVAN.PdmIR.Domain.Report.Entity;
 using NORVAVAN.PdmIR.Application.Report.Request;
 using NORVAVAN.PdmIR.Application.Localization;
-using NORVAVAN.PdmIR.Domain.Report.Entity.Word;
 using PelriBex.LanguageUtils;
 namespace NORVAVAN.PdmIR.Application.Service.Report
 {
