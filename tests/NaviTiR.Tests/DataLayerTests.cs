@@ -49,7 +49,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The program's start (TestSystem): container, configuration, storage, repositories, mappers, the launcher's TestConnection.
         /// </summary>
-        static void Join()
+        internal static void Join()
         {
             TestSystem.Start();
         }
