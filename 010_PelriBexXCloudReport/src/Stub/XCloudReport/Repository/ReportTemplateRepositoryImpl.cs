@@ -69,7 +69,7 @@ namespace PelriBex.XCloud.Report.Repository
             if (files != null && files.Length > 0)
             {
                 string zipfilePath = files[0];
-                string unZipFilePath = Consts.ReportTemplate + "\\" + Path.GetFileNameWithoutExtension(zipfilePath);
+                string unZipFilePath = Path.Combine(Consts.ReportTemplate, Path.GetFileNameWithoutExtension(zipfilePath));
 
                 if (!this.unZipService.UnZip(zipfilePath, unZipFilePath))
                 {
@@ -143,7 +143,7 @@ namespace PelriBex.XCloud.Report.Repository
 
         public Result Import(string filePath)
         {
-            string tempPath = System.IO.Path.Combine(Environment.GetEnvironmentVariable("TMP"), Guid.NewGuid().ToString());
+            string tempPath = System.IO.Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(tempPath);
             string tempFile = Path.Combine(tempPath, Path.GetFileName(filePath));
             File.Copy(filePath, tempFile, true);
@@ -179,8 +179,9 @@ namespace PelriBex.XCloud.Report.Repository
                 return new Result(false) { Message = PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResFileExist") };
             }
 
-            string target = Consts.ReportTemplate + "\\" + Path.GetFileName(filePath);
+            string target = Path.Combine(Consts.ReportTemplate, Path.GetFileName(filePath));
             File.Copy(tempFile, target, true);
+            ReportTemplateDAO.Insert(new ReportTemplateModel { Name = template.Name, ReportType = template.ReportType, ModifiedDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), TemplateFileName = Path.GetFileName(filePath) });
 
             return Result.SuccessResult();
         }
