@@ -10,6 +10,8 @@ using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Login;
 using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.OTA;
+using NORVAVAN.PdmIR.Application.OTA.DTO;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
 using NORVAVAN.PdmIR.Application.User;
@@ -348,6 +350,34 @@ namespace NaviTiR.Tests
                 EventBusExtension.Unsubscribe(EventBus.Current, handler);
                 server.TokenSeconds = 7200;
             }
+        }
+
+        [Fact]
+        public void UpdateCheck_ReportsTheNewerPackage_AndDownloadsIt_ButNoneWhenCurrent()
+        {
+            Join();
+            // The cloud's packages for this BundleID (App.config), as the stand-in reads them.
+            byte[] package = new byte[50000];
+            new Random(5).NextBytes(package);
+            Directory.CreateDirectory(Path.Combine(ServerData, "packages"));
+            File.WriteAllBytes(Path.Combine(ServerData, "packages", "NaviTiR_2.1.0.exe"), package);
+            File.WriteAllText(Path.Combine(ServerData, "packages.json"), "[{\"bundleID\":\"NaviTiR\",\"versionName\":\"2.1.0\",\"versionCode\":5,\"file\":\"NaviTiR_2.1.0.exe\",\"description\":\"fixes\"}]");
+
+            // LauncherController / OTAController: OTAService
+            var otaService = new OTAService();
+            AppServiceResult<CheckUpdateResultDTO> check = otaService.CheckUpdate(new Version(1, 4, 0, 0));
+            Assert.True(check.IsSuccess, check.Message);
+            Assert.True(check.Data.IsNeedUpdate);
+            Assert.Equal("2.1.0.5", check.Data.UpgradePackage.Version);
+            Assert.Equal("fixes", check.Data.UpgradePackage.Log);
+            AppServiceResult<string> downloaded = otaService.Download();
+            Assert.True(downloaded.IsSuccess, downloaded.Message);
+            Assert.Equal(package, File.ReadAllBytes(downloaded.Data));
+            File.Delete(downloaded.Data);
+
+            check = otaService.CheckUpdate(new Version(2, 1, 0, 5));
+            Assert.True(check.IsSuccess, check.Message);
+            Assert.False(check.Data.IsNeedUpdate);
         }
     }
 }
