@@ -19,6 +19,7 @@ namespace PelriBex.NaviTiR
     public partial class UCDeviceNavigationBar : UserControl
     {
         public event SelectItemDelegate SelectEventHandler;
+        public event EventHandler BtnClickEventHandler;
 
         private GridLength colTitleWidth;
         private GridLength colImageLeftWidth;
@@ -103,6 +104,20 @@ namespace PelriBex.NaviTiR
             });
 
             this.btnExpand.MouseUp += new MouseButtonEventHandler(BtnExpand_MouseUp);
+            this.imageBtn.Click += ImageBtn_Click;
+        }
+
+        private void ImageBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (BtnClickEventHandler != null)
+            {
+                BtnClickEventHandler(sender, e);
+            }
+        }
+
+        public void Relase()
+        {
+            PelriBex.EventBus.EventBusExtension.Unsubscribe<ConnectTypeChangeDeviceEvent>(PelriBex.EventBus.EventBus.Current, ConnectTypeChangeDeviceEventHandler);
         }
 
         private void BtnExpand_MouseUp(object sender, MouseButtonEventArgs e)
@@ -254,7 +269,7 @@ namespace PelriBex.NaviTiR
             this.imgConnectType.Visibility = Visibility.Collapsed;
 
             this.colLeft.Width = new GridLength(0);
-            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconExpand.png", UriKind.Absolute));
+            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconExpand.png", UriKind.Absolute));
         }
 
         private void Expand()
@@ -277,7 +292,7 @@ namespace PelriBex.NaviTiR
             this.imgConnectType.Visibility = Visibility.Visible;
 
             this.colLeft.Width = new GridLength(1, GridUnitType.Star);
-            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,../Image/IconCollapse.png", UriKind.Absolute));
+            this.btnExpand.Source = new BitmapImage(new Uri("pack://application:,,,/Image/IconCollapse.png", UriKind.Absolute));
         }
 
         private void Grid_MouseLeave(object sender, MouseEventArgs e)
