@@ -7,19 +7,20 @@ using System.Linq;
 using System.Text;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
+using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Report.Request;
+using NORVAVAN.PdmIR.Application.Report.Service;
+using NORVAVAN.PdmIR.Application.Service.Report;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Cache;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Daily.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.Ledger.Repository;
-using NORVAVAN.PdmIR.Domain.Report.Entity;
 using NORVAVAN.PdmIR.Domain.Report.Repository;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Types;
-using PelriBex.Utils.IR;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.XCloud.Report;
 using PelriBex.XCloud.Report.DataBase.Model;
@@ -35,19 +36,16 @@ namespace NaviTiR.Tests
     /// </summary>
     public class ReportTests
     {
-        static readonly string Root = Path.Combine(Path.GetTempPath(), "navitir-report-" + Guid.NewGuid().ToString("N"));
+        static readonly string Root = Path.Combine(TestSystem.Root, "report");
 
         /// <summary>
-        /// The program's joining with the report part (on the data layer's test database); the shipped templates
-        /// copied to a folder of the test's own.
+        /// The program's start (TestSystem), with the shipped templates copied to a folder of the test's own.
         /// </summary>
-        static IReportTemplateRepository Join()
+        static void Join()
         {
-            DataLayerTests.Join();
-            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
+            TestSystem.Start();
             if (!Directory.Exists(Root))
             {
-                PelriBex.XCloud.Report.DataBase.MapperManager.Init();
                 Directory.CreateDirectory(Path.Combine(Root, "Template"));
                 foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template")))
                 {
@@ -55,7 +53,6 @@ namespace NaviTiR.Tests
                 }
                 Consts.ReportTemplate = Path.Combine(Root, "Template");
             }
-            return IoCHelper.GetInstance<IReportTemplateRepository>();
         }
 
         /// <summary>
@@ -117,7 +114,7 @@ namespace NaviTiR.Tests
         [Fact]
         public void TaskReport_FromShippedTemplate_HoldsLedgerPointsTemperaturesAndImages()
         {
-            var repository = Join();
+            Join();
             var ledger = SavedLedger();
             var shot = new DateTime(2024, 5, 2, 9, 0, 0);
             var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "五月例行检测", LedgerID = ledger.ID, CreatedDate = shot, TaskItemDataList = new List<TaskItemData>() };
@@ -133,21 +130,14 @@ namespace NaviTiR.Tests
             Assert.True(IoCHelper.GetInstance<ITaskRepository>().Save(task).IsSuccess);
             IoCHelper.GetInstance<ICacheProvider>().Remove<TaskData>(new CacheDataKey(task.ID));
 
-            // As GenerateReportService.GenerateReport(TaskReportRequest) reads them.
-            TaskData taskData = IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID));
-            taskData.TaskItemDataList.ForEach(item => IRImage(item.IRPath));
-            var report = new TaskReport
-            {
-                Ledger = IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(taskData.LedgerID)),
-                Task = taskData,
-                Template = repository.GetReportTemplate(new ReportTemplateID("ResTaskReport")),
-                SaveFilePath = Path.Combine(Root, "task.docx")
-            };
+            // The camera's IR files, where the task's records name them.
+            IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID)).TaskItemDataList.ForEach(item => IRImage(item.IRPath));
+            string saveFilePath = Path.Combine(Root, "task.docx");
 
-            Result result = report.GenerateReport(new TemperatureConverter());
+            AppServiceResult result = new GenerateReportService().GenerateReport(new TaskReportRequest("ResTaskReport", saveFilePath, task.ID));
 
             Assert.True(result.IsSuccess, result.Message);
-            var text = ReadReport(report.SaveFilePath, out int pictures);
+            var text = ReadReport(saveFilePath, out int pictures);
             Assert.Contains("五月例行检测", text);
             Assert.Contains("110kV东郊变电站", text);
             Assert.Contains("高压套管", text);
@@ -160,7 +150,7 @@ namespace NaviTiR.Tests
         [Fact]
         public void PointInspectionReport_FromShippedTemplate_HoldsLedgerPointTemperaturesAndImages()
         {
-            var repository = Join();
+            Join();
             var ledger = SavedLedger();
             var point = ledger.InspectionPointList[1];
             for (int i = 0; i < 2; i++)
@@ -173,21 +163,15 @@ namespace NaviTiR.Tests
                 }));
             }
 
-            // As GenerateReportService.GenerateReport(InspectionPointReportRequest) reads them.
-            List<InspectionData> inspectionData = IoCHelper.GetInstance<IReportDataRepository>().GetInspectionData(new PointID(point.ID), new QueryTime(DateTime.MinValue, DateTime.MaxValue));
-            inspectionData.ForEach(data => IRImage(data.IRPath));
-            var report = new InspectionPointReport
-            {
-                Ledger = IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(ledger.ID)),
-                InspectionPointList = inspectionData,
-                Template = repository.GetReportTemplate(new ReportTemplateID("ResPointInspectionReport")),
-                SaveFilePath = Path.Combine(Root, "point.docx")
-            };
+            // The camera's IR files, where the records name them.
+            var queryTime = new QueryTime(DateTime.MinValue, DateTime.MaxValue);
+            IoCHelper.GetInstance<IReportDataRepository>().GetInspectionData(new PointID(point.ID), queryTime).ForEach(data => IRImage(data.IRPath));
+            string saveFilePath = Path.Combine(Root, "point.docx");
 
-            Result result = report.GenerateReport(new TemperatureConverter());
+            AppServiceResult result = new GenerateReportService().GenerateReport(new InspectionPointReportRequest("ResPointInspectionReport", saveFilePath, ledger.ID, point.ID, queryTime));
 
             Assert.True(result.IsSuccess, result.Message);
-            var text = ReadReport(report.SaveFilePath, out int pictures);
+            var text = ReadReport(saveFilePath, out int pictures);
             Assert.Contains("110kV东郊变电站", text);
             Assert.Contains("低压套管", text);
             Assert.DoesNotContain("高压套管", text);
@@ -219,20 +203,21 @@ namespace NaviTiR.Tests
         [Fact]
         public void ImportTemplate_AddsItToTheList_ThenRefusesTheSameNameAndAZipWithoutManifest()
         {
-            var repository = Join();
-            int before = repository.QueryList(new ReportType(1)).Count;
+            Join();
+            var query = new QueryReportTemplateService();
+            int before = query.QueryList(new ReportType(1)).Count;
             var zip = TemplateZip("自定义任务报告.zip", "{\"Name\":\"自定义任务报告.zip\",\"ReportType\":1,\"Images\":[],\"CoverTemplates\":[\"Cover.docx\"],\"DataTemplates\":[],\"LastTemplates\":[]}");
 
-            Result imported = repository.Import(zip);
+            AppServiceResult imported = new ImportReportTemplateService().Import(zip);
 
             Assert.True(imported.IsSuccess, imported.Message);
             Assert.True(File.Exists(Path.Combine(Consts.ReportTemplate, "自定义任务报告.zip")));
-            var list = repository.QueryList(new ReportType(1));
+            var list = query.QueryList(new ReportType(1));
             Assert.Equal(before + 1, list.Count);
             Assert.All(list, t => Assert.Equal("ResTaskReport", t.Name));
-            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileExist"), repository.Import(zip).Message);
-            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileFormatError"), repository.Import(TemplateZip("empty.zip", null)).Message);
-            Assert.Equal(before + 1, repository.QueryList(new ReportType(1)).Count);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileExist"), new ImportReportTemplateService().Import(zip).Message);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResFileFormatError"), new ImportReportTemplateService().Import(TemplateZip("empty.zip", null)).Message);
+            Assert.Equal(before + 1, query.QueryList(new ReportType(1)).Count);
             // The test database is shared with DataLayerTests, which counts the seeded rows.
             DAOFactory<ReportTemplateModel>.CreateDAO().Delete(new ReportTemplateModel { Name = "自定义任务报告.zip" });
         }
