@@ -4,6 +4,7 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
+using NORVAVAN.PdmIR.Domain.Task.Service;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
