@@ -66,7 +66,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
         {
             set
             {
-                
+                DiagnosisVisibility = value ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
@@ -112,6 +112,20 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
             {
                 isReadOnly = value;
                 OnPropertyChanged("IsReadOnly");
+            }
+        }
+
+        private Visibility diagnosisVisibility = Visibility.Collapsed;
+        /// <summary>
+        /// 细节诊断按钮是否可见
+        /// </summary>
+        public Visibility DiagnosisVisibility
+        {
+            get { return diagnosisVisibility; }
+            set
+            {
+                diagnosisVisibility = value;
+                OnPropertyChanged("DiagnosisVisibility");
             }
         }
 

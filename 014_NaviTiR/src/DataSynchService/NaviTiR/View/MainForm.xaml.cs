@@ -177,6 +177,14 @@ namespace PelriBex.NaviTiR.View
             {
                 this.form = new Setting.SettingForm(this);
             }
+            else if (index == 6)
+            {
+                this.form = new Inspection.TaskManageForm(this);
+            }
+            else if (index == 7)
+            {
+                this.form = new Inspection.DailyManageForm(this);
+            }
 
             this.gdControl.Children.Clear();
             this.gdControl.Children.Add(this.form);

@@ -18,8 +18,11 @@ namespace PelriBex.NaviTiR.View.Overview
     /// </summary>
     public partial class DataItemDetailForm : BaseCustomWindow,IDataItemDetailNotice
     {
+        private DataItemDetailController controller;
+
         public DataItemDetailForm(DataItemDetailController controller)
         {
+            this.controller = controller;
             this.InitializeComponent();
             this.EnableAutoResize = true;
             DataItemDetailViewModel viewModel = new DataItemDetailViewModel(this,controller,this.irControl);
@@ -39,6 +42,14 @@ namespace PelriBex.NaviTiR.View.Overview
                 return EnumAsk.No;
             }
             return EnumAsk.Cancel;
+        }
+
+        /// <summary>
+        /// 打开细节诊断窗口
+        /// </summary>
+        private void BtnDiagnosis_Click(object sender, RoutedEventArgs e)
+        {
+            new Inspection.DataItemDetailDiagnosisForm(controller.CreateController()) { Owner = this }.ShowDialog();
         }
 
         public bool ShowEditTemplateForm(PointTemplateController controller)

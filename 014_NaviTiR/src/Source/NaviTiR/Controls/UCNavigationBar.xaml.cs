@@ -11,7 +11,7 @@ using System.Windows.Media.Imaging;
 namespace PelriBex.NaviTiR
 {
     /// <summary>
-    /// UCNavigationBar.xaml 的交互逻辑：主窗体左侧导航栏（总览、台账、设备、设置），可展开/收起
+    /// UCNavigationBar.xaml 的交互逻辑：主窗体左侧导航栏（总览、台账、设备、设置、任务、日常巡检；序号为所在行），可展开/收起
     /// </summary>
     public partial class UCNavigationBar : UserControl
     {
@@ -30,6 +30,8 @@ namespace PelriBex.NaviTiR
             itemList.Add(new NaviBarItemModel() { Border = bdItem1, Border2 = bdLItem1, Image = imgItem1, Label = lblItem1 });
             itemList.Add(new NaviBarItemModel() { Border = bdItem2, Border2 = bdLItem2, Image = imgItem2, Label = lblItem2 });
             itemList.Add(new NaviBarItemModel() { Border = bdItem3, Border2 = bdLItem3, Image = imgItem3, Label = lblItem3 });
+            itemList.Add(new NaviBarItemModel() { Border = bdItem6, Border2 = bdLItem6, Image = imgItem6, Label = lblItem6 });
+            itemList.Add(new NaviBarItemModel() { Border = bdItem7, Border2 = bdLItem7, Image = imgItem7, Label = lblItem7 });
 
             itemList.ForEach(item =>
             {
@@ -70,10 +72,10 @@ namespace PelriBex.NaviTiR
                 a.IsSelect = a == item;
                 a.Border.Background = a.IsSelect ? ResourceUtil.GetResource<SolidColorBrush>("Generic.xaml", "ThemeColor13") : new SolidColorBrush(Colors.Transparent);
                 a.Border2.Background = a.IsSelect ? new SolidColorBrush(Colors.Red) : new SolidColorBrush(Colors.Transparent);
-                if (a.IsSelect && selectIndex != index)
+                if (a.IsSelect && selectIndex != Grid.GetRow(a.Border))
                 {
-                    selectIndex = index;
-                    SelectEventHandler?.Invoke(index);
+                    selectIndex = Grid.GetRow(a.Border);
+                    SelectEventHandler?.Invoke(selectIndex);
                 }
             }
         }
