@@ -433,6 +433,11 @@ namespace CloudServer
             }
             var ledger = JObject.Parse(File.ReadAllText(file));
             var points = ledger["testPoints"] as JArray ?? new JArray();
+            // 测点的关联ID集合总以列表返回（没有时为空列表）
+            foreach (JObject point in points.Where(p => p["relationIds"] == null || p["relationIds"].Type == JTokenType.Null))
+            {
+                point["relationIds"] = new JArray();
+            }
             ledger["pointCount"] = points.Count;
             ledger["haveModelCount"] = points.Count(p => (bool?)p["haveModel"] == true);
             return ledger;

@@ -51,7 +51,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The program's joining, and the stand-in started once with one user of the domain.
         /// </summary>
-        static void Join()
+        internal static void Join()
         {
             TestSystem.Start();
             if (server == null)
@@ -78,7 +78,7 @@ namespace NaviTiR.Tests
             Assert.True(LoginService.Instance().Login(new LoginCommand(user.Code, "Local123")).IsSuccess);
         }
 
-        static void LoggedIn()
+        internal static void LoggedIn()
         {
             LocalLogin();
             AppServiceResult result = LoginService.Instance().LoginCloud(new LoginCloudCommand(Domain, UserCode, Password));
@@ -88,7 +88,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// A local ledger of one region, one equipment and two points, saved.
         /// </summary>
-        static Ledger SavedLedger(string name)
+        internal static Ledger SavedLedger(string name)
         {
             var ledger = new Ledger { ID = Guid.NewGuid().ToString("N"), Name = name + Guid.NewGuid().ToString("N").Substring(0, 6), CreateDate = "2024-06-01 08:00:00", ModifiedDate = "2024-06-01 08:00:00" };
             ledger.LocationList.Add(new Location { ID = Guid.NewGuid().ToString("N"), Name = "1号间隔", LedgerID = ledger.ID });

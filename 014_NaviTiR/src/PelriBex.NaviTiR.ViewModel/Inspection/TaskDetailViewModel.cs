@@ -7,6 +7,7 @@ using PelriBex.NaviTiR.ViewModel.Inspection.Notice;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.NaviTiR.ViewModel.Inspection
 {

@@ -39,7 +39,7 @@ namespace PelriBex.NaviTiR.View.Inspection
 
         public void ShowError(string message) { notice.ShowError(message); }
 
-        public MessageBoxResult ShowQuestion(string message, MessageBoxButtonType buttonType = MessageBoxButtonType.YesNo) { return notice.ShowQuestion(message, buttonType); }
+        public PelriBex.NaviTiR.Base.MessageBoxResult ShowQuestion(string message, MessageBoxButtonType buttonType = MessageBoxButtonType.YesNo) { return notice.ShowQuestion(message, buttonType); }
 
         public void ShowWaitForm(Action action, string title, double width = 300) { notice.ShowWaitForm(action, title, width); }
 
