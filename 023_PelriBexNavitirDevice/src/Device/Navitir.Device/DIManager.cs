@@ -11,17 +11,17 @@ namespace PelriBex.Navitir.Device
     {
         public static void RegsitRepositoryImpl()
         {
-            DependencyContainer.Current.Register<IDeviceLedgerRepository, DeviceLedgerRepositoryImpl>(true, false, LifetimeScope.Default);
-            DependencyContainer.Current.Register<IDeviceTaskRepository, DeviceTaskRepositoryImpl>(true, false, LifetimeScope.Default);
-            DependencyContainer.Current.Register<IDeviceLedgerDailyRepository, DeviceLedgerDailyRepositoryImpl>(true, false, LifetimeScope.Default);
-            DependencyContainer.Current.Register<IDeviceRepository, DeviceRepositoryImpl>(true, false, LifetimeScope.Default);
+            DependencyContainer.Current.Register<IDeviceLedgerRepository, DeviceLedgerRepositoryImpl>(true, false, LifetimeScope.Dependency);
+            DependencyContainer.Current.Register<IDeviceTaskRepository, DeviceTaskRepositoryImpl>(true, false, LifetimeScope.Dependency);
+            DependencyContainer.Current.Register<IDeviceLedgerDailyRepository, DeviceLedgerDailyRepositoryImpl>(true, false, LifetimeScope.Dependency);
+            DependencyContainer.Current.Register<IDeviceRepository, DeviceRepositoryImpl>(true, false, LifetimeScope.Dependency);
 
             //扫描设备
             DependencyContainer.Current.Register<IDetectDeviceService, DetectDeviceServiceImpl>(DetectDeviceServiceImpl.Instance);
-            DependencyContainer.Current.Register(typeof(DetectDeviceServiceImpl), LifetimeScope.Default);
+            DependencyContainer.Current.Register(typeof(DetectDeviceServiceImpl), LifetimeScope.Dependency);
 
-            DependencyContainer.Current.Register<IManageIPSegmentService, ManageIPSegmentServiceImpl>(true, false, LifetimeScope.Default);
-            DependencyContainer.Current.Register<IRefreshDeviceService, RefreshDeviceServiceImp>(true, false, LifetimeScope.Default);
+            DependencyContainer.Current.Register<IManageIPSegmentService, ManageIPSegmentServiceImpl>(true, false, LifetimeScope.Dependency);
+            DependencyContainer.Current.Register<IRefreshDeviceService, RefreshDeviceServiceImp>(true, false, LifetimeScope.Dependency);
         }
     }
 }

@@ -11,7 +11,6 @@ using NORVAVAN.PdmIR.Domain.Helper;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
-using NORVAVAN.PdmIR.Domain.Task.Road.Entity;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +18,7 @@ using System.Threading.Tasks;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     public class SynDeviceTaskMultithreadService
     {
         /// <summary>

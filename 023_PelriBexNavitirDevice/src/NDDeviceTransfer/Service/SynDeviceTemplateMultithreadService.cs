@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     public class SynDeviceTemplateMultithreadService
     {
         /// <summary>

@@ -17,6 +17,7 @@ using PelriBex.Navitir.Device.Detector;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     class SynFileService
     {
         public bool SynToLocal(DeviceModel deviceModel, List<FileItem> fileItemList)

@@ -4,13 +4,11 @@ using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Service;
 using PelriBex.Navitir.Types;
-using PelriBex.NaviT.DataBase.Device.Dao;
 using PelriBex.NaviT.DataBase.Device.Model;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Cache;
 using NORVAVAN.PdmIR.Domain.Device.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.Ledger.Entity.Box;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using System.Collections.Generic;
@@ -107,10 +105,10 @@ namespace PelriBex.Navitir.Device.Repository
 
                         if (ledgerItemData.TemplateState == 2)
                         {
-                            pointTemplate.State = TemplateState.DataIssue;
+                            pointTemplate.State = TemplateState.BatchTemplate;
                         }
                         else {
-                            pointTemplate.State = TemplateState.Normal;
+                            pointTemplate.State = TemplateState.Template;
                         }
                         if (ledgerItemROIList!=null) {
 

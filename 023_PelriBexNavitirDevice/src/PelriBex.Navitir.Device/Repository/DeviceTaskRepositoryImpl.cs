@@ -4,7 +4,6 @@ using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Service;
 using PelriBex.Navitir.Types;
-using PelriBex.NaviT.DataBase.Device.Dao;
 using PelriBex.NaviT.DataBase.Device.Model;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Cache;

@@ -14,6 +14,7 @@ using PelriBex.XCloud.Infrastructure.Utils;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     class CheckValidService
     {
         internal Result<DeviceConfig> CheckValid(DeviceModel deviceModel)

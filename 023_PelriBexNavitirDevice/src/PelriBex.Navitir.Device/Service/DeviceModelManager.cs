@@ -5,7 +5,6 @@ using System.Linq;
 using PelriBex.Navitir.Types;
 using PelriBex.LanguageUtils;
 using NORVAVAN.PdmIR.Domain;
-using PelriBex.Navitir.Device.CacheItem;
 using PelriBex.Navitir.Device.Detector;
 
 namespace PelriBex.Navitir.Device.Service

@@ -10,7 +10,6 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
 using NORVAVAN.PdmIR.Domain.Device.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.Ledger.ValueObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 
 namespace PelriBex.Navitir.Device.Service

@@ -10,8 +10,6 @@ using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Cache;
 using PelriBex.Navitir.Device.Detector;
-using PelriBex.Navitir.Device.Infrastructure;
-using PelriBex.Navitir.Device.Infrastructure.Controllers;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Transporter;
 using NORVAVAN.PdmIR.Domain;
@@ -20,9 +18,11 @@ using NORVAVAN.PdmIR.Domain.Storage;
 using PelriBex.Navitir.Types;
 using DeviceID = PelriBex.Navitir.Types.DeviceID;
 using LedgerID = PelriBex.Navitir.Types.LedgerID;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
 
     /// <summary>
     /// 模板下载默认实现
@@ -64,7 +64,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
             List<string> srcList = new List<string>();
 
-            if (template.State == TemplateState.Trained && configuration is NaviTiRConfiguration)
+            if (template.State == TemplateState.BatchTemplate && configuration is NaviTiRConfiguration)
             {
                 dstList.Add(GetPath(path, Path.GetFileName(inspectionPoint.DatFilePath)));
                 srcList.Add(inspectionPoint.DatFilePath);
@@ -92,7 +92,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             if (synFileService.SynToLocal(deviceModel, fileList))
             {
                 //模板训练
-                if (template.State == TemplateState.Trained && File.Exists(ephemeralStorageProvider.GetTemplateIRStorage()))
+                if (template.State == TemplateState.BatchTemplate && File.Exists(ephemeralStorageProvider.GetTemplateIRStorage()))
                 {
                     File.Copy(ephemeralStorageProvider.GetTemplateIRStorage(), template.IRPath, true);
                     File.Copy(ephemeralStorageProvider.GetTemplateDCStorage(), template.DCPath, true);
@@ -170,7 +170,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                     File.Delete(fileFullPath);
 
                     //模板训练
-                    if (template.State == TemplateState.Trained && File.Exists(ephemeralStorageProvider.GetTemplateIRStorage()))
+                    if (template.State == TemplateState.BatchTemplate && File.Exists(ephemeralStorageProvider.GetTemplateIRStorage()))
                     {
                         File.Copy(ephemeralStorageProvider.GetTemplateIRStorage(), template.IRPath, true);
                         File.Copy(ephemeralStorageProvider.GetTemplateDCStorage(), template.DCPath, true);

@@ -6,7 +6,6 @@ using PelriBex.XCloud.Infrastructure.Drives;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Device.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.Ledger.ValueObject;
 using System;
 using System.Collections.Generic;
 using PelriBex.LanguageUtils;

@@ -99,9 +99,9 @@ namespace PelriBex.Navitir.Device.Service
 
             ipSegments.AddRange(list);
 
-            ipSegments.ForEach(a => a.IPSegmentType = IPSegmentType.CUSTOM);
+            ipSegments.ForEach(a => a.IPSegmentType = IPSegmentType.CUSTOMIZE);
 
-            myip.ForEach(ip => ipSegments.Add(new IPSegment() { IPBegin = GetBeginIP(ip), IPEnd = GetEndIP(ip), IPSegmentType = IPSegmentType.SYSTEM }));
+            myip.ForEach(ip => ipSegments.Add(new IPSegment() { IPBegin = GetBeginIP(ip), IPEnd = GetEndIP(ip), IPSegmentType = IPSegmentType.LOCAL }));
 
             return ipSegments;
         }

@@ -10,6 +10,7 @@ using PelriBex.LanguageUtils;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Device.Repository;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service
 {

@@ -8,6 +8,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     /// <summary>
     /// 下载设备库
     /// </summary>

@@ -7,6 +7,7 @@ using NORVAVAN.PdmIR.Domain;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     /// <summary>
     /// 下载设备库
     /// </summary>

@@ -17,6 +17,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service
 {
+    using File = System.IO.File;
     /// <summary>
     /// 多线程下载设备点检记录数据
     /// </summary>

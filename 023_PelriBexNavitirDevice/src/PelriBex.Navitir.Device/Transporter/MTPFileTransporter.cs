@@ -6,6 +6,7 @@ using System.Threading;
 
 namespace PelriBex.Navitir.Device.Transporter
 {
+    using File = System.IO.File;
     public class MTPFileTransporter : IFileTransporter
     {
         private MediaDeviceDTO device;

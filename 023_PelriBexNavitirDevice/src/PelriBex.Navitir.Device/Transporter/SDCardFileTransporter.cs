@@ -5,6 +5,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Transporter
 {
+    using File = System.IO.File;
     public class SDCardFileTransporter : IFileTransporter
     {
         public SDCardFileTransporter()

@@ -5,7 +5,6 @@ using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Infrastructure.ThreadExt;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.Ledger.Respository;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using System.Threading.Tasks;
 

@@ -1,9 +1,7 @@
 using PelriBex.Navitir.Device.Converter;
-using PelriBex.Utils.FileHelper;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
-using NORVAVAN.PdmIR.Domain.Model;
 using System;
 
 namespace PelriBex.Navitir.Device.Service

@@ -2,7 +2,6 @@ using PelriBex.Navitir.Config;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Types;
-using PelriBex.Utils.FileHelper;
 using PelriBex.LanguageUtils;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
@@ -41,7 +40,7 @@ namespace PelriBex.Navitir.Device.Service
                     if (insepctionPoint.Template != null)
                     {
                         templateFiles.Add(insepctionPoint.DatFilePath);
-                        if (insepctionPoint.Template.State != TemplateState.Thumbnail || !(configuration is PelriBex.Navitir.Config.NaviTiR.NaviTiRConfiguration))
+                        if (insepctionPoint.Template.State != TemplateState.BatchTemplate || !(configuration is PelriBex.Navitir.Config.NaviTiR.NaviTiRConfiguration))
                         {
                             templateFiles.Add(insepctionPoint.Template.IRPath);
                             templateFiles.Add(insepctionPoint.Template.DCPath);

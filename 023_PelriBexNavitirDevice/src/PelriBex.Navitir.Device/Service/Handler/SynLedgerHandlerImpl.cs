@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using PelriBex.NaviT.DataBase.Ledger.Dao;
-using PelriBex.NaviT.DataBase.Ledger.Model;
 using PelriBex.Navitir.Device.Model;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
@@ -9,16 +7,11 @@ using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using PelriBex.NaviT.DataBase.Device;
 using PelriBex.LanguageUtils;
-using PelriBex.NaviT.DataBase.Task.Dao;
-using PelriBex.NaviT.DataBase.Task.Model;
-using PelriBex.Utils.ADO.SQLite;
 using Newtonsoft.Json;
 using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Device.Detector;
-using PelriBex.Navitir.Device.Infrastructure;
-using PelriBex.Navitir.Device.Infrastructure.Controllers;
 using PelriBex.Navitir.Device.Transporter;
 using PelriBex.Navitir.Types;
 using PelriBex.NaviT.DataBase.Device.Model;
@@ -27,9 +20,11 @@ using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
 using DeviceID = PelriBex.Navitir.Types.DeviceID;
 using LedgerID = PelriBex.Navitir.Types.LedgerID;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     /// 为台账同步，定制的handler
     /// </summary>

@@ -1,12 +1,8 @@
 using Newtonsoft.Json;
 using PelriBex.LanguageUtils;
-using PelriBex.NaviT.DataBase.Task.Dao;
-using PelriBex.NaviT.DataBase.Task.Model;
 using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Detector;
-using PelriBex.Navitir.Device.Infrastructure;
-using PelriBex.Navitir.Device.Infrastructure.Controllers;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Transporter;
 using PelriBex.Navitir.Types;
@@ -17,6 +13,7 @@ using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using DeviceID = PelriBex.Navitir.Types.DeviceID;
 using LedgerID = PelriBex.Navitir.Types.LedgerID;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {

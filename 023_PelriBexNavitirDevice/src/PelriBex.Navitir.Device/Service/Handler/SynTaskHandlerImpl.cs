@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using PelriBex.NaviT.DataBase.Device;
-using PelriBex.NaviT.DataBase.Task.Dao;
-using PelriBex.NaviT.DataBase.Task.Model;
 using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Detector;
-using PelriBex.Navitir.Device.Infrastructure;
-using PelriBex.Navitir.Device.Infrastructure.Controllers;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Infrastructure.Helper;
@@ -16,15 +12,16 @@ using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
-using PelriBex.NaviT.DataBase.Device.Dao.SQLite;
 using PelriBex.NaviT.DataBase.Device.Model;
 using Newtonsoft.Json;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Device.Transporter;
 using DeviceID = PelriBex.Navitir.Types.DeviceID;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     /// 任务文件同步接口
     /// </summary>

@@ -13,6 +13,7 @@ using PelriBex.LanguageUtils;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     ///  Upload  台账
     /// </summary>

@@ -13,6 +13,7 @@ using System.Linq;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     ///  Upload  台账  version 1
     /// </summary>

@@ -3,6 +3,7 @@ using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Infrastructure.Http;
 using System;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Api
 {

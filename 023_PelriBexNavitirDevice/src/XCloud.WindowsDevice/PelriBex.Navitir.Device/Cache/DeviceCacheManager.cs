@@ -10,6 +10,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Cache
 {
+    using File = System.IO.File;
     public class DeviceCacheManager
     {
         private ICacheProvider cacheProvider;

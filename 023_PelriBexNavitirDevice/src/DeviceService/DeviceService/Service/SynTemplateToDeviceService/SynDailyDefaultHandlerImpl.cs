@@ -2,7 +2,6 @@ using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Transporter;
 using PelriBex.Navitir.Types;
-using PelriBex.Utils.FileHelper;
 using PelriBex.LanguageUtils;
 using Newtonsoft.Json;
 using NORVAVAN.PdmIR.Domain;

@@ -3,7 +3,6 @@ using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.Navitir.Device.Transporter;
 using PelriBex.Navitir.Types;
-using PelriBex.Utils.FileHelper;
 using PelriBex.LanguageUtils;
 using Newtonsoft.Json;
 using NORVAVAN.PdmIR.Domain;
@@ -12,6 +11,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     class SynDailyZipHandlerImpl : ISynDailyHandler
     {
         public Result SynToLocal(LedgerID ledgerID, DailyInspectData dailyInspectData, DeviceID deviceID)

@@ -16,6 +16,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     public class DownloadDailyV3Handler : IDownloadDailyHandler
     {
 

@@ -15,6 +15,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     /// 下载任务适配器V3版本
     /// </summary>

@@ -1,10 +1,8 @@
 using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
-using PelriBex.Navitir.Device.CompleteBusiness;
 using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Device.Model;
 using PelriBex.NaviT.DataBase.Device.Model;
-using PelriBex.XCloud.Infrastructure.ExceptionExtend;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.Navitir.Device.Base;
 using PelriBex.Navitir.Device.Detector;
@@ -20,6 +18,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {

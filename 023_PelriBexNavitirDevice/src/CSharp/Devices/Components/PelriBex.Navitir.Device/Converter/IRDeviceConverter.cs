@@ -31,16 +31,16 @@ namespace PelriBex.Navitir.Device.Converter
             irDevice.ConnectType = GetConnectType(deviceModel.ConnectType);
 
             if (!configuration.CheckAppVersion(deviceModel.Config.AppVersion,deviceModel.Config.DeviceType)){
-                irDevice.DeviceStatus = DeviceStatus.DeviceError;
+                irDevice.DeviceStatus = DeviceStatus.VersionNoMatching;
                 return irDevice;
             }
             if (!configuration.CheckPCVersion(deviceModel.Config.PCMinVersion)){
-                irDevice.DeviceStatus = DeviceStatus.PCVersionLow;
+                irDevice.DeviceStatus = DeviceStatus.PCVersionNoMatching;
                 return irDevice;
             }
             irDevice.DeviceStatus = GetDeviceStatus(deviceModel.DeviceStatus);
-            if (deviceModel.ConnectStatus==ConnectStatus.Offline){
-                irDevice.DeviceStatus= DeviceStatus.Offline;
+            if (deviceModel.ConnectStatus==Model.ConnectStatus.Loading){
+                irDevice.DeviceStatus= DeviceStatus.Loading;
             }
             return irDevice;
         }
@@ -54,7 +54,7 @@ namespace PelriBex.Navitir.Device.Converter
                 case "Moth":
                     return DeviceType.Moth;
                 default:
-                    return DeviceType.None;
+                    return DeviceType.Falcon;
             }
         }
 
@@ -65,24 +65,24 @@ namespace PelriBex.Navitir.Device.Converter
             if (deviceStatus==Model.DeviceStatus.LoadError){
                 return DeviceStatus.LoadError;
             }
-            return DeviceStatus.Unknown;
+            return DeviceStatus.DisConnected;
         }
 
         static ConnectType GetConnectType(Model.ConnectType type){
-            if (type==Model.ConnectType.None){
-                return ConnectType.NotKnow;
+            if (type==Model.ConnectType.MTP_USB){
+                return ConnectType.MTP_USB;
             }
             if (type==Model.ConnectType.SDCard){
                 return ConnectType.SDCard;
             }
             if (type==Model.ConnectType.WiFi){
-                return ConnectType.WIFI;
+                return ConnectType.WiFi;
             }
             if (type==Model.ConnectType.WiFi_USB){
-                return ConnectType.WIFI_USB;
+                return ConnectType.WiFi_USB;
             }
 
-            return ConnectType.NotKnow;
+            return ConnectType.MTP_USB;
         }
     }
 }
