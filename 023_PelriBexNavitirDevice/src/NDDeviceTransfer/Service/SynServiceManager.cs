@@ -29,7 +29,7 @@ namespace PelriBex.Navitir.Device.Service
                 }
                 else
                 {
-                    deviceModel.DBSourcePath = deviceModel.RootPath + "\\" + ledgerDir + "\\" + DeviceConstant.DATABASE_NAME;
+                    deviceModel.DBSourcePath = Path.Combine(deviceModel.RootPath, ledgerDir, DeviceConstant.DATABASE_NAME);
                 }
                 SynDBBaseService synDBBaseService;
                 if (CheckServiceTypeService.IsApiServie(deviceModel))

@@ -153,7 +153,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
             if (template != null && !string.IsNullOrEmpty(template.DCPath))
             {
-                string zipFilePath = Path.GetDirectoryName(template.DCPath) + "\\" + inspectionPoint.ID + ".zip";
+                string zipFilePath = Path.Combine(Path.GetDirectoryName(template.DCPath), inspectionPoint.ID + ".zip");
 
                 string json = JsonConvert.SerializeObject(new LedgerInspectPointIDModel()
                 {
@@ -218,7 +218,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
                 if (template != null && !string.IsNullOrEmpty(template.DCPath))
                 {
-                    string zipFilePath = Path.GetDirectoryName(template.DCPath) + "\\" + inspectionPoint.ID + ".zip";
+                    string zipFilePath = Path.Combine(Path.GetDirectoryName(template.DCPath), inspectionPoint.ID + ".zip");
 
                     string json = JsonConvert.SerializeObject(new LedgerInspectPointIDModel()
                     {
@@ -338,7 +338,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 PointTemplate template = inspectionPoint.Template;
                 if (template != null && !string.IsNullOrEmpty(template.DCPath))
                 {
-                    string zipFilePath = Path.GetDirectoryName(template.DCPath) + "\\" + inspectionPoint.ID + ".zip";
+                    string zipFilePath = Path.Combine(Path.GetDirectoryName(template.DCPath), inspectionPoint.ID + ".zip");
 
                     string json = JsonConvert.SerializeObject(new LedgerInspectPointIDModel()
                     {

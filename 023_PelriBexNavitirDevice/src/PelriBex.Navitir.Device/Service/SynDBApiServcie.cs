@@ -18,9 +18,9 @@ namespace PelriBex.Navitir.Device.Service
         {
             string dstRootPath = Path.GetDirectoryName(deviceModel.DBStoragePath);
             string dirName = "DBTemp_" + DateTime.Now.ToString("yyyyMMddHHmmss");
-            string zipSavePath = dstRootPath + "\\" + dirName + "\\" + DeviceConstant.DATABASE_NAME + ".zip";
-            string unZipPath = dstRootPath + "\\" + dirName;
-            string dbPath = dstRootPath + "\\" + dirName + "\\" + DeviceConstant.DATABASE_NAME;
+            string zipSavePath = Path.Combine(dstRootPath, dirName, DeviceConstant.DATABASE_NAME + ".zip");
+            string unZipPath = Path.Combine(dstRootPath, dirName);
+            string dbPath = Path.Combine(dstRootPath, dirName, DeviceConstant.DATABASE_NAME);
 
             List<FileItem> files = new List<FileItem>();
             files.Add(new FileItem(deviceModel.DBSourcePath, zipSavePath));

@@ -16,7 +16,7 @@ namespace PelriBex.Navitir.Device.Service
         public override bool DownDBFile()
         {
             string dstRootPath = Path.GetDirectoryName(deviceModel.DBStoragePath);
-            string tempDbFile = dstRootPath + "\\DBTemp_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "\\" + DeviceConstant.DATABASE_NAME;
+            string tempDbFile = Path.Combine(dstRootPath, "DBTemp_" + DateTime.Now.ToString("yyyyMMddHHmmss"), DeviceConstant.DATABASE_NAME);
             List<FileItem> files = new List<FileItem>();
             files.Add(new FileItem(deviceModel.DBSourcePath, tempDbFile));
             SynFileService fileService = new SynFileService();

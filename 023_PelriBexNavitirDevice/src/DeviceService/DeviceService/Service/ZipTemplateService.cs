@@ -26,7 +26,7 @@ namespace PelriBex.Navitir.Device.Service
         public void Start(List<InspectionPoint> insepctionPoints, IZipTemplateListener zipTemplateListener)
         {
 
-            string tempPath = System.IO.Path.GetTempPath() + "\\" + Guid.NewGuid().ToString();
+            string tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString());
             System.IO.Directory.CreateDirectory(tempPath);
             Task.Factory.StartNew(() =>
             {

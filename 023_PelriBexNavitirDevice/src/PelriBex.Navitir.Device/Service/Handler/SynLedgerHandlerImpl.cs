@@ -43,7 +43,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
             string path = GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
             string deviceFloderName = GetDeviceFolder(zipFilePath);
-            string dstPath = path + "\\" + deviceFloderName + "\\" + Path.GetFileName(zipFilePath.FilePath);
+            string dstPath = Path.Combine(path, deviceFloderName, Path.GetFileName(zipFilePath.FilePath));
 
             FileItem fileItem = new FileItem(zipFilePath.FilePath, dstPath);
 
@@ -81,7 +81,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
         public Result SynComplate(Ledger ledger, DeviceID deviceID)
         {
-            string path = Path.GetTempPath() + "\\" + Guid.NewGuid() + "\\" + Guid.NewGuid() + ".zip";
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), Guid.NewGuid() + ".zip");
             ZipFilePath ledgerZipFilePath = new ZipFilePath(path);
             return SynComplate(ledger, deviceID, ledgerZipFilePath);
         }
@@ -92,7 +92,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             LedgerDatFileConverter.ToDatFile(ledger, new DatFilePath(ledgerDatFilePath));
 
             string path = GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
-            string dstPath = path + "\\" + deviceFloderName + "\\" + Path.GetFileName(ledgerDatFilePath);
+            string dstPath = Path.Combine(path, deviceFloderName, Path.GetFileName(ledgerDatFilePath));
 
             FileItem fileItem = new FileItem(ledgerDatFilePath, dstPath);
 
@@ -115,7 +115,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             string ledgerProtocolFilePath = Path.Combine(ledgerLocalDirPath, deviceFloderName + ".ledger");
             File.WriteAllText(ledgerProtocolFilePath, PelriBex.XCloud.Infrastructure.Utils.JsonUtil.ToJson(protocolFileModel, false));
 
-            string dstPath = GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath) + "\\" + Path.GetFileName(ledgerProtocolFilePath);
+            string dstPath = Path.Combine(GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath), Path.GetFileName(ledgerProtocolFilePath));
 
             FileItem fileItem = new FileItem(ledgerProtocolFilePath, dstPath);
 

@@ -113,7 +113,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 iFileTransporter = FileTransportManager.Get(deviceModelResult.Data.ID);
                 if (iFileTransporter != null)
                 {
-                    string zipFilePath = Path.GetDirectoryName(taskItemData.DCPath) + "\\" + taskItemData.ID + ".zip";
+                    string zipFilePath = Path.Combine(Path.GetDirectoryName(taskItemData.DCPath), taskItemData.ID + ".zip");
 
                     string json = JsonConvert.SerializeObject(new TaskItemIDModel() { TaskId = taskItemData.ID, PointId = taskItemData.PointID });
 

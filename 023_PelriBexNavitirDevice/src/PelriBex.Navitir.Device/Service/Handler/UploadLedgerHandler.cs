@@ -99,9 +99,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
             List<FileItem> protocolFiles = new List<FileItem>();
             //协议文件 设备
-            var deviceProtocolPath = GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath)
-                                                              + "\\"
-                                                              + Path.GetFileName(importProtocolPath);
+            var deviceProtocolPath = Path.Combine(GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath), Path.GetFileName(importProtocolPath));
 
             protocolFiles.Add(new FileItem(importProtocolPath, deviceProtocolPath));
             var synFileService = new SynFileService();
@@ -157,13 +155,13 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 if (string.IsNullOrEmpty(deviceFolder))
                 {
                     var deviceLedgerString = this.GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
-                    templateDeviceFiles.Add(deviceLedgerString + "\\" + Path.GetFileName(f));
+                    templateDeviceFiles.Add(Path.Combine(deviceLedgerString, Path.GetFileName(f)));
                 }
                 else
                 {
                     //device
                     var deviceLedgerString = this.GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
-                    templateDeviceFiles.Add(deviceLedgerString + "\\" + deviceFolder + "\\" + Path.GetFileName(f));
+                    templateDeviceFiles.Add(Path.Combine(deviceLedgerString, deviceFolder, Path.GetFileName(f)));
                 }
             });
 

@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 var fileItemList = new List<FileItem>();
                 foreach (var dailyItem in dailyItemDataList)
                 {
-                    var fileName = dailyItem.DataDirectory + "\\" + dailyItem.ID + ".zip";
+                    var fileName = Path.Combine(dailyItem.DataDirectory, dailyItem.ID + ".zip");
                     var postItem = JsonConvert.SerializeObject(new DailyItemIDModel { LedgerId = ledger.ID ,PointId = dailyItem.PointID, DailyItemId = dailyItem.ID });
                     fileItemList.Add(new FileItem(DeviceApiConfig.DownloadDailyUrl, fileName, postItem));
                 }
@@ -84,7 +84,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             foreach (var taskItem in dailyItemDataList) 
             {
                 var shotDate = taskItem.ShotDateTime.ToString("yyyy-MM-dd");
-                var dailyDir = dailyPath + "\\" + (version>1 ? ledger.ID : ledger.Name) + "\\" + taskItem.PointID + "\\" + shotDate;
+                var dailyDir = Path.Combine(dailyPath, version>1 ? ledger.ID : ledger.Name, taskItem.PointID, shotDate);
                 fileItems.Add(new FileItem(GetPath(dailyDir, Path.GetFileName(taskItem.DCPath)), taskItem.DCPath));
                 fileItems.Add(new FileItem(GetPath(dailyDir, Path.GetFileName(taskItem.IRPath)), taskItem.IRPath));
             }

@@ -41,7 +41,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 var fileItemList = new List<FileItem>();
                 foreach (var taskItem in taskItemList) 
                 {
-                    var fileName = Path.GetDirectoryName(taskItem.DCPath) + "\\" + taskItem.ID + ".zip";
+                    var fileName = Path.Combine(Path.GetDirectoryName(taskItem.DCPath), taskItem.ID + ".zip");
                     var postItem = JsonConvert.SerializeObject(new TaskItemIDModel { TaskId = taskItem.ID, PointId = taskItem.PointID });
                     fileItemList.Add(new FileItem(DeviceApiConfig.DownloadTaskUrl, fileName, postItem));
                 }
