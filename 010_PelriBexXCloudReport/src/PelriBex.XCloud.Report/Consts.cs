@@ -1,6 +1,3 @@
-using NORVAVAN.PdmIR.Domain.Plan.Config;
-using NORVAVAN.PdmIR.Domain.Plan.Enum;
-using NORVAVAN.PdmIR.Domain.Plan.Model;
 using System;
 
 namespace PelriBex.XCloud.Report
@@ -9,7 +6,7 @@ namespace PelriBex.XCloud.Report
     {
         public Consts()
         { } 
-        public static string ReportTemplate = Environment.CurrentDirectory + "\\Template";
+        public static string ReportTemplate = System.IO.Path.Combine(Environment.CurrentDirectory, "Template");
 
         public static string ReportTemplateImageFlag = "ImageTemp";
     } 

@@ -80,7 +80,7 @@ namespace PelriBex.NaviTiR.Overview
         {
             if (this.pointDTO.Template == null)
             {
-                view.TemplateStatus = TemplateStatus.None;
+                view.TemplateStatus = TemplateStatus.NoTemplate;
             }
             else
             {
@@ -377,6 +377,14 @@ namespace PelriBex.NaviTiR.Overview
             var controller = new DeviceDailyRecordDetailController(ledgerDTO, inspectDataDTO, deviceDTO.SerialNumber);
 
             this.view.OpenDataItemDetailForm(controller);
+        }
+
+        /// <summary>
+        /// 设备数据不在界面上生成报告（ExportReportVisibility为Collapsed），报告取本地同一台账测点的数据
+        /// </summary>
+        public override Navitir.Controller.Report.ReportManagerController CreateReportManagerController()
+        {
+            return new Navitir.Controller.Report.ReportManagerController(ledgerDTO.ID, pointDTO.ID, QueryDateTime);
         }
 
         public override DataItemDetailController CreateLedgerDailyDataItemEditController(string id)

@@ -8,7 +8,6 @@ using PelriBex.EventBus;
 using PelriBex.LanguageUtils;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using PelriBex.NaviTiR.Base;
-using PelriBex.NaviTiR.Controller.Configuration;
 using PelriBex.NaviTiR.Controller.Ledger;
 using PelriBex.NaviTiR.ViewModel.Device.Model;
 using PelriBex.NaviTiR.ViewModel.Ledger.Model;
@@ -16,7 +15,6 @@ using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using PelriBex.NaviTiR.ViewModel.Overview.Model;
 using PelriBex.NaviTiR.Utils;
 using PelriBex.Navitir.Controller.Ledger;
-using PelriBex.Navitir.Controller.Project;
 using PelriBex.Navitir.Controller.Types;
 using PelriBex.Navitir.Controller.VO.Main;
 using TreeNodeModel = PelriBex.NaviTiR.ViewModel.Overview.Model.TreeNodeModel;
@@ -930,7 +928,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         {
             LedgerTreeVO ledgerTree = legerTreeList.First();
             LedgerTreeItemType itemType = LedgerTreeItemType.Bay;
-            TreeNodeType treeNodeType = TreeNodeType.Ledger;
+            TreeNodeType treeNodeType = TreeNodeType.Site;
             if (treeNodeModel.Type == NoteType.Bay)
             {
                 treeNodeType = TreeNodeType.Bay;

@@ -7,7 +7,6 @@ using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Application;
-using NORVAVAN.PdmIR.Application.Base.Enum;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
@@ -111,7 +110,7 @@ namespace PelriBex.NaviTiR.Controller.Main
                                         };
                                         if (pointDTO.Template == null)
                                         {
-                                            deviceModel.TemplateStatus = TemplateStatus.Untemplated;
+                                            deviceModel.TemplateStatus = TemplateStatus.NoTemplate;
                                         }
                                         else
                                         {

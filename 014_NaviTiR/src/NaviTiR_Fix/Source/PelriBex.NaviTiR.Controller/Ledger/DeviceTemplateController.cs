@@ -1,4 +1,3 @@
-using PelriBex.Navitir.Controller.Service.Main;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
@@ -66,7 +65,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 }
                 else
                 {
-                    vo.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.Exist;
+                    vo.TemplateStatus = Navitir.Controller.VO.Main.TemplateStatus.NoTemplate;
                 }
                 vo.PointID = point.ID;
                 vo.Number = ord;
