@@ -253,15 +253,18 @@ namespace NaviTiR.Stubs.Device
         }
 
         /// <summary>
-        /// The camera shoots a daily inspection of a test point: images into the daily folder, the record into DailyItemData.
+        /// The camera shoots a daily inspection of a test point: images into the daily folder, the record into DailyItemData,
+        /// its measured target (temperatures, defect type as DefectType's number) into DailyItemROI.
         /// </summary>
-        public string AddDailyShot(string ledgerId, string pointId, string irFile, string dcFile, DateTime shotTime)
+        public string AddDailyShot(string ledgerId, string pointId, string irFile, string dcFile, DateTime shotTime, float maxTemperature, float minTemperature, int defectType)
         {
             string id = Guid.NewGuid().ToString("N");
             CopyInto(Full(DailyPath, ledgerId, pointId, shotTime.ToString("yyyy-MM-dd")), irFile, dcFile);
             Run("INSERT INTO DailyItemData (ID, LedgerID, LedgerItemID, IRPath, DCPath, Measure, Environment, CreateDate, UpdateDate, UpdateTicks) "
                 + "VALUES (@p0, @p1, @p2, @p3, @p4, '', '', @p5, @p5, @p6)",
                 id, ledgerId, pointId, Path.GetFileName(irFile), Path.GetFileName(dcFile), shotTime.ToString("yyyy-MM-dd HH:mm:ss"), shotTime.Ticks);
+            Run("INSERT INTO DailyItemROI (Name, Emissivity, Independent, MaxTemperature, MinTemperature, SystemDefectType, SystemDefectText, UserDefectType, UserDefectText, ItemDataId) "
+                + "VALUES ('R1', 0.95, 0, @p0, @p1, @p2, '', @p2, '', @p3)", maxTemperature, minTemperature, defectType, id);
             Touch();
             return id;
         }

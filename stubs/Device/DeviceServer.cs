@@ -68,8 +68,8 @@ namespace NaviTiR.Stubs.Device
 
         public void Stop()
         {
-            listener.Close();
-            udp.Close();
+            listener?.Close();
+            udp?.Close();
         }
 
         private void Answer(object state)

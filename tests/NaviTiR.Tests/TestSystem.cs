@@ -18,7 +18,7 @@ namespace NaviTiR.Tests
 {
     /// <summary>
     /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
-    /// and the mappers; until 004 and 023 are in, the parts of it that are in the build), then, once, the launcher's
+    /// and the mappers; until 004 is in, the parts of it that are in the build), then, once, the launcher's
     /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
@@ -45,13 +45,13 @@ namespace NaviTiR.Tests
             PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
             PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
             PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
+            PelriBex.Navitir.Device.DIManager.RegsitRepositoryImpl();
             if (launched)
             {
                 return;
             }
             launched = true;
-            MapperManager.Init();
-            PelriBex.XCloud.Report.DataBase.MapperManager.Init();
+            PelriBex.Navitir.Common.DataBaseMapperManager.InitMapper();
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();

@@ -1,4 +1,3 @@
-using Microsoft.VisualBasic.FileIO;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Device.Repository;
 using NORVAVAN.PdmIR.Domain.Device.Service;
@@ -42,8 +41,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
                 if (localTaskData != null)
                 {
                     bakTaskDataDirectory = localTaskData.DataDirectory + "_bak";
-                    var myComputer = new Microsoft.VisualBasic.Devices.Computer();
-                    myComputer.FileSystem.RenameDirectory(localTaskData.DataDirectory, Path.GetFileName(bakTaskDataDirectory));
+                    Directory.Move(localTaskData.DataDirectory, bakTaskDataDirectory);
                     //删除本地任务
                     taskRepository.Delete(localTaskData);
                 }
@@ -84,8 +82,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
                     {
                         Directory.Delete(localTaskData.DataDirectory, true);
                     }
-                    var myComputer = new Microsoft.VisualBasic.Devices.Computer();
-                    myComputer.FileSystem.RenameDirectory(bakTaskDataDirectory, Path.GetFileName(localTaskData.DataDirectory));
+                    Directory.Move(bakTaskDataDirectory, localTaskData.DataDirectory);
                 }
                 return AppServiceResult.Failed(ex.Message);
             }
