@@ -122,7 +122,7 @@ namespace PelriBex.Navitir.Cloud.Converter
 
                 if (pointItem != null) {
 
-                    Device deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
+                    var deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
 
                     Location locationItem = ledger.LocationList.Find(loc => string.Equals(loc.ID, pointItem.LocationID));
 
@@ -191,7 +191,7 @@ namespace PelriBex.Navitir.Cloud.Converter
             InspectionPoint pointItem = ledger.InspectionPointList.Find(p => string.Equals(p.ID, taskItemData.PointID));
             if (pointItem != null)
             {
-                Device deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
+                var deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
                 Location locationItem = ledger.LocationList.Find(loc => string.Equals(loc.ID, pointItem.LocationID));
                 if (deviceItem != null && locationItem != null)
                 {
