@@ -8,6 +8,7 @@ using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System.Collections.Generic;
 using System.Threading;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device {
     public class LedgerUploadController {

@@ -37,7 +37,7 @@ namespace PelriBex.Navitir.Controller.Device
                 view.ShowWaitForm(() =>
                 {
                     RefreshDeviceService refreshDeviceService=new RefreshDeviceService();
-                     refreshDeviceService.RefreshDeviceData(new Types.DeviceID(deviceDTO.SerialNumber));
+                     refreshDeviceService.RefreshDeviceData(new Navitir.Types.DeviceID(deviceDTO.SerialNumber));
                 });
             }
             finally

@@ -21,7 +21,7 @@ namespace PelriBex.Navitir.Controller.Device
                     Model = device.Model,
                     DeviceStatus = device.DeviceStatus,
                     ConnectType = (DeviceConnectType) device.Type.GetHashCode(),
-                    ViewType = device.DeviceType == DeviceType.App? DeviceViewType.App: DeviceViewType.Device
+                    ViewType = (DeviceViewType) device.DeviceType.GetHashCode()
 
                 });
             });

@@ -27,7 +27,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             this.deviceDTO = deviceDTO;
 
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
 
         }
         public void BindView(IDailyImportViewModel view)
@@ -37,7 +37,7 @@ namespace PelriBex.Navitir.Controller.Device
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
         void ConnectStatusChangeDeviceEventHandler(ConnectStatusChangeDeviceEvent e)
         {
@@ -143,7 +143,7 @@ namespace PelriBex.Navitir.Controller.Device
                 synService.Syn(new PelriBex.Navitir.Types.LedgerID(ledger.SiteUUID), new PelriBex.Navitir.Types.DeviceID(deviceDTO.SerialNumber));
             }
             view.ShowDownSuccessMessage(LanguageUtil.GetLanguageStr("ResSynComplate"));
-            EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+            PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
         }
     }
 }

@@ -154,7 +154,7 @@ namespace PelriBex.Navitir.Controller.Device
         /// </summary>
         public void LoadData()
         {
-            List<DeviceManagerVO> lstVO = DeviceConverter.TotDeviceList(DetectDeviceService.GetInstance().QueryDeviceList().FindAll(a => a.DeviceStatus != DeviceStatus.Abnormal));
+            List<DeviceManagerVO> lstVO = DeviceConverter.TotDeviceList(DetectDeviceService.GetInstance().QueryDeviceList().FindAll(a => a.DeviceStatus != DeviceStatus.ConnectError));
             if (view != null)
             {
                 view.DeviceManagerList = lstVO;
@@ -181,7 +181,7 @@ namespace PelriBex.Navitir.Controller.Device
             }
 
             //检查设备应用版本是否符合操作条件
-            if (deviceInfo.DeviceStatus == DeviceStatus.ApplicationLow)
+            if (deviceInfo.DeviceStatus == DeviceStatus.VersionNoMatching)
             {
                 string minAppVersion = queryDeviceService.GetMinAppVersion(new DeviceID(deviceInfo.SerialNumber));
                 string curentAppVersion = queryDeviceService.GetCurentAppVersion(new DeviceID(deviceInfo.SerialNumber));
@@ -204,7 +204,7 @@ namespace PelriBex.Navitir.Controller.Device
             }
 
             //检查PC本地应用版本是否符合操作条件
-            if (deviceInfo.DeviceStatus == DeviceStatus.PCLocalLow)
+            if (deviceInfo.DeviceStatus == DeviceStatus.PCVersionNoMatching)
             {
                 string minPCVersion = queryDeviceService.GetMinPCVersion(new DeviceID(deviceInfo.SerialNumber));
                 string curentPCVersion = queryDeviceService.GetCurentPCVersion();
@@ -225,13 +225,13 @@ namespace PelriBex.Navitir.Controller.Device
             }
 
             //设备正在导入返回false
-            if (deviceInfo.DeviceStatus == DeviceStatus.Importing)
+            if (deviceInfo.DeviceStatus == DeviceStatus.Connecting)
             {
                 view.ShowMessage(LanguageUtil.GetLanguageStr("ResDeviceImporting"));
                 return false;
             }
 
-            if (deviceInfo.DeviceStatus == DeviceStatus.Normal)
+            if (deviceInfo.DeviceStatus == DeviceStatus.Connected)
             {
                 return true;
             }

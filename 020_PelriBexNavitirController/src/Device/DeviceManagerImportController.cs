@@ -9,6 +9,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -88,7 +89,7 @@ namespace PelriBex.Navitir.Controller.Device
                 }
 
                 //检查设备应用版本是否符合操作条件
-                if (deviceInfo.DeviceStatus == DeviceStatus.ApplicationLow)
+                if (deviceInfo.DeviceStatus == DeviceStatus.VersionNoMatching)
                 {
                     string minAppVersion = queryDeviceService.GetMinAppVersion(new DeviceID(deviceManager.SerialNumber));
                     string curentAppVersion = queryDeviceService.GetCurentAppVersion(new DeviceID(deviceManager.SerialNumber));
@@ -111,7 +112,7 @@ namespace PelriBex.Navitir.Controller.Device
                 }
 
                 //检查PC本地应用版本是否符合操作条件
-                if (deviceInfo.DeviceStatus == DeviceStatus.PCLocalLow)
+                if (deviceInfo.DeviceStatus == DeviceStatus.PCVersionNoMatching)
                 {
                     string minPCVersion = queryDeviceService.GetMinPCVersion(new DeviceID(deviceManager.SerialNumber));
                     string curentPCVersion = queryDeviceService.GetCurentPCVersion();

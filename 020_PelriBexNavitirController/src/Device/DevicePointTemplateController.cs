@@ -96,7 +96,7 @@ namespace PelriBex.Navitir.Controller.Device
                         //模板类型
                         testPoint.TemplateState = point.Template.State;
                         //存在任务的测试点没有相关信息
-                        if (point.Template.State == TemplateState.Task)
+                        if (point.Template.State == TemplateState.BatchTemplate)
                         {
                             this.adapterController.SetPalleteVisible(false);
                         }

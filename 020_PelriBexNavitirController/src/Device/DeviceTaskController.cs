@@ -12,8 +12,6 @@ using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
-using NORVAVAN.PdmIR.Base;
-using NORVAVAN.PdmIR.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,8 +20,8 @@ using System.Threading.Tasks;
 using PelriBex.Navitir.Controller.Utils;
 using PelriBex.Navitir.Controller.VO.Report;
 using PelriBex.LanguageUtils;
-using PelriBex.TypeConvert;
 using PelriBex.Navitir.Controller.Task;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 
 namespace PelriBex.Navitir.Controller.Device
@@ -44,7 +42,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             this.deviceDTO = deviceDTO;
             listImportExport = new List<TaskImportModelVO>();
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         public void BindView(ITaskImportViewModel view)
@@ -54,7 +52,7 @@ namespace PelriBex.Navitir.Controller.Device
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         private void ConnectStatusChangeDeviceEventHandler(ConnectStatusChangeDeviceEvent e)
@@ -210,8 +208,8 @@ namespace PelriBex.Navitir.Controller.Device
                 }
             }
             view.ShowMessage(LanguageUtil.GetLanguageStr("ResSynComplate"));
-            EventBus.Current.Publish<TaskEvent>(new TaskEvent(TaskEventType.Update));
-            EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Update));
+            PelriBex.EventBus.EventBus.Current.Publish<TaskEvent>(new TaskEvent(TaskEventType.Update));
+            PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Update));
         }
 
     }

@@ -8,15 +8,11 @@ using PelriBex.Navitir.Controller.ViewModel.Task;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Device.DTO;
-using NORVAVAN.PdmIR.Application.Device.Request;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
-using NORVAVAN.PdmIR.Application.Ledger.Service;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Request;
 using NORVAVAN.PdmIR.Application.Task.Service;
-using NORVAVAN.PdmIR.Base;
-using NORVAVAN.PdmIR.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using PelriBex.Navitir.Controller.Task;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
-using PelriBex.TypeConvert;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Device.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
@@ -12,16 +11,13 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Request;
 using NORVAVAN.PdmIR.Application.Task.Service;
-using NORVAVAN.PdmIR.Base;
-using NORVAVAN.PdmIR.Utils;
 using System;
 using System.Collections.Generic;
 using PelriBex.Navitir.Controller.Utils;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Report;
-using NORVAVAN.PdmIR.Application.Setting.Service;
-using NORVAVAN.PdmIR.Application.Setting.DTO;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -114,8 +110,8 @@ namespace PelriBex.Navitir.Controller.Device
                 if (result.IsSuccess)
                 {
                     view.ShowMessage(LanguageUtil.GetLanguageStr("ResSynComplate"));
-                    EventBus.Current.Publish<TaskEvent>(new TaskEvent(TaskEventType.Import));
-                    EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
+                    PelriBex.EventBus.EventBus.Current.Publish<TaskEvent>(new TaskEvent(TaskEventType.Import));
+                    PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
                 }
                 else
                 {

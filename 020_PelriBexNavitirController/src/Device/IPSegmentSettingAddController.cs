@@ -1,7 +1,5 @@
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Device.DTO;
-using NORVAVAN.PdmIR.Base;
-using NORVAVAN.PdmIR.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -9,6 +9,7 @@ using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System.Threading.Tasks;
 using NORVAVAN.PdmIR.Application.Ledger;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -145,7 +146,7 @@ namespace PelriBex.Navitir.Controller.Device
             }
         }
 
-        private Task Wait(int threadCount)
+        private System.Threading.Tasks.Task Wait(int threadCount)
         {
             return new TaskFactory().StartNew(() =>
             {

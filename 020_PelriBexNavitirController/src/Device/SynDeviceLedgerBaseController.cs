@@ -103,7 +103,7 @@ namespace PelriBex.Navitir.Controller.Device
             if (complateLedgerList.Count == synLedgerVOList.Count)
             {
                 complateLedgerList = new List<LedgerID>();
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
                 view.SynComplateAll();
             }
         }
@@ -111,7 +111,7 @@ namespace PelriBex.Navitir.Controller.Device
 
        
 
-        public async Task WaitLedgerComplate()
+        public async System.Threading.Tasks.Task WaitLedgerComplate()
         {
             await new TaskFactory().StartNew(() =>
             {

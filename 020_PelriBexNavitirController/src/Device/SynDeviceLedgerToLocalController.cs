@@ -26,7 +26,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             foreach (SynDeviceLedgerVO ledgerSite in synLedgerVOList)
             {
-                await synDeviceLedgerToLocalService.Syn(new Types.LedgerID(ledgerSite.ID), new Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
+                await synDeviceLedgerToLocalService.Syn(new Navitir.Types.LedgerID(ledgerSite.ID), new Navitir.Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
             }
         }
     }

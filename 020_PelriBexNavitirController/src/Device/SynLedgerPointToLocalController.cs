@@ -5,15 +5,16 @@ using NORVAVAN.PdmIR.Application.Device.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using PelriBex.LanguageUtils;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
     public class SynLedgerPointToLocalController : SynDeviceLedgerBaseController
     {
-        private List<Types.PointID> pointIDList;
+        private List<Navitir.Types.PointID> pointIDList;
         private SynDeviceLedgerToLocalService synDeviceLedgerToLocalService = new SynDeviceLedgerToLocalService();
 
-        public SynLedgerPointToLocalController(LedgerInfoDTO ledger, List<Types.PointID> pointIDList, DeviceDTO deviceDTO)
+        public SynLedgerPointToLocalController(LedgerInfoDTO ledger, List<Navitir.Types.PointID> pointIDList, DeviceDTO deviceDTO)
         {
             this.pointIDList = pointIDList;
             synLedgerVOList = new List<SynDeviceLedgerVO>();
@@ -39,7 +40,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             foreach (SynDeviceLedgerVO ledgerSite in synLedgerVOList)
             {
-                await synDeviceLedgerToLocalService.Syn(new Types.LedgerID(ledgerSite.ID), pointIDList, new Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
+                await synDeviceLedgerToLocalService.Syn(new Navitir.Types.LedgerID(ledgerSite.ID), pointIDList, new Navitir.Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
             }
         }
     }

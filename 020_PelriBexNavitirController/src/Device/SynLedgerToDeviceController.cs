@@ -5,6 +5,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger;
 using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.LanguageUtils;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -44,7 +45,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             foreach (SynDeviceLedgerVO ledgerSite in synLedgerVOList)
             {
-                synLedgerToDeviceService.Syn(new Types.LedgerID(ledgerSite.ID), new Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
+                synLedgerToDeviceService.Syn(new Navitir.Types.LedgerID(ledgerSite.ID), new Navitir.Types.DeviceID(ledgerSite.DeviceSerialNumber), this);
                 await WaitLedgerComplate();
             }
         }
@@ -53,7 +54,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             if (complateLedgerList.Count == synLedgerVOList.Count)
             {
-                complateLedgerList = new List<Types.LedgerID>();
+                complateLedgerList = new List<Navitir.Types.LedgerID>();
                 view.SynComplateAll();
             }
         }

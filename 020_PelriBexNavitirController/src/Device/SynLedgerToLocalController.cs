@@ -5,6 +5,7 @@ using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.LanguageUtils;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -52,7 +53,7 @@ namespace PelriBex.Navitir.Controller.Device
         {
             foreach (SynDeviceLedgerVO ledgerSite in synLedgerVOList)
             {
-                await synDeviceLedgerToLocalService.Syn(new Types.LedgerID(ledgerSite.ID), new Types.DeviceID(ledgerSite.DeviceSerialNumber),
+                await synDeviceLedgerToLocalService.Syn(new Navitir.Types.LedgerID(ledgerSite.ID), new Navitir.Types.DeviceID(ledgerSite.DeviceSerialNumber),
                     this);
             }
         }

@@ -80,7 +80,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                     view.SetColumnColor(idIndex, Color.Red);
                 }
             }
-            EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
+            PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
             downloading = false;
         }
 

@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 {
                     AppServiceResult<LedgerDTO> convertResult = null;
 
-                    request = new ConvertLedgerFileRequest(LedgerFileType.Excel, filePath);
+                    request = new ConvertLedgerFileRequest(LedgerFileType.EXCEL, filePath);
                     view.OnImportStart(() =>
                     {
                         convertResult = convertLedgerFileService.Convert(request);
@@ -69,7 +69,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 {
                     AppServiceResult<LedgerDTO> convertResult = null;
 
-                    request = new ConvertLedgerFileRequest(LedgerFileType.Zipped, filePath);
+                    request = new ConvertLedgerFileRequest(LedgerFileType.ZIP, filePath);
                     view.OnImportStart(() =>
                     {
                         convertResult = convertLedgerFileService.Convert(request);
@@ -305,7 +305,7 @@ namespace PelriBex.Navitir.Controller.Ledger
             }
             isSave = true;
             view.OnSucceed(LanguageUtil.GetLanguageStr("ResImportSuccess"));
-            EventBus.Current.Publish(new Event.LedgerEvent(LedgerEventType.Update));
+            PelriBex.EventBus.EventBus.Current.Publish(new Event.LedgerEvent(LedgerEventType.Update));
         }
 
         public bool CancelClose()

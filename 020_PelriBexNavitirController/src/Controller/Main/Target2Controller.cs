@@ -122,7 +122,7 @@ namespace PelriBex.Navitir.Controller.Main
                 view.TipDistance = nextTaget.targetEnvironment.Distance.ToString() + "m";
 
                 PelriBex.Navitir.Types.DefectType defect = nextTaget.UserDefectType;
-                if (defect == PelriBex.Navitir.Types.DefectType.unknown)
+                if (defect == PelriBex.Navitir.Types.DefectType.Unknown)
                 {
                     defect = nextTaget.SystemDefectType;
                 }

@@ -10,7 +10,6 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Localization;
 using NORVAVAN.PdmIR.Application.Report.DTO;
 using NORVAVAN.PdmIR.Application.Report.Service;
-using NORVAVAN.PdmIR.Application.Report.ValObj;
 using NORVAVAN.PdmIR.Application.Service.Report;
 using NORVAVAN.PdmIR.Application.Statistics.DTO;
 using NORVAVAN.PdmIR.Application.Statistics.Service;

@@ -79,7 +79,7 @@ namespace PelriBex.Navitir.Controller.Ledger
             if (this.IsChanged)
             {
                 EnumAsk ask = view.AskOKCancel(PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResAskSaveDeviceToExist"));
-                if (ask == EnumAsk.OK)
+                if (ask == EnumAsk.Yes)
                 {
                     if (this.Check())
                     {

@@ -9,7 +9,7 @@ namespace PelriBex.Navitir.Controller.Ledger
     public class LedgerDetailAddController : LedgerDetailAddEditBaseController
     {
         public LedgerDetailAddController()
-            : base(isAdd: true)
+            : base(isChanged: true)
         {
             this.ledgerDTO = new LedgerDTO();
         }
@@ -33,7 +33,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
         public override void SendNotice()
         {
-            EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Add));
+            PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Add));
         }
     }
 }

@@ -84,7 +84,7 @@ namespace PelriBex.Navitir.Controller.Device
             }
             else
             {
-                view.TemplateState = inspectionPointDTO.Template.State;
+                view.TemplateState = (TemplateStatus)inspectionPointDTO.Template.State;
             }
 
             view.DetailDiagnosisVisble = false;

@@ -22,16 +22,16 @@ namespace PelriBex.Navitir.Controller.Device
     {
         public DeviceImportController()
         {
-            EventBus.Current.Subscribe <NewDeviceEvent>(NewDeviceEventHandler);
-            EventBus.Current.Subscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe <NewDeviceEvent>(NewDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         public void Release()
         {
-            EventBus.Current.Unsubscribe<NewDeviceEvent>(NewDeviceEventHandler);
-            EventBus.Current.Unsubscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<NewDeviceEvent>(NewDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         public abstract void LoadData();
@@ -83,7 +83,7 @@ namespace PelriBex.Navitir.Controller.Device
                 for (int i = 0; i < deviceList.Count; i++)
                 {
                     var device = deviceList[i];
-                    if (device.DeviceStatus == NORVAVAN.PdmIR.Application.Device.ValObject.DeviceStatus.Online)
+                    if (device.DeviceStatus == NORVAVAN.PdmIR.Application.Device.ValObject.DeviceStatus.Connected)
                     {
                         var queryResult = queryDeviceDailyService.QueryList(new DeviceID(device.SerialNumber));
                         if (queryResult.IsSuccess)
@@ -174,7 +174,7 @@ namespace PelriBex.Navitir.Controller.Device
                         deviceLedger.ResultMessage = serviceResult.Message;
                     }
                 }
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
             catch
             {

@@ -18,7 +18,7 @@ namespace PelriBex.Navitir.Controller
         {
             switch(type)
             {
-                case DefectType.Normal:
+                case DefectType.OK:
                     return DefectColors.ALARM_LEVEL_0;
                 case DefectType.Attention:
                     return DefectColors.ALARM_LEVEL_1;

@@ -27,12 +27,12 @@ namespace PelriBex.Navitir.Controller.Daily
         public void Register()
         {
             // 订阅事件
-            EventBus.Current.Subscribe<LedgerEvent>(DeviceDetectEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<LedgerEvent>(DeviceDetectEventHandler);
         }
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<LedgerEvent>(DeviceDetectEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<LedgerEvent>(DeviceDetectEventHandler);
         }
 
         private void DeviceDetectEventHandler(LedgerEvent e)
@@ -108,7 +108,7 @@ namespace PelriBex.Navitir.Controller.Daily
             {
                 view.SelectDailyLedgerList.ForEach(a => { new DeleteLocalLedgerDailyService().Delete(new LedgerID(a.SiteUUID)); });
                 LoadData();
-                EventBus.Current.Publish(new DailyEvent(DailyEventType.Delete));
+                PelriBex.EventBus.EventBus.Current.Publish(new DailyEvent(DailyEventType.Delete));
             }
         }
 

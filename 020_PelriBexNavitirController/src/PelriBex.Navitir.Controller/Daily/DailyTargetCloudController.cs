@@ -166,7 +166,7 @@ namespace PelriBex.Navitir.Controller.Daily
                 this.view.TipHumidity = targetDetailVO.targetEnvironment.Humidity.ToString("0.00");
                 this.view.TipDistance = targetDetailVO.targetEnvironment.Distance.ToString() + "m";
                 DefectType defectType = targetDetailVO.UserDefectType;
-                if (defectType == DefectType.NONE)
+                if (defectType == DefectType.Unknown)
                     defectType = targetDetailVO.SystemDefectType;
                 this.view.DefectResult = TypeConverter.DefectTypeConvert.GetDefectDescribe(defectType);
             }

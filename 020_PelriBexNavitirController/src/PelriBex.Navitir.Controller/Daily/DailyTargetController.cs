@@ -120,7 +120,7 @@ namespace PelriBex.Navitir.Controller.Daily
                 view.TipHumidity = targetDetailVO.targetEnvironment.Humidity.ToString("0.00");
                 view.TipDistance = targetDetailVO.targetEnvironment.Distance.ToString() + "m";
                 DefectType defectType = targetDetailVO.UserDefectType;
-                if (defectType == DefectType.NONE)
+                if (defectType == DefectType.Unknown)
                 {
                     defectType = targetDetailVO.SystemDefectType;
                 }

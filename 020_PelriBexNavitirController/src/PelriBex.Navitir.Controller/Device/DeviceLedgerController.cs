@@ -39,7 +39,7 @@ namespace PelriBex.Navitir.Controller.Device
         public DeviceLedgerController(DeviceDTO deviceDTO)
         {
             this.deviceDTO = deviceDTO;
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
         }
 
         public void BindView(ILedgerImportViewModel view)
@@ -49,7 +49,7 @@ namespace PelriBex.Navitir.Controller.Device
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
         }
 
         private void LoadChangedDeviceEventHandler(ConnectStatusChangeDeviceEvent e)
@@ -200,7 +200,7 @@ namespace PelriBex.Navitir.Controller.Device
 
             if (count > 0)
             {
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
         }
 

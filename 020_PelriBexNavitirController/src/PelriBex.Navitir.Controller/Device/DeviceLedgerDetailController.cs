@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using PelriBex.EventBus;
 using PelriBex.Navitir.Controller.Event;
 using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -118,7 +119,7 @@ namespace PelriBex.Navitir.Controller.Device
             if(serviceResult.IsSuccess)
             {
                 view.OnSucceed(LanguageUtil.GetLanguageStr("ResSynLedgerSuccess"));
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
             }
             else
             {

@@ -9,6 +9,7 @@ using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
 using System.Collections.Generic;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Device
 {

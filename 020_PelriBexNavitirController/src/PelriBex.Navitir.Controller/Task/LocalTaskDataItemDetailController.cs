@@ -38,12 +38,12 @@ namespace PelriBex.Navitir.Controller.Task {
 
         public override void BindView(IDataItemDetaillViewModel view) {
             base.BindView(view);
-            EventBus.Current.Subscribe<TaskEvent>(this.TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<TaskEvent>(this.TaskEventHandler);
         }
 
         public override void UnBindView() {
             base.UnBindView();
-            EventBus.Current.Unsubscribe<TaskEvent>(this.TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<TaskEvent>(this.TaskEventHandler);
         }
 
         private void TaskEventHandler(TaskEvent taskEvent) {
@@ -125,7 +125,7 @@ namespace PelriBex.Navitir.Controller.Task {
             if (ledgerItemDTO.Template == null) {
                 view.TemplateState = TemplateStatus.NoTemplate;
             } else {
-                view.TemplateState = ledgerItemDTO.Template.State;
+                view.TemplateState = (TemplateStatus)ledgerItemDTO.Template.State;
             }
 
             view.ReadOnly = false;
@@ -171,7 +171,7 @@ namespace PelriBex.Navitir.Controller.Task {
             if (CheckIsNeedSave(taskDataItemVO))
             {
                 EnumAsk enumAsk = view.AskOKCancel(PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResAskSaveTask"));
-                if (enumAsk == EnumAsk.OK)
+                if (enumAsk == EnumAsk.Yes)
                 {
                     string error = view.VerifyDataItem();
                     if (string.IsNullOrEmpty(error))
@@ -229,7 +229,7 @@ namespace PelriBex.Navitir.Controller.Task {
 
                         if (result.IsSuccess)
                         {
-                            EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
+                            PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
                             view.OnSaveSuccessed();
                         }
                         else

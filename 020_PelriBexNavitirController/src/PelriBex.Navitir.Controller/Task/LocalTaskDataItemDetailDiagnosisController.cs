@@ -61,7 +61,7 @@ namespace PelriBex.Navitir.Controller.Task
                         if (result.IsSuccess)
                         {
                             LoadData();
-                            EventBus.Current.Publish(new TaskEvent(TaskEventType.ExtUpdate));  
+                            PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.ExtUpdate));  
                         }
                     }
                 }

@@ -5,6 +5,7 @@ using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using PelriBex.LanguageUtils;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Utils
 {
@@ -132,7 +133,7 @@ namespace PelriBex.Navitir.Controller.Utils
         /// </summary>
         /// <param name="ledgerDTO"></param>
         /// <returns></returns>
-        public static LedgerTreeVO ToLedgerTreeVO(LedgerDTO ledgerDTO)
+        public static LedgerTreeVO ToLedgerTreeVO(this LedgerDTO ledgerDTO)
         {
             LedgerTreeVO ledgerTreeVO = new LedgerTreeVO(ledgerDTO.ID, LanguageUtil.GetLanguageStr("ResDefaultLedger"));
             foreach (LocationDTO location in ledgerDTO.LocationList)

@@ -14,6 +14,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Request;
 using NORVAVAN.PdmIR.Application.Task.Service;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Task
 {
@@ -62,7 +63,7 @@ namespace PelriBex.Navitir.Controller.Task
         public override void BindView(ITaskDetailViewModel view)
         {
             base.BindView(view);
-            EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
         }
 
         /// <summary>
@@ -71,7 +72,7 @@ namespace PelriBex.Navitir.Controller.Task
         public override void UnBindView()
         {
             base.UnBindView();
-            EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
         }
 
         /// <summary>
@@ -158,8 +159,8 @@ namespace PelriBex.Navitir.Controller.Task
             if (result.IsSuccess)
             {
                 view.OnSucceed(LanguageUtil.GetLanguageStr("ResDownloadComplete"));
-                EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
+                PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
             }
             else
             {
@@ -246,7 +247,7 @@ namespace PelriBex.Navitir.Controller.Task
                         {
                             taskDTO.TaskItemList.Remove(taskItemDTO);
                             LoadPointList();
-                            EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
+                            PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
                         }
                     }
                 }

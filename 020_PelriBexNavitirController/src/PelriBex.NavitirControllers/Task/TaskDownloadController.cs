@@ -95,7 +95,7 @@ namespace PelriBex.Navitir.Controller.Task
                 }
             }
 
-            EventBus.Current.Publish(new TaskEvent(TaskEventType.Import));
+            PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Import));
         }
     }
 }

@@ -157,7 +157,7 @@ namespace PelriBex.Navitir.Controller.Task
                             DeleteTask(taskVo.ID);
                         }
                         LoadData();
-                        EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
+                        PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
                     }
                 }
             }
@@ -177,7 +177,7 @@ namespace PelriBex.Navitir.Controller.Task
                     {
                         DeleteTask(taskVo.ID);
                         LoadData();
-                        EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
+                        PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
                     }
                 }
             }

@@ -54,7 +54,7 @@ namespace PelriBex.Navitir.Controller.Task
         /// </summary>
         public void Register()
         {
-            EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace PelriBex.Navitir.Controller.Task
         /// </summary>
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace PelriBex.Navitir.Controller.Task
         /// </summary>
         public void UnBindView()
         {
-            EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using PelriBex.NaviTiR.ViewModel.Device.Model;
 using PelriBex.NaviTiR.ViewModel.Device.Notice;
 using PelriBex.NaviTiR.ViewModel.Overview.Model;
 using PelriBex.Navitir.Controller.VO.Main;
+using DeviceLedgerController = PelriBex.NaviTiR.Controller.Device.DeviceLedgerController;
 
 namespace PelriBex.NaviTiR.ViewModel.Device
 {

@@ -22,6 +22,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Process = System.Diagnostics.Process;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.NaviTiR.Controller.Ledger
 {

@@ -34,7 +34,7 @@ namespace PelriBex.Navitir.Controller.Daily
                 }
                 else
                 {
-                    EventBus.Current.Publish<Event.DailyEvent>(new Event.DailyEvent(Event.DailyEventType.CloudLoad));
+                    PelriBex.EventBus.EventBus.Current.Publish<Event.DailyEvent>(new Event.DailyEvent(Event.DailyEventType.CloudLoad));
                     return;
                 }
             }

@@ -75,7 +75,7 @@ namespace PelriBex.Navitir.Controller.Daily
                 }
             }
             Event.LedgerEvent import = new LedgerEvent(LedgerEventType.Update);
-            EventBus.Current.Publish<LedgerEvent>(import);
+            PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(import);
         }
 
     }

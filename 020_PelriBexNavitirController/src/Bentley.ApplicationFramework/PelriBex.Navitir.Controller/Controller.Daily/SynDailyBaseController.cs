@@ -90,7 +90,7 @@ namespace PelriBex.Navitir.Controller.Daily
             {
                 complateDailyList = new List<LedgerID>();
                 view.SynComplateAll();
-                EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
             }
         }
 
@@ -197,7 +197,7 @@ namespace PelriBex.Navitir.Controller.Daily
                     view.SynComplateAll();
                 }
                 complateLedgerList = new List<LedgerID>();
-                EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
             }
         }
 

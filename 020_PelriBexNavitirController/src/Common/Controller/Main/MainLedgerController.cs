@@ -93,7 +93,7 @@ namespace PelriBex.Navitir.Controller.Main {
                 endtime = DateTime.Parse( this.view.EndTime ).AddDays( 1 );
             }
 
-            var result = queryStatisticsService.GetLedgerInspectionStatistics( ledgerID, new Types.QueryTime( datetime, endtime ) );
+            var result = queryStatisticsService.GetLedgerInspectionStatistics( ledgerID, new Navitir.Types.QueryTime( datetime, endtime ) );
             if( result.IsSuccess ) {
                 ledgerStaticData = result.Data;
                 List<LedgerTestPointVO> taskItems = new List<LedgerTestPointVO>();
@@ -179,7 +179,7 @@ namespace PelriBex.Navitir.Controller.Main {
             }
             if( this.view.SelectLedgerTree != null ) {
                 //选中的设备类型
-                if( this.view.SelectLedgerTree.Type == LedgerTreeItemType.Bay ) {
+                if( this.view.SelectLedgerTree.Type == TreeNodeType.Bay ) {
                     defaultFolderName = defaultFolderName + "_" + this.view.SelectLedgerTree.Bay;
                 } else {
                     defaultFolderName = defaultFolderName + "_" + this.view.SelectLedgerTree.DeviceName;

@@ -8,7 +8,6 @@ using NORVAVAN.PdmIR.Application.Utils;
 using PelriBex.Navitir.Controller.Main;
 using PelriBex.Navitir.Controller.VO.Daily;
 using PelriBex.Navitir.Controller.VO.Main;
-using PelriBex.Navitir.Controller.VO.Target;
 using PelriBex.Navitir.Controller.ViewModel.Daily;
 using NORVAVAN.PdmIR.Application.Daily.DTO;
 using NORVAVAN.PdmIR.Application.Daily.Service;
@@ -170,7 +169,7 @@ namespace PelriBex.Navitir.Controller.Daily
         {
             DailyMainSelectVO mainTreeSelect = this.view.DailyMainSelectData;
             string baseFileName = LanguageUtil.GetLanguageStr("ResDefectInfo");
-            if (mainTreeSelect.SelectTreeLevel == EquipmentLedgerItemType.Site)
+            if (mainTreeSelect.SelectTreeLevel == EquipmentLedgerItemType.BayVoltageLevel)
             {
                 baseFileName = baseFileName + "_" + mainTreeSelect.SelectSite;
             }

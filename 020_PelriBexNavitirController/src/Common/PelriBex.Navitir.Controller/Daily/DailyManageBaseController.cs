@@ -1,6 +1,5 @@
 using PelriBex.LanguageUtils;
 using NORVAVAN.PdmIR.Application;
-using NORVAVAN.PdmIR.Application.Service.Inspection;
 using NORVAVAN.PdmIR.Application.Utils;
 using PelriBex.Navitir.Controller.VO.Daily;
 using PelriBex.Navitir.Controller.ViewModel.Daily;

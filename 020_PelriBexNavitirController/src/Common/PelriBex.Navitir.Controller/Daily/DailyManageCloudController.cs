@@ -29,12 +29,12 @@ namespace PelriBex.Navitir.Controller.Daily
 
         public void Register()
         {
-            EventBus.Current.Subscribe<DailyEvent>(DailyEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<DailyEvent>(DailyEventHandler);
         }
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<DailyEvent>(DailyEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<DailyEvent>(DailyEventHandler);
         }
 
         private void DailyEventHandler(DailyEvent taskEvent)
@@ -183,7 +183,7 @@ namespace PelriBex.Navitir.Controller.Daily
 
         public void UnBindView()
         {
-            EventBus.Current.Unsubscribe<DailyEvent>(DailyEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<DailyEvent>(DailyEventHandler);
         }
 
         public void Login()

@@ -12,10 +12,10 @@ using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Device.ValObject;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
-using NORVAVAN.PdmIR.Application.Ledger.Service;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DeviceDTO = NORVAVAN.PdmIR.Application.Device.DTO.DeviceDTO;
 
 namespace PelriBex.Navitir.Controller.Device
 {
@@ -64,7 +64,7 @@ namespace PelriBex.Navitir.Controller.Device
                         for (int i = 0; i < deviceDtountByStatus.Count; i++)
                         {
                             var item = deviceDtountByStatus[i];
-                            if (item.DeviceStatus == DeviceStatus.Connect)
+                            if (item.DeviceStatus == DeviceStatus.Connected)
                             {
                                 AppServiceResult<List<LedgerInfoDTO>> task = deviceQueryLedgerService.QueryLedgerInfo(new DeviceID(item.SerialNumber));
                                 if (task.IsSuccess)
@@ -145,7 +145,7 @@ namespace PelriBex.Navitir.Controller.Device
                         item.ResultMessage = res.Message;
                 }
                 //发布导入台账后事件
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
             catch
             {

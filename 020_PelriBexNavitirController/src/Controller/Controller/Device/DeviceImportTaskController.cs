@@ -13,7 +13,6 @@ using NORVAVAN.PdmIR.Application.Device.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Device.ValObject;
 using NORVAVAN.PdmIR.Application.Ledger;
-using NORVAVAN.PdmIR.Application.Ledger.Service;
 using NORVAVAN.PdmIR.Application.Task;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
@@ -49,9 +48,9 @@ namespace PelriBex.Navitir.Controller.Device
             listImportExport = new List<TaskImportManyDeviceModelVO>();
 
             //订阅事件， 设备断开连接、 新增设备连接、设备连接状态变化时，重新加载设备
-            EventBus.Current.Subscribe<NewDeviceEvent>(NewDeviceEventHandler);
-            EventBus.Current.Subscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<NewDeviceEvent>(NewDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         /// <summary>
@@ -59,9 +58,9 @@ namespace PelriBex.Navitir.Controller.Device
         /// </summary>
         public void Release()
         {
-            EventBus.Current.Unsubscribe<NewDeviceEvent>(NewDeviceEventHandler);
-            EventBus.Current.Unsubscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<NewDeviceEvent>(NewDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<DisConnectDeviceEvent>(DisConnectDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(ConnectStatusChangeDeviceEventHandler);
         }
 
         private void NewDeviceEventHandler(NewDeviceEvent e)
@@ -82,7 +81,7 @@ namespace PelriBex.Navitir.Controller.Device
         public void LoadData()
         {
             deviceList = DetectDeviceService.GetInstance().QueryDeviceList();
-            deviceList = deviceList.FindAll(a=>a.DeviceStatus == DeviceStatus.Connect);
+            deviceList = deviceList.FindAll(a=>a.DeviceStatus == DeviceStatus.Connected);
             listImportExport = new List<TaskImportManyDeviceModelVO>();
             for (int i = 0; i < deviceList.Count; i++)
             {
@@ -204,9 +203,9 @@ namespace PelriBex.Navitir.Controller.Device
                     item.ResultMessage = res.Message;
                 }
                 //发布导入任务后事件
-                EventBus.Current.Publish(new TaskEvent(TaskEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Import));
                 //发布导入台账后事件
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
         }
 

@@ -16,6 +16,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Task;
 using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.Task {
     public class CloudTaskDetailController : ReadOnlyTaskDetailController {
@@ -93,8 +94,8 @@ namespace PelriBex.Navitir.Controller.Task {
             AppServiceResult result = downloadTaskService.Download(new TaskID(taskId));
             if (result.IsSuccess) {
                 view.OnSucceed(PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResDownloadComplete"));
-                EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
+                PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
             } else {
                 view.ShowMessage(result.Message);
             }

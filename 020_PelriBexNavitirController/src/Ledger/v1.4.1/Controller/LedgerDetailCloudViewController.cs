@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.Controller.Ledger
             {
                 this.view.ShowMessage(result.Message);
                 this.view.CloseForm();
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Load));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Load));
                 return;
             }
         }
@@ -80,7 +80,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 if (result.IsSuccess)
                 {
                     this.view.ShowSuccessMessage(LanguageUtil.GetLanguageStr("ResDownloadSuccess"));
-                    EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
+                    PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
                 }
                 else
                 {

@@ -122,7 +122,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
                 if (this.irFileAdapter.OpenCopy(filePath))
                 {
-                    if (GetTemplateState() == TemplateState.Normal && !irFileAdapter.IsVisualImageVaild())
+                    if (GetTemplateState() == TemplateState.Default && !irFileAdapter.IsVisualImageVaild())
                     {
                         irFileAdapter.Close();
                         this.view.ShowMessage(LanguageUtil.GetLanguageStr("ResIROpenFail"));
@@ -390,7 +390,7 @@ namespace PelriBex.Navitir.Controller.Ledger
         {
             if (this.pointDTO == null || this.pointDTO.Template == null)
             {
-                return TemplateState.Normal;
+                return TemplateState.Default;
             }
             return this.pointDTO.Template.State;
         }
@@ -416,7 +416,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
                 DiagnosisRuleDTO rule = new DiagnosisRuleDTO();
                 //1、注意温度
-                rule.Level = (int)DefectLevel.Attention;
+                rule.Level = (int)DefectType.Attention;
                 rule.Description = LanguageUtil.GetLanguageStr("ResAttention");
 
                 rule.Enable = item.TargetRule.AttentionEnable;
@@ -427,7 +427,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
                 //2、一般缺陷温度
                 DiagnosisRuleDTO rule2 = new DiagnosisRuleDTO();
-                rule2.Level = (int)DefectLevel.General;
+                rule2.Level = (int)DefectType.General;
                 rule2.Description =@LanguageUtil.GetLanguageStr("ResGeneralDefect");
                 rule2.Enable = item.TargetRule.GeneralEnable;
                 if (item.TargetRule.GeneralValue != 0)
@@ -437,7 +437,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
                 //3、严重缺陷温度
                 DiagnosisRuleDTO rule3 = new DiagnosisRuleDTO();
-                rule3.Level = (int)DefectLevel.Severe;
+                rule3.Level = (int)DefectType.Critical;
                 rule3.Description = LanguageUtil.GetLanguageStr("ResSevere");
                 rule3.Enable = item.TargetRule.CriticalEnable;
                 if (item.TargetRule.CriticalValue != 0)
@@ -447,7 +447,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
                 //4、紧急缺陷温度
                 DiagnosisRuleDTO rule4 = new DiagnosisRuleDTO();
-                rule4.Level = (int)DefectLevel.Critical;
+                rule4.Level = (int)DefectType.Emergency;
                 rule4.Description = LanguageUtil.GetLanguageStr("ResCritical");
                 rule4.Enable = item.TargetRule.EmergencyEnable;
                 if (item.TargetRule.EmergencyValue != 0)
@@ -588,7 +588,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 if (ledgerTestPointVO.IsTemplateValid)
                 {
                     ledgerTestPointVO.TemplateState = this.pointDTO.Template.State;
-                    if (this.pointDTO.Template.State == TemplateState.Radial)
+                    if (this.pointDTO.Template.State == TemplateState.BatchTemplate)
                     {
                         this.adapterController.SetPalleteVisible(false);
                     }
@@ -629,19 +629,19 @@ namespace PelriBex.Navitir.Controller.Ledger
                     {
                         switch (r.Level)
                         {
-                            case (int)DefectLevel.Attention:
+                            case (int)DefectType.Attention:
                                 pointTargetVO.TargetRule.AttentionEnable = r.Enable;
                                 pointTargetVO.TargetRule.AttentionValue = this.GetRuleTemperature(r);
                                 break;
-                            case (int)DefectLevel.Severe:
+                            case (int)DefectType.Critical:
                                 pointTargetVO.TargetRule.CriticalEnable = r.Enable;
                                 pointTargetVO.TargetRule.CriticalValue = this.GetRuleTemperature(r);
                                 break;
-                            case (int)DefectLevel.Critical:
+                            case (int)DefectType.Emergency:
                                 pointTargetVO.TargetRule.EmergencyEnable = r.Enable;
                                 pointTargetVO.TargetRule.EmergencyValue = this.GetRuleTemperature(r);
                                 break;
-                            case (int)DefectLevel.General:
+                            case (int)DefectType.General:
                                 pointTargetVO.TargetRule.GeneralEnable = r.Enable;
                                 pointTargetVO.TargetRule.GeneralValue = this.GetRuleTemperature(r);
                                 break;
@@ -695,19 +695,19 @@ namespace PelriBex.Navitir.Controller.Ledger
             {
                 switch (r.Level)
                 {
-                    case (int)DefectLevel.Attention:
+                    case (int)DefectType.Attention:
                         targetRule.AttentionEnable = r.Enable;
                         targetRule.AttentionValue = this.GetRuleTemperature(r);
                         break;
-                    case (int)DefectLevel.Severe:
+                    case (int)DefectType.Critical:
                         targetRule.CriticalEnable = r.Enable;
                         targetRule.CriticalValue = this.GetRuleTemperature(r);
                         break;
-                    case (int)DefectLevel.Critical:
+                    case (int)DefectType.Emergency:
                         targetRule.EmergencyEnable = r.Enable;
                         targetRule.EmergencyValue = this.GetRuleTemperature(r);
                         break;
-                    case (int)DefectLevel.General:
+                    case (int)DefectType.General:
                         targetRule.GeneralEnable = r.Enable;
                         targetRule.GeneralValue = this.GetRuleTemperature(r);
                         break;

@@ -53,7 +53,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
         private void LedgerEventHandler(LedgerEvent ledgerEvent)
         {
-            Task task = new Task(LoadData);
+            System.Threading.Tasks.Task task = new System.Threading.Tasks.Task(LoadData);
             task.Start();
         }
 

@@ -63,7 +63,7 @@ namespace PelriBex.Navitir.Controller.VO.Main
         /// </summary>
         public LedgerTreeItemVO FindLedgerTreeItem2(string name, LedgerTreeItemType type)
         {
-            if (type == LedgerTreeItemType.Site) return null;
+            if (type == LedgerTreeItemType.Bay) return null;
             foreach (LedgerTreeItemVO item in this.Items)
             {
                 if (item.Name.Equals(name) && item.Type == type)

@@ -1,5 +1,4 @@
 using NORVAVAN.PdmIR.Application.User.DTO;
-using NORVAVAN.PdmIR.Application.User.ValObject;
 
 namespace PelriBex.Navitir.Controller.VO.User
 {

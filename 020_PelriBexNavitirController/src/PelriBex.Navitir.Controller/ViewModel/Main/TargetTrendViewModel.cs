@@ -37,7 +37,7 @@ namespace PelriBex.Navitir.Controller.ViewModel.Main
         //显示另存为文件对话框
         string ShowSaveFileDialog(string fileName, string title,string filter);
 
-        void OpenTaskItemRecordForm(Controller.Main.InspectionItemRecordBaseController controller);
+        void OpenTaskItemRecordForm(Navitir.Controller.Main.InspectionItemRecordBaseController controller);
 
 
         void SaveImage(string fileName);

@@ -1,9 +1,9 @@
 using PelriBex.Navitir.Controller.Ledger;
-using PelriBex.Navitir.Controller.Resources;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
 using System.Collections.Generic;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.ViewModel.Task
 {

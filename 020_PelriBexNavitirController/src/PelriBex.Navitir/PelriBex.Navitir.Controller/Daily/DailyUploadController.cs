@@ -51,7 +51,7 @@ namespace PelriBex.Navitir.Controller.Daily
                     view.OnFailed(uploadShowVO);
                 }
             }
-            EventBus.Current.Publish(new DailyEvent(DailyEventType.CloudLoad));
+            PelriBex.EventBus.EventBus.Current.Publish(new DailyEvent(DailyEventType.CloudLoad));
         }
     }
 }

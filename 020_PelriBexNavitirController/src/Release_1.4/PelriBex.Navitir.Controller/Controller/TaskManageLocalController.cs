@@ -33,14 +33,14 @@ namespace PelriBex.Navitir.Controller.Task
         /// </summary>
         public void Register()
         {
-            EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<TaskEvent>(TaskEventHandler);
         }
         /// <summary>
         /// 移除事件监听
         /// </summary>
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<TaskEvent>(TaskEventHandler);
         }
         /// <summary>
         /// 绑定界面
@@ -59,7 +59,7 @@ namespace PelriBex.Navitir.Controller.Task
         /// <param name="taskEvent"></param>
         private void TaskEventHandler(TaskEvent taskEvent)
         {
-            if (TaskEventType.Load == taskEvent.EventType || TaskEventType.Add == taskEvent.EventType || TaskEventType.Update == taskEvent.EventType)
+            if (TaskEventType.Load == taskEvent.EventType || TaskEventType.Import == taskEvent.EventType || TaskEventType.Update == taskEvent.EventType)
             {
                 System.Threading.Tasks.Task task = new System.Threading.Tasks.Task(LoadData);
                 task.Start();
@@ -210,7 +210,7 @@ namespace PelriBex.Navitir.Controller.Task
                             this.DeleteTask(taskVO.ID);
                         }
                         this.LoadData();
-                        EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
+                        PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
                     }
                 }
             }
@@ -229,7 +229,7 @@ namespace PelriBex.Navitir.Controller.Task
                     {
                         this.DeleteTask(taskVO.ID);
                         this.LoadData();
-                        EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
+                        PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Delete));
                     }
                 }
             }

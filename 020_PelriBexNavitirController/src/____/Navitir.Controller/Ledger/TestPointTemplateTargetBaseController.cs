@@ -54,23 +54,23 @@ namespace PelriBex.Navitir.Controller.Ledger {
                     case DefectType.Attention:
                         message = LanguageUtil.GetLanguageStr("ResAttentionTempLess");
                         break;
-                    case DefectType.GeneralDefect:
+                    case DefectType.General:
                         message = LanguageUtil.GetLanguageStr("ResNormalTempLess");
                         break;
-                    case DefectType.CriticalDefect:
+                    case DefectType.Critical:
                         message = LanguageUtil.GetLanguageStr("ResSevereTempLess");
                         break;
                     default:
                         break;
                 }
                 switch (unRightRuleTypes[1]) {
-                    case DefectType.GeneralDefect:
+                    case DefectType.General:
                         message += LanguageUtil.GetLanguageStr("ResGeneralDefectTemperature");
                         break;
-                    case DefectType.CriticalDefect:
+                    case DefectType.Critical:
                         message += LanguageUtil.GetLanguageStr("ResCriticalDefectTemperature");
                         break;
-                    case DefectType.EmergencyDefect:
+                    case DefectType.Emergency:
                         message += LanguageUtil.GetLanguageStr("ResEmergencyDefectTemperature");
                         break;
                     default:
@@ -91,15 +91,15 @@ namespace PelriBex.Navitir.Controller.Ledger {
             }
 
             if (pointTargetRuleVO.GeneralEnable) {
-                ruleVOs.Add(new RuleVO(DefectType.GeneralDefect, pointTargetRuleVO.GeneralValue));
+                ruleVOs.Add(new RuleVO(DefectType.General, pointTargetRuleVO.GeneralValue));
             }
 
             if (pointTargetRuleVO.CriticalEnable) {
-                ruleVOs.Add(new RuleVO(DefectType.CriticalDefect, pointTargetRuleVO.CriticalValue));
+                ruleVOs.Add(new RuleVO(DefectType.Critical, pointTargetRuleVO.CriticalValue));
             }
 
             if (pointTargetRuleVO.EmergencyEnable) {
-                ruleVOs.Add(new RuleVO(DefectType.EmergencyDefect, pointTargetRuleVO.EmergencyValue));
+                ruleVOs.Add(new RuleVO(DefectType.Emergency, pointTargetRuleVO.EmergencyValue));
             }
 
             

@@ -72,7 +72,7 @@ namespace PelriBex.Navitir.Controller.Main
         /// <param name="taskEvent"></param>
         private void TaskEventHandler(TaskEvent taskEvent)
         {
-            if (taskEvent.EventType == TaskEventType.Add)
+            if (taskEvent.EventType == TaskEventType.Import)
             {
                 Task task = new Task(LoadData);
                 task.Start();
@@ -297,7 +297,7 @@ namespace PelriBex.Navitir.Controller.Main
 
             if (view.SelectLedgerTree != null)
             {
-                if (view.SelectLedgerTree.Type == LedgerTreeItemType.Bay)
+                if (view.SelectLedgerTree.Type == TreeNodeType.Bay)
                 {
                     sheetName += "_" + view.SelectLedgerTree.Bay;
                 }

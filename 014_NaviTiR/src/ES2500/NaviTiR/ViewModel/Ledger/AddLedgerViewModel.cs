@@ -16,6 +16,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {

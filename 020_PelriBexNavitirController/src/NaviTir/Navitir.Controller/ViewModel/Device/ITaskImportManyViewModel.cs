@@ -38,10 +38,10 @@ namespace PelriBex.Navitir.Controller.ViewModel.Device
         #region 下载检测包
         void ShowWaitForm(Action action, string title);
 
-        void ShowTaskDetailForm(Task.TaskDetailController controller);
+        void ShowTaskDetailForm(Navitir.Controller.Task.TaskDetailController controller);
 
-        void ShowDeviceImportResultForm(Controller.Device.DeviceImportResultController controller);
-        void ShowSynDeviceTaskForm(Task.SynDeviceTaskToLocalController controller);
+        void ShowDeviceImportResultForm(Navitir.Controller.Device.DeviceImportResultController controller);
+        void ShowSynDeviceTaskForm(Navitir.Controller.Task.SynDeviceTaskToLocalController controller);
         #endregion
     }
 }

@@ -34,11 +34,11 @@ namespace PelriBex.Navitir.Controller.ViewModel.Device
         bool AskYesORNo(string message);
 
         void ShowMessageDialog(string message);
-        void ShowTaskDetailForm(Controller.Device.DeviceTaskDetailController controller);
+        void ShowTaskDetailForm(Navitir.Controller.Device.DeviceTaskDetailController controller);
 
         #region 下载检测包
         void ShowWaitForm(Action action, string title);
-        void ShowSynTaskForm(Task.SynDeviceTaskBaseController controller);
+        void ShowSynTaskForm(Navitir.Controller.Task.SynDeviceTaskBaseController controller);
         #endregion
     }
 }

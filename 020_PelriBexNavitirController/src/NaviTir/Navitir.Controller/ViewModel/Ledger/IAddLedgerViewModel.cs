@@ -1,6 +1,7 @@
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
 namespace PelriBex.Navitir.Controller.ViewModel.Ledger
 {

@@ -3,7 +3,6 @@ using PelriBex.XCloud.Infrastructure.Utils;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger;
-using NORVAVAN.PdmIR.Application.Ledger.Common;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger.Request;
 using System;

@@ -1,4 +1,3 @@
-using PelriBex.Navitir.Controller.Message;
 using PelriBex.Navitir.Controller.VO.IR;
 using PelriBex.Navitir.Controller.ViewModel.IR;
 using PelriBex.Navitir.IR.File.Adapter;
@@ -142,7 +141,7 @@ namespace PelriBex.Navitir.Controller.IR
         /// <returns></returns>
         public IRMode GetViewModel()
         {
-            return adapter.GetViewModel();
+            return (IRMode)adapter.GetViewModel();
         }
 
         /// <summary>
@@ -152,7 +151,7 @@ namespace PelriBex.Navitir.Controller.IR
         /// <returns></returns>
         public bool SetViewMode(IRMode viewMode)
         {
-            if (adapter.SetViewModel(viewMode))
+            if (adapter.SetViewModel((IRViewMode)viewMode))
             {
                 ImageFrame imgFrame = adapter.GetImage();
                 // 计算数据获得失败

@@ -155,7 +155,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 templateRequest.InspectionTargetList = ConvertTargetDTO(view.TargetList);
                 templateRequest.IRSize = adapterController.GetIRSize();
                 templateRequest.IRFilePath = saveFilePath;
-                templateRequest.TemplateState = TemplateState.ContainIR;
+                templateRequest.TemplateState = TemplateState.BatchTemplate;
 
                 if (string.IsNullOrWhiteSpace(templateRequest.DCFilePath))
                 {

@@ -106,12 +106,12 @@ namespace PelriBex.Navitir.Controller.Ledger
         private void SynComplate() {
             if ( complateList.Count == this.synLedgerVOList.Count) {
                 complateList = new List<LedgerID>();
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
                 view.SynComplateAll();
             }
         }
 
-        public async Task WaitLedgerComplate() {
+        public async System.Threading.Tasks.Task WaitLedgerComplate() {
             await new TaskFactory().StartNew(() =>
             {
                 while (!isLedgerComplate)

@@ -199,7 +199,7 @@ namespace PelriBex.Navitir.Controller.Device
             {
                 complateDailyList = new List<LedgerID>();
                 this.view.SynComplateAll();
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
         }
         /// <summary>
@@ -356,7 +356,7 @@ namespace PelriBex.Navitir.Controller.Device
                     view.SynComplateAll();
                 }
                 complateLedgerList = new List<LedgerID>();
-                EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
+                PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }
         }
         /// <summary>

@@ -30,7 +30,7 @@ namespace PelriBex.Navitir.Controller.User
                 Code = view.UserVO.UserCode,
                 Name = view.UserVO.UserName,
                 Password = view.UserVO.Password,
-                Type = view.UserVO.UserType==PelriBex.Navitir.Controller.VO.User.UserType.Administrator?NORVAVAN.PdmIR.Application.User.DTO.UserType.Administrator:NORVAVAN.PdmIR.Application.User.DTO.UserType.User
+                Type = view.UserVO.UserType==PelriBex.Navitir.Controller.VO.User.UserType.Admin?NORVAVAN.PdmIR.Application.User.DTO.UserType.Admin:NORVAVAN.PdmIR.Application.User.DTO.UserType.User
             };
 
             List < NORVAVAN.PdmIR.Application.User.DTO.PermissionsDTO > list = new List<NORVAVAN.PdmIR.Application.User.DTO.PermissionsDTO>();
