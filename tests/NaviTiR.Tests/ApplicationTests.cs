@@ -62,7 +62,7 @@ namespace NaviTiR.Tests
             return ledger;
         }
 
-        static LedgerDTO SavedLedger(string name)
+        internal static LedgerDTO SavedLedger(string name)
         {
             LedgerDTO ledger = NewLedger(name + Guid.NewGuid().ToString("N").Substring(0, 6));
             AppServiceResult saved = new SaveLocalLedgerService().Save(ledger);
@@ -180,7 +180,7 @@ namespace NaviTiR.Tests
             return task;
         }
 
-        static InspectDataDTO DailyRecord(LedgerDTO ledger, int point, DefectType defect, DateTime shot)
+        internal static InspectDataDTO DailyRecord(LedgerDTO ledger, int point, DefectType defect, DateTime shot)
         {
             return new InspectDataDTO
             {

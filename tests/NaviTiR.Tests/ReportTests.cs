@@ -41,7 +41,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The program's start (TestSystem), with the shipped templates copied to a folder of the test's own.
         /// </summary>
-        static void Join()
+        internal static void Join()
         {
             TestSystem.Start();
             if (!Directory.Exists(Root))
@@ -72,7 +72,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The IR file of a record, where the storage keeps it.
         /// </summary>
-        static void IRImage(string path)
+        internal static void IRImage(string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (var bitmap = new Bitmap(64, 48))
@@ -89,7 +89,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// The text of the report and of the documents merged into it (altChunks), and the number of pictures in them.
         /// </summary>
-        static string ReadReport(string path, out int pictures)
+        internal static string ReadReport(string path, out int pictures)
         {
             using (var doc = WordprocessingDocument.Open(path, false))
             {

@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Daily.DTO;
+using NORVAVAN.PdmIR.Application.Daily.Service;
+using NORVAVAN.PdmIR.Application.Ledger;
+using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using NORVAVAN.PdmIR.Application.Login;
+using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.User;
+using NORVAVAN.PdmIR.Application.User.DTO;
+using NORVAVAN.PdmIR.Domain;
+using NORVAVAN.PdmIR.Domain.Report.Repository;
+using PelriBex.LanguageUtils;
+using PelriBex.Navitir.Controller.Device;
+using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.Controller.Login;
+using PelriBex.Navitir.Controller.Report;
+using PelriBex.Navitir.Controller.User;
+using PelriBex.Navitir.Controller.ViewModel.Ledger;
+using PelriBex.Navitir.Controller.ViewModel.Login;
+using PelriBex.Navitir.Controller.ViewModel.Report;
+using PelriBex.Navitir.Controller.ViewModel.User;
+using PelriBex.Navitir.Controller.VO.Ledger;
+using PelriBex.Navitir.Controller.VO.Login;
+using PelriBex.Navitir.Controller.VO.Main;
+using PelriBex.Navitir.Controller.VO.Report;
+using PelriBex.Navitir.Controller.VO.User;
+using PelriBex.Navitir.Types;
+using Xunit;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
+using UserType = NORVAVAN.PdmIR.Application.User.DTO.UserType;
+
+namespace NaviTiR.Tests
+{
+    /// <summary>
+    /// The controllers (020), each job through its controller as a view drives it; the view is a small recording
+    /// implementation of the controller's view interface (the program's views are WPF).
+    /// </summary>
+    public class ControllerTests
+    {
+        public ControllerTests()
+        {
+            TestSystem.Start();
+        }
+
+        static string NewCode(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        class LoginView : ILoginViewModel
+        {
+            public LoginVO LoginVO { get; set; }
+            public bool Succeeded;
+            public List<string> Messages = new List<string>();
+            public void OnSuccessed() { Succeeded = true; }
+            public void OnFailed(string message) { Messages.Add(message); }
+            public void ShowMessage(string message) { Messages.Add(message); }
+        }
+
+        [Fact]
+        public void Login_ThroughLoginController_RemembersThePassword_RefusesAWrongOne()
+        {
+            var user = new UserDTO { Code = NewCode("login"), Name = "巡检员", Password = "Pw-123", Type = UserType.User };
+            Assert.True(new AddUserService().Add(user).IsSuccess);
+
+            var view = new LoginView { LoginVO = new LoginVO { UserName = user.Code, Password = "pw-123" } };
+            new LoginController(view).Login();
+            Assert.False(view.Succeeded);
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResPswError") }, view.Messages);
+
+            view.LoginVO = new LoginVO { UserName = user.Code, Password = "Pw-123", RememberPassword = true };
+            new LoginController(view).Login();
+            Assert.True(view.Succeeded);
+            Assert.Equal(user.Code, LoginService.Instance().GetLoggedUser().LocalUser.Code);
+
+            var next = new LoginView();
+            new LoginController(next).LoadData();
+            Assert.Equal(user.Code, next.LoginVO.UserName);
+            Assert.True(next.LoginVO.RememberPassword);
+            Assert.Equal("Pw-123", next.LoginVO.Password);
+        }
+
+        class UserManagerView : IUserManagerViewModel
+        {
+            public List<UserInfoVO> Users = new List<UserInfoVO>();
+            public UserVO NewUser;
+            public List<string> Messages = new List<string>();
+            public List<UserInfoVO> UserInfoList { set { Users = value; } }
+            public List<string> PermissionList { set { } }
+            public string SelectedUserCode { get; set; }
+            public bool DeleteEnable { set { } }
+            public void OnFailed(string message) { Messages.Add(message); }
+            public bool AskOKCancel(string message) { return true; }
+
+            /// <summary>
+            /// The user window: it loads, the user fills it in, grants every permission offered, and saves.
+            /// </summary>
+            public void ShowUserForm(BaseUserController controller, string formTitle)
+            {
+                var form = new UserView();
+                controller.BindView(form);
+                controller.LoadData();
+                form.UserVO.UserCode = NewUser.UserCode;
+                form.UserVO.UserName = NewUser.UserName;
+                form.UserVO.Password = NewUser.Password;
+                form.UserVO.Password2 = NewUser.Password2;
+                form.UserPermissionList = form.Offered;
+                controller.Save();
+                Messages.AddRange(form.Messages);
+            }
+        }
+
+        class UserView : IUserViewModel
+        {
+            public List<UserPermissionVO> Offered;
+            public List<string> Messages = new List<string>();
+            public UserVO UserVO { get; set; }
+            public bool UserCodeEnable { set { } }
+            public bool PermissionEnable { set { } }
+            public List<UserPermissionVO> UserPermissionList { get; set; }
+            public List<UserPermissionVO> PermissionList { set { Offered = value; } }
+            public bool UserTypeEnabled { set { } }
+            public List<PelriBex.Navitir.Controller.VO.User.UserType> UserTypeList { set { } }
+            public void SaveSuccessed() { Messages.Add("saved"); }
+            public void SaveFailed(string message) { Messages.Add(message); }
+            public void ShowToolTipWidgetPassword2() { Messages.Add("password2"); }
+            public void ShowToolTipWidgetUserCode() { Messages.Add("usercode"); }
+        }
+
+        [Fact]
+        public void User_AddedThroughUserManagerController_ListedWithThePermissionsGranted()
+        {
+            var admin = new UserDTO { Code = NewCode("adm"), Name = "管理员", Password = "Admin123", Type = UserType.Admin };
+            Assert.True(new AddUserService().Add(admin).IsSuccess);
+            Assert.True(LoginService.Instance().Login(new LoginCommand(admin.Code, "Admin123")).IsSuccess);
+            var view = new UserManagerView();
+            var controller = new UserManagerController(view);
+            controller.LoadData();
+            string code = NewCode("new");
+
+            view.NewUser = new UserVO { UserCode = code, UserName = "新人", Password = "a1", Password2 = "a2" };
+            controller.Add();
+            Assert.Equal(new[] { "password2" }, view.Messages);
+            view.NewUser = new UserVO { UserCode = code, UserName = "新人", Password = "a1", Password2 = "a1" };
+            controller.Add();
+            controller.Release();
+
+            Assert.Equal("saved", view.Messages.Last());
+            UserInfoVO added = view.Users.Single(u => u.Code == code);
+            Assert.Equal(PelriBex.Navitir.Controller.VO.User.UserType.User, added.Type);
+            Assert.Equal(LoginService.Instance().GetLoggedUser().LocalUser.PermissionsList.Select(p => p.Name), added.PermissionList);
+            Assert.NotEmpty(added.PermissionList);
+            Assert.True(LoginService.Instance().Login(new LoginCommand(code, "a1")).IsSuccess);
+        }
+
+        class AddLedgerView : IAddLedgerViewModel
+        {
+            public LedgerTreeVO Tree;
+            public SelectLedgerTreeVO SelectLedgerTree { get; set; }
+            public List<string> Messages = new List<string>();
+            public Func<EquipmentBaseController, bool> EquipmentForm;
+            public LedgerTreeVO LedgerTreeData { set { Tree = value; } }
+            public TreeNodeTag SelectedTreeNodeTag { get; set; }
+            public List<LedgerTestPointVO> TestPointList { set { } }
+            public LedgerTestPointVO SelectTestPoint { get; set; }
+            public void SetSelectedTreeItem(LedgerTreeItemVO selectedItem) { }
+            public string SearchText { get; set; } = "";
+            public string MenuTitle { set { } }
+            public string BtnSaveTitle { set { } }
+            public bool PnlOptionBtn { get; set; }
+            public bool IsReadonly { set { } }
+            public bool TemplateEnable { set { } }
+            public void ShowMessage(string message) { Messages.Add(message); }
+            public void ShowSuccessMessage(string message) { Messages.Add(message); }
+            public bool AskYesORNo(string message) { return true; }
+            public EnumAsk AskOKCancel(string message) { return EnumAsk.Yes; }
+            public void OnSucceed(string message) { Messages.Add(message); }
+            public void TreeCollapse() { }
+            public void CloseForm() { }
+            public bool ShowAddTestPointForm(TestPointAddBaseController controller) { return false; }
+            public bool ShowAddEquipmentForm(EquipmentBaseController controller) { return EquipmentForm(controller); }
+            public bool ShowAddSiteForm(SiteBaseController controller) { return false; }
+            public bool ShowEditBayForm(BayEditController controller) { return false; }
+            public bool ShowEditTestPointNameForm(TestPointEditNameController controller) { return false; }
+            public void ShowWaitForm(Action action, string title) { action(); }
+            public bool ShowPointTemplateBulkForm(PointTemplateController controller) { return false; }
+            public void ShowSynDeviceLedgerForm(SynDeviceLedgerBaseController controller) { }
+            public void ShowSynLedgerForm(SynLedgerBaseController controller) { }
+        }
+
+        class EquipmentView : IAddEquipmentViewModel
+        {
+            public List<LedgerVO> Ports = new List<LedgerVO>();
+            public List<string> Messages = new List<string>();
+            public AddTestPointVO NewPoints;
+            public string Title { set { } }
+            public List<LedgerVO> PortDtoList { set { Ports = value; } }
+            public List<object> BayList { set { } }
+            public string SelectTestPointName { get; set; }
+            public AddEquipmentVO AddEquipmentVO { get; set; }
+            public bool BayEnabled { set { } }
+            public void ShowMessage(string message) { Messages.Add(message); }
+            public bool AskYesORNo(string message) { return true; }
+            public EnumAsk AskOKCancel(string message) { return EnumAsk.Yes; }
+
+            public bool ShowAddTestPointForm(TestPointAddController controller)
+            {
+                var form = new TestPointView { AddTestPoint = NewPoints };
+                controller.BindView(form);
+                return controller.Save();
+            }
+        }
+
+        class TestPointView : IAddTestPointViewModel
+        {
+            public AddTestPointVO AddTestPoint { get; set; }
+            public void ShowMessage(string message) { }
+        }
+
+        /// <summary>
+        /// The equipment window: it loads, the user names the region and the equipment, adds points, and saves.
+        /// </summary>
+        static Func<EquipmentBaseController, bool> EquipmentForm(EquipmentView form, string region, string equipment, string no)
+        {
+            return controller =>
+            {
+                controller.BindView(form);
+                controller.LoadData();
+                form.AddEquipmentVO = new AddEquipmentVO { Bay = region, EquipmentName = equipment, EquipmentNo = no };
+                if (form.NewPoints != null)
+                {
+                    controller.Add();
+                }
+                if (!controller.Check())
+                {
+                    return false;
+                }
+                controller.Save();
+                return true;
+            };
+        }
+
+        [Fact]
+        public void Ledger_RegionAndEquipmentAddedThroughTheLedgerControllers_SavedWithItsPoints()
+        {
+            var view = new AddLedgerView { SelectLedgerTree = new SelectLedgerTreeVO { Type = TreeNodeType.Site } };
+            var controller = new LedgerDetailAddController();
+            string name = NewCode("新站");
+            controller.SetSelectSite(name);
+            controller.BindView(view);
+            controller.LoadData();
+
+            var equipmentView = new EquipmentView();
+            view.EquipmentForm = EquipmentForm(equipmentView, "1号间隔", "1号主变", "T1");
+            controller.Save();
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResAtLeastOneInspectPoint2") }, view.Messages);
+            view.Messages.Clear();
+
+            controller.Add();
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResDeviceAtLeastOneInspectPoint") }, equipmentView.Messages);
+            equipmentView.NewPoints = new AddTestPointVO { PointTemplateType = EnumPortTemplateType.UpDown };
+            controller.Add();
+            Assert.Equal(new[] { "1号间隔" }, view.Tree.Items.Select(i => i.Name));
+            Assert.Equal(new[] { "1号主变" }, view.Tree.Items[0].Items.Select(i => i.Name));
+            Assert.Equal(2, equipmentView.Ports.Count);
+
+            view.EquipmentForm = EquipmentForm(new EquipmentView(), "1号间隔", "1号主变", "T2");
+            controller.Add();
+            controller.Save();
+
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResSaveSuccess") }, view.Messages);
+            LedgerDTO saved = new QueryLocalLedgerService().QueryLedger().Data.Single(l => l.Name == name);
+            saved = new QueryLocalLedgerService().GetLedger(new LedgerID(saved.ID)).Data;
+            Assert.Equal("1号间隔", saved.LocationList.Single().Name);
+            DeviceDTO device = saved.DeviceList.Single();
+            Assert.Equal(new[] { "1号主变", "T1" }, new[] { device.Name, device.DeviceNo });
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResTop"), LanguageUtil.GetLanguageStr("ResButtom") }, saved.InspectionPointList.Select(p => p.Part).OrderBy(p => p == LanguageUtil.GetLanguageStr("ResButtom")));
+            Assert.All(saved.InspectionPointList, p => Assert.Equal(new[] { device.ID, saved.LocationList[0].ID }, new[] { p.DeviceID, p.LocationID }));
+        }
+
+        class ReportView : IReportManagerViewModel
+        {
+            public List<ReportTemplateVO> Templates;
+            public ReportTemplateVO Selected;
+            public List<string> Messages = new List<string>();
+            public List<ReportTemplateVO> ReportTemplateList { set { Templates = value; } }
+            public ReportTemplateVO SelectReportTemplateVO { get { return Selected; } }
+            public string SelectedPath { get; set; }
+            public void ShowMessage(string message) { Messages.Add(message); }
+        }
+
+        [Fact]
+        public void Report_OfAPointsDailyRecords_GeneratedThroughReportManagerController()
+        {
+            ReportTests.Join();
+            LedgerDTO ledger = ApplicationTests.SavedLedger("报告站");
+            InspectDataDTO record = ApplicationTests.DailyRecord(ledger, 1, DefectType.General, new DateTime(2024, 5, 3, 9, 0, 0));
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, record).IsSuccess);
+            IoCHelper.GetInstance<IReportDataRepository>().GetInspectionData(new PointID(record.PointID), new QueryTime(DateTime.MinValue, DateTime.MaxValue)).ForEach(d => ReportTests.IRImage(d.IRPath));
+            var view = new ReportView { SelectedPath = Path.Combine(TestSystem.Root, NewCode("point") + ".docx") };
+            var controller = new ReportManagerController(ledger.ID, record.PointID, null);
+            controller.BindView(view);
+
+            controller.LoadData();
+            view.Selected = view.Templates.First(t => t.Key == "ResPointInspectionReport");
+            controller.GerenateReport();
+
+            Assert.True(File.Exists(view.SelectedPath));
+            string text = ReportTests.ReadReport(view.SelectedPath, out int pictures);
+            Assert.Contains(ledger.Name, text);
+            Assert.Contains("2024-05-03 09:00:00", text);
+            Assert.Equal(1, pictures);
+        }
+    }
+}
