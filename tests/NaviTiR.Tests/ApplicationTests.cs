@@ -167,7 +167,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// A task of the ledger as a device or the cloud hands it over: one item per point, one target each.
         /// </summary>
-        static TaskData StoredTask(LedgerDTO ledger, params DefectType[] defects)
+        internal static TaskData StoredTask(LedgerDTO ledger, params DefectType[] defects)
         {
             var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "巡检任务", CreatedDate = new DateTime(2024, 5, 6), LedgerID = ledger.ID, TaskItemDataList = new List<TaskItemData>() };
             for (int i = 0; i < defects.Length; i++)

@@ -9,24 +9,33 @@ using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Login;
 using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.Task.Service;
 using NORVAVAN.PdmIR.Application.User;
 using NORVAVAN.PdmIR.Application.User.DTO;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Report.Repository;
+using NORVAVAN.PdmIR.Domain.Task.Entity;
 using PelriBex.LanguageUtils;
+using PelriBex.Navitir.Controller.Controller.Daily;
+using PelriBex.Navitir.Controller.Daily;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.Login;
 using PelriBex.Navitir.Controller.Report;
+using PelriBex.Navitir.Controller.Task;
 using PelriBex.Navitir.Controller.User;
+using PelriBex.Navitir.Controller.ViewModel.Daily;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Login;
 using PelriBex.Navitir.Controller.ViewModel.Report;
+using PelriBex.Navitir.Controller.ViewModel.Task;
 using PelriBex.Navitir.Controller.ViewModel.User;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Login;
 using PelriBex.Navitir.Controller.VO.Main;
+using PelriBex.Navitir.Controller.VO.Daily;
 using PelriBex.Navitir.Controller.VO.Report;
+using PelriBex.Navitir.Controller.VO.Task;
 using PelriBex.Navitir.Controller.VO.User;
 using PelriBex.Navitir.Types;
 using Xunit;
@@ -314,6 +323,83 @@ namespace NaviTiR.Tests
             Assert.Contains(ledger.Name, text);
             Assert.Contains("2024-05-03 09:00:00", text);
             Assert.Equal(1, pictures);
+        }
+    
+        class TaskManageView : ITaskManageLocalViewModel
+        {
+            public List<TaskVO> Tasks;
+            public List<string> Confirmed = new List<string>();
+            public List<TaskVO> TaskList { set { Tasks = value; } }
+            public List<TaskVO> CheckedTaskList { get; set; }
+            public TaskVO SelectedTaskItem { get; set; }
+            public string SearchText { get; set; }
+            public bool ShowUnLoginNotify() { return false; }
+            public bool ShowLoginForm() { return false; }
+            public void ShowTaskUploadForm(TaskUploadController controller) { }
+            public bool ShowConfirmDialog(string confirmText) { Confirmed.Add(confirmText); return true; }
+            public void ShowSynTaskForm(SynTaskBaseController controller) { }
+        }
+
+        [Fact]
+        public void Task_ListedAndDeletedThroughTaskManageLocalController()
+        {
+            LedgerDTO ledger = ApplicationTests.SavedLedger("任务管理站");
+            TaskData task = ApplicationTests.StoredTask(ledger, DefectType.General, DefectType.OK);
+            var view = new TaskManageView { SearchText = ledger.Name };
+            TaskManageLocalController controller = TaskManageLocalController.BindView(view);
+
+            controller.LoadData();
+            TaskVO listed = view.Tasks.Single();
+            Assert.Equal(new[] { task.ID, task.Name, ledger.Name, "2024-05-06 00:00:00" }, new[] { listed.ID, listed.Name, listed.LedgerName, listed.CreateDate });
+            Assert.Equal(new[] { 3, 2, 1 }, new[] { listed.InspectPointCount, listed.ComplatedCount, listed.DefectCount });
+
+            view.SelectedTaskItem = listed;
+            controller.DeleteSelectedTask();
+
+            Assert.Single(view.Confirmed);
+            Assert.Empty(view.Tasks);
+            Assert.False(new QueryLocalTaskService().GetTask(new TaskID(task.ID)).IsSuccess);
+        }
+
+        class DailyManageView : IDailyManageViewModel
+        {
+            public List<DailyLedgerVO> Ledgers;
+            public List<string> Messages = new List<string>();
+            public string SearchContext { get; set; }
+            public List<DailyLedgerVO> DailyLedgerList { set { Ledgers = value; } }
+            public DailyLedgerVO SelectDaily { get; set; }
+            public List<DailyLedgerVO> SelectDailyLedgerList { get; set; }
+            public bool AskYesORNo(string message) { Messages.Add(message); return true; }
+            public void ShowInformation(string message) { Messages.Add(message); }
+            public bool ShowUnLoginNotify() { return false; }
+            public bool ShowLoginForm() { return false; }
+            public void ShowUploadForm(DailyUploadController controller) { }
+            public void ShowSynDailyForm(UploadDailyController controller) { }
+        }
+
+        [Fact]
+        public void Daily_LedgersListedWithTheirDefectCounts_ThenTheirRecordsDeletedThroughDailyManageLocalController()
+        {
+            LedgerDTO ledger = ApplicationTests.SavedLedger("日常管理站");
+            foreach (var record in new[] { ApplicationTests.DailyRecord(ledger, 0, DefectType.Critical, new DateTime(2024, 3, 4, 10, 0, 0)), ApplicationTests.DailyRecord(ledger, 2, DefectType.OK, new DateTime(2024, 3, 5, 10, 0, 0)) })
+            {
+                Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, record).IsSuccess);
+            }
+            var view = new DailyManageView { SearchContext = ledger.Name };
+            var controller = new DailyManageLocalController();
+            controller.BindView(view);
+
+            controller.LoadData();
+            controller.Search();
+            DailyLedgerVO listed = view.Ledgers.Single();
+            Assert.Equal(new[] { 1, 1, 0, 3 }, new[] { listed.CriticalDefectCount, listed.NormalCount, listed.GeneralDefectCount, listed.InspectPointCount });
+
+            view.SelectDailyLedgerList = new List<DailyLedgerVO> { listed };
+            controller.Delete();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResAskDeleteLedgerDailyData"), view.Messages.Single());
+            Assert.Equal(0, new QueryLocalLedgerDailyService().GetLedgerDailyView(new LedgerID(ledger.ID)).TotalCount);
+            controller.Delete(ledger.ID);
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResNotDailyData").Replace("{0}", ledger.Name), view.Messages.Last());
         }
     }
 }
