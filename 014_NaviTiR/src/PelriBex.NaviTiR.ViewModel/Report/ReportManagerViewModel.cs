@@ -48,6 +48,11 @@ namespace PelriBex.NaviTiR.ViewModel.Report
             get { return selectedPath; }
         }
 
+        public void ShowMessage(string message)
+        {
+            this.viewNotice.ShowInformation(message);
+        }
+
         public List<ReportTemplateModel> ReportTemplateModelList
         {
             get { return reportTemplateModelList; }

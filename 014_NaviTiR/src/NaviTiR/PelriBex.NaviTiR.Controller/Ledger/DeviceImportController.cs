@@ -12,6 +12,7 @@ using PelriBex.XCloud.Infrastructure.Utils;
 using System.Data;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using PelriBex.Navitir.Controller.VO.Ledger;
+using PelriBex.Navitir.Controller.Ledger;
 
 namespace PelriBex.NaviTiR.Controller.Ledger
 {

@@ -1,5 +1,6 @@
 using PelriBex.Navitir.BaseUIV2.GridView;
 using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.Controller.Device;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Controller.Device;
 using PelriBex.NaviTiR.Controller.Ledger;

@@ -94,7 +94,7 @@ namespace PelriBex.Navitir.Controller.Main {
         }
         //处理点检任务事件的方法
         private void TaskEventHandler( TaskEvent taskEvent ) {
-            if( taskEvent.EventType == TaskEventType.Add || taskEvent.EventType == TaskEventType.Delete ||
+            if( taskEvent.EventType == TaskEventType.Import || taskEvent.EventType == TaskEventType.Delete ||
                 taskEvent.EventType == TaskEventType.Update ) {
                 System.Threading.Tasks.Task updateThread = new System.Threading.Tasks.Task( LoadData );
                 updateThread.Start();
