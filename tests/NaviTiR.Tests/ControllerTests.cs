@@ -22,19 +22,24 @@ using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.Login;
 using PelriBex.Navitir.Controller.Report;
+using PelriBex.Navitir.Controller.Service;
 using PelriBex.Navitir.Controller.Task;
 using PelriBex.Navitir.Controller.User;
 using PelriBex.Navitir.Controller.ViewModel.Daily;
+using PelriBex.Navitir.Controller.ViewModel.Device;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Login;
 using PelriBex.Navitir.Controller.ViewModel.Report;
+using PelriBex.Navitir.Controller.ViewModel.Service;
 using PelriBex.Navitir.Controller.ViewModel.Task;
 using PelriBex.Navitir.Controller.ViewModel.User;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Login;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Controller.VO.Daily;
+using PelriBex.Navitir.Controller.VO.Device;
 using PelriBex.Navitir.Controller.VO.Report;
+using PelriBex.Navitir.Controller.VO.Service;
 using PelriBex.Navitir.Controller.VO.Task;
 using PelriBex.Navitir.Controller.VO.User;
 using PelriBex.Navitir.Types;
@@ -400,6 +405,62 @@ namespace NaviTiR.Tests
             Assert.Equal(0, new QueryLocalLedgerDailyService().GetLedgerDailyView(new LedgerID(ledger.ID)).TotalCount);
             controller.Delete(ledger.ID);
             Assert.Equal(LanguageUtil.GetLanguageStr("ResNotDailyData").Replace("{0}", ledger.Name), view.Messages.Last());
+        }
+    
+        class AppView : IAppManageViewModel, IAppAddViewModel
+        {
+            public List<AppSecretVO> Apps;
+            public List<string> Messages = new List<string>();
+            public string Key, Secret;
+            bool closed;
+            public bool AutoOpenAddDialog { set { } }
+            public List<AppSecretVO> AppSecretVOs { set { Apps = value; } }
+            public AppSecretVO SelectItem { get; set; }
+            public bool ShowConfirmDialog(string confirmText) { return true; }
+            public void ShowErrorMessage(string message) { Messages.Add(message); }
+            public void ShowNotifyMessage(string message) { Messages.Add(message); }
+            public string AppKey { set { Key = value; } }
+            public string AppSecret { set { Secret = value; } }
+            public string AppName { get; set; }
+            public void ShowInformation(string message) { Messages.Add(message); }
+            public void ViewClose() { closed = true; }
+
+            /// <summary>
+            /// The add window: it shows a new key and secret; the user names the application and saves.
+            /// </summary>
+            public bool ShowAppAddForm()
+            {
+                var controller = new AppAddController();
+                controller.BindView(this);
+                controller.LoadData();
+                closed = false;
+                controller.Save();
+                return closed;
+            }
+        }
+
+        [Fact]
+        public void ApiApp_AddedListedWithItsSecretAndDeleted_ThroughAppManageController()
+        {
+            var view = new AppView { AppName = "第三方 系统!" };
+            var controller = new AppManageController();
+            controller.BindView(view);
+            controller.LoadData();
+            int before = view.Apps.Count;
+
+            controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResCorrectAppName"), view.Messages.Single());
+            view.AppName = "巡检平台" + Guid.NewGuid().ToString("N").Substring(0, 4);
+            controller.Add();
+
+            AppSecretVO added = view.Apps.Single(a => a.AppName == view.AppName);
+            Assert.Equal(view.Key, added.AppKey);
+            string json = PelriBex.XCloud.Infrastructure.Utils.PasswordUtil.Decryption(added.AppCode);
+            Assert.Contains(view.Key, json);
+            Assert.Contains(view.Secret, json);
+            view.SelectItem = added;
+            controller.Delete();
+            Assert.Equal(before, view.Apps.Count);
         }
     }
 }
