@@ -296,6 +296,45 @@ namespace NaviTiR.Tests
             Assert.All(saved.InspectionPointList, p => Assert.Equal(new[] { device.ID, saved.LocationList[0].ID }, new[] { p.DeviceID, p.LocationID }));
         }
 
+        class LedgerLocalView : ILedgerLocalViewModel
+        {
+            public List<LedgerVO> Ledgers;
+            public List<string> Asked = new List<string>();
+            public List<LedgerVO> LedgerVOs { set { Ledgers = value; } }
+            public List<LedgerVO> CheckedLedgerVOs { get; set; }
+            public LedgerVO SelectLedgerVO { get; set; }
+            public string SearchText { get; set; }
+            public void ShowMessage(string message) { Asked.Add(message); }
+            public bool AskYesORNo(string message) { Asked.Add(message); return true; }
+            public bool AskOKORCancel(string message) { Asked.Add(message); return true; }
+            public bool ShowCloudLoginForm() { return false; }
+            public bool ShowAddSiteForm(SiteBaseController siteBaseController) { return false; }
+            public bool ShowAddLedgerForm(LedgerDetailBaseController ledgerDetailBaseController) { return false; }
+            public void ShowLedgerUploadForm(LedgeUploadController ledgeUploadController) { }
+            public void ShowSynLedgerResultForm(UploadLedgerController controller) { }
+            public void ShowSynForm(Action<TaskProcess> action, TaskProcess taskProcess, string title) { }
+        }
+
+        [Fact]
+        public void Ledger_ListedAndDeletedWithItsTasksThroughLedgerLocalController()
+        {
+            LedgerDTO ledger = ApplicationTests.SavedLedger("本地台账");
+            TaskData task = ApplicationTests.StoredTask(ledger, DefectType.OK);
+            var view = new LedgerLocalView { SearchText = ledger.Name };
+            var controller = new LedgerLocalController(view);
+            controller.LoadData();
+            controller.Filter();
+            LedgerVO listed = view.Ledgers.Single();
+            Assert.Equal(new object[] { ledger.ID, 3 }, new object[] { listed.ID, listed.InspectPointCount });
+
+            view.CheckedLedgerVOs = new List<LedgerVO> { listed };
+            controller.Delete();
+
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResAskDeleteLedgerTaskData") }, view.Asked);
+            Assert.Empty(view.Ledgers);
+            Assert.False(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).IsSuccess);
+        }
+
         class ReportView : IReportManagerViewModel
         {
             public List<ReportTemplateVO> Templates;
