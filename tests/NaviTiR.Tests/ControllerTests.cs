@@ -9,6 +9,7 @@ using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Login;
 using NORVAVAN.PdmIR.Application.Login.Command;
+using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
 using NORVAVAN.PdmIR.Application.User;
 using NORVAVAN.PdmIR.Application.User.DTO;
@@ -38,6 +39,7 @@ using PelriBex.Navitir.Controller.VO.Login;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Controller.VO.Daily;
 using PelriBex.Navitir.Controller.VO.Device;
+using PelriBex.Navitir.Controller.VO.IR;
 using PelriBex.Navitir.Controller.VO.Report;
 using PelriBex.Navitir.Controller.VO.Service;
 using PelriBex.Navitir.Controller.VO.Task;
@@ -403,6 +405,68 @@ namespace NaviTiR.Tests
             Assert.Single(view.Confirmed);
             Assert.Empty(view.Tasks);
             Assert.False(new QueryLocalTaskService().GetTask(new TaskID(task.ID)).IsSuccess);
+        }
+
+        class TaskDetailView : ITaskDetailViewModel, IDataItemDetaillViewModel
+        {
+            public List<LedgerTestPointVO> Points;
+            public List<string> Messages = new List<string>();
+            public bool FunctionBarVisible { set { } }
+            public string TaskName { set { } }
+            public bool ReadOnly { set { } }
+            public LedgerTreeVO LedgerTreeData { set { } }
+            public TreeNodeTag SelectedTreeNodeTag { get; set; }
+            public string SearchText { get; set; } = "";
+            public List<LedgerTestPointVO> TestPointList { set { Points = value; } }
+            public bool OKButtonEnable { set { } }
+            public string OKButtonText { set { } }
+            public bool CancelButtonEnable { set { } }
+            public LedgerTestPointVO SelectedTestPoint { get; set; }
+            public void ShowMessage(string message) { Messages.Add(message); }
+            public bool AskYesORNo(string message) { return true; }
+            public void OnSucceed(string message) { Messages.Add(message); }
+            public void CloseForm() { Messages.Add("closed"); }
+            public TaskDataItemVO TaskDataItem { get; set; }
+            public bool DetailDiagnosisVisble { set { } }
+            public IRMode IRFileMode { set { } }
+            public TemplateStatus TemplateState { set { } }
+            public void OnSaveSuccessed() { Messages.Add("saved"); }
+            public void OnSaveFailed(string message) { Messages.Add(message); }
+            public EnumAsk AskOKCancel(string message) { return EnumAsk.Yes; }
+            public string VerifyDataItem() { return null; }
+            public void ShowInfoMessage(string message) { Messages.Add(message); }
+        }
+
+        [Fact]
+        public void TaskRecord_JudgedByTheUserAndSaved_ThroughTheTaskDetailControllers()
+        {
+            LedgerDTO ledger = ApplicationTests.SavedLedger("任务记录站");
+            TaskData task = ApplicationTests.StoredTask(ledger, DefectType.General, DefectType.OK);
+            var view = new TaskDetailView { SelectedTreeNodeTag = new TreeNodeTag { Type = TreeNodeType.Site } };
+            var detail = new LocalTaskDetailController(task.ID);
+            detail.BindView(view);
+            detail.LoadData();
+            detail.LoadPointList();
+            Assert.Equal(task.TaskItemDataList.Select(i => i.ID), view.Points.Select(p => p.DataId));
+
+            view.SelectedTestPoint = view.Points[0];
+            DataItemDetailController record = detail.CreateDataItemDetailController();
+            record.BindView(view);
+            record.LoadData();
+            record.Save();
+            Assert.Equal("closed", view.Messages.Last());
+            TaskDataItemTargetVO target = view.TaskDataItem.TargetDatas.Single();
+            Assert.Equal(DefectType.General, target.SystemDefectType);
+            target.UserDefectType = DefectType.Emergency;
+            target.UserDefectText = "接头过热";
+            record.Save();
+            record.UnBindView();
+            detail.UnBindView();
+
+            Assert.Equal("saved", view.Messages.Last());
+            TaskItemDTO saved = new QueryLocalTaskService().GetTask(new TaskID(task.ID)).Data.TaskItemList.Single(i => i.ID == view.Points[0].DataId);
+            Assert.Equal(DefectType.Emergency, saved.TargetList.Single().UserDefectType);
+            Assert.Equal("接头过热", saved.TargetList.Single().UserDefectText);
         }
 
         class DailyManageView : IDailyManageViewModel
