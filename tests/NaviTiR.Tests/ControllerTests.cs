@@ -22,6 +22,7 @@ using PelriBex.Navitir.Controller.Daily;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.Login;
+using PelriBex.Navitir.Controller.Main;
 using PelriBex.Navitir.Controller.Report;
 using PelriBex.Navitir.Controller.Service;
 using PelriBex.Navitir.Controller.Task;
@@ -30,6 +31,7 @@ using PelriBex.Navitir.Controller.ViewModel.Daily;
 using PelriBex.Navitir.Controller.ViewModel.Device;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Login;
+using PelriBex.Navitir.Controller.ViewModel.Main;
 using PelriBex.Navitir.Controller.ViewModel.Report;
 using PelriBex.Navitir.Controller.ViewModel.Service;
 using PelriBex.Navitir.Controller.ViewModel.Task;
@@ -335,6 +337,54 @@ namespace NaviTiR.Tests
             Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResAskDeleteLedgerTaskData") }, view.Asked);
             Assert.Empty(view.Ledgers);
             Assert.False(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).IsSuccess);
+        }
+
+        class MainView : IMainViewModel
+        {
+            public List<LedgerTreeVO> Trees;
+            public List<PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO> Points;
+            public StatisticalDataVO Statistics;
+            public List<LedgerTreeVO> LegerTreeList { set { Trees = value; } }
+            public List<PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO> LedgerTaskItemList { set { Points = value; } }
+            public PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO SelectLedgerTestPoint { get; set; }
+            public bool IsEnableDate { get; set; }
+            public string BeginTime { get; set; }
+            public string EndTime { get; set; }
+            public string SearchContext { get; set; } = "";
+            public StatisticalDataVO StatisticalData { set { Statistics = value; } }
+            public TreeNodeTag SelectedTreeNodeTag { get; set; }
+            public SelectLedgerTreeVO SelectLedgerTree { get; set; }
+            public void ShowSuccedMessage(string message) { }
+            public string ShowSaveFileDialog(string path) { return null; }
+            public void ShowWaitForm(Action action, string title) { action(); }
+            public void OpenTargetTrendForm(Target2Controller controller) { }
+            public void OpenTaskItemRecordForm(TaskItemRecord2Controller controller) { }
+        }
+
+        [Fact]
+        public void Statistics_OfALedgersPoints_TasksAndDailyRecordsCounted_InTheChosenDays_ThroughMainLedgerController()
+        {
+            LedgerDTO ledger = ApplicationTests.SavedLedger("统计站");
+            ApplicationTests.StoredTask(ledger, DefectType.General, DefectType.OK);
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, ApplicationTests.DailyRecord(ledger, 2, DefectType.Critical, new DateTime(2024, 5, 7, 10, 0, 0))).IsSuccess);
+            var view = new MainView { SelectedTreeNodeTag = new TreeNodeTag { Type = TreeNodeType.Site } };
+            var controller = new MainLedgerController(new LedgerID(ledger.ID));
+            controller.BindView(view);
+            controller.LoadData();
+            Assert.Equal(ledger.Name, view.Trees.Single().Name);
+
+            controller.LoadTestPointStatisticsData();
+            Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { view.Statistics.TotalCount, view.Statistics.GeneralDefectCount, view.Statistics.CriticalDefectCount, view.Statistics.NormalCount });
+            Assert.Equal(3, view.Points.Count);
+
+            view.IsEnableDate = true;
+            view.BeginTime = "2024-05-01";
+            view.EndTime = "2024-05-06";
+            controller.LoadTestPointStatisticsData();
+            Assert.Equal(new[] { 2, 0 }, new[] { view.Statistics.TotalCount, view.Statistics.CriticalDefectCount });
+            view.SearchContext = ledger.InspectionPointList[2].Part;
+            controller.FilterData();
+            Assert.Equal(ledger.InspectionPointList[2].ID, view.Points.Single().PointID);
         }
 
         class ReportView : IReportManagerViewModel
