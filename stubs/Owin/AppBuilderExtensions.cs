@@ -41,6 +41,7 @@ namespace Owin
                     }
                 }
                 request.Properties[OwinHttpRequestMessageExtensions.OwinContextKey] = context;
+                request.Properties["MS_IsLocal"] = new Lazy<bool>(() => listenerRequest.IsLocal);
 
                 using (var response = await invoker.SendAsync(request, CancellationToken.None))
                 {

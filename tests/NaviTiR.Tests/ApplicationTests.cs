@@ -62,7 +62,7 @@ namespace NaviTiR.Tests
             return ledger;
         }
 
-        static LedgerDTO SavedLedger(string name)
+        internal static LedgerDTO SavedLedger(string name)
         {
             LedgerDTO ledger = NewLedger(name + Guid.NewGuid().ToString("N").Substring(0, 6));
             AppServiceResult saved = new SaveLocalLedgerService().Save(ledger);
@@ -167,7 +167,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// A task of the ledger as a device or the cloud hands it over: one item per point, one target each.
         /// </summary>
-        static TaskData StoredTask(LedgerDTO ledger, params DefectType[] defects)
+        internal static TaskData StoredTask(LedgerDTO ledger, params DefectType[] defects)
         {
             var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "巡检任务", CreatedDate = new DateTime(2024, 5, 6), LedgerID = ledger.ID, TaskItemDataList = new List<TaskItemData>() };
             for (int i = 0; i < defects.Length; i++)
@@ -180,7 +180,7 @@ namespace NaviTiR.Tests
             return task;
         }
 
-        static InspectDataDTO DailyRecord(LedgerDTO ledger, int point, DefectType defect, DateTime shot)
+        internal static InspectDataDTO DailyRecord(LedgerDTO ledger, int point, DefectType defect, DateTime shot)
         {
             return new InspectDataDTO
             {

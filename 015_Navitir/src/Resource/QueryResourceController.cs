@@ -21,11 +21,11 @@ namespace PelriBex.Navitir.WebApp.Resource
             var result = new ApiResult<string>();
 
             var language = new SystemSettings().GetSystemLanguageType();
-            if (language == SystemLanguageType.zh_CN)
+            if (language == SystemLanguageType.Chinese)
             {
                 result.Data = "zh-CN";
             }
-            else if (language == SystemLanguageType.en_US)
+            else if (language == SystemLanguageType.English)
             {
                 result.Data = "en-US";
             }

@@ -5,7 +5,7 @@ namespace PelriBex.Navitir.WebApp.Utils
 {
     public static class StringUtil
     {
-        public static String StringToBase64(String str)
+        public static String StringToBase64(this String str)
         {
             try
             {

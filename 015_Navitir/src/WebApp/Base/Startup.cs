@@ -1,5 +1,4 @@
 using PelriBex.Navitir.WebApp.Task;
-using PelriBex.XCloud.Infrastructure.Json;
 using PelriBex.XCloud.Infrastructure.Log;
 using Microsoft.Owin.FileSystems;
 using Microsoft.Owin.StaticFiles;

@@ -4,7 +4,6 @@ using PelriBex.Navitir.WebApp.Result;
 using PelriBex.LanguageUtils;
 using System.Threading.Tasks;
 using PelriBex.Navitir.WebApp.Device.Task.ViewModel;
-using PelriBex.Navitir.WebApp.Device.Task.Impl;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Application.Device.Service;
 

@@ -3,10 +3,11 @@ using PelriBex.Navitir.WebApi.Utils;
 using NORVAVAN.PdmIR.Application.WebApi.Service;
 using System;
 using System.Linq;
-using Web = System.Web.Http;
 
 namespace PelriBex.Navitir.WebApi.Common
 {
+    using Web = System.Web.Http;
+
     public class ApiAuthAttribute : Web.AuthorizeAttribute
     {
         private bool AuthToken(string token, out int code)

@@ -23,9 +23,9 @@ namespace PelriBex.Navitir.WebApi.Common
         {
             CodeResources = new Dictionary<int, string>();
             string resourcePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "code.config");
-            if (File.Exists(resourcePath))
+            if (System.IO.File.Exists(resourcePath))
             {
-                JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(resourcePath, Encoding.UTF8)).ToList().ForEach(p =>
+                JsonConvert.DeserializeObject<Dictionary<string, string>>(System.IO.File.ReadAllText(resourcePath, Encoding.UTF8)).ToList().ForEach(p =>
                 {
                     CodeResources.Add(int.Parse(p.Key), p.Value);
                 });

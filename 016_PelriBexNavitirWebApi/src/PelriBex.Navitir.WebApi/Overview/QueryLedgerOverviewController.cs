@@ -1,6 +1,5 @@
 using PelriBex.Navitir.Types;
 using PelriBex.Navitir.WebApi.Common;
-using PelriBex.Navitir.WebApi.Enum;
 using PelriBex.Navitir.WebApi.Model.Dto;
 using PelriBex.Navitir.WebApi.Overview.Model;
 using PelriBex.Navitir.WebApi.Result;
@@ -74,12 +73,12 @@ namespace PelriBex.Navitir.WebApi.Overview
                     }
                     foreach(var item in taskFilte)
                     {
-                        pointStatisticalDto.TaskOverviewInfo.UnknownCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.None);
-                        pointStatisticalDto.TaskOverviewInfo.NormalCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType)  == DefectType.Normal);
-                        pointStatisticalDto.TaskOverviewInfo.AttentionCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.Attention);
-                        pointStatisticalDto.TaskOverviewInfo.GeneralDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.GeneralDefect);
-                        pointStatisticalDto.TaskOverviewInfo.CriticalDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.CriticalDefect);
-                        pointStatisticalDto.TaskOverviewInfo.EmergencyDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.EmergencyDefect);
+                        pointStatisticalDto.TaskOverviewInfo.UnknownCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Unknown);
+                        pointStatisticalDto.TaskOverviewInfo.NormalCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType)  == DefectType.OK);
+                        pointStatisticalDto.TaskOverviewInfo.AttentionCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Attention);
+                        pointStatisticalDto.TaskOverviewInfo.GeneralDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.General);
+                        pointStatisticalDto.TaskOverviewInfo.CriticalDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Critical);
+                        pointStatisticalDto.TaskOverviewInfo.EmergencyDefectCount += item.TaskItemList.Where(p => (p.PointId == pointDto.ID)).Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Emergency);
                     }
                 }
                 pointStatisticalDto.DailyOverviewInfo = new DiagnosisStatisticalModel();
@@ -91,12 +90,12 @@ namespace PelriBex.Navitir.WebApi.Overview
                     {
                         inpectDto = inpectDto.Where(p => (p.ShotDateTime >= Convert.ToDateTime(startTime) && p.ShotDateTime <= Convert.ToDateTime(endTime))).ToList();
                     }
-                    pointStatisticalDto.DailyOverviewInfo.UnknownCount = inpectDto.Count(p => p.DefectResult == DefectType.None);
-                    pointStatisticalDto.DailyOverviewInfo.NormalCount = inpectDto.Count(p => p.DefectResult == DefectType.Normal);
+                    pointStatisticalDto.DailyOverviewInfo.UnknownCount = inpectDto.Count(p => p.DefectResult == DefectType.Unknown);
+                    pointStatisticalDto.DailyOverviewInfo.NormalCount = inpectDto.Count(p => p.DefectResult == DefectType.OK);
                     pointStatisticalDto.DailyOverviewInfo.AttentionCount = inpectDto.Count(p => p.DefectResult == DefectType.Attention);
-                    pointStatisticalDto.DailyOverviewInfo.GeneralDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.GeneralDefect);
-                    pointStatisticalDto.DailyOverviewInfo.CriticalDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.CriticalDefect);
-                    pointStatisticalDto.DailyOverviewInfo.EmergencyDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.EmergencyDefect);
+                    pointStatisticalDto.DailyOverviewInfo.GeneralDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.General);
+                    pointStatisticalDto.DailyOverviewInfo.CriticalDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.Critical);
+                    pointStatisticalDto.DailyOverviewInfo.EmergencyDefectCount = inpectDto.Count(p => p.DefectResult == DefectType.Emergency);
                 }
                 overviewVO.InspectionPointInfos.Add(pointStatisticalDto);               
             }

@@ -1,6 +1,5 @@
 using PelriBex.Navitir.Types;
 using PelriBex.Navitir.WebApi.Common;
-using PelriBex.Navitir.WebApi.Enum;
 using PelriBex.Navitir.WebApi.Model.Dto;
 using PelriBex.Navitir.WebApi.Overview.Model;
 using PelriBex.Navitir.WebApi.Result;
@@ -42,12 +41,12 @@ namespace PelriBex.Navitir.WebApi.Overview
             overviewVO.TaskId = taskDto.ID;
             overviewVO.TaskOverviewInfo = new DiagnosisStatisticalModel();
             //任务整体诊断概况
-            overviewVO.TaskOverviewInfo.UnknownCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType)  == DefectType.None);
-            overviewVO.TaskOverviewInfo.NormalCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.Normal);
-            overviewVO.TaskOverviewInfo.AttentionCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.Attention);
-            overviewVO.TaskOverviewInfo.GeneralDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.GeneralDefect);
-            overviewVO.TaskOverviewInfo.CriticalDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.CriticalDefect);
-            overviewVO.TaskOverviewInfo.EmergencyDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.None ? p.SystemDefectType : p.UserDefectType) == DefectType.EmergencyDefect);
+            overviewVO.TaskOverviewInfo.UnknownCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType)  == DefectType.Unknown);
+            overviewVO.TaskOverviewInfo.NormalCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.OK);
+            overviewVO.TaskOverviewInfo.AttentionCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Attention);
+            overviewVO.TaskOverviewInfo.GeneralDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.General);
+            overviewVO.TaskOverviewInfo.CriticalDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Critical);
+            overviewVO.TaskOverviewInfo.EmergencyDefectCount = taskDto.TaskItemList.Count(p => (p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType) == DefectType.Emergency);
 
             result.Data = overviewVO;
             result.IsSuccess();

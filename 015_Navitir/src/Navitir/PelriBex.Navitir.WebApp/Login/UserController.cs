@@ -1,4 +1,3 @@
-using PelriBex.Navitir.WebApp.Authentication;
 using PelriBex.Navitir.WebApp.Login.ViewModel;
 using PelriBex.Navitir.WebApp.Result;
 using NORVAVAN.PdmIR.Application;

@@ -12,7 +12,7 @@ namespace PelriBex.Navitir.WebApp.Daily.Converter
 {
     public static class DailyConvert
     {
-        public static List<DailyInspectDataInfoModel> ToDailyInspectDataInfoModel(PointInspectDataViewDTO pointInspectDataViewDTO)
+        public static List<DailyInspectDataInfoModel> ToDailyInspectDataInfoModel(this PointInspectDataViewDTO pointInspectDataViewDTO)
         {
             List<DailyInspectDataInfoModel> dailyInspectDataInfoList = new List<DailyInspectDataInfoModel>();
             pointInspectDataViewDTO.InspectDataList.ForEach(a =>
@@ -44,7 +44,7 @@ namespace PelriBex.Navitir.WebApp.Daily.Converter
             return dailyInspectDataInfoList;
         }
 
-        public static DailyItemInfoModel ToDailyItemInfoModel(InspectDataDTO inspectData,
+        public static DailyItemInfoModel ToDailyItemInfoModel(this InspectDataDTO inspectData,
             DailyIDModel dailyIDModel, PelriBex.Navitir.WebApp.IR.IRInfoModel iRInfoModel,
             PointTemplateDTO pointTemplateDTO)
         {
@@ -113,7 +113,7 @@ namespace PelriBex.Navitir.WebApp.Daily.Converter
             return dailyItemInfoModel;
         }
 
-        public static void UpdateInspectDataDTO(InspectDataDTO inspectData, UpdateDailyInfoModel updateDailyInfo)
+        public static void UpdateInspectDataDTO(this InspectDataDTO inspectData, UpdateDailyInfoModel updateDailyInfo)
         {
             inspectData.Weather = updateDailyInfo.Weather;
             inspectData.Temperature = updateDailyInfo.Temperature;

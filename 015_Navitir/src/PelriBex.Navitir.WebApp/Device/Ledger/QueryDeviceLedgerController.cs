@@ -5,6 +5,7 @@ using PelriBex.Navitir.WebApp.IR;
 using PelriBex.Navitir.WebApp.Ledger.Converter;
 using PelriBex.Navitir.WebApp.Ledger.ViewModel;
 using PelriBex.Navitir.WebApp.Result;
+using LedgerInfoModel = PelriBex.Navitir.WebApp.Device.Ledger.ViewModel.LedgerInfoModel;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;

@@ -3,6 +3,8 @@ using PelriBex.Navitir.WebApp.Device.Overview.ViewModel;
 using PelriBex.Navitir.WebApp.Overview.Converter;
 using PelriBex.Navitir.WebApp.Overview.ViewModel;
 using PelriBex.Navitir.WebApp.Result;
+using QueryDateModel = PelriBex.Navitir.WebApp.Device.Overview.ViewModel.QueryDateModel;
+using QueryLedgerDateModel = PelriBex.Navitir.WebApp.Device.Overview.ViewModel.QueryLedgerDateModel;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger;

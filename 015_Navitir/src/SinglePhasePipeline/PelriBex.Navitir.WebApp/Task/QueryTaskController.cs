@@ -2,7 +2,6 @@ using PelriBex.Navitir.Types;
 using PelriBex.Navitir.WebApp.Result;
 using PelriBex.Navitir.WebApp.Task.Converter;
 using PelriBex.Navitir.WebApp.Task.ViewModel;
-using PelriBex.XCloud.Infrastructure.MVC;
 using PelriBex.XCloud.Infrastructure.Utils;
 
 using Newtonsoft.Json;

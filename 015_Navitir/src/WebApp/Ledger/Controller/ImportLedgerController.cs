@@ -46,7 +46,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var streamProvider = new MultipartMemoryStreamProvider();
             await Request.Content.ReadAsMultipartAsync(streamProvider);
 
-            var fileType = LedgerFileType.Excel;
+            var fileType = LedgerFileType.EXCEL;
             byte[] fileData = null;
 
             for (var i = 0; i < streamProvider.Contents.Count; i++)
@@ -59,11 +59,11 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     string fileTypeStr = Encoding.UTF8.GetString(streamResult.Result);
                     if (fileTypeStr == "Excel")
                     {
-                        fileType = LedgerFileType.Excel;
+                        fileType = LedgerFileType.EXCEL;
                     }
                     else if (fileTypeStr == "FZip")
                     {
-                        fileType = LedgerFileType.FZip;
+                        fileType = LedgerFileType.ZIP;
                     }
                 }
                 else if (name.Contains("ledgerFile"))
@@ -79,7 +79,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             }
 
             string fileName = Guid.NewGuid().ToString("N");
-            var path = Path.Combine(Path.GetTempPath(), fileName + (fileType == LedgerFileType.Excel ? ".xlsx" : ".zip"));
+            var path = Path.Combine(Path.GetTempPath(), fileName + (fileType == LedgerFileType.EXCEL ? ".xlsx" : ".zip"));
             if (!FileUtil.WriteByteToFile(fileData, path))
             {
                 result.IsFailed(9009);

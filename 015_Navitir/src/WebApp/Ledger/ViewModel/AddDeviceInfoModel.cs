@@ -18,6 +18,6 @@ namespace PelriBex.Navitir.WebApp.Ledger.ViewModel
         public LocationInfoModel LocationInfo { get; set; }
 
         [JsonProperty("device")]
-        public DeviceModel DeviceInfo { get; set; }
+        public DeviceInfoModel DeviceInfo { get; set; }
     }
 }

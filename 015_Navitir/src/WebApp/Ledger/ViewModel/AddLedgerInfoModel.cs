@@ -12,6 +12,6 @@ namespace PelriBex.Navitir.WebApp.Ledger.ViewModel
         [JsonProperty("location")] public LocationInfoModel LocationInfo { get; set; }
 
         [JsonProperty("device")]
-        public DeviceModel DeviceInfo { get; set; }
+        public DeviceInfoModel DeviceInfo { get; set; }
     }
 }

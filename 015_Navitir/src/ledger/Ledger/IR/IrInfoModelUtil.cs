@@ -5,7 +5,7 @@ namespace PelriBex.Navitir.WebApp.IR
 {
     public static class IRInfoModelUtil
     {
-        public static IRInfoModel GetIRInfoModel(string irPath)
+        public static IRInfoModel GetIRInfoModel(this string irPath)
         {
             IRAdapter iRAdapter = new IRAdapter();
             if (iRAdapter.Open(irPath))
@@ -18,7 +18,7 @@ namespace PelriBex.Navitir.WebApp.IR
                 var dcPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
                 dcImage.Save(dcPath);
 
-                var irImage = iRAdapter.GetImage(Navitir.IR.File.Model.IRViewMode.ColorOfIRTempZone);
+                var irImage = iRAdapter.GetImage(Navitir.IR.File.Model.IRViewMode.IR);
                 var irPath1 = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
                 irImage.Save(irPath1);
 

@@ -77,11 +77,11 @@ namespace PelriBex.Navitir.WebApi.Overview
                         inspectDataList = pointInspectData.InspectDataList.Where<InspectDataDTO>(p => p.ShotDateTime >= Convert.ToDateTime(startTime) && p.ShotDateTime <= Convert.ToDateTime(endTime)).ToList();
                     }
                     pointDailyStatistical.DailyOverviewInfo.UnknownCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Unknown);
-                    pointDailyStatistical.DailyOverviewInfo.NormalCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Normal);
-                    pointDailyStatistical.DailyOverviewInfo.AttentionCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Concerned);
-                    pointDailyStatistical.DailyOverviewInfo.GeneralDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Suspected);
-                    pointDailyStatistical.DailyOverviewInfo.CriticalDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Serious);
-                    pointDailyStatistical.DailyOverviewInfo.EmergencyDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Critical);
+                    pointDailyStatistical.DailyOverviewInfo.NormalCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.OK);
+                    pointDailyStatistical.DailyOverviewInfo.AttentionCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Attention);
+                    pointDailyStatistical.DailyOverviewInfo.GeneralDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.General);
+                    pointDailyStatistical.DailyOverviewInfo.CriticalDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Critical);
+                    pointDailyStatistical.DailyOverviewInfo.EmergencyDefectCount = inspectDataList.Count(p => p.DefectResult == Navitir.Types.DefectType.Emergency);
                 }
                 dailyView.InspectionPointInfos.Add(pointDailyStatistical);
             }

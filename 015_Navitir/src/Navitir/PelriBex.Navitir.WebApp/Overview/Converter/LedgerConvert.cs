@@ -13,7 +13,7 @@ namespace PelriBex.Navitir.WebApp.Overview.Converter
         /*
          * 获取台账总览信息
          */
-        public static LedgerOverViewModel ToLedgerOverViewModel(List<LedgerInspectionStatisticsDTO> ledgerInspectionStatisticsDTOs)
+        public static LedgerOverViewModel ToLedgerOverViewModel(this List<LedgerInspectionStatisticsDTO> ledgerInspectionStatisticsDTOs)
         {
             LedgerOverViewModel ledgerOverViewModel = new LedgerOverViewModel();
             ledgerInspectionStatisticsDTOs.ForEach(a =>
@@ -56,7 +56,7 @@ namespace PelriBex.Navitir.WebApp.Overview.Converter
         /**
          * 获取台账检测总览，按照检测点进行统计
          */
-        public static LedgerInspectPointInfoModel ToLedgerInspectPointInfoModel(LedgerInspectionStatisticsDTO ledgerInspectionStatistics){
+        public static LedgerInspectPointInfoModel ToLedgerInspectPointInfoModel(this LedgerInspectionStatisticsDTO ledgerInspectionStatistics){
 
             LedgerInspectPointInfoModel ledgerInspectPointInfo = new LedgerInspectPointInfoModel()
             {

@@ -3,6 +3,8 @@ using PelriBex.Navitir.WebApp.Device.Overview.ViewModel;
 using PelriBex.Navitir.WebApp.Overview.Converter;
 using PelriBex.Navitir.WebApp.Overview.ViewModel;
 using PelriBex.Navitir.WebApp.Result;
+using QueryLedgerDailyDateModel = PelriBex.Navitir.WebApp.Device.Overview.ViewModel.QueryLedgerDailyDateModel;
+using QueryLedgerTargetDateModel = PelriBex.Navitir.WebApp.Device.Overview.ViewModel.QueryLedgerTargetDateModel;
 using NORVAVAN.PdmIR.Application.Daily.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
