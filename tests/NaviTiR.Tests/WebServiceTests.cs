@@ -88,7 +88,11 @@ namespace NaviTiR.Tests
             LedgerDTO ledger = ApplicationTests.SavedLedger("接口站");
             TaskData task = ApplicationTests.StoredTask(ledger, DefectType.General);
 
-            Assert.True(PelriBex.Navitir.WebApi.ApiManager.Start(), PelriBex.Navitir.WebApi.ApiManager.StartErrorMsg);
+            // set to start with the program, it starts as App does at start-up and notes when
+            SystemSettings.GetInstance().SetWebApiInfo(new WebApiInfoDTO { IsAutoStartEnable = true, StartTime = "2024-01-01 08:00:00" });
+            PelriBex.Navitir.WebApi.ApiManager.AutoStart();
+            Assert.True(PelriBex.Navitir.WebApi.ApiManager.IsRunning, PelriBex.Navitir.WebApi.ApiManager.StartErrorMsg);
+            Assert.NotEqual("2024-01-01 08:00:00", PelriBex.Navitir.WebApi.ApiManager.GetWebApiConfig().StartTime);
             try
             {
                 Assert.Contains(api + "api", PelriBex.Navitir.WebApi.ApiManager.GetApiUrlList());
@@ -181,6 +185,11 @@ namespace NaviTiR.Tests
                     Assert.Equal(1, (int)daily["code"]);
                     Assert.Equal(record.ID, (string)daily["data"].Single()["id"]);
                     Assert.Empty(Send(client, HttpMethod.Post, web + "web/daily/query", token, new { ledgerID, pointID = record.PointID, startDate = "2024-07-01", endDate = "2024-07-30" })["data"]);
+
+                    // the user of the token, read from the request's headers, until logout
+                    Assert.Equal(user.Code, (string)Send(client, HttpMethod.Post, web + "web/loginuserinfo", token, new { })["data"]["userCode"]);
+                    Assert.Equal(1, (int)Send(client, HttpMethod.Post, web + "web/logout", token, new { })["code"]);
+                    Assert.Equal(1002, (int)Send(client, HttpMethod.Post, web + "web/loginuserinfo", token, new { })["code"]);
                 }
             }
             finally
