@@ -135,6 +135,7 @@ namespace NaviTiR.Tests
             Assert.True(PelriBex.Navitir.WebApp.ApiManager.Start(), PelriBex.Navitir.WebApp.ApiManager.StartErrorMsg);
             try
             {
+                Assert.Contains(web, PelriBex.Navitir.WebApp.ApiManager.GetApiUrlList());
                 using (var client = new HttpClient())
                 {
                     using (HttpResponseMessage page = client.GetAsync(web).Result)

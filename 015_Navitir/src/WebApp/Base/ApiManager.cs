@@ -28,7 +28,7 @@ namespace PelriBex.Navitir.WebApp
 
         private static IDisposable webApp = null;
 
-        private static readonly String URL_HTTP = " http";
+        private static readonly String URL_HTTP = "http";
 
         public static readonly String URL_PORT = "9001";
 
