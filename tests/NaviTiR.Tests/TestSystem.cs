@@ -18,7 +18,7 @@ namespace NaviTiR.Tests
 {
     /// <summary>
     /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
-    /// and the mappers; until 023 is in, the parts of it that are in the build), then, once, the launcher's
+    /// and the mappers), then, once, the launcher's
     /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
@@ -39,20 +39,13 @@ namespace NaviTiR.Tests
 
         public static void Start()
         {
-            DependencyContainer.SetContainer(new AutofacContainer());
-            PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
-            PelriBex.Navitir.Storage.DIManager.RegisterImpl();
-            PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
-            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
-            PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
-            PelriBex.Navitir.Cloud.DIManager.RegisterApiImpl();
-            PelriBex.Navitir.Device.DIManager.RegsitRepositoryImpl();
             if (launched)
             {
+                PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
                 return;
             }
             launched = true;
-            PelriBex.Navitir.Common.DataBaseMapperManager.InitMapper();
+            NORVAVAN.PdmIR.Application.SystemManager.Initialize(new TempDbConfiguration());
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();
