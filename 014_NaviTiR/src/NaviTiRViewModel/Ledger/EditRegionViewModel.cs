@@ -1,5 +1,6 @@
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
+using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Controller.Ledger;
 using System.Windows.Input;
@@ -9,12 +10,20 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
     public class EditRegionViewModel : BaseViewModel, IEditBayViewModel
     {
         private RegionEditController controller;
+        private BayEditController bayController;
         private IBaseNotice viewNotice;
 
         public EditRegionViewModel(RegionEditController controller, IBaseNotice viewNotice)
         {
             this.controller = controller;
             this.controller.BindView(this);
+            this.viewNotice = viewNotice;
+        }
+
+        public EditRegionViewModel(BayEditController controller, IBaseNotice viewNotice)
+        {
+            this.bayController = controller;
+            this.bayController.BindView(this);
             this.viewNotice = viewNotice;
         }
 
@@ -50,7 +59,8 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
             {
                 return new DelegateCommand((obj) =>
                 {
-                    this.controller.LoadData();
+                    this.controller?.LoadData();
+                    this.bayController?.LoadData();
                 });
             }
         }
@@ -61,11 +71,12 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
             {
                 return new DelegateCommand((obj) =>
                 {
-                    if (!this.controller.Check())
+                    if (!(this.controller?.Check() ?? this.bayController.Check()))
                     {
                         return;
                     }
-                    this.controller.Save();
+                    this.controller?.Save();
+                    this.bayController?.Save();
                     this.viewNotice.SetDialogResult(true);
                     this.viewNotice.CloseWindow();
                 });

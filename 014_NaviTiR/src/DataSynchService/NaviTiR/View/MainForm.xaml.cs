@@ -177,6 +177,14 @@ namespace PelriBex.NaviTiR.View
             {
                 this.form = new Setting.SettingForm(this);
             }
+            else if (index == 4)
+            {
+                this.form = new Home.Main3Form(this);
+            }
+            else if (index == 5)
+            {
+                this.form = new Ledger.LedgerLocalForm(this);
+            }
 
             this.gdControl.Children.Clear();
             this.gdControl.Children.Add(this.form);

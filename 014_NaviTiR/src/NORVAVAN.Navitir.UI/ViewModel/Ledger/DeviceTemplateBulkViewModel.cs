@@ -12,7 +12,7 @@ using PelriBex.NaviTiR.Controller.Ledger;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {
-    public class DeviceTemplateBulkViewModel : DeviceTemplateViewModel, IDeviceDetailBulkViewModel, IDeviceTemplateLocalViewModel, IPointDetailViewModel
+    public class DeviceTemplateBulkViewModel : DeviceTemplateViewModel, IDeviceDetailBulkViewModel, IDeviceTemplateLocalViewModel, IPointDetailViewModel, IPointDetailBulkViewModel
     {
         #region 引用
 
@@ -123,6 +123,41 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
                 });
             }
+        }
+
+        #endregion
+
+        #region 批量保存进度
+
+        private int progressValue;
+        private Visibility progressVisible = Visibility.Collapsed;
+
+        public int ProgressValue
+        {
+            get { return progressValue; }
+            set { progressValue = value; OnPropertyChanged("ProgressValue"); }
+        }
+
+        public Visibility ProgressVisible
+        {
+            get { return progressVisible; }
+            set { progressVisible = value; OnPropertyChanged("ProgressVisible"); }
+        }
+
+        public void ProgressBegin()
+        {
+            this.ProgressValue = 0;
+            this.ProgressVisible = Visibility.Visible;
+        }
+
+        public void ProgressEnd()
+        {
+            this.ProgressVisible = Visibility.Collapsed;
+        }
+
+        public void ProgressUpdate(int value)
+        {
+            this.ProgressValue = value;
         }
 
         #endregion

@@ -18,7 +18,7 @@ namespace PelriBex.NaviTiR.View.Ledger
             InitializeComponent();
             EnableAutoResize = true;
 
-            if (controller is DeviceTemplateBulkLocalController)
+            if (controller is DeviceTemplateBulkLocalController || controller is PointTemplateBulkLocalController)
             {
                 DataContext = new DeviceTemplateBulkViewModel(this, controller, irControl);
             }

@@ -18,5 +18,11 @@ namespace PelriBex.NaviTiR.View.Ledger
             DataContext = new EditRegionViewModel(controller, this);
 
         }
+
+        public EditRegionForm(BayEditController controller)
+        {
+            InitializeComponent();
+            DataContext = new EditRegionViewModel(controller, this);
+        }
     }
 }

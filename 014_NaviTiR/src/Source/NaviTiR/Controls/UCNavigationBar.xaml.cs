@@ -11,7 +11,7 @@ using System.Windows.Media.Imaging;
 namespace PelriBex.NaviTiR
 {
     /// <summary>
-    /// UCNavigationBar.xaml 的交互逻辑：主窗体左侧导航栏（总览、台账、设备、设置），可展开/收起
+    /// UCNavigationBar.xaml 的交互逻辑：主窗体左侧导航栏（总览、台账、设备、设置、首页、台账管理），可展开/收起
     /// </summary>
     public partial class UCNavigationBar : UserControl
     {
@@ -30,6 +30,8 @@ namespace PelriBex.NaviTiR
             itemList.Add(new NaviBarItemModel() { Border = bdItem1, Border2 = bdLItem1, Image = imgItem1, Label = lblItem1 });
             itemList.Add(new NaviBarItemModel() { Border = bdItem2, Border2 = bdLItem2, Image = imgItem2, Label = lblItem2 });
             itemList.Add(new NaviBarItemModel() { Border = bdItem3, Border2 = bdLItem3, Image = imgItem3, Label = lblItem3 });
+            itemList.Add(new NaviBarItemModel() { Border = bdItem4, Border2 = bdLItem4, Image = imgItem4, Label = lblItem4 });
+            itemList.Add(new NaviBarItemModel() { Border = bdItem5, Border2 = bdLItem5, Image = imgItem5, Label = lblItem5 });
 
             itemList.ForEach(item =>
             {

@@ -20,9 +20,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
     /// <summary>
     /// 数据同步
     /// </summary>
-    public class SynLedgerViewModel : BaseViewModel, ISynLedgerViewModel
+    public class SynLedgerViewModel : BaseViewModel, ISynLedgerViewModel, Navitir.Controller.ViewModel.Ledger.ISynLedgerViewModel
     {
         private SynDeviceLedgerBaseController controller;
+        //台账与云端的同步（上传、下载）控制器
+        private Navitir.Controller.Ledger.SynLedgerBaseController ledgerController;
 
         private List<PointID> pointIDList;
         private ISynLedgerNotice viewNotice;
@@ -40,6 +42,18 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             this.controller.BindView(this);
            
             this.viewNotice = viewNotice;
+        }
+
+        public SynLedgerViewModel(Navitir.Controller.Ledger.SynLedgerBaseController controller, ISynLedgerNotice viewNotice)
+        {
+            this.ledgerController = controller;
+            this.ledgerController.BindView(this);
+            this.viewNotice = viewNotice;
+        }
+
+        public List<Navitir.Controller.VO.Ledger.SynLedgerVO> SynLedgerResultVOList { set {
+                this.SynLedgerVOList = value.ConvertAll(a => new SynDeviceLedgerVO() { ID = a.ID, Name = a.Name });
+            }
         }
 
         public List<SynDeviceLedgerVO> SynLedgerVOList { set {
@@ -88,6 +102,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
         #region 命令
 
         public ICommand LoadCommand { get {return new DelegateCommand(obj =>{
+            if (this.ledgerController != null)
+            {
+                this.ledgerController.Load();
+                return;
+            }
             this.controller.Load();
             this.BtnEnable = false;
             this.controller.Syn();
@@ -95,6 +114,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
 
         public ICommand SynCommand{get{return new DelegateCommand(obj => {
             this.BtnEnable = false;
+            if (this.ledgerController != null)
+            {
+                this.ledgerController.Syn();
+                return;
+            }
             this.controller.Syn();
         });}}
 
@@ -193,8 +217,20 @@ namespace PelriBex.NaviTiR.ViewModel.Device
 
         private SynLedgerModel GetLedgerModel(LedgerID ledgerID, DeviceID deviceID)
         {
-            return this.SynLedgerModelList.Find(delegate (SynLedgerModel a) { return String.Equals(a.ID, ledgerID.ID) && String.Equals(a.DeviceSerialNumber, deviceID.ID); });
+            return this.SynLedgerModelList.Find(delegate (SynLedgerModel a) { return String.Equals(a.ID, ledgerID.ID) && (deviceID == null || String.Equals(a.DeviceSerialNumber, deviceID.ID)); });
         }
+
+        #region 台账与云端同步接口（无设备）
+        public void Begin(LedgerID ledgerID) => this.Begin(ledgerID, null);
+
+        public void TemplateBegin(LedgerID ledgerID, List<PointID> pointIDList) => this.TemplateBegin(ledgerID, pointIDList, null);
+
+        public void Failed(LedgerID ledgerID, String message) => this.Failed(ledgerID, message, null);
+
+        public void Complate(LedgerID ledgerID, List<PointID> successList, List<PointID> failedList) => this.Complate(ledgerID, null, successList, failedList);
+
+        public void Process(LedgerID ledgerID, Int32 value, Int32 totalValue) => this.Process(ledgerID, value, totalValue, null);
+        #endregion
 
         public void SynComplateAll()
         {

@@ -1,9 +1,13 @@
+using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Controller.Ledger;
 using PelriBex.NaviTiR.Utils;
+using PelriBex.NaviTiR.View.Device;
+using PelriBex.NaviTiR.View.Ledger;
 using PelriBex.NaviTiR.ViewModel.Ledger.Model;
 using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using PelriBex.NaviTiR.ViewModel.Overview.Model;
@@ -19,10 +23,17 @@ using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {
-    public class AddLedgerViewModel : BaseViewModel
+    public class AddLedgerViewModel : BaseViewModel, IAddLedgerViewModel
     {
         #region Member
         private DeviceImportDetailController controller;
+        //台账详情控制器（新建、编辑、查看云端台账）
+        private LedgerDetailBaseController baseController;
+        private LedgerDetailAddEditBaseController editController;
+        private string menuTitle = AppLanguageUtil.GetLanguageStr("ResImportLedger");
+        private string btnSaveTitle = AppLanguageUtil.GetLanguageStr("ResImport");
+        private Visibility editVisibility = Visibility.Collapsed;
+        private bool templateEnable = true;
         private IAddLedgerNotice viewNotice;
         private List<LedgerTestPointVO> testPointList;
         private TreeNodeTag selectedTreeNodeTag = null;
@@ -32,7 +43,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         private ObservableCollection<DeviceImportVO> deviceDatas = null;
         private ObservableCollection<DeviceImportVO> devicePageDatas;
         private DeviceImportVO selectDevice = null;
-        private string searchText;
+        private string searchText = "";
         private List<TreeNodeModel> treeNodes;
         private List<string> localTestPointIds = new List<string>();
         private Visibility iconEmptyVisibility = Visibility.Visible;
@@ -49,13 +60,56 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         #region Constructors
         public AddLedgerViewModel(LedgerDetailBaseController controller, IAddLedgerNotice viewNotice)
         {
+            this.baseController = controller;
             this.controller = controller as DeviceImportDetailController;
-            this.controller.BindView(this);
+            this.editController = controller as LedgerDetailAddEditBaseController;
+            if (this.controller != null)
+            {
+                this.controller.BindView(this);
+            }
+            else
+            {
+                controller.BindView(this);
+            }
             this.viewNotice = viewNotice;
         }
         #endregion
 
         #region Properties
+        public string MenuTitle
+        {
+            get { return menuTitle; }
+            set { menuTitle = value; OnPropertyChanged("MenuTitle"); }
+        }
+
+        public string BtnSaveTitle
+        {
+            get { return btnSaveTitle; }
+            set { btnSaveTitle = value; OnPropertyChanged("BtnSaveTitle"); }
+        }
+
+        public bool PnlOptionBtn { get; set; } = true;
+
+        public bool IsReadonly
+        {
+            set { this.EditVisibility = !value && this.editController != null ? Visibility.Visible : Visibility.Collapsed; }
+        }
+
+        /// <summary>
+        /// 编辑台账的按钮（新建、编辑时显示）
+        /// </summary>
+        public Visibility EditVisibility
+        {
+            get { return editVisibility; }
+            set { editVisibility = value; OnPropertyChanged("EditVisibility"); }
+        }
+
+        public bool TemplateEnable
+        {
+            get { return templateEnable; }
+            set { templateEnable = value; OnPropertyChanged("TemplateEnable"); }
+        }
+
         public SelectLedgerTreeVO SelectLedgerTree
         {
             get { return SetSelectLedgerTree(); }
@@ -282,7 +336,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     }
 
                     PageSizeList = pageSizeList;
-                    controller.LoadData();
+                    baseController.LoadData();
                 });
             }
         }
@@ -299,7 +353,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     if (model != null)
                     {
                         SetTreeNodeTag(model);
-                        controller.LoadPointList();
+                        baseController.LoadPointList();
 
                         int nodeIndex = LedgerTreeViewUtil.GetTreeNodeIndex(this.treeNodes, model);
                         int nodeCount = LedgerTreeViewUtil.GetTreeNodeCount(this.treeNodes, model);
@@ -366,6 +420,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     //添加设备
                     this.controller?.AddDevice();
+                    this.editController?.Add();
                 });
             }
         }
@@ -379,6 +434,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     //删除设备
                     this.controller?.DeleteDevice();
+                    this.editController?.Delete();
                 });
             }
         }
@@ -392,6 +448,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     //编辑设备
                     this.controller?.EditDevice();
+                    this.editController?.Edit();
                 });
             }
         }
@@ -405,6 +462,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     //编辑间隔
                     this.controller?.EditRegion();
+                    this.editController?.Edit();
                 });
             }
         }
@@ -418,6 +476,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     //删除间隔
                     this.controller?.DeleteRegion();
+                    this.editController?.Delete();
                 });
             }
         }
@@ -430,7 +489,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 obj =>
                 {
                     //查询
-                    this.controller.LoadPointList();
+                    this.baseController.LoadPointList();
                 });
             }
         }
@@ -442,9 +501,50 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 return new DelegateCommand(
                 obj =>
                 {
-                    this.controller.Import();
+                    if (this.controller != null)
+                    {
+                        this.controller.Import();
+                    }
+                    else
+                    {
+                        this.baseController.Save2();
+                    }
                 });
             }
+        }
+
+        public ICommand EditSiteCommand
+        {
+            get { return new DelegateCommand(obj => this.editController.Edit()); }
+        }
+
+        public ICommand DeletePointCommand
+        {
+            get { return new DelegateCommand(obj => this.editController.DeletePoint()); }
+        }
+
+        public ICommand EditPointCommand
+        {
+            get { return new DelegateCommand(obj => { if (this.SelectDevice != null) this.editController.EditePoint(); }); }
+        }
+
+        public ICommand TemplateCommand
+        {
+            get
+            {
+                return new DelegateCommand(obj =>
+                {
+                    if (this.SelectDevice != null && this.baseController.CheckTemplate())
+                    {
+                        ShowDialog(new DeviceTemplateForm(this.baseController.CreatePointTemplateController()));
+                    }
+                });
+            }
+        }
+
+        public ICommand TemplateBulkCommand
+        {
+            get { return new DelegateCommand(obj => this.baseController.OpenPointTemplateBulkForm()); }
         }
 
         public ICommand MoveUpCommand
@@ -660,6 +760,56 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
             return viewNotice.ShowAddDeviceForm(controller);
         }
 
+        public void ShowSuccessMessage(string message)
+        {
+            this.viewNotice.ShowInformation(message);
+        }
+
+        public void TreeCollapse()
+        {
+            LedgerTreeViewUtil.ExpandedTree(this.treeNodes, 0);
+        }
+
+        public bool ShowAddTestPointForm(TestPointAddBaseController controller)
+        {
+            return this.viewNotice.ShowAddTestPointForm(controller);
+        }
+
+        public bool ShowAddEquipmentForm(EquipmentBaseController controller)
+        {
+            return ShowDialog(new AddEquipmentForm(controller));
+        }
+
+        public bool ShowAddSiteForm(SiteBaseController controller)
+        {
+            return ShowDialog(new AddSiteForm(controller));
+        }
+
+        public bool ShowEditBayForm(BayEditController controller)
+        {
+            return ShowDialog(new EditRegionForm(controller));
+        }
+
+        public bool ShowEditTestPointNameForm(TestPointEditNameController controller)
+        {
+            return ShowDialog(new EditTestPointNameForm(controller));
+        }
+
+        public bool ShowPointTemplateBulkForm(PointTemplateController controller)
+        {
+            return ShowDialog(new DeviceTemplateForm(controller));
+        }
+
+        public void ShowSynDeviceLedgerForm(SynDeviceLedgerBaseController controller)
+        {
+            ShowDialog(new SynDeviceLedgerForm2(controller));
+        }
+
+        public void ShowSynLedgerForm(SynLedgerBaseController controller)
+        {
+            ShowDialog(new SynDeviceLedgerForm2(controller));
+        }
+
         public bool ShowEditRegionForm(RegionEditController controller)
         {
             return this.viewNotice.ShowEditRegionForm(controller);
@@ -695,14 +845,21 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
         public void AddLedgerForm_Closing(object sender, CancelEventArgs e)
         {
-            e.Cancel = this.controller.CancelClose();
+            e.Cancel = this.controller?.CancelClose() ?? this.editController?.CancelClose() ?? false;
         }
 
         #region Private Method
 
         private void MoveNode(Navitir.Controller.Types.MoveType moveType)
         {
-            this.controller.MoveNode(moveType);
+            this.controller?.MoveNode(moveType);
+            this.editController?.MoveNode(moveType);
+        }
+
+        private bool ShowDialog(Window window)
+        {
+            window.Owner = this.viewNotice as Window;
+            return window.ShowDialog() == true;
         }
 
         private void SetTreeNodeTag(TreeNodeModel treeNodeModel)

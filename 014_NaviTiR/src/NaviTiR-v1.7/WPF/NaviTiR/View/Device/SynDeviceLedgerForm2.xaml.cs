@@ -24,6 +24,18 @@ namespace PelriBex.NaviTiR.View.Device {
             this.DataContext = viewModel;
         }
 
+        /// <summary>
+        /// 初始化窗体：台账上传到云端、从云端下载
+        /// </summary>
+        /// <param name="controller"></param>
+        public SynDeviceLedgerForm2(PelriBex.Navitir.Controller.Ledger.SynLedgerBaseController controller) {
+            DrowMoveEnable = true;
+            InitializeComponent();
+            SynLedgerViewModel viewModel = new SynLedgerViewModel(controller, this);
+            this.Closing += viewModel.Form_Closing;
+            this.DataContext = viewModel;
+        }
+
         public void SynComplate(string message) {
             ShowInformation(message);
             this.CloseWindow(true);

@@ -1,0 +1,130 @@
+using PelriBex.Navitir.Controller.Ledger;
+using PelriBex.Navitir.Controller.ViewModel.Ledger;
+using PelriBex.Navitir.Controller.VO.Ledger;
+using PelriBex.NaviTiR.Base;
+using PelriBex.NaviTiR.View.Device;
+using PelriBex.NaviTiR.View.Ledger;
+using PelriBex.NaviTiR.ViewModel.Ledger.Model;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Input;
+
+namespace PelriBex.NaviTiR.ViewModel.Ledger
+{
+    /// <summary>
+    /// 云端台账：列表、查看、下载、删除
+    /// </summary>
+    public class LedgerCloudViewModel : BaseViewModel, ILedgerCloudViewModel
+    {
+        private LedgerCloudController controller;
+        private IBaseNotice viewNotice;
+        private List<LedgerItemModel> ledgers = new List<LedgerItemModel>();
+        private LedgerItemModel selectedLedger;
+        private string searchText = "";
+        private bool loginStatus;
+
+        public LedgerCloudViewModel(IBaseNotice viewNotice)
+        {
+            this.viewNotice = viewNotice;
+            this.controller = new LedgerCloudController(this);
+        }
+
+        public List<LedgerItemModel> Ledgers
+        {
+            get { return ledgers; }
+            set { ledgers = value; OnPropertyChanged("Ledgers"); }
+        }
+
+        public LedgerItemModel SelectedLedger
+        {
+            get { return selectedLedger; }
+            set { selectedLedger = value; OnPropertyChanged("SelectedLedger"); }
+        }
+
+        public string SearchText
+        {
+            get { return searchText; }
+            set { searchText = value; OnPropertyChanged("SearchText"); }
+        }
+
+        /// <summary>
+        /// 是否已登录云端
+        /// </summary>
+        public bool LoginStatus
+        {
+            get { return loginStatus; }
+            set { loginStatus = value; OnPropertyChanged("LoginStatus"); }
+        }
+
+        public List<LedgerVO> LedgerVOs
+        {
+            set { this.Ledgers = value.ConvertAll(a => new LedgerItemModel(a)); }
+        }
+
+        public List<LedgerVO> CheckedLedgerVOs
+        {
+            get { return this.ledgers.FindAll(a => a.IsChecked).ConvertAll(a => a.Ledger); }
+        }
+
+        public LedgerVO SelectLedgerVO
+        {
+            get { return this.selectedLedger?.Ledger; }
+        }
+
+        public ICommand LoadCommand
+        {
+            get { return new DelegateCommand(obj => this.controller.LoadData()); }
+        }
+
+        public ICommand SearchCommand
+        {
+            get { return new DelegateCommand(obj => this.controller.Filter()); }
+        }
+
+        public ICommand DetailCommand
+        {
+            get { return new DelegateCommand(obj => { if (this.SelectLedgerVO != null) this.controller.Detail(); }); }
+        }
+
+        public ICommand DownloadCommand
+        {
+            get { return new DelegateCommand(obj => { if (this.CheckedLedgerVOs.Count > 0) this.controller.Download(); }); }
+        }
+
+        public ICommand DeleteCommand
+        {
+            get { return new DelegateCommand(obj => { if (this.CheckedLedgerVOs.Count > 0) this.controller.DelLedgers(); }); }
+        }
+
+        private bool ShowDialog(Window window)
+        {
+            window.Owner = this.viewNotice as Window;
+            return window.ShowDialog() == true;
+        }
+
+        public void ShowMessage(string message)
+        {
+            this.viewNotice.ShowInformation(message);
+        }
+
+        public bool AskOKORCancel(string message)
+        {
+            return this.viewNotice.ShowQuestion(message, MessageBoxButtonType.OKCancel) == MessageBoxResult.OK;
+        }
+
+        public void ShowAddLedgerForm(LedgerDetailBaseController controller)
+        {
+            ShowDialog(new AddLedgerForm(controller));
+        }
+
+        public void ShowLedgerDownLoadForm(LedgerDownloadController controller)
+        {
+            ShowDialog(new LedgerRowsForm(controller));
+        }
+
+        public void OpenSynLedgerResultForm(SynLedgerBaseController controller)
+        {
+            ShowDialog(new SynDeviceLedgerForm2(controller));
+        }
+    }
+}
