@@ -1,6 +1,7 @@
 using PelriBex.Navitir.Controller.Main;
 using PelriBex.Navitir.Controller.ViewModel.Main;
 using PelriBex.Navitir.Controller.VO.Ledger;
+using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.Utils;

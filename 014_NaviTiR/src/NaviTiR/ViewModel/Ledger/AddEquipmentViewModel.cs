@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
+using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {

@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
+using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
+using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 using System.Windows.Media;
 
 namespace PelriBex.NaviTiR.ViewModel.Ledger
