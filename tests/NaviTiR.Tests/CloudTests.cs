@@ -78,7 +78,7 @@ namespace NaviTiR.Tests
             Assert.True(LoginService.Instance().Login(new LoginCommand(user.Code, "Local123")).IsSuccess);
         }
 
-        static void LoggedIn()
+        internal static void LoggedIn()
         {
             LocalLogin();
             AppServiceResult result = LoginService.Instance().LoginCloud(new LoginCloudCommand(Domain, UserCode, Password));
