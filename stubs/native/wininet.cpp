@@ -1,22 +1,22 @@
-// Stand-in for Windows' wininet.dll off Windows: only InternetGetConnectedState, which 003's NetUtil.CheckConnection
-// calls before each cloud request. It reports the machine connected (INTERNET_CONNECTION_LAN) when a network
-// interface with an IPv4 address is up, as Windows does for a LAN; the cloud here is reached on 127.0.0.1, so the
-// loopback interface counts.
+// Stand-in for Windows' wininet.dll (not on Linux): only InternetGetConnectedState, which 003's NetUtil.CheckConnection
+// calls. It answers from the machine's interfaces: connected (LAN) when an interface with an address is up and
+// running; the loopback counts, since the cloud and every other service here are reached on 127.0.0.1.
 #include <ifaddrs.h>
 #include <net/if.h>
-#include <sys/socket.h>
 
-extern "C" int InternetGetConnectedState(int* flags, int reserved)
+#define EXPORT extern "C" __attribute__((visibility("default")))
+
+static const int INTERNET_CONNECTION_LAN = 0x02;
+
+EXPORT int InternetGetConnectedState(int* connectionState, int reserved)
 {
-    (void)reserved;
-    const int INTERNET_CONNECTION_LAN = 0x02;
     struct ifaddrs* list = nullptr;
     int connected = 0;
     if (getifaddrs(&list) == 0)
     {
-        for (struct ifaddrs* a = list; a != nullptr; a = a->ifa_next)
+        for (struct ifaddrs* item = list; item != nullptr; item = item->ifa_next)
         {
-            if (a->ifa_addr != nullptr && a->ifa_addr->sa_family == AF_INET && (a->ifa_flags & IFF_UP))
+            if (item->ifa_addr != nullptr && (item->ifa_flags & IFF_UP) && (item->ifa_flags & IFF_RUNNING))
             {
                 connected = 1;
                 break;
@@ -24,9 +24,9 @@ extern "C" int InternetGetConnectedState(int* flags, int reserved)
         }
         freeifaddrs(list);
     }
-    if (flags != nullptr)
+    if (connectionState != nullptr)
     {
-        *flags = connected ? INTERNET_CONNECTION_LAN : 0;
+        *connectionState = connected ? INTERNET_CONNECTION_LAN : 0;
     }
     return connected;
 }
