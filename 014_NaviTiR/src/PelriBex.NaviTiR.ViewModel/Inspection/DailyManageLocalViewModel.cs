@@ -1,9 +1,7 @@
 using PelriBex.Navitir.Controller.Controller.Daily;
 using PelriBex.Navitir.Controller.Daily;
-using PelriBex.Navitir.Controller.Task;
 using PelriBex.Navitir.Controller.ViewModel.Daily;
 using PelriBex.Navitir.Controller.VO.Daily;
-using PelriBex.Navitir.Types;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.ViewModel.Inspection.Notice;
 using System.Collections.Generic;
@@ -63,23 +61,6 @@ namespace PelriBex.NaviTiR.ViewModel.Inspection
                     if (SelectDaily != null)
                     {
                         view.OpenDailyMainForm(controller.CreateDailyMainController());
-                    }
-                });
-            }
-        }
-
-        /// <summary>
-        /// 查看所选台账的任务
-        /// </summary>
-        public ICommand TaskCommand
-        {
-            get
-            {
-                return new DelegateCommand(obj =>
-                {
-                    if (SelectDaily != null)
-                    {
-                        view.OpenTaskMainForm(new TaskMainController(new LedgerID(SelectDaily.SiteUUID)));
                     }
                 });
             }

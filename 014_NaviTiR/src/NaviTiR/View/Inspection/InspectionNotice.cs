@@ -50,8 +50,6 @@ namespace PelriBex.NaviTiR.View.Inspection
 
         public bool OpenCloudLoginForm() { return Show(new CloudLoginForm()); }
 
-        public void OpenTaskMainForm(TaskMainController controller) { Show(new TaskMainForm(controller)); }
-
         public void OpenTaskDetailForm(TaskDetailController controller) { Show(new TaskDetailForm(controller)); }
 
         public void OpenTaskUploadForm(TaskUploadController controller) { Show(new TransferForm(new ViewModel.Inspection.TransferViewModel(controller))); }

@@ -17,8 +17,6 @@ namespace PelriBex.NaviTiR.ViewModel.Inspection.Notice
         /// <returns>是否登录成功</returns>
         bool OpenCloudLoginForm();
 
-        void OpenTaskMainForm(TaskMainController controller);
-
         void OpenTaskDetailForm(TaskDetailController controller);
 
         void OpenTaskUploadForm(TaskUploadController controller);
