@@ -615,5 +615,57 @@ namespace NaviTiR.Tests
             controller.Delete();
             Assert.Equal(before, view.Apps.Count);
         }
+
+        class IPSegmentView : IIPSegmentSettingViewModel, IIPSegmentSettingAddViewModel
+        {
+            public List<IPSegmentVO> Segments;
+            public List<string> Messages = new List<string>();
+            public string NewBegin, NewEnd;
+            public List<IPSegmentVO> IPSegmentList { set { Segments = value; } }
+            public IPSegmentVO SelectIPSegmentVO { get; set; }
+            public bool AskYesORNo(string message) { return true; }
+            public string BeginIP { get; set; }
+            public string EndIP { get; set; }
+            public string Title { set { } }
+            public void ShowErrorMsg(string message) { Messages.Add(message); }
+            public void SaveSuccess() { Messages.Add("saved"); }
+
+            /// <summary>
+            /// The IP segment window: it proposes a segment, the user types another and saves.
+            /// </summary>
+            public bool ShowSettingIPAddForm(IPSegmentSettingBaseController controller)
+            {
+                controller.BindView(this);
+                controller.InitialIPsegment();
+                BeginIP = NewBegin;
+                EndIP = NewEnd;
+                controller.Save();
+                return Messages.Last() == "saved";
+            }
+        }
+
+        [Fact]
+        public void IPSegment_AddedListedAndDeletedThroughIPSegmentSettingController_TheSameSegmentRefused()
+        {
+            DeviceTests.Detect();
+            // This machine only, written with a leading zero: DeviceTests' own 127.0.0.1 segment stays as it is.
+            var view = new IPSegmentView { NewBegin = "127.0.0.01", NewEnd = "127.0.0.01" };
+            var controller = new IPSegmentSettingController(view);
+            controller.Load();
+            int before = view.Segments.Count;
+
+            controller.Add();
+            IPSegmentVO added = view.Segments.Single(s => s.IPSegment == "127.0.0.01   --   127.0.0.01");
+            controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResSameIPExist"), view.Messages.Last());
+            view.NewBegin = "127.0.0.09";
+            controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResStartLessEndIP"), view.Messages.Last());
+            Assert.Equal(before + 1, view.Segments.Count);
+
+            view.SelectIPSegmentVO = added;
+            controller.Delete();
+            Assert.Equal(before, view.Segments.Count);
+        }
     }
 }
