@@ -7,18 +7,15 @@ using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
-using PelriBex.Dependency;
-using PelriBex.Dependency.Autofac;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
-using PelriBex.XCloud.Repository.DataBase;
 using Xunit;
 
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
-    /// and the mappers; until 004 is in, the parts of it that are in the build), then, once, the launcher's
+    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency,
+    /// and once the mappers), then, once, the launcher's
     /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
@@ -39,13 +36,7 @@ namespace NaviTiR.Tests
 
         public static void Start()
         {
-            DependencyContainer.SetContainer(new AutofacContainer());
-            PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
-            PelriBex.Navitir.Storage.DIManager.RegisterImpl();
-            PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
-            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
-            PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
-            PelriBex.Navitir.Device.DIManager.RegsitRepositoryImpl();
+            PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
             if (launched)
             {
                 return;

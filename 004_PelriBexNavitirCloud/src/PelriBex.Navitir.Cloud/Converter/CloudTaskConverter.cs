@@ -1,9 +1,7 @@
-using PelriBex.Navitir.Cloud.Bridge;
 using PelriBex.Navitir.Cloud.Model.Task;
 using PelriBex.Navitir.Types;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
-using NORVAVAN.PdmIR.Domain.ResourceLoader;
 using NORVAVAN.PdmIR.Domain.Storage;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Service;
@@ -124,7 +122,7 @@ namespace PelriBex.Navitir.Cloud.Converter
 
                 if (pointItem != null) {
 
-                    Device deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
+                    var deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
 
                     Location locationItem = ledger.LocationList.Find(loc => string.Equals(loc.ID, pointItem.LocationID));
 
@@ -193,7 +191,7 @@ namespace PelriBex.Navitir.Cloud.Converter
             InspectionPoint pointItem = ledger.InspectionPointList.Find(p => string.Equals(p.ID, taskItemData.PointID));
             if (pointItem != null)
             {
-                Device deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
+                var deviceItem = ledger.DeviceList.Find(d => string.Equals(d.ID, pointItem.DeviceID));
                 Location locationItem = ledger.LocationList.Find(loc => string.Equals(loc.ID, pointItem.LocationID));
                 if (deviceItem != null && locationItem != null)
                 {

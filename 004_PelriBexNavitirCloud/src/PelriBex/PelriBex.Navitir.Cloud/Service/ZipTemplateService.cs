@@ -80,7 +80,7 @@ namespace PelriBex.Navitir.Cloud.Service
             ledgerModel.CreateDate = ledger.CreateDate;
 
             Location location = ledger.LocationList.Find(a => string.Equals(a.ID, inspectionPoint.LocationID));
-            Device device = ledger.DeviceList.Find(d => string.Equals(d.ID, inspectionPoint.DeviceID));
+            var device = ledger.DeviceList.Find(d => string.Equals(d.ID, inspectionPoint.DeviceID));
 
             InspectionPointModel inspectionPointModel = new InspectionPointModel();
             inspectionPointModel.Id = inspectionPoint.ID;
