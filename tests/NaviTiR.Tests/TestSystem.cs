@@ -7,15 +7,18 @@ using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
+using PelriBex.Dependency;
+using PelriBex.Dependency.Autofac;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
+using PelriBex.XCloud.Repository.DataBase;
 using Xunit;
 
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency,
-    /// and once the mappers), then, once, the launcher's
+    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
+    /// and the mappers), then, once, the launcher's
     /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
@@ -36,13 +39,13 @@ namespace NaviTiR.Tests
 
         public static void Start()
         {
-            PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
             if (launched)
             {
+                PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
                 return;
             }
             launched = true;
-            PelriBex.Navitir.Common.DataBaseMapperManager.InitMapper();
+            NORVAVAN.PdmIR.Application.SystemManager.Initialize(new TempDbConfiguration());
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();
