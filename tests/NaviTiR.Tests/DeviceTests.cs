@@ -25,7 +25,7 @@ namespace NaviTiR.Tests
 {
     /// <summary>
     /// IR cameras (023) through the application services, against the stand-in camera (stubs/Device) on 127.0.0.1:
-    /// detection as SystemManager.StartSystem starts it (detector, then the saved IP segments), and each sync job.
+    /// detection as SystemManager.StartSystem starts it, an IP segment added for it, and each sync job.
     /// </summary>
     public class DeviceTests : IDisposable
     {
@@ -57,7 +57,7 @@ namespace NaviTiR.Tests
             if (!detecting)
             {
                 detecting = true;
-                DetectDeviceService.GetInstance().Start();
+                SystemManager.StartSystem();
                 Assert.True(new WiFiDetectorConfigService().Add(new IPSegmentDTO { ID = Guid.NewGuid().ToString("N"), StartIPAddress = Segment, EndIPAddress = Segment }));
             }
         }
