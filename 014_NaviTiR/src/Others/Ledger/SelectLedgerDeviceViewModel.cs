@@ -594,7 +594,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
                         if (pointDTO.Template == null)
                             model.TemplateStatus = TemplateStatus.NoTemplate;
                         else
-                            model.TemplateStatus = pointDTO.Template.State;
+                            model.TemplateStatus = (TemplateStatus)pointDTO.Template.State;
 
 
                         //左侧树切换节点 右侧数据源发出变化

@@ -9,6 +9,7 @@ using PelriBex.NaviTiR.Utils;
 using PelriBex.LanguageUtils;
 using PelriBex.NaviTiR.Converter;
 using PelriBex.NaviTiR.ViewModel.Device;
+using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Daily.DTO;
 using NORVAVAN.PdmIR.Application.Daily.Service;
 using NORVAVAN.PdmIR.Application.DTO;

@@ -123,7 +123,7 @@ namespace PelriBex.NaviTiR.Controller.Daily {
                 view.TemplateState = TemplateStatus.NoTemplate;
             }
             else {
-                view.TemplateState = inspectionPointDTO.Template.State;
+                view.TemplateState = (TemplateStatus)inspectionPointDTO.Template.State;
             }
             view.ReadOnly = readForm;
             view.DetailDiagnosisVisble = false;
@@ -148,7 +148,7 @@ namespace PelriBex.NaviTiR.Controller.Daily {
 
                         AppServiceResult result = saveLedgerDailyService.UpdateItemData(ledgerDTO, inspectDataDTO);
                         if (result.IsSuccess) {
-                            EventBus.Current.Publish(new DailyEvent(DailyEventType.Update));
+                            PelriBex.EventBus.EventBus.Current.Publish(new DailyEvent(DailyEventType.Update));
 
                             view.OnSaveSuccessed();
                         }

@@ -4,6 +4,7 @@ using PelriBex.Navitir.Controller.ViewModel.Report;
 using PelriBex.NaviTiR.Base;
 using PelriBex.NaviTiR.ViewModel.Report.Model;
 using PelriBex.NaviTiR.ViewModel.Report.Notice;
+using PelriBex.LanguageUtils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
@@ -95,6 +96,19 @@ namespace PelriBex.NaviTiR.ViewModel.Report
             {
                 return new DelegateCommand(Generate);
             }
+        }
+        /// <summary>
+        /// 选择保存目录后生成报告
+        /// </summary>
+        private void Generate(object obj)
+        {
+            string path = viewNotice.ShowFolderBrowserDialog(selectedPath, LanguageUtil.GetLanguageStr("ResPointInspectionReport"));
+            if (string.IsNullOrEmpty(path) || selectReportTemplateVO == null)
+            {
+                return;
+            }
+            selectedPath = path;
+            controller.GerenateReport();
         }
         public ICommand MouseDoubleClickCommand
         {

@@ -27,6 +27,7 @@ using LiveCharts.Configurations;
 using PelriBex.Navitir.Controller.VO.Task;
 using LiveCharts.Wpf;
 using PelriBex.NaviTiR.ViewModel.Device.Model;
+using ImageType = PelriBex.NaviTiR.ViewModel.Overview.Model.ImageType;
 
 namespace PelriBex.NaviTiR.ViewModel.Overview
 {
@@ -1261,7 +1262,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
 
         public InspectDataViewModel(IInspectDataNotice view, InspectTargetBaseController controller)
         {
-            EventBus.Current.Subscribe<PelriBex.NaviTiR.Event.ChangeTemperateEvent>(this.ChangeTemperateEventEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<PelriBex.NaviTiR.Event.ChangeTemperateEvent>(this.ChangeTemperateEventEventHandler);
             InspectDataViewModel.systemSettings = new SystemSettings();
             this.view = view;
             this.controller = controller;

@@ -128,7 +128,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
             this.view = view;
             this.controller = new MainController(this);
 
-            EventBus.Current.Subscribe<DeleteInspectDataEvent>(DeleteInspectDataEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<DeleteInspectDataEvent>(DeleteInspectDataEventHandler);
         }
 
         private void DeleteInspectDataEventHandler(DeleteInspectDataEvent e)
@@ -436,7 +436,7 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
             {
                 return new DelegateCommand(obj =>
                 {
-                    EventBus.Current.Unsubscribe<DeleteInspectDataEvent>(DeleteInspectDataEventHandler);
+                    PelriBex.EventBus.EventBus.Current.Unsubscribe<DeleteInspectDataEvent>(DeleteInspectDataEventHandler);
                 });
             }
         }

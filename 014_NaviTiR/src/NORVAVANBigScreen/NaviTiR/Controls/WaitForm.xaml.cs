@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Threading;

@@ -11,6 +11,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Utils;
 using System;
 using System.Collections.Generic;
+using PelriBex.Navitir.Types;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Media3D;

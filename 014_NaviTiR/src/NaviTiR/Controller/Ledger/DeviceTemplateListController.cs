@@ -50,7 +50,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 deviceVO.UpdateTime = point.UpdateTime;
                 if (point.IsTemplateValid)
                 {
-                    deviceVO.TemplateStatus = point.Template.State;
+                    deviceVO.TemplateStatus = (TemplateStatus)point.Template.State;
                 }
                 else
                 {

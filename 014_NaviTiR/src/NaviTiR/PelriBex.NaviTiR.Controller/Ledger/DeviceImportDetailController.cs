@@ -95,7 +95,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 return;
             }
 
-            LedgerTreeItemVO ledgerTreeItem = view.SelectedTreeNodeTag.LedgerTreeVO;
+            LedgerTreeItemVO ledgerTreeItem = view.SelectedTreeNodeTag.LedgerTreeItemVO;
 
             DeviceDTO deviceDTO = new DeviceDTO()
             {

@@ -46,7 +46,7 @@ namespace PelriBex.NaviTiR.Controller.Setting
             systemSettings.SetSystemTemperatureUnit((SystemTemperatureUnit)view.TemperatureUnitSelectIndex);
             LocalizationManager.CreateInstance();
 
-            EventBus.Current.Publish(new ChangeTemperateEvent((SystemTemperatureUnit)view.TemperatureUnitSelectIndex));
+            PelriBex.EventBus.EventBus.Current.Publish(new ChangeTemperateEvent((SystemTemperatureUnit)view.TemperatureUnitSelectIndex));
         }
 
         public void ApplyLanguage()
@@ -60,7 +60,7 @@ namespace PelriBex.NaviTiR.Controller.Setting
             AppConstant.LanguageType = (SystemLanguageType)view.DisplayLanguageSelectIndex;
 
             ThemeAssist.ChangeFontFamily(AppConstant.LanguageType.GetHashCode());
-            EventBus.Current.Publish(new ChangeLanguageEvent((SystemLanguageType)view.DisplayLanguageSelectIndex));
+            PelriBex.EventBus.EventBus.Current.Publish(new ChangeLanguageEvent((SystemLanguageType)view.DisplayLanguageSelectIndex));
 
         }
 

@@ -22,6 +22,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 
 namespace PelriBex.NaviTiR.Overview
 {
@@ -238,7 +239,7 @@ namespace PelriBex.NaviTiR.Overview
 
                 if (result.IsSuccess)
                 {
-                    EventBus.Current.Publish(new DeleteInspectDataEvent(inspectDataDTO.ID));
+                    PelriBex.EventBus.EventBus.Current.Publish(new DeleteInspectDataEvent(inspectDataDTO.ID));
                     view.ShowMessage(LanguageUtil.GetLanguageStr("ResDeleteSucess"));
                     LoadData();
                 }

@@ -18,7 +18,7 @@ namespace PelriBex.NaviTiR.View.Device {
 
         #region IDiagnosticLoggerNotice 接口
 
-        public string SelectExportPath() => ShowSaveFileDialog($"{DateTime.Now.ToString("yyyy-MM-dd")}.txt", LanguageUtil.GetLanguageStr("ResExport"));
+        public string SelectExportPath() => ShowSaveFileDialog($"{DateTime.Now.ToString("yyyy-MM-dd")}.txt", LanguageUtil.GetLanguageStr("ResExport"), "*.txt|*.txt");
         #endregion
     }
 }

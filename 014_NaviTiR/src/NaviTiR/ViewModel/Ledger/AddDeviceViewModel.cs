@@ -157,7 +157,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger {
                     InspectPointVO iv = new InspectPointVO() { ID=a.ID, Name = a.Name, TemplateVisible =a.IsTemplateValid?Visibility.Visible:Visibility.Collapsed };
                     if (a.State.HasValue)
                     {
-                        iv.TemplateStatus = a.State.Value;
+                        iv.TemplateStatus = (Navitir.Controller.VO.Main.TemplateStatus)a.State.Value;
                     }
                     inspectPointModels.Add(iv);
                 });

@@ -42,7 +42,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             queryLocalLedgerService = new QueryLocalLedgerService();
             saveLocalLedgerService = new SaveLocalLedgerService();
             checkInspectPointCountService = new CheckInspectPointCountService();
-            EventBus.Current.Subscribe<LedgerEvent>(LedgerEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<LedgerEvent>(LedgerEventHandler);
         }
 
         private void LedgerEventHandler(LedgerEvent ledgerEvent)
@@ -480,7 +480,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 
                 if (testPointVO.IsTemplateValid)
                 {
-                    ledgerDeviceVo.TemplateStatus = testPointVO.TemplateState;
+                    ledgerDeviceVo.TemplateStatus = (TemplateStatus)testPointVO.TemplateState;
                 }
                 else
                 {

@@ -317,7 +317,7 @@ namespace PelriBex.NaviTiR.Controller.Main
         {
             get
             {
-                if (this.view.DateType == TimeSelect.NONE)
+                if (this.view.DateType == DateType.All)
                 {
                     return DateTime.MinValue;
                 }
@@ -330,7 +330,7 @@ namespace PelriBex.NaviTiR.Controller.Main
         {
             get
             {
-                if (this.view.DateType == TimeSelect.NONE)
+                if (this.view.DateType == DateType.All)
                 {
                     return DateTime.MaxValue;
                 }

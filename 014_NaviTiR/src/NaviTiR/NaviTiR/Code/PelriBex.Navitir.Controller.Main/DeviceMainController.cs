@@ -302,7 +302,7 @@ namespace PelriBex.NaviTiR.Controller.Main
         {
             get
             {
-                if (this.view.DateType == CustomDateType.Total)
+                if (this.view.DateType == DateType.All)
                 {
                     return DateTime.MinValue;
                 }
@@ -314,7 +314,7 @@ namespace PelriBex.NaviTiR.Controller.Main
         {
             get
             {
-                if (this.view.DateType == CustomDateType.Total)
+                if (this.view.DateType == DateType.All)
                 {
                     return DateTime.MaxValue;
                 }

@@ -55,13 +55,13 @@ namespace PelriBex.NaviTiR.Controller.Device
         public DeviceLedgerController(DeviceLedgerViewModel view)
         {
             this.view = view;
-            EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Subscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
             this.ledgerID = new LedgerID(Guid.Empty.ToString("N"));    //为了兼容规检的所有Ledger的ID都已Empty.ToString("N")
         }
 
         public void Relase()
         {
-            EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
+            PelriBex.EventBus.EventBus.Current.Unsubscribe<ConnectStatusChangeDeviceEvent>(LoadChangedDeviceEventHandler);
         }
 
         private void LoadChangedDeviceEventHandler(ConnectStatusChangeDeviceEvent e)
@@ -145,7 +145,7 @@ namespace PelriBex.NaviTiR.Controller.Device
                             };
                             if (inspectDTO.Template != null)
                             {
-                                model.TemplateStatus = inspectDTO.Template.State;
+                                model.TemplateStatus = (TemplateStatus)inspectDTO.Template.State;
                             }
                             else
                             {

@@ -2,6 +2,7 @@ using PelriBex.Navitir.Controller.VO.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using System.Collections.Generic;
+using PelriBex.Dependency;
 using System.Linq;
 using PelriBex.LanguageUtils;
 
@@ -61,7 +62,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 vo.IsTemplateValid = point.IsTemplateValid;
                 if (point.Template != null)
                 {
-                    vo.TemplateStatus = point.Template.State;
+                    vo.TemplateStatus = (Navitir.Controller.VO.Main.TemplateStatus)point.Template.State;
                 }
                 else
                 {
