@@ -195,6 +195,46 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
+        public void PointTemplate_SavedWithATarget_ReadBack_AndTheDailyRecordsOfThePointShownPerTarget()
+        {
+            LedgerDTO ledger = SavedLedger("模板站");
+            string image = Path.Combine(TestSystem.Root, "template-DC.jpg");
+            using (var bitmap = new System.Drawing.Bitmap(320, 240))
+            {
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(System.Drawing.Color.Gray);
+                    graphics.FillRectangle(System.Drawing.Brushes.White, 40, 30, 60, 50);
+                }
+                bitmap.Save(image, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+            var point = new PointID(ledger.InspectionPointList[0].ID);
+            var request = new SavePointTemplateRequest
+            {
+                DCFilePath = image,
+                IRFilePath = image,
+                IRSize = new System.Drawing.Size(320, 240),
+                TemplateState = TemplateState.Template,
+                InspectionTargetList = new List<DetectionTargetDTO> { new DetectionTargetDTO { Id = "1", Name = "接头", X = 40, Y = 30, Width = 60, Height = 50, Emissivity = 0.9f, DefectRuleList = new List<DiagnosisRuleDTO>() } }
+            };
+            AppServiceResult<InspectionPointDTO> saved = new SavePointTemplateService().Save(ledger, point, request);
+            Assert.True(saved.IsSuccess, saved.Message);
+            Assert.True(saved.Data.IsTemplateValid);
+            Assert.Equal(TemplateState.Template, saved.Data.GetTemplateState());
+
+            PointTemplateDTO template = new QueryLocalLedgerService().GetPointTemplate(new PointTemplateRequest(ledger.ID, point.ID)).Data;
+            Assert.Equal("接头", template.DetectionTargetList.Single().Name);
+            Assert.True(File.Exists(template.DCPath));
+            Assert.Equal(1, new QueryLocalLedgerService().QueryLedgerInfo().Data.Single(l => l.ID == ledger.ID).TemplateInspectPointCount);
+
+            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, DailyRecord(ledger, 0, DefectType.General, new DateTime(2024, 2, 2))).IsSuccess);
+            PointInspectDataViewDTO view = new QueryLocalLedgerDailyService().GetPointInspectData(new LedgerID(ledger.ID), point);
+            Assert.Equal("接头", view.TargetInspectDataViewList.Single().TargetName);
+            Assert.Equal(1, view.GeneralDefectCount);
+            Assert.Null(new QueryLocalLedgerDailyService().GetPointInspectData(new LedgerID(ledger.ID), new PointID(ledger.InspectionPointList[1].ID)));
+        }
+
+        [Fact]
         public void Task_QueriedWithItems_ItemJudgedAndSaved_ItemThenTaskDeleted()
         {
             LedgerDTO ledger = SavedLedger("任务站");
