@@ -44,10 +44,8 @@ namespace NaviTiR.Tests
         static IReportTemplateRepository Join()
         {
             DataLayerTests.Join();
-            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
             if (!Directory.Exists(Root))
             {
-                PelriBex.XCloud.Report.DataBase.MapperManager.Init();
                 Directory.CreateDirectory(Path.Combine(Root, "Template"));
                 foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template")))
                 {

@@ -18,7 +18,7 @@ namespace NaviTiR.Tests
 {
     /// <summary>
     /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
-    /// and the mappers; until 004, 010 and 023 are in, the parts of it that are in the build), then, once, the launcher's
+    /// and the mappers; until 004 and 023 are in, the parts of it that are in the build), then, once, the launcher's
     /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
@@ -43,6 +43,7 @@ namespace NaviTiR.Tests
             PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
             PelriBex.Navitir.Storage.DIManager.RegisterImpl();
             PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
+            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
             PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
             if (launched)
             {
@@ -50,6 +51,7 @@ namespace NaviTiR.Tests
             }
             launched = true;
             MapperManager.Init();
+            PelriBex.XCloud.Report.DataBase.MapperManager.Init();
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();
