@@ -46,13 +46,13 @@ namespace NaviTiR.Tests
             PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
             PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
             PelriBex.Navitir.Cloud.DIManager.RegisterApiImpl();
+            PelriBex.Navitir.Device.DIManager.RegsitRepositoryImpl();
             if (launched)
             {
                 return;
             }
             launched = true;
-            MapperManager.Init();
-            PelriBex.XCloud.Report.DataBase.MapperManager.Init();
+            PelriBex.Navitir.Common.DataBaseMapperManager.InitMapper();
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();

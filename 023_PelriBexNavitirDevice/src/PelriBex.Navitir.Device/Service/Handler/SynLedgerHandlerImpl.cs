@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using PelriBex.NaviT.DataBase.Ledger.Dao;
-using PelriBex.NaviT.DataBase.Ledger.Model;
 using PelriBex.Navitir.Device.Model;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
@@ -9,16 +7,11 @@ using NORVAVAN.PdmIR.Domain.Ledger.ValObject;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using PelriBex.NaviT.DataBase.Device;
 using PelriBex.LanguageUtils;
-using PelriBex.NaviT.DataBase.Task.Dao;
-using PelriBex.NaviT.DataBase.Task.Model;
-using PelriBex.Utils.ADO.SQLite;
 using Newtonsoft.Json;
 using PelriBex.Navitir.Device.Api;
 using PelriBex.Navitir.Device.Api.Model;
 using PelriBex.Navitir.Device.Converter;
 using PelriBex.Navitir.Device.Detector;
-using PelriBex.Navitir.Device.Infrastructure;
-using PelriBex.Navitir.Device.Infrastructure.Controllers;
 using PelriBex.Navitir.Device.Transporter;
 using PelriBex.Navitir.Types;
 using PelriBex.NaviT.DataBase.Device.Model;
@@ -27,9 +20,11 @@ using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
 using DeviceID = PelriBex.Navitir.Types.DeviceID;
 using LedgerID = PelriBex.Navitir.Types.LedgerID;
+using DeviceModel = PelriBex.Navitir.Device.Model.DeviceModel;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     /// 为台账同步，定制的handler
     /// </summary>
@@ -48,7 +43,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
             string path = GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
             string deviceFloderName = GetDeviceFolder(zipFilePath);
-            string dstPath = path + "\\" + deviceFloderName + "\\" + Path.GetFileName(zipFilePath.FilePath);
+            string dstPath = Path.Combine(path, deviceFloderName, Path.GetFileName(zipFilePath.FilePath));
 
             FileItem fileItem = new FileItem(zipFilePath.FilePath, dstPath);
 
@@ -86,7 +81,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
 
         public Result SynComplate(Ledger ledger, DeviceID deviceID)
         {
-            string path = Path.GetTempPath() + "\\" + Guid.NewGuid() + "\\" + Guid.NewGuid() + ".zip";
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), Guid.NewGuid() + ".zip");
             ZipFilePath ledgerZipFilePath = new ZipFilePath(path);
             return SynComplate(ledger, deviceID, ledgerZipFilePath);
         }
@@ -97,7 +92,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             LedgerDatFileConverter.ToDatFile(ledger, new DatFilePath(ledgerDatFilePath));
 
             string path = GetPath(deviceModel.RootPath, deviceModel.Config.ImportPath);
-            string dstPath = path + "\\" + deviceFloderName + "\\" + Path.GetFileName(ledgerDatFilePath);
+            string dstPath = Path.Combine(path, deviceFloderName, Path.GetFileName(ledgerDatFilePath));
 
             FileItem fileItem = new FileItem(ledgerDatFilePath, dstPath);
 
@@ -120,7 +115,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             string ledgerProtocolFilePath = Path.Combine(ledgerLocalDirPath, deviceFloderName + ".ledger");
             File.WriteAllText(ledgerProtocolFilePath, PelriBex.XCloud.Infrastructure.Utils.JsonUtil.ToJson(protocolFileModel, false));
 
-            string dstPath = GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath) + "\\" + Path.GetFileName(ledgerProtocolFilePath);
+            string dstPath = Path.Combine(GetPath(deviceModel.RootPath, deviceModel.Config.ImportProtocolPath), Path.GetFileName(ledgerProtocolFilePath));
 
             FileItem fileItem = new FileItem(ledgerProtocolFilePath, dstPath);
 
