@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Statistics.Service;
 using NORVAVAN.PdmIR.Application.User;
@@ -7,19 +8,16 @@ using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
-using PelriBex.Dependency;
-using PelriBex.Dependency.Autofac;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
-using PelriBex.XCloud.Repository.DataBase;
 using Xunit;
 
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
-    /// and the mappers; until 023 is in, the parts of it that are in the build), then, once, the launcher's
-    /// start (database test and update, storage, preload). Every test class that needs the services starts here.
+    /// The program's joining on a temp data folder: SystemManager.Initialize (009 DIManager.RegisterDependency and the
+    /// mappers), then, once, the launcher's start (database test and update, storage, preload). Every test class that
+    /// needs the services starts here.
     /// </summary>
     public static class TestSystem
     {
@@ -39,20 +37,14 @@ namespace NaviTiR.Tests
 
         public static void Start()
         {
-            DependencyContainer.SetContainer(new AutofacContainer());
-            PelriBex.Navitir.Config.DIManager.RegisterImpl(new TempDbConfiguration());
-            PelriBex.Navitir.Storage.DIManager.RegisterImpl();
-            PelriBex.XCloud.Repository.DIManager.RegsitRepositoryImpl();
-            PelriBex.XCloud.Report.DIManager.RegsitRepositoryImpl();
-            PelriBex.Navitir.IR.DIManager.RegsitAdapterImpl();
-            PelriBex.Navitir.Cloud.DIManager.RegisterApiImpl();
-            PelriBex.Navitir.Device.DIManager.RegsitRepositoryImpl();
             if (launched)
             {
+                // Another test class may have set a container of its own: the program's registrations again.
+                PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
                 return;
             }
             launched = true;
-            PelriBex.Navitir.Common.DataBaseMapperManager.InitMapper();
+            SystemManager.Initialize(new TempDbConfiguration());
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();

@@ -14,7 +14,7 @@ namespace NORVAVAN.PdmIR.Application
 
         public static void Initialize(IConfiguration configuration)
         {
-            DIManager.RegisterDependency(configuration);
+            PelriBex.Navitir.Common.DIManager.RegisterDependency(configuration);
             DataBaseMapperManager.InitMapper();
         }
 
