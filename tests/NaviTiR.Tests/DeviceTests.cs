@@ -49,7 +49,7 @@ namespace NaviTiR.Tests
             if (!detecting)
             {
                 detecting = true;
-                DetectDeviceService.GetInstance().Start();
+                SystemManager.StartSystem();
                 Assert.True(new WiFiDetectorConfigService().Add(new IPSegmentDTO { ID = Guid.NewGuid().ToString("N"), StartIPAddress = Segment, EndIPAddress = Segment }));
             }
         }
