@@ -25,7 +25,7 @@ namespace NaviTiR.Tests
 {
     /// <summary>
     /// IR cameras (023) through the application services, against the stand-in camera (stubs/Device) on 127.0.0.1:
-    /// detection as SystemManager.StartSystem starts it (detector, then the saved IP segments), and each sync job.
+    /// detection as SystemManager.StartSystem starts it, an IP segment added for it, and each sync job.
     /// </summary>
     public class DeviceTests : IDisposable
     {
@@ -46,6 +46,14 @@ namespace NaviTiR.Tests
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             server = new DeviceServer(card, port, int.Parse(ConfigurationManager.AppSettings["DeviceDiscoveryPort"]));
+            Detect();
+        }
+
+        /// <summary>
+        /// The program's device detection, started once, scanning the stand-in camera's segment.
+        /// </summary>
+        internal static void Detect()
+        {
             if (!detecting)
             {
                 detecting = true;

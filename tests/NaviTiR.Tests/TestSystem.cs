@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Statistics.Service;
 using NORVAVAN.PdmIR.Application.User;
@@ -8,16 +7,19 @@ using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Preference.Repository;
 using NORVAVAN.PdmIR.Domain.Preference.ValObject;
+using PelriBex.Dependency;
+using PelriBex.Dependency.Autofac;
 using PelriBex.Navitir.Config;
 using PelriBex.Navitir.Config.NaviTiR;
+using PelriBex.XCloud.Repository.DataBase;
 using Xunit;
 
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The program's joining on a temp data folder: SystemManager.Initialize (009 DIManager.RegisterDependency and the
-    /// mappers), then, once, the launcher's start (database test and update, storage, preload). Every test class that
-    /// needs the services starts here.
+    /// The program's joining on a temp data folder: what SystemManager.Initialize registers (009 DIManager.RegisterDependency
+    /// and the mappers), then, once, the launcher's
+    /// start (database test and update, storage, preload). Every test class that needs the services starts here.
     /// </summary>
     public static class TestSystem
     {
@@ -39,12 +41,11 @@ namespace NaviTiR.Tests
         {
             if (launched)
             {
-                // Another test class may have set a container of its own: the program's registrations again.
                 PelriBex.Navitir.Common.DIManager.RegisterDependency(new TempDbConfiguration());
                 return;
             }
             launched = true;
-            SystemManager.Initialize(new TempDbConfiguration());
+            NORVAVAN.PdmIR.Application.SystemManager.Initialize(new TempDbConfiguration());
             DbExistedBeforeStart = File.Exists(DbFile);
 
             var updateDataBaseService = new UpdateDataBaseService();
