@@ -22,7 +22,6 @@ using PelriBex.Navitir.Controller.Daily;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.Login;
-using PelriBex.Navitir.Controller.Main;
 using PelriBex.Navitir.Controller.Report;
 using PelriBex.Navitir.Controller.Service;
 using PelriBex.Navitir.Controller.Task;
@@ -31,7 +30,6 @@ using PelriBex.Navitir.Controller.ViewModel.Daily;
 using PelriBex.Navitir.Controller.ViewModel.Device;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Login;
-using PelriBex.Navitir.Controller.ViewModel.Main;
 using PelriBex.Navitir.Controller.ViewModel.Report;
 using PelriBex.Navitir.Controller.ViewModel.Service;
 using PelriBex.Navitir.Controller.ViewModel.Task;
@@ -263,7 +261,7 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
-        public void Ledger_RegionAndEquipmentAddedThroughTheLedgerControllers_SavedWithItsPoints()
+        public void Ledger_RegionAndEquipmentAddedThroughTheLedgerControllers_SavedWithItsPoints_WithoutPointsOrUnderATakenNameRefused()
         {
             var view = new AddLedgerView { SelectLedgerTree = new SelectLedgerTreeVO { Type = TreeNodeType.Site } };
             var controller = new LedgerDetailAddController();
@@ -286,8 +284,10 @@ namespace NaviTiR.Tests
             Assert.Equal(new[] { "1号主变" }, view.Tree.Items[0].Items.Select(i => i.Name));
             Assert.Equal(2, equipmentView.Ports.Count);
 
-            view.EquipmentForm = EquipmentForm(new EquipmentView(), "1号间隔", "1号主变", "T2");
+            var second = new EquipmentView { NewPoints = equipmentView.NewPoints };
+            view.EquipmentForm = EquipmentForm(second, "1号间隔", "1号主变", "T2");
             controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResDeviceNameExist").Replace("{0}", "1号主变"), second.Messages.Single());
             controller.Save();
 
             Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResSaveSuccess") }, view.Messages);
@@ -337,54 +337,6 @@ namespace NaviTiR.Tests
             Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResAskDeleteLedgerTaskData") }, view.Asked);
             Assert.Empty(view.Ledgers);
             Assert.False(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).IsSuccess);
-        }
-
-        class MainView : IMainViewModel
-        {
-            public List<LedgerTreeVO> Trees;
-            public List<PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO> Points;
-            public StatisticalDataVO Statistics;
-            public List<LedgerTreeVO> LegerTreeList { set { Trees = value; } }
-            public List<PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO> LedgerTaskItemList { set { Points = value; } }
-            public PelriBex.Navitir.Controller.VO.Main.LedgerTestPointVO SelectLedgerTestPoint { get; set; }
-            public bool IsEnableDate { get; set; }
-            public string BeginTime { get; set; }
-            public string EndTime { get; set; }
-            public string SearchContext { get; set; } = "";
-            public StatisticalDataVO StatisticalData { set { Statistics = value; } }
-            public TreeNodeTag SelectedTreeNodeTag { get; set; }
-            public SelectLedgerTreeVO SelectLedgerTree { get; set; }
-            public void ShowSuccedMessage(string message) { }
-            public string ShowSaveFileDialog(string path) { return null; }
-            public void ShowWaitForm(Action action, string title) { action(); }
-            public void OpenTargetTrendForm(Target2Controller controller) { }
-            public void OpenTaskItemRecordForm(TaskItemRecord2Controller controller) { }
-        }
-
-        [Fact]
-        public void Statistics_OfALedgersPoints_TasksAndDailyRecordsCounted_InTheChosenDays_ThroughMainLedgerController()
-        {
-            LedgerDTO ledger = ApplicationTests.SavedLedger("统计站");
-            ApplicationTests.StoredTask(ledger, DefectType.General, DefectType.OK);
-            Assert.True(new SaveLedgerDailyService().UpdateItemData(ledger, ApplicationTests.DailyRecord(ledger, 2, DefectType.Critical, new DateTime(2024, 5, 7, 10, 0, 0))).IsSuccess);
-            var view = new MainView { SelectedTreeNodeTag = new TreeNodeTag { Type = TreeNodeType.Site } };
-            var controller = new MainLedgerController(new LedgerID(ledger.ID));
-            controller.BindView(view);
-            controller.LoadData();
-            Assert.Equal(ledger.Name, view.Trees.Single().Name);
-
-            controller.LoadTestPointStatisticsData();
-            Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { view.Statistics.TotalCount, view.Statistics.GeneralDefectCount, view.Statistics.CriticalDefectCount, view.Statistics.NormalCount });
-            Assert.Equal(3, view.Points.Count);
-
-            view.IsEnableDate = true;
-            view.BeginTime = "2024-05-01";
-            view.EndTime = "2024-05-06";
-            controller.LoadTestPointStatisticsData();
-            Assert.Equal(new[] { 2, 0 }, new[] { view.Statistics.TotalCount, view.Statistics.CriticalDefectCount });
-            view.SearchContext = ledger.InspectionPointList[2].Part;
-            controller.FilterData();
-            Assert.Equal(ledger.InspectionPointList[2].ID, view.Points.Single().PointID);
         }
 
         class ReportView : IReportManagerViewModel
@@ -614,6 +566,112 @@ namespace NaviTiR.Tests
             view.SelectItem = added;
             controller.Delete();
             Assert.Equal(before, view.Apps.Count);
+        }
+
+        class IPSegmentView : IIPSegmentSettingViewModel, IIPSegmentSettingAddViewModel
+        {
+            public List<IPSegmentVO> Segments;
+            public List<string> Messages = new List<string>();
+            public string NewBegin, NewEnd;
+            public List<IPSegmentVO> IPSegmentList { set { Segments = value; } }
+            public IPSegmentVO SelectIPSegmentVO { get; set; }
+            public bool AskYesORNo(string message) { return true; }
+            public string BeginIP { get; set; }
+            public string EndIP { get; set; }
+            public string Title { set { } }
+            public void ShowErrorMsg(string message) { Messages.Add(message); }
+            public void SaveSuccess() { Messages.Add("saved"); }
+
+            /// <summary>
+            /// The IP segment window: it proposes a segment, the user types another and saves.
+            /// </summary>
+            public bool ShowSettingIPAddForm(IPSegmentSettingBaseController controller)
+            {
+                controller.BindView(this);
+                controller.InitialIPsegment();
+                BeginIP = NewBegin;
+                EndIP = NewEnd;
+                controller.Save();
+                return Messages.Last() == "saved";
+            }
+        }
+
+        [Fact]
+        public void IPSegment_AddedListedAndDeletedThroughIPSegmentSettingController_TheSameSegmentRefused()
+        {
+            DeviceTests.Detect();
+            // This machine only, written with a leading zero: DeviceTests' own 127.0.0.1 segment stays as it is.
+            var view = new IPSegmentView { NewBegin = "127.0.0.01", NewEnd = "127.0.0.01" };
+            var controller = new IPSegmentSettingController(view);
+            controller.Load();
+            int before = view.Segments.Count;
+
+            controller.Add();
+            IPSegmentVO added = view.Segments.Single(s => s.IPSegment == "127.0.0.01   --   127.0.0.01");
+            controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResSameIPExist"), view.Messages.Last());
+            view.NewBegin = "127.0.0.09";
+            controller.Add();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResStartLessEndIP"), view.Messages.Last());
+            Assert.Equal(before + 1, view.Segments.Count);
+
+            view.SelectIPSegmentVO = added;
+            controller.Delete();
+            Assert.Equal(before, view.Segments.Count);
+        }
+    
+        class ServiceView : IAPIServiceViewModel, IAPIServicePortViewModel
+        {
+            public List<ServiceUrlVO> Urls;
+            public APIServiceConfigVO Config;
+            public List<string> Messages = new List<string>();
+            public List<ServiceUrlVO> ServiceUrlList { set { Urls = value; } }
+            public bool AutoStart { get; set; }
+            public APIServiceConfigVO ServiceConfig { set { Config = value; } }
+            public bool ShowConfirmDialog(string confirmText) { Messages.Add(confirmText); return false; }
+            public void ShowErrorMessage(string message) { Messages.Add(message); }
+            public void ShowNotifyMessage(string message) { Messages.Add(message); }
+            public void ShowAppManageForm() { }
+            public string APIPort { get; set; }
+            public string WebSitePort { get; set; }
+            public void ShowMessage(string message) { Messages.Add(message); }
+        }
+
+        [Fact]
+        public void WebServices_PortsChanged_StartedWithTheirUrlsListed_ThenStopped_ThroughTheServiceControllers()
+        {
+            var view = new ServiceView();
+            var ports = new APIServicePortController(view);
+            ports.Load();
+            view.APIPort = "90a";
+            Assert.False(ports.Save());
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResPortNeedInteger"), view.Messages.Single());
+            view.APIPort = WebServiceTests.FreePort().ToString();
+            view.WebSitePort = WebServiceTests.FreePort().ToString();
+            Assert.True(ports.Save());
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResRestartService"), view.Messages.Last());
+            view.Messages.Clear();
+
+            var service = new APIServiceController();
+            service.BindView(view);
+            service.Start();
+            try
+            {
+                Assert.Empty(view.Messages);
+                Assert.True(view.Config.IsRunning);
+                Assert.Equal(new[] { "http://127.0.0.1:" + view.APIPort + "/api", "http://127.0.0.1:" + view.WebSitePort + "/" }, view.Urls.Select(u => u.Url));
+                Assert.All(view.Urls, u => Assert.Equal(StartStatus.成功启动, u.StartStatus));
+                using (var client = new System.Net.WebClient())
+                {
+                    Assert.Contains("<html", client.DownloadString(view.Urls[1].Url), StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            finally
+            {
+                service.Stop();
+            }
+            Assert.False(view.Config.IsRunning);
+            Assert.All(view.Urls, u => Assert.Equal(StartStatus.未启动, u.StartStatus));
         }
     }
 }

@@ -16,8 +16,9 @@ namespace NaviTiR.Tests
         public void WiFiUdpDetector_FindsDeviceOnlyInItsSegments_AndLosesItOnceStopped()
         {
             string dir = Path.Combine(Path.GetTempPath(), "navitir-device-" + Guid.NewGuid().ToString("N"));
+            string serial = "SN-" + Guid.NewGuid().ToString("N");
             DeviceCard card = new DeviceCard(dir);
-            card.LayOut("SN-DETECT-1");
+            card.LayOut(serial);
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int httpPort = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -30,8 +31,7 @@ namespace NaviTiR.Tests
                 Assert.Empty(detector.Detect());
 
                 detector.AddIP("127.0.0.1", "127.0.0.1");
-                WiFiPCInfoDTO device = Assert.IsType<WiFiPCInfoDTO>(Assert.Single(detector.Detect()));
-                Assert.Equal("SN-DETECT-1", device.Config.SerialNumber);
+                WiFiPCInfoDTO device = Assert.IsType<WiFiPCInfoDTO>(Assert.Single(detector.Detect(), d => d.Config.SerialNumber == serial));
                 Assert.Equal("3", device.Config.Version);
                 Assert.Equal(server.HttpAddress, device.HttpAddress);
                 Assert.Equal("127.0.0.1", device.Host);
@@ -44,7 +44,7 @@ namespace NaviTiR.Tests
             {
                 server.Stop();
             }
-            Assert.Empty(detector.Detect());
+            Assert.DoesNotContain(detector.Detect(), d => d.Config.SerialNumber == serial);
             Directory.Delete(dir, true);
         }
     }

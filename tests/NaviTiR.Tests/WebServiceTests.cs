@@ -39,7 +39,7 @@ namespace NaviTiR.Tests
             TestSystem.Start();
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
