@@ -28,5 +28,31 @@ namespace PelriBex.NaviTiR.View.Setting
             dl.Tag = this.Tag as Window;
             dl.ShowDialog();
         }
+
+        public void OpenUserManagerForm()
+        {
+            ShowSettingDialog(new UserManagerForm());
+        }
+
+        public void OpenCloudUserForm()
+        {
+            ShowSettingDialog(new CloudUserForm());
+        }
+
+        public void OpenAPIServiceForm()
+        {
+            ShowSettingDialog(new APIServiceForm());
+        }
+
+        public void OpenAppManageForm()
+        {
+            ShowSettingDialog(new AppManageForm());
+        }
+
+        private void ShowSettingDialog(Window dl)
+        {
+            dl.Owner = this.Tag as Window;
+            dl.ShowDialog();
+        }
     }
 }

@@ -124,6 +124,25 @@ namespace PelriBex.NaviTiR.ViewModel.Setting
             }
         }
 
+        public System.Windows.Input.ICommand UserManagerCommand
+        {
+            get { return new DelegateCommand(obj => viewNotice.OpenUserManagerForm()); }
+        }
+
+        public System.Windows.Input.ICommand CloudUserCommand
+        {
+            get { return new DelegateCommand(obj => viewNotice.OpenCloudUserForm()); }
+        }
+
+        public System.Windows.Input.ICommand APIServiceCommand
+        {
+            get { return new DelegateCommand(obj => viewNotice.OpenAPIServiceForm()); }
+        }
+
+        public System.Windows.Input.ICommand AppManageCommand
+        {
+            get { return new DelegateCommand(obj => viewNotice.OpenAppManageForm()); }
+        }
 
         public System.Windows.Input.ICommand TemperatureCommand
         {
