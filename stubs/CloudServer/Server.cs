@@ -614,6 +614,19 @@ namespace CloudServer
             try
             {
                 var uploaded = JObject.Parse(File.ReadAllText(Path.Combine(uploadDirectory, "task.dat")));
+                // 目标没有ID（004 ToTaskModel 不上传），由云端按序编号
+                foreach (var item in uploaded["taskItems"] as JArray ?? new JArray())
+                {
+                    int targetId = 0;
+                    foreach (var target in item["itemROIs"] as JArray ?? new JArray())
+                    {
+                        targetId++;
+                        if (string.IsNullOrEmpty((string)target["id"]))
+                        {
+                            target["id"] = targetId.ToString();
+                        }
+                    }
+                }
                 string taskDirectory = Path.Combine(root, "task", SafeName((string)uploaded["id"]));
                 var task = ReadTask(taskDirectory);
                 if (task != null)
@@ -704,6 +717,20 @@ namespace CloudServer
                         {
                             File.Copy(file, Path.Combine(directory, Path.GetFileName(name)), true);
                         }
+                    }
+                    // 记录的 .dat 不带图片名（004 ToDailyInspectDataModel），图片名取自 dailyTask.dat
+                    string datFile = Path.Combine(directory, SafeName((string)record["datPath"]));
+                    if (File.Exists(datFile))
+                    {
+                        var saved = JObject.Parse(File.ReadAllText(datFile));
+                        foreach (var key in new[] { "irPath", "dcPath" })
+                        {
+                            if (string.IsNullOrEmpty((string)saved[key]))
+                            {
+                                saved[key] = record[key];
+                            }
+                        }
+                        File.WriteAllText(datFile, saved.ToString(Formatting.None));
                     }
                 }
                 return Answer(CODE_OK, null);
