@@ -41,9 +41,10 @@ namespace NaviTiR.Tests
     /// </summary>
     public class CloudTests
     {
-        const string Domain = "navitir";
-        const string UserCode = "inspector";
-        const string Password = "secret";
+        // A domain of the form the cloud login view checks (DomainUtil.CheckDomain); SettingViewTests log in with it too.
+        internal const string Domain = "navitir.lanrorel.example";
+        internal const string UserCode = "inspector";
+        internal const string Password = "secret";
 
         static readonly string ServerData = Path.Combine(Path.GetTempPath(), "navitir-cloud-" + Guid.NewGuid().ToString("N"));
         static CloudServer.Server server;
@@ -70,7 +71,7 @@ namespace NaviTiR.Tests
         /// <summary>
         /// A new local user logged in (LoginService.Login), not yet on the cloud.
         /// </summary>
-        static void LocalLogin()
+        internal static void LocalLogin()
         {
             Join();
             var user = new UserDTO { Code = "cloud" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "本地用户", Password = "Local123", Type = UserType.User };
