@@ -15,6 +15,7 @@ using System.IO;
 
 namespace PelriBex.Navitir.Device.Service.Handler
 {
+    using File = System.IO.File;
     /// <summary>
     /// 下载任务适配器V3版本
     /// </summary>
@@ -40,7 +41,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                 var fileItemList = new List<FileItem>();
                 foreach (var taskItem in taskItemList) 
                 {
-                    var fileName = Path.GetDirectoryName(taskItem.DCPath) + "\\" + taskItem.ID + ".zip";
+                    var fileName = Path.Combine(Path.GetDirectoryName(taskItem.DCPath), taskItem.ID + ".zip");
                     var postItem = JsonConvert.SerializeObject(new TaskItemIDModel { TaskId = taskItem.ID, PointId = taskItem.PointID });
                     fileItemList.Add(new FileItem(DeviceApiConfig.DownloadTaskUrl, fileName, postItem));
                 }
