@@ -48,7 +48,7 @@ namespace PelriBex.NaviTiR.View.Inspection
         public string ShowFolderBrowserDialog(string directoryPath, string title) { return notice.ShowFolderBrowserDialog(directoryPath, title); }
         #endregion
 
-        public bool OpenCloudLoginForm() { return Show(new CloudLoginForm()); }
+        public bool OpenCloudLoginForm() { return Show(new Setting.CloudLoginForm()); }
 
         public void OpenTaskDetailForm(TaskDetailController controller) { Show(new TaskDetailForm(controller)); }
 

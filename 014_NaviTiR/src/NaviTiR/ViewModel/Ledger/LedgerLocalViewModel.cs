@@ -186,7 +186,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
         public bool ShowCloudLoginForm()
         {
-            return CloudStatusService.IsOnline;
+            return ShowDialog(new View.Setting.CloudLoginForm());
         }
 
         public bool ShowAddSiteForm(SiteBaseController siteBaseController)
