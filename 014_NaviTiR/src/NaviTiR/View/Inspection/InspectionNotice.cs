@@ -78,7 +78,7 @@ namespace PelriBex.NaviTiR.View.Inspection
 
         public void OpenTaskItemRecordForm(InspectionItemRecordBaseController controller) { Show(new TaskItemRecordForm(controller)); }
 
-        private bool Show(Window window)
+        protected bool Show(Window window)
         {
             bool result = false;
             Execute.OnUIThread(() =>

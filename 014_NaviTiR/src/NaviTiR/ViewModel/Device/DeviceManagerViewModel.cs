@@ -49,6 +49,29 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             }
         });
 
+        public ICommand DeviceCommand => new DelegateCommand((obj) =>
+        {
+            if (viewNotice.SelectDevice != null && controller.Check())
+            {
+                viewNotice.OpenDeviceForm(controller.CreateDeviceController());
+            }
+        });
+
+        public ICommand ImportLedgerCommand => new DelegateCommand((obj) =>
+        {
+            viewNotice.OpenDeviceRowsForm(n => new DeviceImportViewModel(n, v => new DeviceImportLedgerController(v)));
+        });
+
+        public ICommand ImportTaskCommand => new DelegateCommand((obj) =>
+        {
+            viewNotice.OpenDeviceRowsForm(n => new TaskImportManyViewModel(n));
+        });
+
+        public ICommand ImportDailyCommand => new DelegateCommand((obj) =>
+        {
+            viewNotice.OpenDeviceRowsForm(n => new DeviceImportViewModel(n, v => new DeviceImportDailyController(v)));
+        });
+
         public List<DeviceManagerVO> DeviceManagerList { set => viewNotice.LoadDeviceList(value); }
         public DeviceManagerVO SelectDevice => viewNotice.SelectDevice;
 

@@ -73,5 +73,15 @@ namespace PelriBex.NaviTiR.ViewModel.Device.Notice {
         /// 打开设备窗体
         /// </summary>
         void OpenDeviceMain();
+
+        /// <summary>
+        /// 打开单台设备窗体（台账、任务、日常巡检）
+        /// </summary>
+        void OpenDeviceForm(Navitir.Controller.Device.DeviceController controller);
+
+        /// <summary>
+        /// 打开从多台设备导入的窗体
+        /// </summary>
+        void OpenDeviceRowsForm(System.Func<IDeviceFormNotice, DeviceRowsViewModel> viewModel);
     }
 }

@@ -31,6 +31,7 @@ namespace PelriBex.NaviTiR.View.Device {
             this.DataContext = viewModel;
             this.PWindow = window;
             this.Tag = window;
+            this.ucDeviceViewList.OnCheckedChangedEvent += (sender, e) => { selectUCDevice = sender as UCDevice; };
         }
 
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e) {
@@ -39,6 +40,7 @@ namespace PelriBex.NaviTiR.View.Device {
 
         public DeviceManagerVO SelectDevice {
             get {
+                if (selectUCDevice == null) return null;
                 return new DeviceManagerVO() {
                     SerialNumber = selectUCDevice.SerialNumber,
                     Model = selectUCDevice.DeviceModel
@@ -101,6 +103,18 @@ namespace PelriBex.NaviTiR.View.Device {
             DeviceOpenFormManager.CurentOptionSerialNumber = selectUCDevice.SerialNumber;
             var f = new DeviceMain(new DeviceMainViewModel(DetectDeviceService.GetInstance().GetDevice(new DeviceID(selectUCDevice.SerialNumber))));
             DeviceOpenFormManager.AddForm(f.ToString());
+            f.Owner = this.Tag as Window;
+            f.ShowDialog();
+        }
+
+        public void OpenDeviceForm(DeviceController controller) {
+            var f = new DeviceForm(controller);
+            f.Owner = this.Tag as Window;
+            f.ShowDialog();
+        }
+
+        public void OpenDeviceRowsForm(Func<IDeviceFormNotice, DeviceRowsViewModel> viewModel) {
+            var f = new DeviceRowsForm(viewModel);
             f.Owner = this.Tag as Window;
             f.ShowDialog();
         }
