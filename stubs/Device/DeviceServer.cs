@@ -41,6 +41,7 @@ namespace NaviTiR.Stubs.Device
         private readonly int discoveryPort;
         private HttpListener listener;
         private UdpClient udp;
+        private static readonly Dictionary<int, List<DeviceServer>> Answering = new Dictionary<int, List<DeviceServer>>();
 
         public DeviceServer(DeviceCard card, int httpPort, int discoveryPort)
         {
@@ -61,15 +62,38 @@ namespace NaviTiR.Stubs.Device
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
             listener.Start();
-            udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
             new Thread(Serve) { IsBackground = true }.Start(listener);
-            new Thread(Answer) { IsBackground = true }.Start(udp);
+            lock (Answering)
+            {
+                // several cameras on one discovery port (e.g. two in one test) answer through the first one's socket
+                if (!Answering.ContainsKey(discoveryPort))
+                {
+                    Answering[discoveryPort] = new List<DeviceServer>();
+                    udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
+                    new Thread(Answer) { IsBackground = true }.Start(udp);
+                }
+                Answering[discoveryPort].Add(this);
+            }
         }
 
         public void Stop()
         {
             listener?.Close();
+            lock (Answering)
+            {
+                List<DeviceServer> servers;
+                if (Answering.TryGetValue(discoveryPort, out servers) && servers.Remove(this) && servers.Count > 0 && udp != null)
+                {
+                    servers[0].udp = udp;
+                    udp = null;
+                }
+                if (servers != null && servers.Count == 0)
+                {
+                    Answering.Remove(discoveryPort);
+                }
+            }
             udp?.Close();
+            udp = null;
         }
 
         private void Answer(object state)
@@ -83,9 +107,17 @@ namespace NaviTiR.Stubs.Device
                     byte[] request = client.Receive(ref remote);
                     if (Encoding.UTF8.GetString(request) == DiscoverMessage)
                     {
-                        JObject answer = new JObject { ["Config"] = Card.ReadConfig(), ["HttpAddress"] = HttpAddress, ["Port"] = 0 };
-                        byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
-                        client.Send(bytes, bytes.Length, remote);
+                        List<DeviceServer> servers;
+                        lock (Answering)
+                        {
+                            servers = Answering.ContainsKey(discoveryPort) ? Answering[discoveryPort].ToList() : new List<DeviceServer>();
+                        }
+                        foreach (DeviceServer server in servers)
+                        {
+                            JObject answer = new JObject { ["Config"] = server.Card.ReadConfig(), ["HttpAddress"] = server.HttpAddress, ["Port"] = 0 };
+                            byte[] bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
+                            client.Send(bytes, bytes.Length, remote);
+                        }
                     }
                 }
                 catch (SocketException)

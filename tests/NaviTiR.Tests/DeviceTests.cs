@@ -27,10 +27,11 @@ namespace NaviTiR.Tests
     /// IR cameras (023) through the application services, against the stand-in camera (stubs/Device) on 127.0.0.1:
     /// detection as SystemManager.StartSystem starts it (detector, then the saved IP segments), and each sync job.
     /// </summary>
+    [Collection("Device")]
     public class DeviceTests : IDisposable
     {
         static readonly string Segment = "127.0.0.1";
-        static bool detecting;
+        internal static bool detecting;
         readonly DeviceCard card;
         readonly DeviceServer server;
         readonly DeviceID deviceID;
@@ -59,7 +60,7 @@ namespace NaviTiR.Tests
             server.Stop();
         }
 
-        static T WaitFor<T>(Func<T> read, Func<T, bool> done)
+        internal static T WaitFor<T>(Func<T> read, Func<T, bool> done)
         {
             T value = read();
             for (int i = 0; i < 60 && !done(value); i++)
@@ -95,7 +96,7 @@ namespace NaviTiR.Tests
             return ledger;
         }
 
-        static string Jpeg(string name)
+        internal static string Jpeg(string name)
         {
             string path = Path.Combine(TestSystem.Root, Guid.NewGuid().ToString("N"), name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
