@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Threading;
+using NORVAVAN.PdmIR.Application.DataBase;
+using PelriBex.Navitir.Controller.ViewModel.Main;
+using PelriBex.NaviTiR.Controller.Main;
+using Xunit;
+
+namespace NaviTiR.Tests
+{
+    /// <summary>
+    /// The program's (014) own controllers, driven through recording views (no WPF type is touched).
+    /// </summary>
+    public class ProgramControllerTests
+    {
+        /// <summary>
+        /// The launcher window as LauncherForm serves the controller: records what it is told.
+        /// </summary>
+        class RecordingLauncherView : ILauncherViewModel
+        {
+            public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
+            public string Error;
+            public bool Loaded;
+            public bool Closed;
+
+            public string ProductVersion => "1.0.0.0";
+            public bool AskMessage(string message) => false;
+            public void ShowErrorMsg(string message) { Error = message; Done.Set(); }
+            public void LoadSuccess() { Loaded = true; Done.Set(); }
+            public void Close() { Closed = true; Done.Set(); }
+            public bool ShowUpdateDialog() => false;
+        }
+
+        /// <summary>
+        /// The launcher's load (LauncherForm's LoadCommand): the update check (nothing answers on OTACloud: logged, the start
+        /// goes on), the database tested and brought to the current version, storage, preload, then LoadSuccess. The
+        /// database is the one the tests' start created (TestSystem: the connection string is fixed once per process).
+        /// </summary>
+        [Fact]
+        public void Launcher_Load_ChecksTheDatabaseAndStorage_ThenLoadSuccess()
+        {
+            TestSystem.Start();
+            var view = new RecordingLauncherView();
+            new LauncherController(view).Load();
+
+            Assert.True(view.Done.Wait(TimeSpan.FromMinutes(1)));
+            Assert.Null(view.Error);
+            Assert.False(view.Closed);
+            Assert.True(view.Loaded);
+            Assert.True(File.Exists(TestSystem.DbFile));
+            Assert.False(new QueryDabaBaseVersionService().CheckUpdate());
+        }
+    }
+}
