@@ -59,6 +59,9 @@ namespace NaviTiR.Tests
             {
                 detecting = true;
                 SystemManager.StartSystem();
+                // At the run's end stopped as the program stops it, and given time to leave its loop: under Mono the
+                // unload of the tests' AppDomain sometimes can't abort it, and the test host never exits.
+                AppDomain.CurrentDomain.DomainUnload += (sender, e) => { SystemManager.Stop(); Thread.Sleep(3000); };
                 Assert.True(new WiFiDetectorConfigService().Add(new IPSegmentDTO { ID = Guid.NewGuid().ToString("N"), StartIPAddress = Segment, EndIPAddress = Segment }));
             }
         }
