@@ -15,37 +15,16 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
     /// <summary>
     /// 云端台账：列表、查看、下载、删除
     /// </summary>
-    public class LedgerCloudViewModel : BaseViewModel, ILedgerCloudViewModel
+    public class LedgerCloudViewModel : LedgerListViewModel, ILedgerCloudViewModel
     {
         private LedgerCloudController controller;
         private IBaseNotice viewNotice;
-        private List<LedgerItemModel> ledgers = new List<LedgerItemModel>();
-        private LedgerItemModel selectedLedger;
-        private string searchText = "";
         private bool loginStatus;
 
         public LedgerCloudViewModel(IBaseNotice viewNotice)
         {
             this.viewNotice = viewNotice;
             this.controller = new LedgerCloudController(this);
-        }
-
-        public List<LedgerItemModel> Ledgers
-        {
-            get { return ledgers; }
-            set { ledgers = value; OnPropertyChanged("Ledgers"); }
-        }
-
-        public LedgerItemModel SelectedLedger
-        {
-            get { return selectedLedger; }
-            set { selectedLedger = value; OnPropertyChanged("SelectedLedger"); }
-        }
-
-        public string SearchText
-        {
-            get { return searchText; }
-            set { searchText = value; OnPropertyChanged("SearchText"); }
         }
 
         /// <summary>
@@ -55,21 +34,6 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         {
             get { return loginStatus; }
             set { loginStatus = value; OnPropertyChanged("LoginStatus"); }
-        }
-
-        public List<LedgerVO> LedgerVOs
-        {
-            set { this.Ledgers = value.ConvertAll(a => new LedgerItemModel(a)); }
-        }
-
-        public List<LedgerVO> CheckedLedgerVOs
-        {
-            get { return this.ledgers.FindAll(a => a.IsChecked).ConvertAll(a => a.Ledger); }
-        }
-
-        public LedgerVO SelectLedgerVO
-        {
-            get { return this.selectedLedger?.Ledger; }
         }
 
         public ICommand LoadCommand

@@ -20,51 +20,15 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
     /// <summary>
     /// 本地台账管理：列表、新建、编辑、删除、导出、二维码、上传云端、下发到设备
     /// </summary>
-    public class LedgerLocalViewModel : BaseViewModel, ILedgerLocalViewModel
+    public class LedgerLocalViewModel : LedgerListViewModel, ILedgerLocalViewModel
     {
         private LedgerLocalController controller;
         private BaseUserControl view;
-        private List<LedgerItemModel> ledgers = new List<LedgerItemModel>();
-        private LedgerItemModel selectedLedger;
-        private string searchText = "";
 
         public LedgerLocalViewModel(BaseUserControl view)
         {
             this.view = view;
             this.controller = new LedgerLocalController(this);
-        }
-
-        public List<LedgerItemModel> Ledgers
-        {
-            get { return ledgers; }
-            set { ledgers = value; OnPropertyChanged("Ledgers"); }
-        }
-
-        public LedgerItemModel SelectedLedger
-        {
-            get { return selectedLedger; }
-            set { selectedLedger = value; OnPropertyChanged("SelectedLedger"); }
-        }
-
-        public string SearchText
-        {
-            get { return searchText; }
-            set { searchText = value; OnPropertyChanged("SearchText"); }
-        }
-
-        public List<LedgerVO> LedgerVOs
-        {
-            set { this.Ledgers = value.ConvertAll(a => new LedgerItemModel(a)); }
-        }
-
-        public List<LedgerVO> CheckedLedgerVOs
-        {
-            get { return this.ledgers.FindAll(a => a.IsChecked).ConvertAll(a => a.Ledger); }
-        }
-
-        public LedgerVO SelectLedgerVO
-        {
-            get { return this.selectedLedger?.Ledger; }
         }
 
         #region 命令
