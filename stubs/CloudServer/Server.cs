@@ -389,7 +389,7 @@ namespace CloudServer
                 ["downloadFromOSS"] = true,
                 ["title"] = (string)package["title"],
                 ["description"] = (string)package["description"],
-                ["size"] = file.Exists ? Math.Round(file.Length / 1048576.0, 2) : 0,
+                ["size"] = file.Exists ? file.Length : 0,
                 ["url"] = PackageUrl(package),
                 ["versionName"] = (string)package["versionName"],
                 ["versionCode"] = (int)package["versionCode"],

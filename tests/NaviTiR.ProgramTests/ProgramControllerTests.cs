@@ -229,6 +229,7 @@ namespace NaviTiR.Tests
                 "[{\"bundleID\":\"NaviTiR\",\"versionName\":\"2.1.0\",\"versionCode\":5,\"file\":\"NaviTiR_2.1.0.exe\",\"description\":\"fixes\"}]");
             var server = new CloudServer.Server(folder);
             server.Start(new Uri(System.Configuration.ConfigurationManager.AppSettings["OTACloud"]).Port);
+            Assert.Equal("1.4.0.0", typeof(OTAController).Assembly.GetName().Version.ToString());
             var older = new RecordingOtaView { ProductVersion = "2.0.0.1" };
             var current = new RecordingOtaView { ProductVersion = "2.1.0.5" };
             try
@@ -238,6 +239,7 @@ namespace NaviTiR.Tests
                 controller.LoadData();
                 Assert.Equal("2.1.0.5", older.Version.Version);
                 Assert.Equal("fixes", older.Version.Log);
+                Assert.Equal("70000", older.Version.Size);
                 Assert.Null(older.Message);
 
                 var currentController = new OTAController();

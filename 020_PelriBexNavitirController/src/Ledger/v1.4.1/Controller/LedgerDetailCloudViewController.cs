@@ -84,7 +84,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 }
                 else
                 {
-                    this.view.ShowMessage(LanguageUtil.GetLanguageStr("ResDownloadSuccess") .Replace("{0}",result.Message));
+                    this.view.ShowMessage(LanguageUtil.GetLanguageStr("ResDownloadError") .Replace("{0}",result.Message));
                 }
             }, LanguageUtil.GetLanguageStr("ResDownloading"));
         }

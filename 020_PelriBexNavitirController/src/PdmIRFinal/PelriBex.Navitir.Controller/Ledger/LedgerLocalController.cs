@@ -213,7 +213,7 @@ namespace PelriBex.Navitir.Controller.Ledger
         {
             if (DirectoryUtil.IsWritable(exportDir) == false)
             {
-                view.ShowMessage(LanguageUtil.GetLanguageStr("ResAskCancelUploading").Replace("{0}", exportDir));
+                view.ShowMessage(LanguageUtil.GetLanguageStr("ResNoWritePermission").Replace("{0}", exportDir));
                 return;
             }
             TaskProcess taskProcess = new TaskProcess(new Progress<ProgressInfo>());
