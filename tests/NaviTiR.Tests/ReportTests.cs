@@ -20,6 +20,9 @@ using NORVAVAN.PdmIR.Domain.Report.Repository;
 using NORVAVAN.PdmIR.Domain.Task.Entity;
 using NORVAVAN.PdmIR.Domain.Task.Repository;
 using PelriBex.LanguageUtils;
+using PelriBex.Navitir.Controller.Report;
+using PelriBex.Navitir.Controller.ViewModel.Report;
+using PelriBex.Navitir.Controller.VO.Report;
 using PelriBex.Navitir.Types;
 using PelriBex.XCloud.Infrastructure.Helper;
 using PelriBex.XCloud.Report;
@@ -111,6 +114,31 @@ namespace NaviTiR.Tests
             }
         }
 
+        /// <summary>
+        /// The report window (ReportManagerForm) as it serves the controllers: the templates loaded, one chosen, the .docx chosen in its save dialog.
+        /// </summary>
+        class ReportWindow : IReportManagerViewModel
+        {
+            public List<ReportTemplateVO> Templates;
+            public string Key;
+            public string Message;
+
+            public List<ReportTemplateVO> ReportTemplateList { set { Templates = value; } }
+            public ReportTemplateVO SelectReportTemplateVO => Templates.Find(t => t.Key == Key);
+            public string SelectedPath { get; set; }
+            public void ShowMessage(string message) { Message = message; }
+        }
+
+        static void Generate(ReportManagerBaseController controller, string template, string saveFilePath)
+        {
+            var window = new ReportWindow { Key = template, SelectedPath = saveFilePath };
+            controller.BindView(window);
+            controller.LoadData();
+            controller.GerenateReport();
+            Assert.Null(window.Message);
+            Assert.True(File.Exists(saveFilePath));
+        }
+
         [Fact]
         public void TaskReport_FromShippedTemplate_HoldsLedgerPointsTemperaturesAndImages()
         {
@@ -134,9 +162,8 @@ namespace NaviTiR.Tests
             IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID)).TaskItemDataList.ForEach(item => IRImage(item.IRPath));
             string saveFilePath = Path.Combine(Root, "task.docx");
 
-            AppServiceResult result = new GenerateReportService().GenerateReport(new TaskReportRequest("ResTaskReport", saveFilePath, task.ID));
+            Generate(new ReportManagerTaskController(new List<string> { task.ID }), "ResTaskReport", saveFilePath);
 
-            Assert.True(result.IsSuccess, result.Message);
             var text = ReadReport(saveFilePath, out int pictures);
             Assert.Contains("五月例行检测", text);
             Assert.Contains("110kV东郊变电站", text);
@@ -168,9 +195,8 @@ namespace NaviTiR.Tests
             IoCHelper.GetInstance<IReportDataRepository>().GetInspectionData(new PointID(point.ID), queryTime).ForEach(data => IRImage(data.IRPath));
             string saveFilePath = Path.Combine(Root, "point.docx");
 
-            AppServiceResult result = new GenerateReportService().GenerateReport(new InspectionPointReportRequest("ResPointInspectionReport", saveFilePath, ledger.ID, point.ID, queryTime));
+            Generate(new ReportManagerController(ledger.ID, point.ID, queryTime), "ResPointInspectionReport", saveFilePath);
 
-            Assert.True(result.IsSuccess, result.Message);
             var text = ReadReport(saveFilePath, out int pictures);
             Assert.Contains("110kV东郊变电站", text);
             Assert.Contains("低压套管", text);

@@ -98,11 +98,11 @@ namespace PelriBex.NaviTiR.ViewModel.Report
             }
         }
         /// <summary>
-        /// 选择保存目录后生成报告
+        /// 选择保存的报告文件后生成报告
         /// </summary>
         private void Generate(object obj)
         {
-            string path = viewNotice.ShowFolderBrowserDialog(selectedPath, LanguageUtil.GetLanguageStr("ResPointInspectionReport"));
+            string path = viewNotice.ShowSaveFileDialog(selectedPath ?? "", LanguageUtil.GetLanguageStr("ResPointInspectionReport"), "Word|*.docx");
             if (string.IsNullOrEmpty(path) || selectReportTemplateVO == null)
             {
                 return;

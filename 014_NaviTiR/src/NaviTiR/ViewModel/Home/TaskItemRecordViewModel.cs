@@ -68,7 +68,8 @@ namespace PelriBex.NaviTiR.ViewModel.Home
             {
                 return new DelegateCommand(obj =>
                 {
-                    var detailController = this.SelectTaskPartRecordVO == null ? null : this.controller.CreateDataItemDetailController();
+                    // 记录的ID只在它的第一行（控制器如此排列各行）：其余的行不打开详情
+                    var detailController = this.SelectTaskPartRecordVO?.ID == null ? null : this.controller.CreateDataItemDetailController();
                     if (detailController != null)
                     {
                         new DataItemDetailForm(detailController) { Owner = this.viewNotice as Window }.ShowDialog();
