@@ -222,7 +222,7 @@ namespace CloudServer
                         DownloadTemplate(context, root, (JObject)ReadJson(context));
                         return;
                     case "/task/list":
-                        WriteJson(context, Answer(CODE_OK, null, new JArray(TaskDirectories(root).Select(ToTaskInfo))));
+                        WriteJson(context, Answer(CODE_OK, null, new JArray(TaskDirectories(root).Select(task => ToTaskInfo(root, task)))));
                         return;
                     case "/task/get":
                         WriteJson(context, Answer(CODE_OK, null, new JArray(ReadJson(context).Select(id => ReadTask(Path.Combine(root, "task", SafeName((string)id)))).Where(t => t != null))));
@@ -582,9 +582,9 @@ namespace CloudServer
         }
 
         /// <summary>
-        /// 任务简要信息：测点数、已完成数、各缺陷等级数与占用空间
+        /// 任务简要信息：测点数（任务台账的测点数）、已完成数、各缺陷等级数与占用空间
         /// </summary>
-        private static JObject ToTaskInfo(string taskDirectory)
+        private static JObject ToTaskInfo(string root, string taskDirectory)
         {
             var task = ReadTask(taskDirectory);
             var items = task["taskItems"] as JArray ?? new JArray();
@@ -601,7 +601,7 @@ namespace CloudServer
                 ["userName"] = task["userName"],
                 ["space"] = DirectorySize(taskDirectory) / 1024,
                 ["creator"] = 0,
-                ["pointCount"] = items.Count,
+                ["pointCount"] = (int?)ReadLedger(LedgerFile(root, (string)task["siteId"]))?["pointCount"] ?? 0,
                 ["completedPointCount"] = items.Count(i => !string.IsNullOrEmpty((string)i["irPath"]))
             };
             for (int level = 1; level < DEFECT_NAMES.Length; level++)

@@ -100,8 +100,10 @@ namespace NaviTiR.Tests
             Assert.DoesNotContain(query.QueryLedgerInfo().Data, l => l.ID == ledger.ID);
         }
 
-        [Fact]
-        public void Ledger_ImportedFromExcel_ExportedToZip_DeletedAndImportedBackFromTheZip()
+        /// <summary>
+        /// A ledger .xlsx as the Excel import reads it: two regions, three points.
+        /// </summary>
+        internal static string LedgerExcel(string excel)
         {
             var table = new DataTable();
             foreach (string key in new[] { "ResLocationName", "ResDeviceName", "ResDeviceNo", "ResPart2" })
@@ -114,9 +116,15 @@ namespace NaviTiR.Tests
             table.Rows.Add("2号间隔", "开关", "K2", "触头");
             var set = new DataSet();
             set.Tables.Add(table);
-            string name = LanguageUtil.GetLanguageStr("ResDefaultLedger");
-            string excel = Path.Combine(TestSystem.Root, "ledger-import.xlsx");
             ExcelHelper.WriteExcel(new FileInfo(excel), set, 2);
+            return excel;
+        }
+
+        [Fact]
+        public void Ledger_ImportedFromExcel_ExportedToZip_DeletedAndImportedBackFromTheZip()
+        {
+            string name = LanguageUtil.GetLanguageStr("ResDefaultLedger");
+            string excel = LedgerExcel(Path.Combine(TestSystem.Root, "ledger-import.xlsx"));
 
             AppServiceResult<LedgerDTO> converted = new ConvertLedgerFileService().Convert(new ConvertLedgerFileRequest(LedgerFileType.EXCEL, excel));
             Assert.True(converted.IsSuccess, converted.Message);

@@ -138,6 +138,9 @@ namespace NaviTiR.Tests
             CloudTests.LoggedIn();
             Ledger ledger = CloudTests.SavedLedger("云任务站");
             TaskData task = SavedTask(ledger);
+            // a point of the ledger that the task has not inspected
+            ledger.InspectionPointList.Add(new InspectionPoint { ID = Guid.NewGuid().ToString("N"), Part = "套管", Phase = "C", LocationID = ledger.LocationList[0].ID, DeviceID = ledger.DeviceList[0].ID });
+            Assert.True(ledger.Save().IsSuccess);
             var view = new RecordingView();
             TaskManageLocalController local = TaskManageLocalController.BindView(view);
             local.LoadData();
@@ -152,7 +155,7 @@ namespace NaviTiR.Tests
             Assert.True(cloudView.LoginState);
             TaskVO onCloud = Listed(cloudView, task.ID);
             Assert.Equal(ledger.Name, onCloud.LedgerName);
-            Assert.Equal(2, onCloud.InspectPointCount);
+            Assert.Equal(new[] { 3, 2 }, new[] { onCloud.InspectPointCount, onCloud.ComplatedCount });
 
             // downloaded back from the cloud task's detail into a database without it
             Assert.True(new DeleteLocalTaskService().DeleteTask(new TaskID(task.ID)).IsSuccess);

@@ -67,7 +67,7 @@ namespace NaviTiR.Tests
             }
             if (body != null)
             {
-                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                request.Content = body as HttpContent ?? new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             }
             using (HttpResponseMessage response = client.SendAsync(request).Result)
             {
@@ -162,9 +162,18 @@ namespace NaviTiR.Tests
                     JToken listed = Send(client, HttpMethod.Post, web + "web/ledger/list", token, new { })["data"].Single(l => (string)l["id"] == ledgerID);
                     Assert.Equal(name, (string)listed["name"]);
                     Assert.Equal(2, (int)listed["pointCount"]);
+                    // a phase-part that the equipment already has is refused
+                    Assert.Equal(2006, (int)Send(client, HttpMethod.Post, web + "web/ledger/point/update", token, new { ledgerID, id = new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerID)).Data.InspectionPointList[1].ID, part = "套管", phase = "A" })["code"]);
+
+                    // a ledger .xlsx previewed by the site's import, sent as multipart/form-data
+                    string excel = ApplicationTests.LedgerExcel(Path.Combine(TestSystem.Root, Guid.NewGuid().ToString("N") + ".xlsx"));
+                    var form = new MultipartFormDataContent { { new StringContent("Excel"), "fileType" }, { new ByteArrayContent(File.ReadAllBytes(excel)), "ledgerFile", "ledger.xlsx" } };
+                    JObject preview = Send(client, HttpMethod.Post, web + "web/ledger/import/preview", token, form);
+                    Assert.Equal(new[] { "1号间隔", "2号间隔" }, preview["data"]["locations"].Select(l => (string)l["name"]));
 
                     LedgerDTO ledger = new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerID)).Data;
-                    ApplicationTests.StoredTask(ledger, DefectType.Critical, DefectType.OK);
+                    TaskData task = ApplicationTests.StoredTask(ledger, DefectType.Critical, DefectType.OK);
+                    Assert.Equal(task.Name, (string)Send(client, HttpMethod.Post, web + "web/task/detail", token, new { taskID = task.ID })["data"]["name"]);
                     JObject tasks = Send(client, HttpMethod.Post, web + "web/task/query", token, new { ledgerID, startDate = "2024-05-01", endDate = "2024-05-31" });
                     Assert.Equal(1, (int)tasks["code"]);
                     Assert.Equal(new[] { 1, 1, 1 }, new[] { (int)tasks["data"]["critical"], (int)tasks["data"]["normal"], tasks["data"]["tasks"].Count() });

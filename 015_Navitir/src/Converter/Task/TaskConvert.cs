@@ -58,7 +58,7 @@ namespace PelriBex.Navitir.WebApp.Task.Converter
             {
                 ID = taskDTO.ID,
                 LedgerID = taskDTO.LedgerID,
-                Name = ledgerDTO.Name,
+                Name = taskDTO.Name,
                 CreateDate = taskDTO.CreatedDate.ToString("yyyy-MM-dd HH:mm:ss"),
                 UserName = taskDTO.UserName,
                 TaskItemInfoList = new List<TaskItemInfoModel>()
@@ -78,7 +78,7 @@ namespace PelriBex.Navitir.WebApp.Task.Converter
             {
                 ID = taskDTO.ID,
                 LedgerID = taskDTO.LedgerID,
-                Name = ledgerDTO.Name,
+                Name = taskDTO.Name,
                 CreateDate = taskDTO.CreatedDate.ToString("yyyy-MM-dd HH:mm:ss"),
                 UserName = taskDTO.UserName,
                 TaskItemInfoList = new List<TaskItemInfoModel>()

@@ -53,7 +53,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (ledger.InspectionPointList.FindAll(a => string.Equals(a.DeviceID, inspectionPointDTO.DeviceID))
                 .Exists(a => !string.Equals(a.ID, inspectionPointDTO.ID)
-                       && string.Equals(inspectionPointDTO.Phase+"_"+inspectionPointDTO.Part,a.Phase+"_"+a.Part))
+                       && string.Equals(testPointInfoModel.Phase+"_"+testPointInfoModel.Part,a.Phase+"_"+a.Part))
             )
             {
                 result.IsFailed(2006);

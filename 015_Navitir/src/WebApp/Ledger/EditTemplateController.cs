@@ -32,7 +32,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
         public async Task<ApiResult<TemplateImageResponseModel>> Upload()
         {
             ApiResult<TemplateImageResponseModel> result = new ApiResult<TemplateImageResponseModel>();
-            if (!Request.Content.IsMimeMultipartContent("multipart/form-data"))
+            if (!Request.Content.IsMimeMultipartContent("form-data"))
             {
                 result.IsFailed(9009);
                 return result;

@@ -37,7 +37,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
         public async Task<ApiResult<ImportLedgerInfoModel>> Preview()
         {
             var result = new ApiResult<ImportLedgerInfoModel>();
-            if (!Request.Content.IsMimeMultipartContent("multipart/form-data"))
+            if (!Request.Content.IsMimeMultipartContent("form-data"))
             {
                 result.IsFailed(9009);
                 return result;

@@ -42,7 +42,7 @@ namespace PelriBex.NaviTiR.ViewModel.Setting
             }
         }
 
-        private string appName;
+        private string appName = "";
         public string AppName
         {
             get { return appName; }

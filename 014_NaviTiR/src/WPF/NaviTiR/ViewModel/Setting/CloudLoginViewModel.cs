@@ -21,7 +21,7 @@ namespace PelriBex.NaviTiR.ViewModel.Setting
             controller = new CloudLoginController(this);
         }
 
-        private string domain;
+        private string domain = "";
         public string Domain
         {
             get { return domain; }
@@ -32,7 +32,7 @@ namespace PelriBex.NaviTiR.ViewModel.Setting
             }
         }
 
-        private string userName;
+        private string userName = "";
         public string UserName
         {
             get { return userName; }
@@ -43,7 +43,7 @@ namespace PelriBex.NaviTiR.ViewModel.Setting
             }
         }
 
-        private string password;
+        private string password = "";
         public string Password
         {
             get { return password; }
