@@ -188,7 +188,7 @@ namespace NaviTiR.Stubs.Device
                 pendingTemplates.Remove(pointId);
                 Run("INSERT OR REPLACE INTO LedgerItemData (ID, IRPath, DCPath, ORBPath, CreateDate, UpdateDate, UpdateTicks, TemplateState) "
                     + "VALUES (@p0, @p1, @p2, @p3, COALESCE((SELECT CreateDate FROM LedgerItemData WHERE ID=@p0), @p4), @p5, @p6, 1)",
-                    pointId, ir, dc, orb, Now(), updateDate, DateTime.Now.Ticks);
+                    pointId, ir, dc, orb, Now(), updateDate, DateTimeOffset.Now.ToUnixTimeMilliseconds());
             }
             Touch();
         }
@@ -262,7 +262,7 @@ namespace NaviTiR.Stubs.Device
             CopyInto(Full(DailyPath, ledgerId, pointId, shotTime.ToString("yyyy-MM-dd")), irFile, dcFile);
             Run("INSERT INTO DailyItemData (ID, LedgerID, LedgerItemID, IRPath, DCPath, Measure, Environment, CreateDate, UpdateDate, UpdateTicks) "
                 + "VALUES (@p0, @p1, @p2, @p3, @p4, '', '', @p5, @p5, @p6)",
-                id, ledgerId, pointId, Path.GetFileName(irFile), Path.GetFileName(dcFile), shotTime.ToString("yyyy-MM-dd HH:mm:ss"), shotTime.Ticks);
+                id, ledgerId, pointId, Path.GetFileName(irFile), Path.GetFileName(dcFile), shotTime.ToString("yyyy-MM-dd HH:mm:ss"), new DateTimeOffset(shotTime).ToUnixTimeMilliseconds());
             Run("INSERT INTO DailyItemROI (Name, Emissivity, Independent, MaxTemperature, MinTemperature, SystemDefectType, SystemDefectText, UserDefectType, UserDefectText, ItemDataId) "
                 + "VALUES ('R1', 0.95, 0, @p0, @p1, @p2, '', @p2, '', @p3)", maxTemperature, minTemperature, defectType, id);
             Touch();

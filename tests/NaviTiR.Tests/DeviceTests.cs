@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -15,6 +16,7 @@ using NORVAVAN.PdmIR.Application.Device.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using NORVAVAN.PdmIR.Application.Ledger.Request;
 using NORVAVAN.PdmIR.Application.Task.Service;
 using PelriBex.Navitir.Types;
 using Xunit;
@@ -133,7 +135,7 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
-        public void LocalLedger_SyncedToDevice_ReadBackFromTheDeviceDatabase()
+        public void LocalLedger_SyncedToDevice_ReadBackFromTheDeviceDatabase_PulledBackWithItsTemplate_AndSyncedAgain()
         {
             LedgerDTO ledger = new LedgerDTO { ID = Guid.NewGuid().ToString("N"), Name = "同步站" + Guid.NewGuid().ToString("N").Substring(0, 6), CreateDate = "2024-01-01 08:00:00", ModifiedDate = "2024-01-01 08:00:00" };
             ledger.LocationList.Add(new LocationDTO { ID = Guid.NewGuid().ToString("N"), Name = "1号间隔", LedgerID = ledger.ID });
@@ -143,6 +145,9 @@ namespace NaviTiR.Tests
                 ledger.InspectionPointList.Add(new InspectionPointDTO { ID = Guid.NewGuid().ToString("N"), Phase = phase, Part = "套管", DeviceID = ledger.DeviceList[0].ID, LocationID = ledger.LocationList[0].ID });
             }
             Assert.True(new SaveLocalLedgerService().Save(ledger).IsSuccess);
+            string picture = Jpeg("T1-IR.jpg");
+            SavePointTemplateRequest template = new SavePointTemplateRequest { DCFilePath = picture, IRFilePath = picture, IRSize = new Size(8, 6), InspectionTargetList = new List<DetectionTargetDTO> { new DetectionTargetDTO { Id = "1", Name = "接头", X = 1, Y = 1, Width = 4, Height = 3, DefectRuleList = new List<DiagnosisRuleDTO>() } }, TemplateState = TemplateState.Template };
+            Assert.True(new SavePointTemplateService().Save(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data, new PointID(ledger.InspectionPointList[0].ID), template).IsSuccess);
             Assert.NotNull(Connected());
 
             AppServiceResult synced = SynLedgerToDeviceService.GetInstance().Syn(new LedgerID(ledger.ID), deviceID);
@@ -154,6 +159,15 @@ namespace NaviTiR.Tests
             Assert.Equal(new[] { "1号间隔" }, onDevice.LocationList.Select(l => l.Name));
             Assert.Equal(new[] { "主变" }, onDevice.DeviceList.Select(d => d.Name));
             Assert.Equal(new[] { "A-套管", "B-套管" }, onDevice.InspectionPointList.Select(p => p.GetPointName()));
+
+            // Pulled into a PC that no longer holds it: its template comes with it, and it goes to the camera again.
+            Assert.True(WaitFor(() => new QueryDeviceLedgerService().GetLedger(new LedgerID(ledger.ID), deviceID).Data, l => l.InspectionPointList[0].IsTemplateValid).InspectionPointList[0].IsTemplateValid);
+            Assert.True(new DeleteLocalLedgerService().Delete(new DeleteLedgerRequest(ledger.ID)).IsSuccess);
+            AppServiceResult pulled = new SynDeviceLedgerService().Syn(new LedgerID(ledger.ID), deviceID);
+            Assert.True(pulled.IsSuccess, pulled.Message);
+            Assert.True(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data.InspectionPointList.Single(p => p.ID == ledger.InspectionPointList[0].ID).IsTemplateValid);
+            synced = SynLedgerToDeviceService.GetInstance().Syn(new LedgerID(ledger.ID), deviceID);
+            Assert.True(synced.IsSuccess, synced.Message);
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace NORVAVAN.PdmIR.Domain.Device.Service
 
 				if(impotLedgerResult.IsSuccess){
 					
-					
+					deviceLedger.StorageDirectory = impotLedgerResult.Data.StorageDirectory;
 					DownloadDeviceTemplateService downloader = new DownloadDeviceTemplateService ();
 
 					return new Result<Ledger.Entity.Ledger>(downloader.Download (deviceLedger, localPreLedger, deviceID).IsSuccess){Data = impotLedgerResult.Data};

@@ -13,7 +13,9 @@ namespace PelriBex.NaviTiR.View.Device
         public DeviceRowsForm(Func<IDeviceFormNotice, DeviceRowsViewModel> viewModel)
         {
             InitializeComponent();
-            this.DataContext = viewModel(new DeviceFormNotice(this, () => this));
+            DeviceRowsViewModel model = viewModel(new DeviceFormNotice(this, () => this));
+            this.Closed += (sender, e) => model.Release();
+            this.DataContext = model;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             this.controller.BindView(this);
             this.viewNotice = viewNotice;
             AddButton("ResSynToLocal", controller.SynToLocal);
-            AddButton("ResLookData", () => viewNotice.OpenDailyMainForm(controller.CreateDeviceDailyMainController()));
+            AddButton("ResLookData", () => { if (SelectedRow != null) viewNotice.OpenDailyMainForm(controller.CreateDeviceDailyMainController()); });
         }
 
         protected override void Load() { controller.LoadData(); }

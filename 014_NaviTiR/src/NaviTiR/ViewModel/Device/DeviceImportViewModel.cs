@@ -21,14 +21,14 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             this.viewNotice = viewNotice;
             this.controller = controller(this);
             AddButton("ResImport", this.controller.SynDataToLocal);
-            AddButton("ResLookData", this.controller.OpenDetial);
+            AddButton("ResLookData", () => { if (SelectedRow != null) this.controller.OpenDetial(); });
         }
 
         protected override void Load() { controller.LoadData(); }
 
         protected override void Filter() { controller.FilterData(); }
 
-        public void Release() { controller.Release(); }
+        public override void Release() { controller.Release(); }
 
         public List<DeviceImportLedgerVO> LedgerImports
         {

@@ -23,7 +23,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             AddButton("ResSynToLocal", controller.SynData);
             AddButton("ResImportLedger", controller.OpenImportLedger);
             AddButton("ResUpload", controller.OpenSysLedger);
-            AddButton("ResLookData", () => viewNotice.OpenAddLedgerForm(controller.CreateDeviceLedgerDetailController()));
+            AddButton("ResLookData", () => { if (SelectedRow != null) viewNotice.OpenAddLedgerForm(controller.CreateDeviceLedgerDetailController()); });
         }
 
         protected override void Load() { controller.LoadData(); }

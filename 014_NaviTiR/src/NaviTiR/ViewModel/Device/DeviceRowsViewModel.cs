@@ -20,7 +20,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
 
         public string Title { get; protected set; }
 
-        public string SearchText { get; set; }
+        public string SearchText { get; set; } = "";
 
         public DeviceRowModel SelectedRow { get; set; }
 
@@ -52,6 +52,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
         protected abstract void Load();
 
         protected abstract void Filter();
+
+        /// <summary>
+        /// 窗口关闭时释放
+        /// </summary>
+        public virtual void Release() { }
 
         protected void AddButton(string resKey, Action action)
         {

@@ -19,7 +19,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             this.controller.BindView(this);
             this.viewNotice = viewNotice;
             AddButton("ResSynToLocal", controller.SynToLocal);
-            AddButton("ResLookData", controller.OpenDetail);
+            AddButton("ResLookData", () => { if (SelectedRow != null) controller.OpenDetail(); });
         }
 
         protected override void Load() { controller.LoadData(); }

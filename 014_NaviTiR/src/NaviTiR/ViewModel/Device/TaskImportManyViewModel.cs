@@ -17,14 +17,14 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             this.viewNotice = viewNotice;
             this.controller = new Navitir.Controller.Device.DeviceImportTaskController(this);
             AddButton("ResImport", () => controller.SynToLocal());
-            AddButton("ResLookData", controller.OpenDetail);
+            AddButton("ResLookData", () => { if (SelectedRow != null) controller.OpenDetail(); });
         }
 
         protected override void Load() { controller.LoadData(); }
 
         protected override void Filter() { controller.FilterData(); }
 
-        public void Release() { controller.Release(); }
+        public override void Release() { controller.Release(); }
 
         public List<TaskImportManyDeviceModelVO> ListTaskExport
         {
