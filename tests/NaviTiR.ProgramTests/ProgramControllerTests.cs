@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using NORVAVAN.PdmIR.Application.DataBase;
+using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;
@@ -13,6 +14,7 @@ using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Main;
 using PelriBex.Navitir.Controller.VO.Helper;
 using PelriBex.Navitir.Controller.VO.Ledger;
+using PelriBex.Navitir.Types;
 using PelriBex.NaviTiR.Controller.Ledger;
 using PelriBex.NaviTiR.Controller.Main;
 using PelriBex.NaviTiR.Controller.OTA;
@@ -137,14 +139,18 @@ namespace NaviTiR.Tests
         }
 
         /// <summary>
-        /// A new equipment in a site (DeviceAddBySiteController on DeviceAddBaseController): refused with no point and
-        /// with a bad name; a point added through the add-point window, then saved into the ledger in a new region;
-        /// deleting with no point selected is refused, with one selected it goes.
+        /// A new equipment in the Ledger entry's default ledger (held by the fresh database; DeviceMainController.AddDevice:
+        /// the point count checked, DeviceAddBySiteController on DeviceAddBaseController, the ledger saved): refused with
+        /// no point and with a bad name; a point added through the add-point window, then saved into the ledger in a new
+        /// region; deleting with no point selected is refused, with one selected it goes.
         /// </summary>
         [Fact]
         public void DeviceAdd_NeedsAPointAndAGoodName_SavesIntoTheLedgerWithItsRegion()
         {
-            var ledger = new LedgerDTO { ID = "ledger1" };
+            TestSystem.Start();
+            var ledgerID = new LedgerID(Guid.Empty.ToString("N"));
+            Assert.True(new CheckInspectPointCountService().Check(ledgerID).IsSuccess);
+            var ledger = new QueryLocalLedgerService().GetLedger(ledgerID).Data;
             var controller = new DeviceAddBySiteController(ledger, new DeviceDTO { ID = "device1" });
             var view = new RecordingAddDeviceView();
             controller.BindView(view);
@@ -170,6 +176,8 @@ namespace NaviTiR.Tests
             var device = Assert.Single(ledger.DeviceList);
             Assert.Equal(location.ID, device.LocationID);
             Assert.Equal(location.ID, Assert.Single(ledger.InspectionPointList).LocationID);
+            Assert.True(new SaveLocalLedgerService().Save(ledger).IsSuccess);
+            Assert.Equal("Breaker-1", Assert.Single(new QueryLocalLedgerService().GetLedger(ledgerID).Data.DeviceList).Name);
 
             controller.DeletePoint();
             Assert.Equal(LanguageUtil.GetLanguageStr("ResNeedSelectDeletePoint"), view.Messages[2]);

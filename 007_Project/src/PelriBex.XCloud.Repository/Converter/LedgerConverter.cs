@@ -283,7 +283,7 @@ namespace PelriBex.XCloud.Repository.Converter
         public static EquipmentSiteModel ToEquipmentSiteModel(Ledger ledger, IStorageProvider storageProvider)
         {
             var storageDirectory = ledger.StorageDirectory;
-            if (string.IsNullOrEmpty(storageDirectory))
+            if (!Path.IsPathRooted(storageDirectory))
             {
                  storageDirectory = storageProvider.GetLedgerStorage(new PelriBex.Navitir.Types.LedgerID(ledger.ID));
             }

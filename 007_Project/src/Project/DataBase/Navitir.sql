@@ -232,6 +232,8 @@ CREATE TABLE "PM_ReportTemplate" (
 );
 
 INSERT INTO "PM_Admin" ("ID", "Version") VALUES (0, 6);
+-- the default ledger (ID Guid.Empty.ToString("N"), name ResDefaultLedger) that the Ledger entry and the Overview work on
+INSERT INTO "PM_EquipmentSite" ("Domain", "Version", "Status", "UUID", "Province", "City", "Unit", "SiteVoltageLevel", "Site", "UserName", "ModifiedDate", "CID", "FilePath") VALUES ('', 0, 1, '00000000000000000000000000000000', '默认省级', '默认市级', '默认单位', '220kV', '默认台账', '', '2022-01-06 10:01:01', '[]', '');
 INSERT INTO "PM_ReportTemplate" ("Name", "ReportType", "ModifiedDate") VALUES ('设备带电检测报告.zip', 1, '2022-01-06 10:01:01');
 INSERT INTO "PM_ReportTemplate" ("Name", "ReportType", "ModifiedDate") VALUES ('设备带电检测报告(按检测点).zip', 2, '2022-01-06 10:01:01');
 -- the menus of Consts.MenuTranslateModels
