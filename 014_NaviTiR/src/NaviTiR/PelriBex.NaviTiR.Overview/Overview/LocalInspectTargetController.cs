@@ -231,7 +231,7 @@ namespace PelriBex.NaviTiR.Overview
 
         public override void Delete(InspectDataModel model)
         {
-            if (view.ShowQuestion(LanguageUtil.GetLanguageStr("ResDeleteSure")) == MessageBoxResult.Yes)
+            if (view.ShowQuestion(LanguageUtil.GetLanguageStr("ResDeleteSure")) == MessageBoxResult.OK)
             {
                 var inspectDataDTO = pointInspectionDataDTO.InspectionDataList.Find(a => string.Equals(a.ID, model.ID));
                 DeleteLocalLedgerDailyService service = new DeleteLocalLedgerDailyService();
