@@ -34,7 +34,7 @@ namespace PelriBex.XCloud.Infrastructure.Helper
         }
 
         /// <summary>
-        /// 读取第一个工作表 startRow 起的数据行，按 columnMap 把各列写入T的属性；整行为空的跳过
+        /// 读取第一个工作表 startRow 起的数据行，按 columnMap 把各列写入T的属性（空单元格的字符串属性为""）；整行为空的跳过
         /// </summary>
         public static List<T> ReadExcel<T>(string path, int startRow, Dictionary<string, string> columnMap) where T : new()
         {
@@ -58,7 +58,7 @@ namespace PelriBex.XCloud.Infrastructure.Helper
                         continue;
                     }
                     T item = new T();
-                    foreach (var v in values.Where(v => !string.IsNullOrEmpty(v.Text)))
+                    foreach (var v in values.Where(v => !string.IsNullOrEmpty(v.Text) || v.Property.PropertyType == typeof(string)))
                     {
                         Type type = Nullable.GetUnderlyingType(v.Property.PropertyType) ?? v.Property.PropertyType;
                         v.Property.SetValue(item, Convert.ChangeType(v.Text, type));
