@@ -25,7 +25,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
         private List<LedgerTestPointVO> testPointList;
         private string viewDevice;
-        private Visibility loadTemplateVisible;
+        private Visibility loadTemplateVisible = Visibility.Collapsed;
        
         #endregion
 
@@ -93,7 +93,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
             this.controller.BindView(this);
             this.controller.BindIRView(iIRView);
             this.DeviceVisible = Visibility.Hidden;
-            this.BulkVisible = Visibility.Visible;
+            this.BulkVisible = controller is DeviceTemplateBulkLocalController ? Visibility.Visible : Visibility.Hidden;
             this.TitleName = LanguageUtil.GetLanguageStr("ResBatchCreateMoodules");
         }
 

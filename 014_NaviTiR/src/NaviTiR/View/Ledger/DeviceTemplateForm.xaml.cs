@@ -26,6 +26,8 @@ namespace PelriBex.NaviTiR.View.Ledger
             {
                 DataContext = new DeviceTemplateViewModel(this, controller, irControl);
             }
+            this.Closing += ((DeviceTemplateViewModel)DataContext).ClosingCommand;
+            this.Closed += ((DeviceTemplateViewModel)DataContext).ClosedCommand;
         }
 
         #region IDeviceTemplateViewModel
