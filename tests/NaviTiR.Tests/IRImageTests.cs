@@ -164,6 +164,13 @@ namespace NaviTiR.Tests
             adapter.ClearMarker();
             Assert.Empty(adapter.GetMarkerList());
             adapter.Close();
+
+            // the bulk-template picture shipped in Template/, which DeviceTemplateBulkLocalController opens a copy of to take targets
+            Assert.True(adapter.OpenCopy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template", "Batch_Modules.jpg")));
+            Assert.NotNull(adapter.GetImage().IRImage);
+            Assert.NotNull(adapter.GetVisualImage());
+            Assert.True(adapter.SaveMarker(new RetangleMarker("R1", 0.95f, new Rectangle(10, 10, 20, 20))));
+            adapter.Close();
         }
 
         [Fact]
