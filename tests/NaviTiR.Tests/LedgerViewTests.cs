@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using NORVAVAN.PdmIR.Application;
 using NORVAVAN.PdmIR.Application.Daily.Service;
@@ -8,6 +9,7 @@ using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger.Request;
 using NORVAVAN.PdmIR.Application.Task.DTO;
+using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using PelriBex.LanguageUtils;
 using PelriBex.Navitir.Controller.Device;
 using PelriBex.Navitir.Controller.Ledger;
@@ -17,6 +19,7 @@ using PelriBex.Navitir.Controller.ViewModel.Main;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Controller.VO.Main;
 using PelriBex.Navitir.Types;
+using OfficeOpenXml;
 using Xunit;
 using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointVO;
 
@@ -240,6 +243,80 @@ namespace NaviTiR.Tests
             Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResDownloadSuccess") }, download.Texts.Values);
             Assert.Equal(Color.Green, download.Colors[0]);
             LedgerDTO back = new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data;
+            Assert.Equal(ledger.InspectionPointList.Select(p => p.GetPointName()), back.InspectionPointList.Select(p => p.GetPointName()));
+        }
+
+        class ImportView : ILedgerImportViewModel
+        {
+            public string File;
+            public List<string> Messages = new List<string>();
+            public LedgerDetailBaseController Detail;
+            public string TemplateSaveFilePath { get; set; }
+            public string GetImportFilePath(EnumLedgerImportType type) { return File; }
+            public void ShowMessage(string message) { Messages.Add(message); }
+            public void ShowInfoMessage(string message) { Messages.Add(message); }
+            public void OpenAddLedgerForm(LedgerDetailBaseController controller) { Detail = controller; }
+            public void OnImportStart(Action action) { action(); }
+            public void OnImportFinish() { }
+        }
+
+        /// <summary>
+        /// The import window's ledger form (LedgerImportDetailController): the ledger as imported, then saved.
+        /// </summary>
+        static LedgerDetailView Imported(ImportView view)
+        {
+            var detail = new LedgerDetailView();
+            view.Detail.BindView(detail);
+            view.Detail.LoadData();
+            view.Detail.Save();
+            return detail;
+        }
+
+        /// <summary>
+        /// Ledger Management's import (LedgerImportController): the Excel template downloaded from Template/, a row with
+        /// an empty cell refused, the template filled in imported into the default ledger; a ledger exported, deleted and
+        /// its zip imported back as a new ledger.
+        /// </summary>
+        [Fact]
+        public void LedgerImport_TemplateFilledInIntoTheDefaultLedger_EmptyCellRefused_ExportedZipBackAsANewLedger()
+        {
+            var view = new ImportView { TemplateSaveFilePath = Path.Combine(TestSystem.Root, "template-" + Guid.NewGuid().ToString("N")) };
+            var controller = new LedgerImportController();
+            controller.BindView(view);
+            controller.DownloadTemplate(LanguageUtil.GetLanguageStr("ResLedgerImportTemplateDevice"));
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResDownloadSuccess") }, view.Messages);
+            view.File = view.TemplateSaveFilePath + ".xlsx";
+            using (var package = new ExcelPackage(new FileInfo(view.File)))
+            {
+                package.Workbook.Worksheets.First().Cells["A3:C4"].LoadFromArrays(new[] { new object[] { "1号间隔", "主变", "T1" }, new object[] { "2号间隔", "开关", "K2" } });
+                package.Save();
+            }
+            controller.ImportFromExcel();
+            Assert.Equal(LanguageUtil.GetLanguageStr("ResDataNotWhole").Replace("{0}", "3"), view.Messages.Last());
+
+            using (var package = new ExcelPackage(new FileInfo(view.File)))
+            {
+                package.Workbook.Worksheets.First().Cells["D3:D4"].LoadFromArrays(new[] { new object[] { "套管" }, new object[] { "触头" } });
+                package.Save();
+            }
+            controller.ImportFromExcel();
+            Assert.True(Imported(view).Saved);
+            LedgerDTO defaultLedger = new QueryLocalLedgerService().GetLedger(new LedgerID(Guid.Empty.ToString("N"))).Data;
+            Assert.Equal(new[] { "1号间隔", "2号间隔" }, defaultLedger.LocationList.Select(l => l.Name));
+            Assert.Equal(new[] { "套管", "触头" }, defaultLedger.InspectionPointList.Select(p => p.Part));
+            // saved with its folder under the storage root (the schema's row has none)
+            Assert.True(Path.IsPathRooted(NORVAVAN.PdmIR.Domain.IoCHelper.GetInstance<ILedgerRepository>().GetLedger(new LedgerID(defaultLedger.ID)).StorageDirectory));
+
+            LedgerDTO ledger = ApplicationTests.SavedLedger("导入站");
+            string dir = Path.Combine(TestSystem.Root, "export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Assert.True(new ExportLedgerService().Export(new ExportLedgerRequest(ledger.ID, dir)).IsSuccess);
+            Assert.True(new DeleteLocalLedgerService().Delete(new DeleteLedgerRequest(ledger.ID)).IsSuccess);
+            view.File = Path.Combine(dir, ledger.Name + ".zip");
+            controller.ImportFromZip();
+            Assert.True(Imported(view).Saved);
+            LedgerDTO back = new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data;
+            Assert.Equal(ledger.Name, back.Name);
             Assert.Equal(ledger.InspectionPointList.Select(p => p.GetPointName()), back.InspectionPointList.Select(p => p.GetPointName()));
         }
 

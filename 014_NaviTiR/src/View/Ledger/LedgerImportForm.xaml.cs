@@ -11,10 +11,10 @@ namespace PelriBex.NaviTiR.View.Ledger
     /// </summary>
     public partial class LedgerImportForm : BaseCustomWindow,ILedgerImportNotice
     {
-        public LedgerImportForm()
+        public LedgerImportForm(LedgerImportController ledgerImportController = null)
         {
             InitializeComponent();
-            DataContext = new LedgerImportViewModel(this);
+            DataContext = new LedgerImportViewModel(this, ledgerImportController);
         }
 
         #region ILedgerImportNotice Members

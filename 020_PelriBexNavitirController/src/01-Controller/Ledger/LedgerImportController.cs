@@ -98,7 +98,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
         public void DownloadTemplate(string fileName)
         {
-            string filePath = AppDomain.CurrentDomain.BaseDirectory + "Template/" + fileName;
+            string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template", fileName);
             if (!File.Exists(filePath))
             {
                 view.ShowMessage(LanguageUtil.GetLanguageStr("ResNotFoundTemplate"));

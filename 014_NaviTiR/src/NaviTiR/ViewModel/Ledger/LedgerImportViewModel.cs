@@ -6,6 +6,7 @@ using PelriBex.LanguageUtils;
 using PelriBex.NaviTiR.Controller.Ledger;
 using PelriBex.Navitir.Controller.Ledger;
 using Microsoft.Win32;
+using System.Windows;
 using System.Windows.Input;
 using PelriBex.NaviTiR.Base;
 
@@ -17,17 +18,25 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
     public class LedgerImportViewModel : BaseViewModel, ILedgerImportViewModel
     {
         private DeviceImportController controller;
+        private LedgerImportController ledgerImportController;
         private ILedgerImportNotice viewNotice;
 
         /// <summary>
-        /// 构造
+        /// 构造；ledgerImportController：台账管理的导入（Excel、zip导入为台账），为空时导入到默认台账
         /// </summary>
-        public LedgerImportViewModel(ILedgerImportNotice viewNotice)
+        public LedgerImportViewModel(ILedgerImportNotice viewNotice, LedgerImportController ledgerImportController = null)
         {
             controller = new DeviceImportController();
             controller.BindView(this);
+            this.ledgerImportController = ledgerImportController;
+            ledgerImportController?.BindView(this);
             this.viewNotice = viewNotice;
         }
+
+        /// <summary>
+        /// 从zip导入按钮（台账管理）
+        /// </summary>
+        public Visibility ZipVisible => ledgerImportController == null ? Visibility.Collapsed : Visibility.Visible;
 
         public string TemplateSaveFilePath
         {
@@ -60,7 +69,22 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         /// </summary>
         public ICommand ImportFromExcelCommand => new DelegateCommand((obj) =>
             {
-                controller.ImportFromExcel();
+                if (ledgerImportController != null)
+                {
+                    ledgerImportController.ImportFromExcel();
+                }
+                else
+                {
+                    controller.ImportFromExcel();
+                }
+            });
+
+        /// <summary>
+        /// 从zip导入按钮命令
+        /// </summary>
+        public ICommand ImportFromZipCommand => new DelegateCommand((obj) =>
+            {
+                ledgerImportController.ImportFromZip();
             });
 
 
@@ -87,7 +111,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
 
         public void OnImportFinish()
         {
-            viewNotice.CloseWindow();
+            //本窗口在台账窗口保存后关闭（OpenAddLedgerForm），台账窗口以本窗口为Owner
         }
 
         public void OnImportStart(Action action)

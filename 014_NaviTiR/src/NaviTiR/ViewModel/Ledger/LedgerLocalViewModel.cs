@@ -18,7 +18,7 @@ using MessageBoxResult = PelriBex.NaviTiR.Base.MessageBoxResult;
 namespace PelriBex.NaviTiR.ViewModel.Ledger
 {
     /// <summary>
-    /// 本地台账管理：列表、新建、编辑、删除、导出、二维码、上传云端、下发到设备
+    /// 本地台账管理：列表、新建、编辑、导入、删除、导出、二维码、上传云端、下发到设备
     /// </summary>
     public class LedgerLocalViewModel : LedgerListViewModel, ILedgerLocalViewModel
     {
@@ -63,6 +63,11 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
         public ICommand EditCommand
         {
             get { return new DelegateCommand(obj => { if (this.SelectLedgerVO != null) this.controller.Edit(); }); }
+        }
+
+        public ICommand ImportCommand
+        {
+            get { return new DelegateCommand(obj => ShowDialog(new LedgerImportForm(new LedgerImportController()))); }
         }
 
         public ICommand DeleteCommand
