@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using NORVAVAN.PdmIR.Application.DataBase;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
+using NORVAVAN.PdmIR.Application.Ledger.Request;
 using NORVAVAN.PdmIR.Application.Settings;
 using NORVAVAN.PdmIR.Application.Settings.ValObject;
 using PelriBex.LanguageUtils;
@@ -12,14 +15,18 @@ using PelriBex.Navitir.Controller.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Helper;
 using PelriBex.Navitir.Controller.ViewModel.Ledger;
 using PelriBex.Navitir.Controller.ViewModel.Main;
+using PelriBex.Navitir.Controller.ViewModel.IR;
 using PelriBex.Navitir.Controller.VO.Helper;
+using PelriBex.Navitir.Controller.VO.IR;
 using PelriBex.Navitir.Controller.VO.Ledger;
 using PelriBex.Navitir.Types;
 using PelriBex.NaviTiR.Controller.Ledger;
 using PelriBex.NaviTiR.Controller.Main;
 using PelriBex.NaviTiR.Controller.OTA;
 using PelriBex.NaviTiR.Controller.Setting;
+using PelriBex.NaviTiR.ViewModel.Ledger.Notice;
 using PelriBex.NaviTiR.ViewModel.Setting;
+using PelriBex.Navitir.IR.Native.File.FJPG;
 using Xunit;
 
 namespace NaviTiR.Tests
@@ -268,6 +275,120 @@ namespace NaviTiR.Tests
             offlineController.LoadData();
             Assert.Equal(LanguageUtil.GetLanguageStr("ResCheckUpdateError"), offline.Message);
             Assert.True(offline.Closed);
+        }
+
+        /// <summary>
+        /// The batch template window (DeviceTemplateForm) as it serves DeviceTemplateBulkLocalController, with its IR control;
+        /// its load dialog (DeviceTemplateImportController's) picks the point that has a template, and covering that point is declined.
+        /// </summary>
+        class RecordingBulkTemplateView : IDeviceDetailBulkViewModel, IIRViewControlViewModel
+        {
+            class LoadDialog : IDeviceTemplateLoadViewModel
+            {
+                public bool Succeeded;
+                public List<PelriBex.Navitir.Controller.VO.Ledger.DeviceVO> DeviceVOs { get; set; }
+                public bool ShowEditTemplateForm(PointTemplateController controller) => false;
+                public void ShowMessage(string message) { }
+                public bool AskYesORNo(string message) => false;
+                public void Success() { Succeeded = true; }
+            }
+
+            public List<Marker> Markers = new List<Marker>();
+            public string Message;
+            public bool Saved;
+
+            public string TitleContent { set { } }
+            public bool ReadOnly { set { } }
+            public bool IsOpened { get; set; }
+            public LedgerTestPointVO TestPoint { get; set; }
+            public List<PointTargetVO> TargetList { get; set; }
+            public PointTargetVO SelectedPointTarget { get; set; }
+            public IRMode IRFileMode { set { } }
+            public bool IsBatch { get; set; }
+            public bool HasCopy { set { } }
+            public string ViewDevice { set { } }
+            public bool LoadTemplate { set { } }
+            public bool ShowPointTargetForm(TestPointTemplateTargetBaseController controller) => false;
+            public void RefreshTargetGridSelect() { }
+            public void SaveSuccessed() { Saved = true; }
+            public void ShowMessage(string message) { Message = message; }
+            public void ShowInfoMessage(string message) { Message = message; }
+            public EnumAsk AskYesNoCancel(string message) => EnumAsk.No;
+            public bool AskOKORCancel(string message) => false;
+            public void CloseForm() { }
+            public bool ShowAddDeviceForm(DeviceBaseController controller) => false;
+            public void SetDialogResult(bool success) { }
+            public void ShowDeviceListForm(DeviceTemplateListController controller) { }
+
+            public bool ShowSelectTemplateForm(DeviceTemplateImportController controller)
+            {
+                var dialog = new LoadDialog();
+                controller.BindView(dialog);
+                controller.LoadData();
+                controller.LoadTemplate(Assert.Single(dialog.DeviceVOs).PointID);
+                return dialog.Succeeded;
+            }
+
+            public void SetReadOnly(bool value) { }
+            public void SetIRInfo(Image image) { }
+            public void SetPalette(PaletteDataVO paletteData) { }
+            public void SetSelectMarker(string name) { }
+            public void SetMarkers(List<Marker> markerList) { Markers = markerList; }
+            public void SetPalleteVisible(bool isShow) { }
+            public List<Marker> GetMarkers() => Markers;
+            public void RefreshView() { }
+            public void Clear() { Markers = new List<Marker>(); }
+        }
+
+        /// <summary>
+        /// Batch create over two points of a ledger, one with a 64x48 template (DeviceMainController.BulkTemplate): the
+        /// window opens Template/Batch_Modules.jpg (160x120); the loaded template's target is scaled to it, and Save stores
+        /// the batch template on the other point. The load dialog opens the template's file on an adapter of its own.
+        /// </summary>
+        [Fact]
+        public void BatchTemplate_LoadsAPointsTemplate_ScaledToTheBatchPicture_AndSavesItOnTheOtherPoint()
+        {
+            TestSystem.Start();
+            var ledger = new LedgerDTO { ID = Guid.NewGuid().ToString("N"), Name = "Batch" + Guid.NewGuid().ToString("N").Substring(0, 6), CreateDate = "2024-01-01 08:00:00", ModifiedDate = "2024-01-01 08:00:00" };
+            ledger.LocationList.Add(new LocationDTO { ID = Guid.NewGuid().ToString("N"), Name = "Bay 1", LedgerID = ledger.ID });
+            ledger.DeviceList.Add(new DeviceDTO { ID = Guid.NewGuid().ToString("N"), Name = "Breaker", DeviceNo = "K1", LocationID = ledger.LocationList[0].ID });
+            foreach (string phase in new[] { "A", "B" })
+            {
+                ledger.InspectionPointList.Add(new InspectionPointDTO { ID = Guid.NewGuid().ToString("N"), Phase = phase, Part = "Joint", DeviceID = ledger.DeviceList[0].ID, LocationID = ledger.LocationList[0].ID });
+            }
+            Assert.True(new SaveLocalLedgerService().Save(ledger).IsSuccess);
+            string picture = Path.Combine(TestSystem.Root, Guid.NewGuid() + ".jpg");
+            var sdk = new LibFJPGSDK();
+            Assert.True(sdk.Open(picture, (int)PelriBex.Navitir.IR.Native.File.FJPG.FileMode.Create));
+            sdk.SetWidth(64);
+            sdk.SetHeight(48);
+            sdk.SetTempFrame(Enumerable.Repeat(300f, 64 * 48).ToArray());
+            sdk.Save();
+            sdk.Close();
+            var target = new DetectionTargetDTO { Id = "1", Name = "Clamp", X = 8, Y = 6, Width = 16, Height = 12, DefectRuleList = new List<DiagnosisRuleDTO>() };
+            var template = new SavePointTemplateRequest { DCFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template", "Batch_Modules_DC.jpg"), IRFilePath = picture, IRSize = new Size(64, 48), InspectionTargetList = new List<DetectionTargetDTO> { target }, TemplateState = TemplateState.Template };
+            Assert.True(new SavePointTemplateService().Save(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data, new PointID(ledger.InspectionPointList[0].ID), template).IsSuccess);
+
+            ledger = new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data;
+            var controller = new DeviceTemplateBulkLocalController(ledger, ledger.InspectionPointList.ToList());
+            var view = new RecordingBulkTemplateView();
+            controller.BindView(view);
+            controller.BindIRView(view);
+            controller.LoadData();
+            Assert.True(view.IsOpened);
+
+            controller.ShowSelectTemplateForm();
+            Assert.Equal(new Rectangle(20, 15, 40, 30), Assert.Single(view.TargetList).AreaSize);
+            Assert.Equal("Clamp", Assert.Single(view.Markers).Name);
+
+            controller.Save();
+            Assert.True(view.Saved, view.Message);
+            var points = new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data.InspectionPointList;
+            Assert.Equal(TemplateState.Template, points.Single(p => p.Phase == "A").Template.State);
+            PointTemplateDTO batch = points.Single(p => p.Phase == "B").Template;
+            Assert.Equal(TemplateState.BatchTemplate, batch.State);
+            var saved = Assert.Single(batch.DetectionTargetList);
+            Assert.Equal(new[] { 20f, 15f, 40f, 30f }, new[] { saved.X, saved.Y, saved.Width, saved.Height });
         }
     }
 }

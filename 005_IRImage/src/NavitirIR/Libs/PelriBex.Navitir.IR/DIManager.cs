@@ -11,7 +11,7 @@ namespace PelriBex.Navitir.IR
     {
         public static void RegsitAdapterImpl()
         {
-            DependencyContainer.Current.Register<IIRFileAdapter, IRFileAdapterImpl>(LifetimeScope.Single);
+            DependencyContainer.Current.Register<IIRFileAdapter, IRFileAdapterImpl>();
         }
     }
 }
