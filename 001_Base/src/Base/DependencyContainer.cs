@@ -64,7 +64,10 @@ namespace PelriBex.Dependency
 
         public virtual void Dispose()
         {
-            Current.Dispose();
+            if (Current != null && !ReferenceEquals(Current, this))
+            {
+                Current.Dispose();
+            }
         }
 
         #endregion
