@@ -66,7 +66,12 @@ namespace NORVAVAN.PdmIR.Domain.Daily.Service {
             Result<List<DailyInspectData>> queryDailyResult = FindLedgerDaily(ledgerID);
             if (queryDailyResult.IsSuccess) {
                 //查询需要上传数据
-                List<DailyInspectData> reUploadList = FindNeedUploadInspectPoint(queryDailyResult.Data);
+                Result<List<DailyInspectData>> checkResult = cloudLedgerDailyRepository.CheckUploadInspectData(queryDailyResult.Data);
+                if (!checkResult.IsSuccess && checkResult.Message != PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResCloudNotFoundDailyData")) {
+                    synDailyListener.OnFailed(ledgerID, checkResult.Message);
+                    return;
+                }
+                List<DailyInspectData> reUploadList = checkResult.Data ?? new List<DailyInspectData>();
                 //上传数据
                 if (reUploadList.Count > 0) {
                     cloudLedgerDailyRepository.UploadInspectData(ledgerID, reUploadList, synDailyListener);
