@@ -49,10 +49,13 @@ namespace NORVAVAN.PdmIR.Domain.Device.Service
 
             //日常采样
             List<DailyInspectData> dailyinspectDataList = new List<DailyInspectData>();
-            foreach (var pointDailyData in ledgerDailyData.PointDailyDataList)
+            if (ledgerDailyData != null)
             {
-                var dailyInspectDataList1 = pointDailyData.QueryDailyItem(queryTime);
-                dailyinspectDataList.AddRange(dailyInspectDataList1);
+                foreach (var pointDailyData in ledgerDailyData.PointDailyDataList)
+                {
+                    var dailyInspectDataList1 = pointDailyData.QueryDailyItem(queryTime);
+                    dailyinspectDataList.AddRange(dailyInspectDataList1);
+                }
             }
 
             //查询需要显示的巡检点
