@@ -51,6 +51,10 @@ namespace NORVAVAN.PdmIR.Domain.Task.Service
 
         private void CopyFile(TaskData cloudTaskData, string file)
         {
+            if (string.IsNullOrEmpty(file))
+            {
+                return;
+            }
             File.Copy(file, Path.Combine(cloudTaskData.StorageDirectory, Path.GetFileName(file)), true);
         }
     }
