@@ -42,6 +42,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.Service
                 }
                 else {
                     unitOfWork.Rollback();
+                    return AppServiceResult.Failed(deleteResult.Message);
                 }
 
             }catch(Exception e){
