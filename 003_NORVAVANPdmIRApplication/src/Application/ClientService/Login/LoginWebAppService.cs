@@ -36,14 +36,15 @@ namespace NORVAVAN.PdmIR.Application.Login
                 }
             };
 
+            Result result = userLogin.LoginApp();
+
             //根据用户名校验是否已经登录
             NORVAVAN.PdmIR.Application.WebApp.DTO.UserCacheModel user= LoginUserManager.Get(command.UserName);
-            if (user != null)
+            if (result.IsSuccess && user != null)
             {
                 return AppServiceResult<string>.Successed(user.Token);
             }
 
-            Result result = userLogin.LoginApp();
             if (result.IsSuccess)
             {
                 TokenModel model = TokenModel.Create();
