@@ -45,7 +45,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         public DefectType SystemDefectResult
         {
             get {
-                return TargetInspectDataList.Max(t => t.SystemDefectType);
+                return TargetInspectDataList.Select(t => t.SystemDefectType).DefaultIfEmpty(DefectType.Unknown).Max();
             }
         }
        /// <summary>
@@ -56,7 +56,7 @@ namespace NORVAVAN.PdmIR.Application.Daily.DTO
         {
             get
             {
-                return TargetInspectDataList.Max(t => t.UserDefectType);
+                return TargetInspectDataList.Select(t => t.UserDefectType).DefaultIfEmpty(DefectType.Unknown).Max();
             }
         }
 
