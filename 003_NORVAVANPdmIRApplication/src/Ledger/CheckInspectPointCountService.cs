@@ -119,7 +119,12 @@ namespace NORVAVAN.PdmIR.Application.Ledger
         /// <returns></returns>
         public AppServiceResult<InspectionPointInfoDTO> Check(LedgerID ledgerID, DeviceID deviceID, List<PointID> pointIDList)
         {
-            var deviceLedger = deviceLedgerRepository.GetLedger(ledgerID, deviceID).Data;
+            var deviceLedgerResult = deviceLedgerRepository.GetLedger(ledgerID, deviceID);
+            if (!deviceLedgerResult.IsSuccess)
+            {
+                return AppServiceResult<InspectionPointInfoDTO>.Failed("");
+            }
+            var deviceLedger = deviceLedgerResult.Data;
 
             //请注意 测点结构中额外字段信息名称应保证唯一 防止覆盖
 
@@ -160,7 +165,6 @@ namespace NORVAVAN.PdmIR.Application.Ledger
             int existInspecPointCnt = inspectPointsInfo.LocalExistInspectionPointList.Count;
             int newInspecPointCnt = inspectPointsInfo.NewInspectionPointList.Count;
             if (localLedgerCnt
-                - existInspecPointCnt
                 + newInspecPointCnt
                 <= MAXINSPECTPOINTCOUNT)
             {
