@@ -8,49 +8,65 @@ namespace NORVAVAN.PdmIR.Application.Login
     public static class LoginUserManager
     {
         private static Dictionary<string, UserCacheModel> loginUserDic = new Dictionary<string, UserCacheModel>();
+        private static readonly object syncRoot = new object();
 
         public static void Add(string token, string userCode)
         {
-            if (!loginUserDic.ContainsKey(token))
+            lock (syncRoot)
             {
-                loginUserDic.Add(token, new UserCacheModel() { UserCode = userCode, Token = token });
+                if (!loginUserDic.ContainsKey(token))
+                {
+                    loginUserDic.Add(token, new UserCacheModel() { UserCode = userCode, Token = token });
+                }
             }
         }
 
         public static UserCacheModel Get(string token)
         {
-            if (loginUserDic.ContainsKey(token))
+            lock (syncRoot)
             {
-                return loginUserDic[token];
-            }
-            else
-            {
-                return null;
+                if (loginUserDic.ContainsKey(token))
+                {
+                    return loginUserDic[token];
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
 
         public static UserCacheModel Get(UserCodeCommand userCode)
         {
-            foreach (var item in loginUserDic)
+            lock (syncRoot)
             {
-                if (string.Equals(item.Value.UserCode, userCode.UserCode))
+                foreach (var item in loginUserDic)
                 {
-                    return item.Value;
+                    if (string.Equals(item.Value.UserCode, userCode.UserCode))
+                    {
+                        return item.Value;
+                    }
                 }
+                return null;
             }
-            return null;
         }
 
         public static bool Exist(string token)
         {
-            return loginUserDic.ContainsKey(token);
+            lock (syncRoot)
+            {
+                return loginUserDic.ContainsKey(token);
+            }
         }
 
         public static void Remove(string token)
         {
-            if (loginUserDic.ContainsKey(token))
+            lock (syncRoot)
             {
-                loginUserDic.Remove(token);
+                if (loginUserDic.ContainsKey(token))
+                {
+                    loginUserDic.Remove(token);
+                }
             }
         }
     }
