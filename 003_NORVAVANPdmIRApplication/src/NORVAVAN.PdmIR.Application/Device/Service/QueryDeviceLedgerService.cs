@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger.Assembler;
 using NORVAVAN.PdmIR.Application.Ledger.Request;
+using PelriBex.LanguageUtils;
 
 namespace NORVAVAN.PdmIR.Application.Device.Service
 {
@@ -78,7 +79,15 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
             {
                 var ledger = result.Data;
                 var point = ledger.InspectionPointList.Find(p => string.Equals(request.PointId, p.ID));
+                if (point == null)
+                {
+                    return AppServiceResult<PointTemplateDTO>.Failed(LanguageUtil.GetLanguageStr("ResInspectPointNotExist"));
+                }
                 var templateResult = ledgerRepository.GetPointTemplate(ledger, point, deviceID);
+                if (!templateResult.IsSuccess)
+                {
+                    return AppServiceResult<PointTemplateDTO>.Failed(templateResult.Message);
+                }
                 return AppServiceResult<PointTemplateDTO>.Successed(PointTemplateAssembler.ToPointTemplate(templateResult.Data));
             }
             return AppServiceResult<PointTemplateDTO>.Failed(result.Message);
