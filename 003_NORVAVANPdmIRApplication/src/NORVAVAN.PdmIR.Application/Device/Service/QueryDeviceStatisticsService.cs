@@ -21,7 +21,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
         public AppServiceResult<LedgerInspectionStatisticsDTO> GetLedgerInspectionStatistics(LedgerID ledgerID, QueryTime queryTime, DeviceID deviceID)
         {
             Result<Domain.Ledger.Entity.Ledger> result = ledgerRepository.GetLedger(ledgerID, deviceID);
-            if (result == null)
+            if (result == null || result.Data == null)
             {
                 return AppServiceResult<LedgerInspectionStatisticsDTO>.Failed(LanguageUtil.GetLanguageStr("ResNotFoundTheLedger"));
             }
