@@ -133,8 +133,12 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
             Result<List<DailyInspectData>> querySynDailyInspectDataResult = new QuerySynInspectDataDomainService().Query(deviceLedger, deviceID);
             if (querySynDailyInspectDataResult.IsSuccess)
             {
-                new DownloadDeviceDailyService().Download(ledger, deviceLedger, querySynDailyInspectDataResult.Data, deviceID);
-                return AppServiceResult.Successed();
+                Result downloadSynDailyInspectDataResult = new DownloadDeviceDailyService().Download(ledger, deviceLedger, querySynDailyInspectDataResult.Data, deviceID);
+                if (downloadSynDailyInspectDataResult.IsSuccess)
+                {
+                    return AppServiceResult.Successed();
+                }
+                return AppServiceResult.Failed(downloadSynDailyInspectDataResult.Message);
             }
             return AppServiceResult.Failed(querySynDailyInspectDataResult.Message);
         }
@@ -163,8 +167,12 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
             Result<List<DailyInspectData>> querySynDailyInspectDataResult = new QuerySynInspectDataDomainService().Query(ledger, deviceID);
             if (querySynDailyInspectDataResult.IsSuccess)
             {
-                new DownloadDeviceDailyService().Download(synLedger, ledger, querySynDailyInspectDataResult.Data, deviceID);
-                return AppServiceResult.Successed();
+                Result downloadSynDailyInspectDataResult = new DownloadDeviceDailyService().Download(synLedger, ledger, querySynDailyInspectDataResult.Data, deviceID);
+                if (downloadSynDailyInspectDataResult.IsSuccess)
+                {
+                    return AppServiceResult.Successed();
+                }
+                return AppServiceResult.Failed(downloadSynDailyInspectDataResult.Message);
             }
             return AppServiceResult.Failed(querySynDailyInspectDataResult.Message);
         }
