@@ -50,7 +50,7 @@ namespace NORVAVAN.PdmIR.Application.Device.Service
                 var ledgerResult = deviceLedgerRepository.GetLedger(new LedgerID(result.Data.LedgerID), deviceID);
                 if (!ledgerResult.IsSuccess)
                 {
-                    return AppServiceResult.Failed(ledgerResult.Message);
+                    throw new Exception(ledgerResult.Message);
                 }
                 Domain.Ledger.Entity.Ledger ledger = ledgerResult.Data;
                 Result<Domain.Ledger.Entity.Ledger> ledgerSynResult = domainSynLederService.Download(ledger, deviceID);
