@@ -116,7 +116,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.Assembler
                     };
                     if (ledgerDTO.DeviceList != null && ledgerDTO.DeviceList.Count > 0)
                     {
-                        ledgerDTO.DeviceList.Find((DeviceDTO d) => { return string.Equals(d.ID, a.DeviceID); }).InspectionPointList.Add(point);
+                        ledgerDTO.DeviceList.Find((DeviceDTO d) => { return string.Equals(d.ID, a.DeviceID); })?.InspectionPointList.Add(point);
                     }
                     ledgerDTO.InspectionPointList.Add(point);
 
@@ -253,6 +253,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.Assembler
                 InspectionTarget targetDTO = new InspectionTarget()
                 {
                     Id = a.Id,
+                    IsDeleted = a.IsDeleted,
                     Emissivity = a.Emissivity,
                     IndependentEnable=a.IndependentEnable,
                     Name = a.Name,
@@ -354,6 +355,7 @@ namespace NORVAVAN.PdmIR.Application.Ledger.Assembler
                 {
                     Id = a.Id,
                     Emissivity = a.Emissivity,
+                    IsDeleted = a.IsDeleted,
                     IndependentEnable=a.IndependentEnable,
                     Name = a.Name,
                     X = a.X,
