@@ -63,17 +63,26 @@ namespace NORVAVAN.PdmIR.Application.Ledger
                 return AppServiceResult.Failed(checkResult.Message);
             }
             unitWork.Begin();
+            try
+            {
             var localLedger = checkResult.Data;
             //2.导入台账处理
             var ledgerResult = SaveLedger(tempLedger, localLedger);
             if (!ledgerResult.IsSuccess)
             {
+                unitWork.Rollback();
                 return AppServiceResult.Failed(ledgerResult.Message);
             }
             //3.导入台账模板处理
             new ImportTemplateService().Import(tempLedger, ledgerResult.Data.StorageDirectory);
 
             unitWork.Commit();
+            }
+            catch
+            {
+                unitWork.Rollback();
+                throw;
+            }
             //删除缓存
             ledgerFileRepository.ClearCahce(tempLedger);
             return AppServiceResult.Successed();
