@@ -4,6 +4,7 @@ using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Ledger.Entity;
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
+using PelriBex.LanguageUtils;
 using System.Collections.Generic;
 
 namespace NORVAVAN.PdmIR.Application.Ledger
@@ -70,12 +71,25 @@ namespace NORVAVAN.PdmIR.Application.Ledger
         public AppServiceResult<PointTemplateDTO> GetPointTemplate(Request.PointTemplateRequest pointTemplateRequest)
         {
             //获取台账
-            var ledger = cloudLedgerRepository.GetLedger(new LedgerID(pointTemplateRequest.LedgerId)).Data;
+            var ledgerResult = cloudLedgerRepository.GetLedger(new LedgerID(pointTemplateRequest.LedgerId));
+            if (!ledgerResult.IsSuccess)
+            {
+                return AppServiceResult<PointTemplateDTO>.Failed(ledgerResult.Message);
+            }
+            var ledger = ledgerResult.Data;
             //获取点位
             var point = ledger.InspectionPointList.Find(p => string.Equals(pointTemplateRequest.PointId, p.ID));
+            if (point == null)
+            {
+                return AppServiceResult<PointTemplateDTO>.Failed(LanguageUtil.GetLanguageStr("ResInspectPointNotExist"));
+            }
             //查询云端的点位模板
-            var pointTemplate = cloudLedgerRepository.GetPointTemplate(ledger, point).Data; ;
-            return AppServiceResult<PointTemplateDTO>.Successed(PointTemplateAssembler.ToPointTemplate(pointTemplate));
+            var templateResult = cloudLedgerRepository.GetPointTemplate(ledger, point);
+            if (!templateResult.IsSuccess)
+            {
+                return AppServiceResult<PointTemplateDTO>.Failed(templateResult.Message);
+            }
+            return AppServiceResult<PointTemplateDTO>.Successed(PointTemplateAssembler.ToPointTemplate(templateResult.Data));
         }
     }
 }
