@@ -47,7 +47,7 @@ namespace NORVAVAN.PdmIR.Application.Service.Report
         {
             var properties = typeof(T).GetProperties();
             var table = new DataTable();
-            table.Columns.AddRange(properties.Select(p => new DataColumn(p.Name, p.PropertyType)).ToArray());
+            table.Columns.AddRange(properties.Select(p => new DataColumn(p.Name, System.Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType)).ToArray());
             if (collection.Count() > 0)
             {
                 for (var i = 0; i < collection.Count(); i++)
