@@ -24,7 +24,7 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
             dto.DCPath = taskItem.DCPath;
             dto.ShotDate = taskItem.ShotDate;
 
-            if (taskItem.TargetList.Count > 0)
+            if (taskItem.TargetList != null && taskItem.TargetList.Count > 0)
             {
                 dto.SystemDefectType = taskItem.TargetList.Max(p => p.SystemDefectType);
                 dto.UserDefectType = taskItem.TargetList.Max(p => p.UserDefectType);
@@ -156,7 +156,7 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
                 }
             }
 
-            dto.CompletedPoint = taskData.TaskItemDataList.Select(a => new {a.PointID}).Distinct().Count();
+            dto.CompletedPoint = taskData.TaskItemDataList == null ? 0 : taskData.TaskItemDataList.Select(a => new {a.PointID}).Distinct().Count();
             dto.DefectCount = defectCount;
 
             return dto;
@@ -257,7 +257,7 @@ namespace NORVAVAN.PdmIR.Application.Task.Assembler
                 taskItemViewDTO.Phase = point.Phase;
                 taskItemViewDTO.Part = point.Part;
 
-                if (taskItem.TargetList.Count > 0)
+                if (taskItem.TargetList != null && taskItem.TargetList.Count > 0)
                 {
                     DefectType maxDefectType = taskItem.TargetList.Max(p => p.UserDefectType == DefectType.Unknown ? p.SystemDefectType : p.UserDefectType);
                     switch (maxDefectType)
