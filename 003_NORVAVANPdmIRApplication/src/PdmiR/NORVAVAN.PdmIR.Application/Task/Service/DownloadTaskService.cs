@@ -76,14 +76,14 @@ namespace NORVAVAN.PdmIR.Application.Task.Service
 
                 if (!result.IsSuccess)
                 {
-                    return AppServiceResult.Failed(result.Message);
+                    throw new Exception(result.Message);
                 }
 
                 var rslt = domainDowloadLederService.Download(result.Data);
 
                 if (!rslt.IsSuccess)
                 {
-                    return AppServiceResult.Failed(rslt.Message);
+                    throw new Exception(rslt.Message);
                 }
 
                 var downloadTaskDomainService = new Domain.Task.Service.DownloadTaskService();
