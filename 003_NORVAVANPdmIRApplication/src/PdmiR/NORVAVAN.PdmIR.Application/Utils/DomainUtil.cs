@@ -11,8 +11,8 @@ namespace NORVAVAN.PdmIR.Application.Utils
         /// <returns>是否为合法的域名</returns>
         public static bool CheckDomain(string domain)
         {
-            if (!Regex.IsMatch(domain, "^(pdmir.lanrorel.)(\\w+.)(example)|(pdmir.lanrorel.example)$")
-                && !Regex.IsMatch(domain, "^(navitir.lanrorel.)(\\w+.)(example)|(navitir.lanrorel.example)$"))
+            if (!Regex.IsMatch(domain, "^((pdmir\\.lanrorel\\.)(\\w+\\.)(example)|(pdmir\\.lanrorel\\.example))$")
+                && !Regex.IsMatch(domain, "^((navitir\\.lanrorel\\.)(\\w+\\.)(example)|(navitir\\.lanrorel\\.example))$"))
             {
                 return false;
             }
