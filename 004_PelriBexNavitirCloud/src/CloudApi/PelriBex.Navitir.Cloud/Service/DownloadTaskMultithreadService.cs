@@ -116,10 +116,18 @@ namespace PelriBex.Navitir.Cloud.Service
                 }
                 else
                 {
-                    failedList.Add(new InspectDataID(taskItemData.ID));
+                    lock (objLock)
+                    {
+                        failedList.Add(new InspectDataID(taskItemData.ID));
+                    }
                     synTaskListener.OnTaskItemFailed(new TaskID(taskItemData.TaskID), new InspectDataID(taskItemData.ID), res.Message);
                 }                
-                synTaskListener.OnTaskProcess(new TaskID(taskItemData.TaskID), taskItemDataList.Count, successList.Count + failedList.Count);
+                int processedCount;
+                lock (objLock)
+                {
+                    processedCount = successList.Count + failedList.Count;
+                }
+                synTaskListener.OnTaskProcess(new TaskID(taskItemData.TaskID), taskItemDataList.Count, processedCount);
             }, taskItem);
         }
 
