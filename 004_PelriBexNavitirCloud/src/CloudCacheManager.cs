@@ -61,6 +61,7 @@ namespace PelriBex.Navitir.Cloud.Cache
 
             if (model != null)
             {
+                model.InspectionPointList.RemoveAll(p => string.Equals(p.InspectionPointID, inspectionPoint.ID));
                 model.InspectionPointList.Add(
                     new InspectionPointCacheModel
                     {

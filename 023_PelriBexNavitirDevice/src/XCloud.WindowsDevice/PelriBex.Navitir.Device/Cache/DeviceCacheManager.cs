@@ -56,6 +56,7 @@ namespace PelriBex.Navitir.Device.Cache
             DeviceLedgerCacheModel deviceLedgerCacheModel = cacheProvider.Get<DeviceLedgerCacheModel>(new CacheDataKey(ledger.ID));
             if (deviceLedgerCacheModel != null)
             {
+                deviceLedgerCacheModel.InspectionPointList.RemoveAll(p => string.Equals(p.InspectionPointID, inspectionPoint.ID));
                 deviceLedgerCacheModel.InspectionPointList.Add(new DeviceInspectionPointCacheModel()
                 {
                     InspectionPointID = inspectionPoint.ID,
