@@ -116,10 +116,18 @@ namespace PelriBex.Navitir.Cloud.Service
                 }
                 else
                 {
-                    failedList.Add(new InspectDataID(dailyItemData.ID));
+                    lock (objLock)
+                    {
+                        failedList.Add(new InspectDataID(dailyItemData.ID));
+                    }
                     synDailyListener.OnInspectDataFailed(new LedgerID(cloudLedger.ID), new InspectDataID(dailyItemData.ID), res.Message);
                 }
-                synDailyListener.OnDailyProcess(new LedgerID(cloudLedger.ID), dailyInspectDataList.Count, successList.Count + failedList.Count);
+                int processedCount;
+                lock (objLock)
+                {
+                    processedCount = successList.Count + failedList.Count;
+                }
+                synDailyListener.OnDailyProcess(new LedgerID(cloudLedger.ID), dailyInspectDataList.Count, processedCount);
             }, dailyInspectData);
         }
 
