@@ -176,7 +176,7 @@ namespace PelriBex.Navitir.Cloud.Converter
                         EquipmentNo = device.DeviceNo,
                         TemplateUpdateTicks = point.UpdateTicks,
                         DatFile = Path.GetFileName(point.DatFilePath),
-                        UpdateDate = point.CreateDate,
+                        UpdateDate = point.UpdateDate,
                         OrderId = $"{locationNumber:D3}{deviceNumber:D3}{pointNumber:D4}"
                     };
 

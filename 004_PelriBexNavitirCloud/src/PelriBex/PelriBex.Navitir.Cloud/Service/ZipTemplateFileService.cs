@@ -59,7 +59,7 @@ namespace PelriBex.Navitir.Cloud.Service
                     inspectionPointModel.EquipmentNo = device.DeviceNo;
                     inspectionPointModel.TemplateUpdateTicks = point.UpdateTicks;
                     inspectionPointModel.DatFile = Path.GetFileName(point.DatFilePath);
-                    inspectionPointModel.UpdateDate = point.CreateDate;
+                    inspectionPointModel.UpdateDate = point.UpdateDate;
                     ledgerModel.PointList.Add(inspectionPointModel);
                 }
 

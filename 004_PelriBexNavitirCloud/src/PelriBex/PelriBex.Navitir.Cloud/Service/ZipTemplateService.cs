@@ -94,7 +94,7 @@ namespace PelriBex.Navitir.Cloud.Service
             inspectionPointModel.EquipmentNo = device.DeviceNo;
             inspectionPointModel.TemplateUpdateTicks = inspectionPoint.UpdateTicks;
             inspectionPointModel.DatFile = Path.GetFileName(inspectionPoint.DatFilePath);
-            inspectionPointModel.UpdateDate = inspectionPoint.CreateDate;
+            inspectionPointModel.UpdateDate = inspectionPoint.UpdateDate;
             ledgerModel.PointList.Add(inspectionPointModel);
 
             //序列化数据
