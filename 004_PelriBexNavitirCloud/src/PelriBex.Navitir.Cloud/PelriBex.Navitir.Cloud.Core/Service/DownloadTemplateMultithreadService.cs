@@ -79,7 +79,7 @@ namespace PelriBex.Navitir.Cloud.Service
                         if (ledgerRepository.UpadtePointDatTicks(ledgerId, ip).IsSuccess)
                         {
 
-                            successList.Add(pointId);
+                            lock (successList) { successList.Add(pointId); }
                             DeleteFailed(pointId);
                             synLedgerListener.OnPointTemplateSuccess(ledgerId, pointId);
                         }
@@ -158,18 +158,24 @@ namespace PelriBex.Navitir.Cloud.Service
         }
         private void DeleteFailed(PointID pointID)
         {
-            var point = failedList.Find(a => string.Equals(a.ID, pointID.ID));
-            if (point != null)
+            lock (failedList)
             {
-                failedList.Remove(point);
+                var point = failedList.Find(a => string.Equals(a.ID, pointID.ID));
+                if (point != null)
+                {
+                    failedList.Remove(point);
+                }
             }
         }
         private void AddFailed(PointID pointID)
         {
-            var point = failedList.Find(a => string.Equals(a.ID, pointID.ID));
-            if (point == null)
+            lock (failedList)
             {
-                failedList.Add(pointID);
+                var point = failedList.Find(a => string.Equals(a.ID, pointID.ID));
+                if (point == null)
+                {
+                    failedList.Add(pointID);
+                }
             }
         }
 
