@@ -19,6 +19,7 @@ namespace PelriBex.Navitir.Cloud.Service
     {
         private List<InspectDataID> successList = new List<InspectDataID>();
         private List<InspectDataID> failedList = new List<InspectDataID>();
+        private readonly object syncLock = new object();
         private List<DailyInspectData> dailyInspectDatas;
         private ISynDailyListener synDailyListener;
         private LedgerID ledgerID;
@@ -40,23 +41,32 @@ namespace PelriBex.Navitir.Cloud.Service
         }
         public void OnZipFailed(DailyInspectData dailyInspectData, string message)
         {
-            SynFaild(dailyInspectData, message);
-            SynComplate();
+            lock (syncLock)
+            {
+                SynFaild(dailyInspectData, message);
+                SynComplate();
+            }
         }
         #endregion
         #region IUploadDailyListener
         public void OnSynSuccess(DailyInspectData dailyInspectData)
         {
-            successList.Add(new InspectDataID(dailyInspectData.ID));
-            synDailyListener.OnInspectDataSuccess(ledgerID, new InspectDataID(dailyInspectData.ID));
-            synDailyListener.OnDailyProcess(ledgerID, dailyInspectDatas.Count, successList.Count + failedList.Count);
-            SynComplate();
+            lock (syncLock)
+            {
+                successList.Add(new InspectDataID(dailyInspectData.ID));
+                synDailyListener.OnInspectDataSuccess(ledgerID, new InspectDataID(dailyInspectData.ID));
+                synDailyListener.OnDailyProcess(ledgerID, dailyInspectDatas.Count, successList.Count + failedList.Count);
+                SynComplate();
+            }
         }
 
         public void OnSynFailed(DailyInspectData dailyInspectData, string message)
         {
-            SynFaild(dailyInspectData, message);
-            SynComplate();
+            lock (syncLock)
+            {
+                SynFaild(dailyInspectData, message);
+                SynComplate();
+            }
         }
         #endregion
         #region 私有方法
