@@ -14,6 +14,7 @@ namespace PelriBex.Navitir.Cloud.Service
     {
         private List<InspectDataID> successList = new List<InspectDataID>();
         private List<InspectDataID> failedList = new List<InspectDataID>();
+        private readonly object syncLock = new object();
         private List<TaskItemData> taskItemDataList;
         private ISynTaskListener synTaskListener;
         private TaskID taskID;
@@ -45,23 +46,32 @@ namespace PelriBex.Navitir.Cloud.Service
 
         public void OnZipFailed(TaskItemData taskItemData, string message)
         {
-            SynFaild(taskItemData, message);
-            SynComplate();
+            lock (syncLock)
+            {
+                SynFaild(taskItemData, message);
+                SynComplate();
+            }
         }
         #endregion
         #region IUploadTaskListener
         public void OnSynSuccess(TaskItemData taskItemData)
         {
-            successList.Add(new InspectDataID(taskItemData.ID));
-            synTaskListener.OnTaskItemSuccess(taskID, new InspectDataID(taskItemData.ID));
-            synTaskListener.OnTaskProcess(taskID, taskItemDataList.Count, successList.Count + failedList.Count);
-            SynComplate();
+            lock (syncLock)
+            {
+                successList.Add(new InspectDataID(taskItemData.ID));
+                synTaskListener.OnTaskItemSuccess(taskID, new InspectDataID(taskItemData.ID));
+                synTaskListener.OnTaskProcess(taskID, taskItemDataList.Count, successList.Count + failedList.Count);
+                SynComplate();
+            }
         }
 
         public void OnSynFailed(TaskItemData taskItemData, string message)
         {
-            SynFaild(taskItemData, message);
-            SynComplate();
+            lock (syncLock)
+            {
+                SynFaild(taskItemData, message);
+                SynComplate();
+            }
             
         }
         #endregion
