@@ -14,6 +14,7 @@ namespace PelriBex.Navitir.Cloud.Service
         private LedgerID ledgerID;
         private List<PointID> successList = new List<PointID>();
         private List<PointID> failedList = new List<PointID>();
+        private readonly object resultLock = new object();
         private List<InspectionPoint> inspectionPointList;
         private ISynLedgerListener synLedgerListener;
 
@@ -46,24 +47,33 @@ namespace PelriBex.Navitir.Cloud.Service
 
         public void OnZipFailed(InspectionPoint inspectionPoint, string message)
         {
-            SynFaild(inspectionPoint, message);
-            SynComplate();
+            lock (resultLock)
+            {
+                SynFaild(inspectionPoint, message);
+                SynComplate();
+            }
         }
         #endregion
         #region IUploadTemplateListener
 
         public void OnSynSuccess(InspectionPoint inspectionPoint)
         {
-            successList.Add(new PointID(inspectionPoint.ID));
-            synLedgerListener.OnPointTemplateSuccess(ledgerID, new PointID(inspectionPoint.ID));
-            synLedgerListener.OnTemplateProcess(ledgerID, inspectionPointList.Count, successList.Count + failedList.Count);
-            SynComplate();
+            lock (resultLock)
+            {
+                successList.Add(new PointID(inspectionPoint.ID));
+                synLedgerListener.OnPointTemplateSuccess(ledgerID, new PointID(inspectionPoint.ID));
+                synLedgerListener.OnTemplateProcess(ledgerID, inspectionPointList.Count, successList.Count + failedList.Count);
+                SynComplate();
+            }
         }
 
         public void OnSynFailed(InspectionPoint inspectionPoint, string message)
         {
-            SynFaild(inspectionPoint, message);
-            SynComplate();
+            lock (resultLock)
+            {
+                SynFaild(inspectionPoint, message);
+                SynComplate();
+            }
         }
         #endregion
         #region 私有方法

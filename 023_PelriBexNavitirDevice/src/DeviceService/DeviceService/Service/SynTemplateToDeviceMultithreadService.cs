@@ -27,6 +27,7 @@ namespace PelriBex.Navitir.Device.Service
         private ZipFilePath zipFilePath;
         private List<PointID> successList = new List<PointID>();
         private List<PointID> failedList = new List<PointID>();
+        private readonly object resultLock = new object();
 
         public void SynToDevice(Ledger ledger, List<InspectionPoint> inspectionPointList, DeviceID deviceID, ISynDeviceLedgerListener synDeviceLedgerListener)
         {
@@ -111,22 +112,31 @@ namespace PelriBex.Navitir.Device.Service
 
         public void OnZipFailed(InspectionPoint inspectionPoint, string message)
         {
-            SynFaild(inspectionPoint, message);
-            SynComplate();
+            lock (resultLock)
+            {
+                SynFaild(inspectionPoint, message);
+                SynComplate();
+            }
         }
 
         public void OnSynSuccess(InspectionPoint inspectionPoint)
         {
-            successList.Add(new PointID(inspectionPoint.ID));
-            synDeviceLedgerListener.OnPointTemplateSuccess(ledgerID, deviceID, new PointID(inspectionPoint.ID));
-            synDeviceLedgerListener.OnTemplateProcess(ledgerID, deviceID,inspectionPointList.Count, successList.Count+failedList.Count);
-            SynComplate();
+            lock (resultLock)
+            {
+                successList.Add(new PointID(inspectionPoint.ID));
+                synDeviceLedgerListener.OnPointTemplateSuccess(ledgerID, deviceID, new PointID(inspectionPoint.ID));
+                synDeviceLedgerListener.OnTemplateProcess(ledgerID, deviceID,inspectionPointList.Count, successList.Count+failedList.Count);
+                SynComplate();
+            }
         }
 
         public void OnSynFailed(InspectionPoint inspectionPoint, string message)
         {
-            SynFaild(inspectionPoint, message);
-            SynComplate();
+            lock (resultLock)
+            {
+                SynFaild(inspectionPoint, message);
+                SynComplate();
+            }
         }
 
         private void SynComplate()
