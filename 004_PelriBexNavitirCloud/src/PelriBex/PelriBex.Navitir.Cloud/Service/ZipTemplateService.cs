@@ -81,6 +81,10 @@ namespace PelriBex.Navitir.Cloud.Service
 
             Location location = ledger.LocationList.Find(a => string.Equals(a.ID, inspectionPoint.LocationID));
             var device = ledger.DeviceList.Find(d => string.Equals(d.ID, inspectionPoint.DeviceID));
+            if (location == null || device == null)
+            {
+                return new Result<string>(false);
+            }
 
             InspectionPointModel inspectionPointModel = new InspectionPointModel();
             inspectionPointModel.Id = inspectionPoint.ID;
