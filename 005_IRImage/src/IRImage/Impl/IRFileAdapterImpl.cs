@@ -263,7 +263,10 @@ namespace PelriBex.Navitir.IR.File.Impl
             string[] names = IRSDK.GetMarkerNames();
             foreach (string name in names)
             {
-                IRSDK.RemoveMarker(name);
+                if (name != "global")
+                {
+                    IRSDK.RemoveMarker(name);
+                }
             }
         }
         /// <summary>
