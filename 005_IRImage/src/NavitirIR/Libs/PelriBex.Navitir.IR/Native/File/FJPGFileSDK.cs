@@ -111,13 +111,13 @@ namespace PelriBex.Navitir.IR.Native.File
             var markerInfos = IRSDK.GetMarkerInfoList();
             if (markerInfos.Length > 0)
             {
-                string[] names = new string[markerInfos.Length];
+                var names = new System.Collections.Generic.List<string>();
                 for (int i = 0; i < markerInfos.Length; i++)
                 {
                     if (markerInfos[i].Name == "global") continue;
-                    names.SetValue(markerInfos[i].Name, i);
+                    names.Add(markerInfos[i].Name);
                 }
-                return names;
+                return names.ToArray();
             }
             else return new string[0];
         }
@@ -294,6 +294,7 @@ namespace PelriBex.Navitir.IR.Native.File
         /// <returns>是否成功</returns>
         public bool SetMarker(Marker marker)
         {
+            if (!(marker is MarkerRectangle)) return false;
             var markerInfos = IRSDK.GetMarkerInfoList().ToList<MarkerInfo>();
 
             MarkerInfo markerInfo = new MarkerInfo();
