@@ -244,7 +244,7 @@ namespace PelriBex.Navitir.IR.Native.File.FJPG
         /// </summary>
         /// <param name="imagePtr">JPG图像指针</param>
         /// <param name="colorAlarmInfo">色彩报警结构体指针</param>
-        [DllImport(Dll_PATH, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport(Dll_PATH, EntryPoint = "libfjpg_get_color_alarm_info", CallingConvention = CallingConvention.Cdecl)]
         public static extern void llibfjpg_get_color_alarm_info(
             System.IntPtr imagePtr,
             ref ColorAlarmInfo colorAlarmInfo
