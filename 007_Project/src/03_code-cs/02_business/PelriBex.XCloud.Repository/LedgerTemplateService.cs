@@ -139,7 +139,8 @@ namespace PelriBex.XCloud.Repository.Service
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);
 
-            System.IO.File.Copy(pointTemplateParams.DCFilePath, pointTemplate.DCPath, true);
+            if (pointTemplateParams.DCFilePath != pointTemplate.DCPath)
+                System.IO.File.Copy(pointTemplateParams.DCFilePath, pointTemplate.DCPath, true);
             if (pointTemplateParams.IRFilePath != pointTemplate.IRPath)
             {
                 //避免特殊情况下红外文件不存在
