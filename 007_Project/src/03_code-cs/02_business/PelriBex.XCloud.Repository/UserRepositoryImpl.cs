@@ -301,6 +301,7 @@ namespace PelriBex.XCloud.Repository
                     return new Result(true);
                 }
 
+                unitOfWork.Rollback();
                 return new Result(false);
             }
             catch
