@@ -184,8 +184,8 @@ namespace PelriBex.XCloud.Repository.Converter
                                 var locationNumber = Convert.ToInt32((orderModel.SortNumber?.PadLeft(9, '0').Substring(0, 3)));
                                 var deviceNumber = Convert.ToInt32((orderModel.SortNumber?.PadLeft(9, '0').Substring(3, 3)));
                                 var pNumber = Convert.ToInt32((orderModel.SortNumber?.PadLeft(9, '0').Substring(6, 3)));
-                                ledger.LocationList.ForEach(a => a.Index = locationNumber);
-                                ledger.DeviceList.ForEach(a => a.Index = deviceNumber);
+                                location.Index = locationNumber;
+                                device.Index = deviceNumber;
                                 p.Index = pNumber;
 
                                 ledger.InspectionPointList.Add(p);
