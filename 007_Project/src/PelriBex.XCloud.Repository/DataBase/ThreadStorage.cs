@@ -40,6 +40,11 @@ namespace PelriBex.XCloud.Repository.DataBase
         {
             if (!string.IsNullOrEmpty(conStr))//为了解决修复表时连接数据库一直连不是最新的库的问题，所以修复时传入指定数据库的连接字符串替换旧的
             {
+                if (DbConnection != null && conStr != DefaultSqlConnectionString)
+                {
+                    DbConnection.Dispose();
+                    DbConnection = null;
+                }
                 DefaultSqlConnectionString = conStr;
             }
             if (DbConnection == null)

@@ -57,6 +57,11 @@ namespace PelriBex.XCloud.Report.DataBase
         {
             if (!string.IsNullOrEmpty(conStr))
             {
+                if (DbConnection != null && conStr != DefaultSqlConnectionString)
+                {
+                    DbConnection.Dispose();
+                    DbConnection = null;
+                }
                 DefaultSqlConnectionString = conStr;
             }
             if (DbConnection == null)
