@@ -38,22 +38,22 @@ namespace PelriBex.XCloud.Repository.File.Model
         public bool IsValid()
         {
             //验证site 输入长度 输入合法
-            if (TextUtil.GetTextLength(LedgerName) > 48 || !Regex.IsMatch(LedgerName, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,48}$", RegexOptions.IgnoreCase))
+            if (string.IsNullOrEmpty(LedgerName) || TextUtil.GetTextLength(LedgerName) > 48 || !Regex.IsMatch(LedgerName, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,48}$", RegexOptions.IgnoreCase))
             {
                 return false;
             }
             //验证LocationName 输入长度 输入合法
-            if (TextUtil.GetTextLength(LocationName) > 32 || !Regex.IsMatch(LocationName, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,32}$", RegexOptions.IgnoreCase))
+            if (string.IsNullOrEmpty(LocationName) || TextUtil.GetTextLength(LocationName) > 32 || !Regex.IsMatch(LocationName, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,32}$", RegexOptions.IgnoreCase))
             {
                 return false;
             }
             //验证 DeviceName 输入长度 输入合法
-            if (TextUtil.GetTextLength(DeviceName) > 32 || !Regex.IsMatch(DeviceName, @"^[a-zA-Z0-9\u4e00-\u9fa5-#\s]{1,32}$", RegexOptions.IgnoreCase))
+            if (string.IsNullOrEmpty(DeviceName) || TextUtil.GetTextLength(DeviceName) > 32 || !Regex.IsMatch(DeviceName, @"^[a-zA-Z0-9\u4e00-\u9fa5-#\s]{1,32}$", RegexOptions.IgnoreCase))
             {
                 return false;
             }
             //验证 Part 输入长度 输入合法
-            if (TextUtil.GetTextLength(Part) > 12 || !Regex.IsMatch(Part, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,12}$", RegexOptions.IgnoreCase))
+            if (string.IsNullOrEmpty(Part) || TextUtil.GetTextLength(Part) > 12 || !Regex.IsMatch(Part, @"^[a-zA-Z0-9\u4e00-\u9fa5\s]{1,12}$", RegexOptions.IgnoreCase))
             {
                 return false;
             }
