@@ -121,6 +121,11 @@ namespace PelriBex.XCloud.Repository
                                 this.taskItemExDAO.Insert(exModel);
                             }
                         }
+                        else
+                        {
+                            cacheProvider.Remove<TaskData>(new CacheDataKey(taskItemData.TaskID));
+                            return new Result(false) { Message = LanguageUtil.GetLanguageStr("ResSaveError") };
+                        }
 
                         var taskData = cacheProvider.Get<TaskData>(new CacheDataKey(taskItemData.TaskID));
 
@@ -148,6 +153,7 @@ namespace PelriBex.XCloud.Repository
                     Result result = Delete(itemData);
                     if (!result.IsSuccess)
                     {
+                        cacheProvider.Remove<TaskData>(new CacheDataKey(task.ID));
                         return result; 
                     }
                 }
@@ -223,6 +229,10 @@ namespace PelriBex.XCloud.Repository
 
                         }
                     });
+                }
+                else
+                {
+                    return new Result(false) { Message = LanguageUtil.GetLanguageStr("ResSaveError") };
                 }
                 cacheProvider.Update<TaskData>(taskData, new CacheDataKey(taskData.ID));
                 return new Result(true); 
