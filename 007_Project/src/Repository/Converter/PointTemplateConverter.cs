@@ -81,6 +81,7 @@ namespace PelriBex.XCloud.Repository.Converter
                 {
                     Id = a.Id,
                     Emissivity = a.Emissivity,
+                    IsDeleted = a.IsDeleted,
                     IndependentEnable = a.IndependentEnable,
                     Name = a.Name,
                     X = a.X,
