@@ -433,7 +433,7 @@ namespace PelriBex.XCloud.Repository.Repository
                 {
                     currentModel.DetectionTargetList.ForEach(p => { p.IsDeleted = true; });
 
-                    int maxId = currentModel.DetectionTargetList.Max(P => int.Parse(P.Id));
+                    int maxId = currentModel.DetectionTargetList.Select(P => int.Parse(P.Id)).DefaultIfEmpty(0).Max();
 
                     pointTemplateParams.InspectionTargetList.ForEach(p => { p.Id = (int.Parse(p.Id) + maxId).ToString(); });                   
 
