@@ -104,6 +104,11 @@ namespace PelriBex.XCloud.Repository.Repository
                 {
                     appSecretList.AddRange(clientListResult.Data);
                 }
+                else
+                {
+                    Infrastructure.Log.Logger.Error(clientListResult.Message);
+                    return;
+                }
                 appSecretList.Add(client);
                 string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "File");
                 if (!Directory.Exists(path))
