@@ -262,6 +262,7 @@ namespace PelriBex.XCloud.Repository.Repository
             }
             if (result.IsSuccess)
             {
+                bool insertOk = true;
                 LedgerDailyConverter.ToLedgerDaily(ledgerDailyData).PointDailyDataModelList.ForEach(item =>
                 {
                     item.DailyItemDataList.ForEach(dailyItem =>
@@ -270,15 +271,33 @@ namespace PelriBex.XCloud.Repository.Repository
                         {
                             dailyItem.TargetModels?.ForEach(roiModel =>
                             {
-                                dailyItemTargetDAO.Insert(roiModel);
+                                if (!dailyItemTargetDAO.Insert(roiModel))
+                                {
+                                    insertOk = false;
+                                }
                             });
                             dailyItem.AttachmentModels?.ForEach(exModel =>
                             {
-                                dailyItemAttachDAO.Insert(exModel);
+                                if (!dailyItemAttachDAO.Insert(exModel))
+                                {
+                                    insertOk = false;
+                                }
                             });
+                        }
+                        else
+                        {
+                            insertOk = false;
                         }
                     });
                 });
+                if (!insertOk)
+                {
+                    cacheProvider.Remove<LedgerDailyData>(new CacheDataKey(ledgerDailyData.LedgerID));
+                    return new Result(false)
+                    {
+                        Message = LanguageUtil.GetLanguageStr("ResSaveError")
+                    };
+                }
                 cacheProvider.Update<LedgerDailyData>(ledgerDailyData, new CacheDataKey(ledgerDailyData.LedgerID));
                 return new Result(true);
             }
@@ -313,7 +332,8 @@ namespace PelriBex.XCloud.Repository.Repository
                     if (deleteResult3)
                     {
                         DailyItemDataModel dailyItemModel = LedgerDailyConverter.ToDailyItemDataModel(new PointID(dailyInspectData.PointID), dailyInspectData);
-                        if(dailyDAO.Insert(dailyItemModel.DailyModel))
+                        bool insertResult = dailyDAO.Insert(dailyItemModel.DailyModel);
+                        if(insertResult)
                         {
                             foreach (var roi in dailyItemModel.TargetModels)
                             {
@@ -325,7 +345,10 @@ namespace PelriBex.XCloud.Repository.Repository
                             }
                         }
                         cacheProvider.Remove<LedgerDailyData>(new CacheDataKey(equipmentLedgerModel.EquipmentSiteUUID));
-                        return new Result(true);
+                        if (insertResult)
+                        {
+                            return new Result(true);
+                        }
                     }
                 }
             }
