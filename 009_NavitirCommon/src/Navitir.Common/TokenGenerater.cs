@@ -22,8 +22,8 @@ namespace PelriBex.Navitir.Common
             IJsonSerializer serializer = new JsonNetSerializer();
             IBase64UrlEncoder base64UrlEncoder = new JwtBase64UrlEncoder();
             IJwtEncoder encoder = new JwtEncoder(algorithm, serializer, base64UrlEncoder);
-            var dic = tokenModel.Get();
-            dic.Add(TIMEOUT, tokenModel.ExpiredTime);
+            var dic = new Dictionary<string, Object>(tokenModel.Get());
+            dic[TIMEOUT] = tokenModel.ExpiredTime;
             return encoder.Encode(dic, KEY);
         }
 
