@@ -57,7 +57,7 @@ namespace PelriBex.XCloud.Report.WordUtils
                         BookMark = itembook,
                         Context = itembook.Paragraph.Text,
                     };
-                    try { wordkmk.Order = Convert.ToInt32(itembook.Name.Substring(95)[2].ToString().Replace("order", "")); }
+                    try { wordkmk.Order = Convert.ToInt32(itembook.Name.Split('_')[2].ToString().Replace("order", "")); }
                     catch { }
                     wordBookMarks.Add(wordkmk);
                 }
@@ -89,7 +89,7 @@ namespace PelriBex.XCloud.Report.WordUtils
                                 BookMark = itembook,
                                 Context = itembook.Paragraph.Text,
                             };
-                            try { wordkmk.Order = Convert.ToInt32(itembook.Name.Substring(95)[2].ToString().Replace("order", "")); }
+                            try { wordkmk.Order = Convert.ToInt32(itembook.Name.Split('_')[2].ToString().Replace("order", "")); }
                             catch { }
                             ListBook.Add(wordkmk);
                         }
