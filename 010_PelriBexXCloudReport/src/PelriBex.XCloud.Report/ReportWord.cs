@@ -158,7 +158,7 @@ namespace PelriBex.XCloud.Report
                     int StartRowIndex = GetStartRowIndex(item.Name);
                     if (StartRowIndex <= 0)//3、没找到
                     {
-                        break;
+                        continue;
                     }
                     reportWordTable.StartRowIndex = StartRowIndex;
 
