@@ -173,7 +173,10 @@ namespace PelriBex.XCloud.Report.WordUtils
                     || itemProp.PropertyType.Name.ToLower() == typeof(int).Name.ToLower()
                     || itemProp.PropertyType.Name.ToLower() == typeof(Double).Name.ToLower()
                     || itemProp.PropertyType.Name.ToLower() == typeof(float).Name.ToLower()
-                    || itemProp.PropertyType.Name.ToLower() == typeof(decimal).Name.ToLower())
+                    || itemProp.PropertyType.Name.ToLower() == typeof(decimal).Name.ToLower()
+                    || itemProp.PropertyType.IsPrimitive
+                    || itemProp.PropertyType.IsEnum
+                    || Nullable.GetUnderlyingType(itemProp.PropertyType) != null)
             {
                 itemTemp.Value = itemProp.GetValue(itemVal, null);
                 return ;
@@ -358,7 +361,7 @@ namespace PelriBex.XCloud.Report.WordUtils
                     {
                         if( !string.IsNullOrEmpty(name))
                         {
-                            if(names[i-1]== name)
+                            if(names[i-1]== name && rootDataItem.DataItems.Count > rowIndex)
                             {
                                 rootDataItem = rootDataItem.DataItems[rowIndex];
                             }
@@ -367,12 +370,16 @@ namespace PelriBex.XCloud.Report.WordUtils
                                 rootDataItem = rootDataItem.DataItems[0];
                             }
                         }
-                        else if(rootDataItem.DataItems.Count > (i-1) && rootDataItem.Name == names[i - 1])
+                        else if(rootDataItem.DataItems.Count > (i-1) && rootDataItem.DataItems.Count > rowIndex && rootDataItem.Name == names[i - 1])
                         {
                             rootDataItem = rootDataItem.DataItems[rowIndex];
                         }
                         else if( (i+1) == names.Length)
                         {
+                            if (rootDataItem.DataItems.Count <= rowIndex)
+                            {
+                                return null;
+                            }
                             rootDataItem = rootDataItem.DataItems[rowIndex];
                         }
                         else
