@@ -31,7 +31,7 @@ namespace PelriBex.XCloud.Report.WordUtils
 
         public void Create(string docPath) {
 
-            if (!Directory.Exists(Path.GetDirectoryName(docPath)))
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(docPath)) && !Directory.Exists(Path.GetDirectoryName(docPath)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(docPath));
             }
