@@ -138,7 +138,7 @@ namespace PelriBex.XCloud.Report.WordUtils
             var tableDataItem = dataAnalysis.GetDataItemByName(tbName, pageIndex);
             var table = reportWordTable.table;
             var rowTempIndex = 1;
-            for (int i = 0; i < tableDataItem.DataItems.Count; i++)
+            for (int i = 0; tableDataItem != null && tableDataItem.DataItems != null && i < tableDataItem.DataItems.Count; i++)
             {
                 try
                 {
