@@ -33,7 +33,7 @@ namespace PelriBex.XCloud.Report.WordUtils
         {
             try
             {
-                TimeSpan toNow = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+                TimeSpan toNow = value.ToUniversalTime().Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
                 Int64 timeStamp = Convert.ToInt64(toNow.TotalMilliseconds);
 
                 return timeStamp.ToString();
