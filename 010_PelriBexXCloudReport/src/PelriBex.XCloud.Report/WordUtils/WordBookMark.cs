@@ -142,6 +142,9 @@ namespace PelriBex.XCloud.Report.WordUtils
         }
 
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// 图片裁剪 20130929
         /// </summary>
@@ -161,7 +164,9 @@ namespace PelriBex.XCloud.Report.WordUtils
 
                 g.DrawImage(fromImage, 0, 0, new Rectangle(offsetX, offsetY, fromImage.Width, fromImage.Height), GraphicsUnit.Pixel);
 
-                Bitmap b = System.Drawing.Image.FromHbitmap(image.GetHbitmap());
+                IntPtr hBitmap = image.GetHbitmap();
+                Bitmap b = System.Drawing.Image.FromHbitmap(hBitmap);
+                DeleteObject(hBitmap);
 
                 b.Save(toImagePath, ImageFormat.Png);
 
