@@ -98,6 +98,8 @@ namespace PelriBex.XCloud.Report.WordUtils
 
                         foreach (var paragraph in newHeaderPart.Header.Descendants<Paragraph>())
                         {
+                            if (paragraph.ParagraphProperties == null)
+                                paragraph.ParagraphProperties = new ParagraphProperties();
                             if (paragraph.ParagraphProperties.SpacingBetweenLines == null)
                             {
                                 paragraph.ParagraphProperties.SpacingBetweenLines = new SpacingBetweenLines() { After = "0" };
@@ -195,6 +197,8 @@ namespace PelriBex.XCloud.Report.WordUtils
 
                         foreach (var paragraph in newFooterPart.Footer.Descendants<Paragraph>())
                         {
+                            if (paragraph.ParagraphProperties == null)
+                                paragraph.ParagraphProperties = new ParagraphProperties();
                             if (paragraph.ParagraphProperties.SpacingBetweenLines == null)
                             {
                                 paragraph.ParagraphProperties.SpacingBetweenLines = new SpacingBetweenLines() { After = "0" };
