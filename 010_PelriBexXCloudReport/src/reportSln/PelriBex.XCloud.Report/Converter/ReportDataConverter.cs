@@ -129,7 +129,10 @@ namespace PelriBex.XCloud.Report.Converter
                         daily.UserDefectText = userDefectText.Substring(0, userDefectText.Length - 1);
                     }
                 });
-                daily.TargetMaxT = daily.Targets.Max(a => a.Max);
+                if (daily.Targets.Count > 0)
+                {
+                    daily.TargetMaxT = daily.Targets.Max(a => a.Max);
+                }
             }
 
             //未设置显示缺陷类型  置缺陷类型
@@ -281,8 +284,11 @@ namespace PelriBex.XCloud.Report.Converter
                         userDefectText += target.UserDefectText + ";";
                     }
                 });
-                float Max = taskItem.Targets.Max(a => a.Max);
-                taskItem.TargetMaxT = Max;
+                if (taskItem.Targets.Count > 0)
+                {
+                    float Max = taskItem.Targets.Max(a => a.Max);
+                    taskItem.TargetMaxT = Max;
+                }
                 if (!string.IsNullOrEmpty(userDefectText))
                 {
                     taskItem.UserDefectText = userDefectText.Substring(0, userDefectText.Length - 1);
