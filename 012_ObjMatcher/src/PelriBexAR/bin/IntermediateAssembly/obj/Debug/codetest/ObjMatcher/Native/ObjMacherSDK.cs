@@ -55,7 +55,7 @@ namespace PelriBex.Navitir.ObjMatcher.Native
                 }
                 else
                 {
-                    info.NamePtr = Marshal.AllocHGlobal(0);
+                    Marshal.WriteByte(info.NamePtr, 0);
                 }
                 //Point
                 info.PointsCount = targetList[i].Points.Length;
@@ -82,7 +82,7 @@ namespace PelriBex.Navitir.ObjMatcher.Native
             }
             else
             {
-                imageAllocatePtr = Marshal.AllocHGlobal(0);
+                Marshal.WriteByte(imageAllocatePtr, 0);
             }
 
             try
@@ -123,7 +123,7 @@ namespace PelriBex.Navitir.ObjMatcher.Native
             }
             else
             {
-                templageNamePtr = Marshal.AllocHGlobal(0);
+                Marshal.WriteByte(templageNamePtr, 0);
             }
 
             return ObjMatchApi.ReadTemplateFile(templageNamePtr);
