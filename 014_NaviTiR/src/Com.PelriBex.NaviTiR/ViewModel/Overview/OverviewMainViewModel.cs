@@ -765,9 +765,11 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                         {
                             GridViewPage();
                         }
-                        else if (currentPage > this.maxPageNumber)
+                        else
                         {
-                            currentPage = this.maxPageNumber;
+                            currentPage = currentPage > this.maxPageNumber ? this.maxPageNumber : 1;
+                            this.CurrentPage = currentPage;
+                            GridViewPage();
                         }
                     }
                     else
@@ -791,6 +793,10 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
             if (this.CurrentPage == 0 && maxPageNumber >= 0)
             {
                 this.CurrentPage = 1;
+            }
+            if (maxPageNumber > 0 && this.CurrentPage > maxPageNumber)
+            {
+                this.CurrentPage = maxPageNumber;
             }
 
 
