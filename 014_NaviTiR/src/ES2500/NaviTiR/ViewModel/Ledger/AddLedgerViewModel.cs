@@ -580,6 +580,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     obj =>
                     {
                         tmpPageSize = Int32.Parse(obj.ToString());
+                        this.CurrentPage = 1;
                         if (maxPageNumber == 0)
                         {
                             maxPageNumber = 1;
@@ -911,7 +912,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                     DeviceName = point.DeviceName,
                     PointName = point.Part,
                     PointID = point.TestPointID,
-                    Status = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Navitir.Types.ImportType.Update : Navitir.Types.ImportType.Update,
+                    Status = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Navitir.Types.ImportType.Update : Navitir.Types.ImportType.Add,
                     AddVisibility = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Visibility.Collapsed : Visibility.Visible,
                     UpdateVisibility = this.LocalTestPointIds.Any(p => p == point.TestPointID) ? Visibility.Visible : Visibility.Collapsed
                 });
