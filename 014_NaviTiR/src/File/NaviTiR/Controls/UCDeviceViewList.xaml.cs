@@ -40,6 +40,7 @@ namespace PelriBex.NaviTiR.Controls
             Execute.OnUIThread(() =>
             {
                 pnlDevice.Children.Clear();
+                btnEmpty.Visibility = Visibility.Visible;
                 deviceList.ForEach(d => { AddDevice(d); });
             });
         }
