@@ -87,6 +87,10 @@ namespace PelriBex.NaviTiR.Controls
                     IsSuspend = true;
                     worker = null;
                 }
+                else
+                {
+                    return;
+                }
             }
             this.Close();
         }
