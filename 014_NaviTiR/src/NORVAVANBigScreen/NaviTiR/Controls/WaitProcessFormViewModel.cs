@@ -123,12 +123,14 @@ namespace PelriBex.NaviTiR.Controls
                     {
                         //异常
                         view.ShowError("发生异常：" + ex.ToString());
+                        view.CloseWindow();
                     }
                 }
                 else
                 {
                     //异常
                     view.ShowError("发生异常：" + ex.ToString());
+                    view.CloseWindow();
                 }
             }
         }
