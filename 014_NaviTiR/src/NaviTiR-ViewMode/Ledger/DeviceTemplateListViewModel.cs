@@ -210,7 +210,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                         {
                             ledgerDeviceVO.IsSelect = isSelect;
                         }
-                        foreach (var device in _devicePageDatas)
+                        foreach (var device in _devicePageDatas ?? new ObservableCollection<LedgerDeviceVO>())
                         {
                             device.IsSelect = isSelect;
                         }
@@ -404,9 +404,11 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                         {
                             GridViewPage();
                         }
-                        else if (tmpPage > maxPageNumber)
+                        else
                         {
-                            tmpPage = maxPageNumber;
+                            tmpPage = tmpPage > maxPageNumber ? maxPageNumber : 1;
+                            CurrentPage = tmpPage;
+                            GridViewPage();
                         }
                     }
                     else
@@ -435,6 +437,10 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 {
                     CurrentPage = 1;
                 }
+                else if (CurrentPage > maxPageNumber)
+                {
+                    CurrentPage = maxPageNumber;
+                }
                 int startRecord = (CurrentPage - 1) * tmpPageSize;
                 int endRecord = (CurrentPage) * tmpPageSize;
                 if (endRecord > DeviceDatas.Count)
@@ -455,6 +461,9 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
             }
             else
             {
+                maxPageNumber = 0;
+                TotalPage = string.Format("{0}" + LanguageUtil.GetLanguageStr("ResPage"), maxPageNumber);
+                DevicePageDatas = new ObservableCollection<LedgerDeviceVO>();
                 IconEmptyVisibility = Visibility.Visible;
             }
             this.RefreshViewStatus();

@@ -902,9 +902,11 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
                         {
                             this.GridViewPage();
                         }
-                        else if (currentPage > this.maxPageNumber)
+                        else
                         {
-                            currentPage = this.maxPageNumber;
+                            currentPage = currentPage > this.maxPageNumber ? this.maxPageNumber : 1;
+                            this.CurrentPage = currentPage;
+                            this.GridViewPage();
                         }
                     }
                     else

@@ -345,9 +345,11 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                         {
                             this.GridViewPage();
                         }
-                        else if (tmpCurrentPage > maxPageNumber)
+                        else
                         {
-                            tmpCurrentPage = maxPageNumber;
+                            tmpCurrentPage = tmpCurrentPage > maxPageNumber ? maxPageNumber : 1;
+                            this.CurrentPage = tmpCurrentPage;
+                            this.GridViewPage();
                         }
                     }
                     else
@@ -368,6 +370,10 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 if (CurrentPage == 0 && maxPageNumber >= 0)
                 {
                     CurrentPage = 1;
+                }
+                else if (CurrentPage > maxPageNumber)
+                {
+                    CurrentPage = maxPageNumber;
                 }
                 int startNumber = (CurrentPage - 1) * tmpPageSize;
                 int endNumber = CurrentPage * tmpPageSize;

@@ -318,9 +318,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
                 {
                     this.GridViewPage();
                 }
-                else if (i > maxPageNumber)
+                else
                 {
-                    i = maxPageNumber;
+                    i = i > maxPageNumber ? maxPageNumber : 1;
+                    CurrentPage = i;
+                    this.GridViewPage();
                 }
             }
             else

@@ -793,9 +793,11 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                         {
                             GridViewPage();
                         }
-                        else if (currentPageNum > maxPageNumber)
+                        else
                         {
-                            currentPageNum = maxPageNumber;
+                            currentPageNum = currentPageNum > maxPageNumber ? maxPageNumber : 1;
+                            CurrentPage = currentPageNum;
+                            GridViewPage();
                         }
                     }
                     else

@@ -528,9 +528,11 @@ namespace Navitir.ViewModel.Device
                         {
                             GridViewPage();
                         }
-                        else if (currentPageTemp > maxPageNumber)
+                        else
                         {
-                            currentPageTemp = maxPageNumber;
+                            currentPageTemp = currentPageTemp > maxPageNumber ? maxPageNumber : 1;
+                            CurrentPage = currentPageTemp;
+                            GridViewPage();
                         }
                     }
                     else

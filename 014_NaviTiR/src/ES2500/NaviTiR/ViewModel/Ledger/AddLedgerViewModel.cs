@@ -675,9 +675,11 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                             {
                                 GridViewPage();
                             }
-                            else if (curentPage > maxPageNumber)
+                            else
                             {
-                                curentPage = maxPageNumber;
+                                curentPage = curentPage > maxPageNumber ? maxPageNumber : 1;
+                                this.CurrentPage = curentPage;
+                                GridViewPage();
                             }
                         }
                         else
