@@ -170,6 +170,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 else
                 {
                     this.view.ShowMessage(result.Message);
+                    return;
                 }
                 isChange = false;
                 this.view.SaveSuccessed();
