@@ -34,6 +34,8 @@ namespace PelriBex.NaviTiR.Controller.Main
         /// </summary>
         private CheckUpdateResultConfig checkUpdateResultConfig;
 
+        private bool exitApp;
+
         private PelriBex.OTA.Api.OSSCloudApiImpl otaService = new PelriBex.OTA.Api.OSSCloudApiImpl(ConfigurationManager.AppSettings["OTACloud"]);
 
         public LauncherController(ILauncherViewModel view)
@@ -44,6 +46,10 @@ namespace PelriBex.NaviTiR.Controller.Main
         public void Load()
         {
             CheckAppVersion();
+            if (exitApp)
+            {
+                return;
+            }
 
             Task task = new Task(InitData);
             task.Start();
@@ -69,6 +75,7 @@ namespace PelriBex.NaviTiR.Controller.Main
                         if (data.Force)
                         {
                             //退出程序
+                            exitApp = true;
                             view.Close();
                         }
                     }
@@ -100,6 +107,7 @@ namespace PelriBex.NaviTiR.Controller.Main
                     view.ShowErrorMsg(result.Message);
                 }
                 view.Close();
+                return;
             }
 
 
