@@ -187,7 +187,8 @@ namespace PelriBex.NaviTiR.Controller.Ledger
         {
             if (deviceVO != null)
             {
-                var inspectPoint = ledgerDTO.InspectionPointList.Find(p => p.ID == deviceVO.ID);
+                var inspectPoint = ledgerDTO.InspectionPointList.Find(p => p.ID == deviceVO.ID)
+                    ?? inspectionPointList.Find(p => p.ID == deviceVO.ID);
                 vm.ShowEditTemplateForm(new DeviceTemplateLocalController(this.ledgerDTO, inspectPoint, true));
             }
         }
