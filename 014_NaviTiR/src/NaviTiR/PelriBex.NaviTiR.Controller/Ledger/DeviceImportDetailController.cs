@@ -362,6 +362,13 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 return;
             }
 
+            var pointIds = ledgerDTO.InspectionPointList.Select(p => new { Point = p, p.LocationID, p.DeviceID }).ToList();
+            var deviceIds = ledgerDTO.DeviceList.Select(d => new { Device = d, d.LocationID }).ToList();
+            Action restoreIds = () =>
+            {
+                pointIds.ForEach(p => { p.Point.LocationID = p.LocationID; p.Point.DeviceID = p.DeviceID; });
+                deviceIds.ForEach(d => d.Device.LocationID = d.LocationID);
+            };
             LedgerDTO mergeLedgerDTO = MergeLocalLedger();
             if (mergeLedgerDTO.InspectionPointList.Count > MAXINSPECTPOINTCOUNT)
             {
@@ -369,6 +376,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 int invalidCount = mergeLedgerDTO.InspectionPointList.Count - mergeLedgerDTO.InspectPointCount;
                 string message = LanguageUtil.GetLanguageStr("ResMaxPointImportLimitCount");
                 view.ShowMessage(message.Replace("{0}", validCount.ToString()).Replace("{1}", invalidCount.ToString()));
+                restoreIds();
                 return;
             }
             // 用于检查设备是否有测点
@@ -378,6 +386,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
                 if (findResult.Count() == 0)
                 {
                     view.ShowMessage(LanguageUtil.GetLanguageStr("ResDeviceNotFoundPoint").Replace("{0}", device.Name));
+                    restoreIds();
                     return;
                 }
             }
@@ -386,6 +395,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             if (!result.IsSuccess)
             {
                 view.ShowMessage(result.Message);
+                restoreIds();
                 return;
             }
             isSave = true;
@@ -461,7 +471,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
 
             foreach (var item in ledgerDTO.DeviceList)
             {
-                var findResult = LocalLedger.DeviceList.FirstOrDefault(p => p.Name == item.Name);
+                var findResult = LocalLedger == null ? null : LocalLedger.DeviceList.FirstOrDefault(p => p.Name == item.Name);
                 if (findResult != null)
                 {
                     LocationDTO localLocation = LocalLedger.LocationList.Find(p => p.ID == findResult.LocationID);
