@@ -344,6 +344,10 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             {
                 CurrentPage = 1;
             }
+            if (maxPageNumber > 0 && CurrentPage > maxPageNumber)
+            {
+                CurrentPage = maxPageNumber;
+            }
             int b = (CurrentPage - 1) * tmpPageSize;
             int e = CurrentPage * tmpPageSize;
             if (e > ledgerDeviceVOs.Count)
