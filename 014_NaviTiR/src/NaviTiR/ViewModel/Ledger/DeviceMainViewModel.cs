@@ -707,6 +707,7 @@ namespace PelriBex.NaviTiR.ViewModel.Ledger
                 return new DelegateCommand((obj) =>
                 {
                     tmpPageSize = int.Parse(obj.ToString());
+                    CurrentPage = 1;
                     if (maxPageNumber == 0)
                     {
                         maxPageNumber = 1;
