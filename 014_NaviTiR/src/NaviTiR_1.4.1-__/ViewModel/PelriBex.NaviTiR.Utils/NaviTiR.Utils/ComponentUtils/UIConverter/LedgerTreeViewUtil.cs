@@ -345,6 +345,12 @@ namespace PelriBex.NaviTiR.Utils
                 if (ledgerTree.Items.Count > 0)
                 {
                     TreeViewItem tv = ledgerTree.ItemContainerGenerator.ContainerFromItem(ledgerTree.Items[0]) as TreeViewItem;
+                    if (tv == null)
+                    {
+                        ledgerTree.UpdateLayout();
+                        tv = ledgerTree.ItemContainerGenerator.ContainerFromItem(ledgerTree.Items[0]) as TreeViewItem;
+                        if (tv == null) return;
+                    }
                     tv.IsSelected = true;
                     command.Execute(ledgerTree.SelectedItem);
                 }
