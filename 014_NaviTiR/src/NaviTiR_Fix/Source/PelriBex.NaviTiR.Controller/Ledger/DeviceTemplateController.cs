@@ -105,6 +105,11 @@ namespace PelriBex.NaviTiR.Controller.Ledger
         {
             var point = pointDtos.First(p => p.ID == pointID);
 
+            if (point.Template == null)
+            {
+                view.ShowMessage(LanguageUtil.GetLanguageStr("ResInspectPointTemplateNotExist"));
+                return;
+            }
             this.selectPointTemplate.DetectionTargetList = point.Template.DetectionTargetList;
             if (irFileAdapter.Open(point.Template.IRPath))
             {
