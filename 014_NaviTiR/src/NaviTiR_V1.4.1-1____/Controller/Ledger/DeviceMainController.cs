@@ -264,6 +264,10 @@ namespace PelriBex.NaviTiR.Controller.Ledger
         private void DeleteDevice(LedgerDeviceVO deviceVO)
         {
             DeviceDTO deviceDTO = ledgerDTO.DeviceList.Find(p => p.Name == deviceVO.DeviceName);
+            if (deviceDTO == null)
+            {
+                return;
+            }
             ledgerDTO.InspectionPointList.RemoveAll(p => p.DeviceID == deviceDTO.ID);
             ledgerDTO.DeviceList.RemoveAll(p => p.Name == deviceVO.DeviceName);
 
@@ -274,7 +278,7 @@ namespace PelriBex.NaviTiR.Controller.Ledger
             }
             else
             {
-                ledgerDTO.InspectPointCount--;
+                locationDTO.InspectPointCount--;
             }
         }
 
