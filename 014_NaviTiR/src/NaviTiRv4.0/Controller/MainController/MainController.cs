@@ -121,6 +121,11 @@ namespace PelriBex.NaviTiR.Controller.Main
         {
             Execute.OnUIThread(() =>
             {
+                if (this.ledgerDTO == null)
+                {
+                    return;
+                }
+
                 this.LoadInspectData();
 
                 this.Filter();
