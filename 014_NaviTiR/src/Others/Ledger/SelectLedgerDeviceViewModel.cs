@@ -386,10 +386,10 @@ namespace PelriBex.NaviTiR.ViewModel.Device
 
 
 
-                    selectInspectPointIDs = new List<string>();
+                    selectInspectPointIDs = new List<string>(selectPointsList);
                     ledgerDeviceModels.ForEach(a =>
                     {
-                        if (a.IsSelect)
+                        if (a.IsSelect && !selectInspectPointIDs.Contains(a.PointID))
                             selectInspectPointIDs.Add(a.PointID);
 
                     });
