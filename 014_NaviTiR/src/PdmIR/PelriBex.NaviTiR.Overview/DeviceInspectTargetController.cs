@@ -129,8 +129,11 @@ namespace PelriBex.NaviTiR.Overview
             else
             {
                 this.view.InspectDataCount = 0;
-                this.view.TargetList = new List<TargetVO>();
-                this.view.InspectDataList = new List<InspectDataModel>();
+                this.pointInspectDataViewDTO = result.Data;
+                this.targetList = new List<TargetVO>();
+                this.view.TargetList = this.targetList;
+                this.inspectDataModels = new List<InspectDataModel>();
+                this.view.InspectDataList = this.inspectDataModels;
                 this.view.IconEmptyVisibility = Visibility.Visible;
                 this.view.ChartVisibility = Visibility.Collapsed;
             }

@@ -88,8 +88,10 @@ namespace PelriBex.NaviTiR.Overview
             else
             {
                 view.InspectDataCount = 0;
-                view.TargetList = new List<TargetVO>();
-                view.InspectDataList = new List<InspectDataModel>();
+                targetList = new List<TargetVO>();
+                view.TargetList = targetList;
+                inspectDataModels = new List<InspectDataModel>();
+                view.InspectDataList = inspectDataModels;
                 view.IconEmptyVisibility = Visibility.Visible;
                 view.ChartVisibility = Visibility.Collapsed;
 
