@@ -441,6 +441,7 @@ namespace Navitir.ViewModel.Device
                 return new DelegateCommand((obj) =>
                 {
                     tmpPageSize = int.Parse(obj.ToString());
+                    CurrentPage = 1;
                     if (maxPageNumber == 0)
                     {
                         maxPageNumber = 1;
