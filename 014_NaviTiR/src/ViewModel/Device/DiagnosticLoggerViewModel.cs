@@ -16,6 +16,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
         private IDiagnosticLoggerNotice viewNotice;
         private ObservableCollection<LoggerModel> loggerModelList;
         private List<LoggerModel> list = new List<LoggerModel>();
+        private readonly object listLock = new object();
 
         public DiagnosticLoggerViewModel(IDiagnosticLoggerNotice viewNotice)
         {
@@ -55,6 +56,7 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             {
                 return new DelegateCommand(obj =>
                 {
+                    DiagnosticLogger.LogNotice -= DiagnosticLogger_LogNotice;
                     DiagnosticLogger.Stop();
                 });
             }
@@ -91,15 +93,21 @@ namespace PelriBex.NaviTiR.ViewModel.Device
                 Time = dateTime
             };
 
-            list.Insert(0, model);
-
-            if (list.Count > MAXCOUNT)
+            List<LoggerModel> snapshot;
+            lock (listLock)
             {
-                list = list.GetRange(0, MAXCOUNT);
+                list.Insert(0, model);
+
+                if (list.Count > MAXCOUNT)
+                {
+                    list = list.GetRange(0, MAXCOUNT);
+                }
+
+                snapshot = new List<LoggerModel>(list);
             }
 
             Execute.OnUIThread(()=> {
-                LoggerModelList = new ObservableCollection<LoggerModel>(list);
+                LoggerModelList = new ObservableCollection<LoggerModel>(snapshot);
             }, false);
         }
     }
