@@ -1295,6 +1295,10 @@ namespace PelriBex.NaviTiR.ViewModel.Overview
             {
                 this.CurrentPage = 1;
             }
+            if (this.maxPageNumber > 0 && this.CurrentPage > this.maxPageNumber)
+            {
+                this.CurrentPage = this.maxPageNumber;
+            }
             int begin = (this.CurrentPage - 1) * this.tmpPageSize;
             int end = this.CurrentPage * this.tmpPageSize;
             if (end > this.inspectDataList.Count)
