@@ -42,8 +42,10 @@ namespace PelriBex.NaviTiR.Utils
                 loaded = (sender, args) =>
                 {
                     element.Loaded -= loaded;
-                    RoutedEvent routedEvent = Array.Find(EventManager.GetRoutedEvents(), r => r.Name == name);
-                    element.AddHandler(routedEvent, new RoutedEventHandler(OnEvent));
+                    foreach (RoutedEvent routedEvent in Array.FindAll(EventManager.GetRoutedEvents(), r => r.Name == name))
+                    {
+                        element.AddHandler(routedEvent, new RoutedEventHandler(OnEvent));
+                    }
                 };
                 element.Loaded += loaded;
                 return;
