@@ -208,6 +208,12 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 AppServiceResult<PointTemplateDTO> pointRequest
                     = ledgerAppService.GetPointTemplate(new PointTemplateRequest(
                         templateTargetInfoModel.LedgerID, templateTargetInfoModel.PointID));
+                if (!pointRequest.IsSuccess || pointRequest.Data == null)
+                {
+                    result.IsFailed(2015);
+                    return result;
+                }
+
                 string irPath = Path.Combine(Path.GetTempPath(),
                     Path.GetFileName(pointRequest.Data.IRPath));
                 string dcPath = Path.Combine(Path.GetTempPath(),
@@ -232,7 +238,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     return result;
                 }
 
-                if (SaveImage(imageCache.IRFilePath, imageCache.DCFilePath, imageCache.ViewModel) ==
+                if (SaveImage(imageCache.IRFilePath, imageCache.DCFilePath, templateTargetInfoModel.ViewType) ==
                     null)
                 {
                     result.IsFailed(2015);
