@@ -246,7 +246,8 @@ namespace PelriBex.Navitir.WebApp.Ledger.Converter
 
             ledgerDTO.InspectionPointList.RemoveAll(a => string.Equals(a.DeviceID, deviceDTO.ID));
             ledgerDTO.InspectionPointList.AddRange(inspectionPointDTOs);
-            ledgerDTO.DeviceList.Add(deviceDTO);
+            if (!ledgerDTO.DeviceList.Contains(deviceDTO))
+                ledgerDTO.DeviceList.Add(deviceDTO);
         }
 
         public static SavePointTemplateRequest ToSavePointTemplateRequest(TemplateImageCacheModel templateCache, TemplateTargetInfoModel templateTargetInfoModel)
