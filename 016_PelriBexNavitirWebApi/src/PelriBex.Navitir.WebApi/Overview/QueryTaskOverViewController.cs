@@ -35,7 +35,7 @@ namespace PelriBex.Navitir.WebApi.Overview
             var siteService = new NORVAVAN.PdmIR.Application.Ledger.QueryLocalLedgerService();
             var siteResult = siteService.GetLedger(new LedgerID(taskDto.LedgerID));
             var overviewVO = new ViewTaskStatisticalVO();
-            overviewVO.SiteName = siteResult.Data.Name;
+            overviewVO.SiteName = (siteResult.IsSuccess && siteResult.Data != null) ? siteResult.Data.Name : null;
             overviewVO.SiteID = taskDto.LedgerID;
             overviewVO.TaskName = taskDto.Name;
             overviewVO.TaskId = taskDto.ID;
