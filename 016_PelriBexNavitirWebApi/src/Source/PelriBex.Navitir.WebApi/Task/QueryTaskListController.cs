@@ -70,7 +70,7 @@ namespace PelriBex.Navitir.WebApi.Task
             }
             else
             {
-                data = this.queryLocalTaskService.QueryTask().Data;
+                data = this.queryLocalTaskService.QueryTask().Data.FindAll(t => time == null || time.InRange(t.CreatedDate));
             }
 
             List<TaskModel> list = new List<TaskModel>();
