@@ -27,6 +27,10 @@ namespace PelriBex.Navitir.Types
             {
                 if (percentage == -1)
                 {
+                    if (TotalValue == 0)
+                    {
+                        return 0;
+                    }
                     return Convert.ToInt32(((Double)Value / (Double)TotalValue) * 100);
                 }
                 else
