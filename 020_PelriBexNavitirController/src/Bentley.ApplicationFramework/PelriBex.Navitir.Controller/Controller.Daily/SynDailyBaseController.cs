@@ -114,6 +114,10 @@ namespace PelriBex.Navitir.Controller.Daily
         /// <returns></returns>
         public bool SynLedgerHaveSuccess()
         {
+            if (templateSuccessList is null)
+            {
+                return false;
+            }
             if (templateSuccessList.Count > 0)
             {
                 return true;
@@ -175,6 +179,8 @@ namespace PelriBex.Navitir.Controller.Daily
             lock (obj)
             {
                 isLedgerComplate = true;
+                templateSuccessList = null;
+                templateFailedList = null;
                 complateLedgerList.Add(ledgerID);
                 complateLedgerFailedList.Add(ledgerID);
                 view.Failed(ledgerID, message);
