@@ -152,6 +152,7 @@ namespace PelriBex.Navitir.Controller.Main {
             statisticalData.GeneralDefectCount = taskItems.Sum( a => a.GeneralDefectCount );
             statisticalData.AttentionCount = taskItems.Sum( a => a.AttentionCount );
             statisticalData.NormalCount = taskItems.Sum( a => a.NormalCount );
+            statisticalData.TotalCount = this.ledgerStaticData == null ? 0 : taskItems.Sum( a => this.ledgerStaticData.PointInspectionStaticsList.First( p => p.PointID == a.PointID ).TotalCount );
 
             this.view.StatisticalData = statisticalData;
         } //SetStatisticalData
