@@ -106,7 +106,7 @@ namespace PelriBex.Navitir.Controller.Main
         public override void ShowTipMessage(string targetName, int index)
         {
             TargetVO vo = targetList.Find(a => a.Name == targetName);
-            if (vo != null && vo.targetDetailVOs != null && vo.targetDetailVOs.Count >= index)
+            if (vo != null && vo.targetDetailVOs != null && vo.targetDetailVOs.Count > index + 1)
             {
                 var result = vo.targetDetailVOs.OrderBy(a => a.targetEnvironment?.ShotDate).ToList();
                 int nextIndex = index + 1;
