@@ -89,6 +89,7 @@ namespace PelriBex.Navitir.Controller.Daily
             if (complateDailyList.Count + complateLedgerFailedList.Count == synDailyVOList.Count)
             {
                 complateDailyList = new List<LedgerID>();
+                complateLedgerFailedList = new List<LedgerID>();
                 view.SynComplateAll();
                 PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
             }
@@ -200,6 +201,7 @@ namespace PelriBex.Navitir.Controller.Daily
             {
                 if (complateLedgerFailedList.Count == complateLedgerList.Count)
                 {
+                    complateLedgerFailedList = new List<LedgerID>();
                     view.SynComplateAll();
                 }
                 complateLedgerList = new List<LedgerID>();

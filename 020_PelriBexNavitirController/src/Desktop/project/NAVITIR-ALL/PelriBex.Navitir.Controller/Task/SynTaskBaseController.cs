@@ -116,6 +116,7 @@ namespace PelriBex.Navitir.Controller.Task
             if (complateList.Count + complateLedgerFailedList.Count == synTaskVOList.Count)
             {
                 complateList = new List<TaskID>();
+                complateLedgerFailedList = new List<LedgerID>();
                 this.view.SynComplateAll();
                 PelriBex.EventBus.EventBus.Current.Publish(new TaskEvent(TaskEventType.Update));
                 PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Update));
@@ -223,6 +224,7 @@ namespace PelriBex.Navitir.Controller.Task
             {
                 if (complateLedgerFailedList.Count == complateLedgerList.Count)//如果失败同步模板数量与模板数量一致
                 {
+                    complateLedgerFailedList = new List<LedgerID>();
                     this.view.SynComplateAll();
                 }
                 complateLedgerList = new List<LedgerID>();
