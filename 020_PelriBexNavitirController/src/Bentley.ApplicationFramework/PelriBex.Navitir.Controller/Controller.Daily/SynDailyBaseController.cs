@@ -204,6 +204,10 @@ namespace PelriBex.Navitir.Controller.Daily
                     complateLedgerFailedList = new List<LedgerID>();
                     view.SynComplateAll();
                 }
+                else
+                {
+                    SynComplate();
+                }
                 complateLedgerList = new List<LedgerID>();
                 PelriBex.EventBus.EventBus.Current.Publish<LedgerEvent>(new LedgerEvent(LedgerEventType.Import));
             }

@@ -214,6 +214,10 @@ namespace PelriBex.Navitir.Controller.Task
                     complateLedgerFailedList = new List<LedgerID>();
                     this.view.SynComplateAll();
                 }
+                else
+                {
+                    this.SynComplate();
+                }
                 complateLedgerList = new List<LedgerID>();
                 PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
             }

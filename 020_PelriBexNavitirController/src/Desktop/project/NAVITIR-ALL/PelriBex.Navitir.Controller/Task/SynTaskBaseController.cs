@@ -143,7 +143,7 @@ namespace PelriBex.Navitir.Controller.Task
 
         public bool SynLedgerHaveSuccess()
         {
-            if (this.templateSuccessList.Count > 0 || (this.templateSuccessList.Count == 0 && this.templateFailedList.Count == 0))
+            if (this.templateSuccessList != null && this.templateFailedList != null && (this.templateSuccessList.Count > 0 || (this.templateSuccessList.Count == 0 && this.templateFailedList.Count == 0)))
             {
                 return true;
             }
@@ -193,6 +193,8 @@ namespace PelriBex.Navitir.Controller.Task
             lock (obj)
             {
                 this.isLedgerComplate = true;
+                this.templateSuccessList = null;
+                this.templateFailedList = null;
                 complateLedgerList.Add(ledgerID);
                 complateLedgerFailedList.Add(ledgerID);
                 this.view.Failed(this.synchronizingTaskID, message);
@@ -226,6 +228,10 @@ namespace PelriBex.Navitir.Controller.Task
                 {
                     complateLedgerFailedList = new List<LedgerID>();
                     this.view.SynComplateAll();
+                }
+                else
+                {
+                    this.SynComplate();
                 }
                 complateLedgerList = new List<LedgerID>();
                 PelriBex.EventBus.EventBus.Current.Publish(new LedgerEvent(LedgerEventType.Import));
