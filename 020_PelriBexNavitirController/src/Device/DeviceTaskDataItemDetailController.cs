@@ -54,6 +54,10 @@ namespace PelriBex.Navitir.Controller.Device
             }
 
             InspectionPointDTO inspectionPointDTO = ledgerDTO.InspectionPointList.Find(p => string.Equals(p.ID, taskItemDTO.PointId));
+            if (inspectionPointDTO == null)
+            {
+                return;
+            }
             NORVAVAN.PdmIR.Application.Ledger.DTO.DeviceDTO deviceDTO = ledgerDTO.DeviceList.Find(dev => string.Equals(dev.ID, inspectionPointDTO.DeviceID));
             taskItemDTO = appResult.Data;
 
