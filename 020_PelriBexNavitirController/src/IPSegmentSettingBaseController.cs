@@ -57,6 +57,10 @@ namespace PelriBex.Navitir.Controller.Device {
 
             #region 起始部分判断
 
+            if (ipSegment.StartIPAddress.Split('.').Length < 4 || ipSegment.EndIPAddress.Split('.').Length < 4) {
+                view.ShowErrorMsg(PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResIPFormatIncorrect"));
+                return false;
+            }
             var strStart1 = ipSegment.StartIPAddress.Split('.')[0];
             var strStart2 = ipSegment.StartIPAddress.Split('.')[1];
             var strStart3 = ipSegment.StartIPAddress.Split('.')[2];
