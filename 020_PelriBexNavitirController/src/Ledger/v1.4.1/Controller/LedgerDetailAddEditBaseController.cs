@@ -345,6 +345,7 @@ namespace PelriBex.Navitir.Controller.Ledger
                 EnumAsk ask = this.view.AskOKCancel(LanguageUtil.GetLanguageStr("ResAskSaveLedger"));
                 if (ask == EnumAsk.Yes)
                 {
+                    this.isSave = false;
                     this.Save();
                     if (!isSave)
                     {
@@ -377,6 +378,10 @@ namespace PelriBex.Navitir.Controller.Ledger
                 if (isOK)
                 {
                     SaveData();
+                    if (isChanged)
+                    {
+                        return;
+                    }
                 }
                 else
                 {
