@@ -135,6 +135,10 @@ namespace PelriBex.Navitir.Controller.Ledger
             {
                 idx--;
             }
+            if (idx < 0 || idx >= this.inspectionPointList.Count)
+            {
+                return;
+            }
             this.inspectionPointList.Remove(src);
             if (idx == inspectionPointList.Count)
             {
