@@ -17,7 +17,7 @@ namespace PelriBex.Navitir.Controller.Ledger
     {
         private ILedgerCloudViewModel view;
 
-        List<LedgerInfoDTO> ledgerList;
+        List<LedgerInfoDTO> ledgerList = new List<LedgerInfoDTO>();
 
         public LedgerCloudController(ILedgerCloudViewModel view)
         {
