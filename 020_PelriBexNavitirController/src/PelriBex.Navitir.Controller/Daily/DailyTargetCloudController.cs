@@ -150,7 +150,7 @@ namespace PelriBex.Navitir.Controller.Daily
         public override void ShowTipMessage(string targetName, int index)
         {
             TargetVO targetVO = this.targetList.Find(a => a.Name == targetName);
-            if (targetVO != null && targetVO.targetDetailVOs != null && targetVO.targetDetailVOs.Count >= index)
+            if (targetVO != null && targetVO.targetDetailVOs != null && targetVO.targetDetailVOs.Count > index + 1)
             {
                 this.view.TipShoudShow = true;
                 TargetDetailVO targetDetailVO = targetVO.targetDetailVOs[index + 1];
