@@ -105,7 +105,7 @@ namespace PelriBex.Navitir.Controller.Daily
         public override void ShowTipMessage(string targetName, int index)
         {
             TargetVO targetVO = targetList.Find(a => a.Name == targetName);
-            if (targetVO != null && targetVO.targetDetailVOs != null && targetVO.targetDetailVOs.Count >= index)
+            if (targetVO != null && targetVO.targetDetailVOs != null && targetVO.targetDetailVOs.Count > index + 1)
             {
                 List<TargetDetailVO> list = targetVO.targetDetailVOs.OrderBy(a => a.targetEnvironment?.ShotDate).ToList();
                 view.TipShoudShow = true;
