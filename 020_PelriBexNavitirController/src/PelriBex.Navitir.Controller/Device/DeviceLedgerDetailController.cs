@@ -42,6 +42,11 @@ namespace PelriBex.Navitir.Controller.Device
                 {
                     ledgerDTO = serviceResult.Data;
                 }
+                else
+                {
+                    view.ShowMessage(serviceResult.Message);
+                    return;
+                }
                 view.IsReadonly = true;
                 view.LedgerTreeData = GetLedgerTreeVO();
 
