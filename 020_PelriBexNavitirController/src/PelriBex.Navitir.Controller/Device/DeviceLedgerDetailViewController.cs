@@ -37,6 +37,10 @@ namespace PelriBex.Navitir.Controller.Device
                 {
                     ledgerDTO = serviceResult.Data;
                 }
+                else
+                {
+                    return;
+                }
 
                 view.IsReadonly = true;
                 view.PnlOptionBtn = false;
