@@ -51,7 +51,8 @@ namespace PelriBex.Navitir.Controller.VO.Main
                 {
                     if(item.Items != null && item.Items.Count > 0)
                     {
-                        return FindTreeItem(name, type, item.Items);
+                        LedgerTreeItemVO findItem = FindTreeItem(name, type, item.Items);
+                        if (findItem != null) return findItem;
                     }
                 }
             }
@@ -95,7 +96,8 @@ namespace PelriBex.Navitir.Controller.VO.Main
                 {
                     if (item.Items != null && item.Items.Count > 0)
                     {
-                        return FindTreeItem2(name, type, item.Items,item);
+                        LedgerTreeItemVO findItem = FindTreeItem2(name, type, item.Items,item);
+                        if (findItem != null) return findItem;
                     }
                 }
             }
