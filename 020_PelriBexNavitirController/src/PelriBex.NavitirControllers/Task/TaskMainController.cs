@@ -72,7 +72,7 @@ namespace PelriBex.Navitir.Controller.Task
                     int index = 0;
                     foreach (var task in taskList)
                     {
-                        var ledgerDTO = ledgerResult.Data.Find(a => string.Equals(a.ID, task.LedgerID));
+                        var ledgerDTO = ledgerResult.Data == null ? null : ledgerResult.Data.Find(a => string.Equals(a.ID, task.LedgerID));
                         TaskVO vo = new TaskVO();
                         vo.RowIndex = index++;
                         vo.ID = task.ID;
