@@ -131,7 +131,7 @@ namespace PelriBex.Navitir.Controller.Task
 
         public bool SynLedgerHaveSuccess()
         {
-            if (this.templateSuccessList.Count > 0 || (this.templateSuccessList.Count == 0 && this.templateFailedList.Count == 0))
+            if (this.templateSuccessList != null && this.templateFailedList != null && (this.templateSuccessList.Count > 0 || (this.templateSuccessList.Count == 0 && this.templateFailedList.Count == 0)))
             {
                 return true;
             }
@@ -181,6 +181,8 @@ namespace PelriBex.Navitir.Controller.Task
             lock (obj)
             {
                 this.isLedgerComplate = true;
+                this.templateSuccessList = null;
+                this.templateFailedList = null;
                 complateLedgerList.Add(ledgerID);
                 complateLedgerFailedList.Add(ledgerID);
                 this.view.Failed(this.synchronizingTaskID, deviceID, message);

@@ -222,6 +222,10 @@ namespace PelriBex.Navitir.Controller.Device
         /// <returns></returns>
         public bool SynLedgerHaveSuccess()
         {
+            if (templateSuccessList == null || templateFailedList == null)
+            {
+                return false;
+            }
             return templateSuccessList.Count > 0 || (templateSuccessList.Count == 0 && templateFailedList.Count == 0) ? true : false;
         }
         /// <summary>
@@ -298,6 +302,8 @@ namespace PelriBex.Navitir.Controller.Device
             lock (obj)
             {
                 this.isLedgerComplate = true;
+                this.templateSuccessList = null;
+                this.templateFailedList = null;
                 complateLedgerList.Add(ledgerID);
                 complateLedgerFailedList.Add(ledgerID);
                 view.Failed(ledgerID, deviceID, message);
