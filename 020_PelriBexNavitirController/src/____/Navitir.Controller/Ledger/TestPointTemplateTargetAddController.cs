@@ -57,7 +57,7 @@ namespace PelriBex.Navitir.Controller.Ledger {
             attentionRule.Level = 2;
             attentionRule.Description = LanguageUtil.GetLanguageStr("ResAttention");
             attentionRule.Enable = pointTargetVO.TargetRule.AttentionEnable;
-            if (pointTargetVO.TargetRule.AttentionValue != 0)
+            if (pointTargetVO.TargetRule.AttentionEnable || pointTargetVO.TargetRule.AttentionValue != 0)
             {
                 attentionRule.Rule = "# $ 目标1.Max" + ">=" + LocalizationManager.GetInstance().CurrentTemperatureConverter.LocalToKelvin(pointTargetVO.TargetRule.AttentionValue);
             }
@@ -66,7 +66,7 @@ namespace PelriBex.Navitir.Controller.Ledger {
             generalRule.Level = 3;
             generalRule.Description = LanguageUtil.GetLanguageStr("ResGeneralDefect");
             generalRule.Enable = pointTargetVO.TargetRule.GeneralEnable;
-            if (pointTargetVO.TargetRule.GeneralValue != 0)
+            if (pointTargetVO.TargetRule.GeneralEnable || pointTargetVO.TargetRule.GeneralValue != 0)
             {
                 generalRule.Rule = "# $ 目标1.Max" + ">=" + LocalizationManager.GetInstance().CurrentTemperatureConverter.LocalToKelvin(pointTargetVO.TargetRule.GeneralValue);
             }
@@ -76,7 +76,7 @@ namespace PelriBex.Navitir.Controller.Ledger {
             seriousRule.Level = 4;
             seriousRule.Description = LanguageUtil.GetLanguageStr("ResSevere");
             seriousRule.Enable = pointTargetVO.TargetRule.CriticalEnable;
-            if (pointTargetVO.TargetRule.CriticalValue != 0)
+            if (pointTargetVO.TargetRule.CriticalEnable || pointTargetVO.TargetRule.CriticalValue != 0)
             {
                 seriousRule.Rule = "# $ 目标1.Max" + ">=" + LocalizationManager.GetInstance().CurrentTemperatureConverter.LocalToKelvin(pointTargetVO.TargetRule.CriticalValue);
             }
@@ -86,7 +86,7 @@ namespace PelriBex.Navitir.Controller.Ledger {
             criticalRule.Level = 5;
             criticalRule.Description = LanguageUtil.GetLanguageStr("ResCritical");
             criticalRule.Enable = pointTargetVO.TargetRule.EmergencyEnable;
-            if (pointTargetVO.TargetRule.EmergencyValue != 0)
+            if (pointTargetVO.TargetRule.EmergencyEnable || pointTargetVO.TargetRule.EmergencyValue != 0)
             {
                 criticalRule.Rule = "# $ 目标1.Max" + ">=" + LocalizationManager.GetInstance().CurrentTemperatureConverter.LocalToKelvin(pointTargetVO.TargetRule.EmergencyValue);
             }
