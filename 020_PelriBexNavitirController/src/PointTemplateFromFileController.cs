@@ -32,7 +32,7 @@ namespace PelriBex.Navitir.Controller.Device {
         }
 
         private float GetRuleTemperature(DiagnosisRuleDTO rule) {
-            if (rule != null && rule.Enable && rule.Rule.Length > 0) {
+            if (rule != null && rule.Enable && !string.IsNullOrEmpty(rule.Rule)) {
                 string[] arr = rule.Rule.Split(new char[] { '=' });
                 return float.Parse(arr[arr.Length - 1]);
             }

@@ -57,7 +57,7 @@ namespace PelriBex.Navitir.Controller.Device
         /// <returns></returns>
         private float GetRuleTemperature(DiagnosisRuleDTO rule)
         {
-            if (rule != null && rule.Enable && rule.Rule.Length > 0)
+            if (rule != null && rule.Enable && !string.IsNullOrEmpty(rule.Rule))
             {
                 string[] temStr = rule.Rule.Split('=');
                 return float.Parse(temStr[temStr.Length - 1]);

@@ -53,7 +53,7 @@ namespace PelriBex.Navitir.Controller.Ledger
 
         private float GetRuleTemperature(DiagnosisRuleDTO rule)
         {
-            if (rule != null && rule.Enable && rule.Rule.Length > 0)
+            if (rule != null && rule.Enable && !string.IsNullOrEmpty(rule.Rule))
             {
                 string[] array = rule.Rule.Split('=');
                 return float.Parse(array[array.Length - 1]);

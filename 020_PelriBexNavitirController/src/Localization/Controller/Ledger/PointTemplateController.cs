@@ -561,7 +561,7 @@ namespace PelriBex.Navitir.Controller.Ledger
         /// <returns>规则温度</returns>
         private float GetRuleTemperature(DiagnosisRuleDTO rule)
         {
-            if (rule != null && rule.Enable && rule.Rule.Length > 0)
+            if (rule != null && rule.Enable && !string.IsNullOrEmpty(rule.Rule))
             {
                 string[] rs = rule.Rule.Split('=');
                 return float.Parse(rs[rs.Length - 1]);

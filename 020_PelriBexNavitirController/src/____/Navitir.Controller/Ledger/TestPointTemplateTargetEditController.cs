@@ -91,7 +91,7 @@ namespace PelriBex.Navitir.Controller.Ledger {
         }
 
         private float GetRuleTemperature(DiagnosisRuleDTO rule) {
-            if (rule != null && rule.Enable && rule.Rule.Length > 0) {
+            if (rule != null && rule.Enable && !string.IsNullOrEmpty(rule.Rule)) {
                 string[] values = rule.Rule.Split('=');
                 return float.Parse(values[values.Length - 1]);
             } else {
