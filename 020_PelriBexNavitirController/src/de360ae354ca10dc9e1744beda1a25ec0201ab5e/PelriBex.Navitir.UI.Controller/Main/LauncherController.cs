@@ -64,6 +64,7 @@ namespace PelriBex.Navitir.Controller.Main
                     view.ShowErrorMsg(ret.Message);
 
                 view.Close();
+                return;
             }
 
             var updateDataBaseService = new UpdateDataBaseService();
