@@ -238,7 +238,7 @@ namespace PelriBex.Navitir.Controller.Main
                                                                           a.Part.Contains(view.SearchContext));
             }
 
-            SetStatisticalData(ledgerTestPoints);
+            SetStatisticalData(ledgerTestPoints ?? new List<LedgerTestPointVO>());
         }
 
         /// <summary>
