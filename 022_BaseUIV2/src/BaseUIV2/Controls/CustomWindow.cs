@@ -55,7 +55,7 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
             MIN_HEIGHT_WORKINGAREA = 720;
             MIN_WIDTH_WORKINGAREA = 960;
 
-            StyleProperty.OverrideMetadata(typeof(Window),
+            StyleProperty.OverrideMetadata(typeof(CustomWindow),
                 new FrameworkPropertyMetadata(AppResourceUtil.GetResourceKey<Style>("customWindowStyleKey")));
         }
 
