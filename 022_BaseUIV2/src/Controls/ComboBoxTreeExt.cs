@@ -1,6 +1,7 @@
 using PelriBex.XCloud.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -183,7 +184,7 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
             List<TreeItemModel> treeEquimentList = new List<TreeItemModel>();
             List<TreeItemModel> treeGroupList = new List<TreeItemModel>();
 
-            foreach (TreeItemModel treeRoot in treeModelList)
+            foreach (TreeItemModel treeRoot in treeModelList ?? new List<TreeItemModel>())
             {
                 foreach (TreeItemModel treeItem in treeRoot.Items)
                 {
@@ -215,7 +216,7 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
                     TreeItemModel location = node.Items.Find(a => string.Equals(a.NodeID, device.ParentID));
                     if (location == null)
                     {
-                        TreeItemModel treeRootModel = treeRoot.Items.Find(a => string.Equals(a.NodeID, device.ParentID));
+                        TreeItemModel treeRootModel = treeModelList.SelectMany(r => r.Items).FirstOrDefault(a => string.Equals(a.NodeID, device.ParentID));
                         location = GetTreeItemModel(treeRootModel);
 
                         node.Items.Add(location);
