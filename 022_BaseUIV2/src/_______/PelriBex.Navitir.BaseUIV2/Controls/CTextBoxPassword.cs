@@ -461,6 +461,10 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
             set
             {
                 SetValue(PasswordCharProperty, value);
+                if (this.txtValue == null)
+                {
+                    return;
+                }
                 int oldStart = this.txtValue.SelectionStart;
                 if (value.Equals('\0'))
                 {
@@ -686,8 +690,11 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
                     {
                         this.txtValue.Foreground = this.FocusTextColor;
                         this.Text = string.Empty;
-                        this.IsPassword = true;
-                        this.txtValuePsw.Focus();
+                        this.IsPassword = !this.PasswordChar.Equals('\0');
+                        if (this.IsPassword)
+                        {
+                            this.txtValuePsw.Focus();
+                        }
                     }
                 }
                 else if (string.IsNullOrEmpty(this.txtValue.Text))
