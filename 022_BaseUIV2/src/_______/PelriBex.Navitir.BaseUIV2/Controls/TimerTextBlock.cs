@@ -37,6 +37,8 @@ namespace PelriBex.Navitir.BaseUIV2.Controls
             timer.Start();
             timer.Interval = 1000;
             timer.Elapsed += Tim_Elapsed;
+            Loaded += (s, e) => timer.Start();
+            Unloaded += (s, e) => timer.Stop();
         }
 
         private void Tim_Elapsed(object sender, ElapsedEventArgs e)
