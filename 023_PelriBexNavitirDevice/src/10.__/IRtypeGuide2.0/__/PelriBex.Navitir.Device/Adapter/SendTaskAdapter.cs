@@ -54,6 +54,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
                                 uploadBufferList.Add(new InspectFileInfo(inspectionPoint, destFilePath));
                             }
                         }
+                        else throw new IOException(PelriBex.LanguageUtils.LanguageUtil.GetLanguageStr("ResGenerateCompressionError"));
                     }
                 }
                 sw.Stop();
@@ -115,7 +116,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             {
                 var ledgerTemp = CheckNeedUpload(ledger, deviceModel);
                 var tempName = Guid.NewGuid().ToString("N");
-                var zipDir = Path.Combine(ledgerTemp.DataDirectory, tempName);
+                var zipDir = Path.Combine(ledger.DataDirectory, tempName);
                 DeleteDirectory(zipDir);
                 StartZipPointZipFile(ledger, new NORVAVAN.PdmIR.Domain.Ledger.ValObject.ZipFilePath(zipDir));
 
@@ -154,6 +155,10 @@ namespace PelriBex.Navitir.Device.Service.Handler
                         {
                             if (zipTask.IsCompleted)
                             {
+                                if (zipTask.IsFaulted)
+                                {
+                                    return new Result(false) { Message = zipTask.Exception.GetBaseException().Message };
+                                }
                                 break;
                             }
                             Thread.Sleep(1000);
