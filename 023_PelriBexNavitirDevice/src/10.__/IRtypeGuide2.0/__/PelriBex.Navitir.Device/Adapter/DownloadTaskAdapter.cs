@@ -79,7 +79,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
         {
             var tempModel = DeviceModelManager.GetDeviceModel(deviceID);
             if (!tempModel.IsSuccess)
-                return null;
+                return new Result(false) { Code = tempModel.Code, Message = tempModel.Message };
             var deviceModel = tempModel.Data;
             var preferenceDAO = DAOFactory<PreferenceModel>.CreateDAO(deviceModel);
             var version = int.Parse(preferenceDAO.GetByKey("version", deviceID.ID).Val);

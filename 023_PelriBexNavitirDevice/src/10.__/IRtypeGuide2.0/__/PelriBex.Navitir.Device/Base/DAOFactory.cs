@@ -20,7 +20,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
         {
             var tempModel = DeviceModelManager.GetDeviceModel(deviceID);
             if (!tempModel.IsSuccess)
-                return null;
+                return new Result<NORVAVAN.PdmIR.Domain.Ledger.Entity.PointTemplate>(false) { Code = tempModel.Code, Message = tempModel.Message };
             var deviceModel = tempModel.Data;
 
             var preferenceDAO = DAOFactory<PreferenceModel>.CreateDAO(deviceModel);
