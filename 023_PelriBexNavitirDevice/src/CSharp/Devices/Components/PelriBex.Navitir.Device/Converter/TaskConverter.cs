@@ -83,7 +83,7 @@ namespace PelriBex.Navitir.Device.Converter
                 taskItemData.IRPath = Path.Combine(task.DataDirectory, itemModel.GetIRFileName());
                 taskItemData.DCPath = Path.Combine(task.DataDirectory, itemModel.GetDCFileName());
 
-                var modifiedDate = Convert.ToDateTime(itemModel.UpdateDate);
+                var modifiedDate = string.IsNullOrEmpty(itemModel.UpdateDate) ? Convert.ToDateTime(itemModel.CreateDate) : Convert.ToDateTime(itemModel.UpdateDate);
                 if (string.IsNullOrEmpty(itemModel.UpdateDate))
                 {
                     modifiedDate = Convert.ToDateTime(itemModel.CreateDate);
