@@ -164,7 +164,7 @@ namespace PelriBex.Navitir.Device.Transporter
             DeviceApiResult apiRes = FileApi.Upload(fileItem, model);
             watch.Stop();
             var milSeconds = watch.ElapsedMilliseconds;
-            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+ " 上传文件【"+fileItem.DstFilePath+"】耗时:'{0}'毫秒", milSeconds);
+            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+ " 上传文件【{0}】耗时:'{1}'毫秒", fileItem.DstFilePath, milSeconds);
             return apiRes.IsSuccess;
         }
 
@@ -217,7 +217,7 @@ namespace PelriBex.Navitir.Device.Transporter
             DeviceApiResult apiRes = FileApi.Upload(fileItem, model);
             watch.Stop();
             var milSeconds = watch.ElapsedMilliseconds;
-            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " 上传文件【" + fileItem.DstFilePath + "】耗时:'{0}'毫秒", milSeconds);
+            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " 上传文件【{0}】耗时:'{1}'毫秒", fileItem.DstFilePath, milSeconds);
             return apiRes.IsSuccess;
         }
     }
@@ -258,7 +258,7 @@ namespace PelriBex.Navitir.Device.Transporter
             DeviceApiResult apiRes = FileApi.Download(fileItem, model);
             watch.Stop();
             var milSeconds = watch.ElapsedMilliseconds;
-            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " 下载文件【" + fileItem.DstFilePath + "】耗时:'{0}'毫秒", milSeconds);
+            Console.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " 下载文件【{0}】耗时:'{1}'毫秒", fileItem.DstFilePath, milSeconds);
             return apiRes.IsSuccess;
         }
     }
