@@ -19,7 +19,7 @@ namespace PelriBex.Navitir.Device.Service.Handler
             Result<DeviceModel> deviceResult =  DeviceModelManager.GetDeviceModel(deviceID);
             if(! deviceResult.IsSuccess)
             {
-                return null;
+                return new Result(false);
             }
             DeviceModel deviceModel = deviceResult.Data;
             string rootPath = GetPath( deviceModel.RootPath, deviceModel.Config.DailyPath);
