@@ -135,7 +135,10 @@ namespace PelriBex.Navitir.Device.Service
                 }
                 else
                 {
-                    AddFailed(inspectDataID);
+                    lock (objLock)
+                    {
+                        AddFailed(inspectDataID);
+                    }
                     synDeviceTaskListener.OnTaskItemFailed(taskID, deviceID, inspectDataID, synTaskItem.Message);
                 }
                 synDeviceTaskListener.OnTaskProcess(taskID, deviceID, taskItemDataList.Count, successList.Count);
@@ -276,9 +279,10 @@ namespace PelriBex.Navitir.Device.Service
             if (failedList.Count > 0)
             {
                 List<Task> taskList = new List<Task>();
-                for (int i = 0; i < failedList.Count; i++)
+                List<InspectDataID> retryList = new List<InspectDataID>(failedList);
+                for (int i = 0; i < retryList.Count; i++)
                 {
-                    TaskItemData taskItemData = taskItemDataList.Find((TaskItemData a) => { return a.ID == failedList[i].ID; });
+                    TaskItemData taskItemData = taskItemDataList.Find((TaskItemData a) => { return a.ID == retryList[i].ID; });
                     taskList.Add(SynTaskItemToLocal(taskItemData));
                 }
                 Task.WaitAll(taskList.ToArray());
