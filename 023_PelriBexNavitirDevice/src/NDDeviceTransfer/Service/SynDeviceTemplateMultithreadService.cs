@@ -37,6 +37,8 @@ namespace PelriBex.Navitir.Device.Service
 
         List<PointID> failedList = new List<PointID>();
 
+        readonly object listLock = new object();
+
         readonly ILedgerRepository ledgerRepository;
 
         public SynDeviceTemplateMultithreadService()
@@ -86,7 +88,10 @@ namespace PelriBex.Navitir.Device.Service
                     {
                         if (ledgerRepository.UpadtePointDatTicks(ledgerID, inspectionPoint).IsSuccess)
                         {
-                            successList.Add(pointID);
+                            lock (listLock)
+                            {
+                                successList.Add(pointID);
+                            }
                             DeleteFailed(pointID);
                             synDeviceLedgerListener.OnPointTemplateSuccess(ledgerID, deviceID, new PointID(inspectionPoint.ID));
                         }
@@ -184,9 +189,10 @@ namespace PelriBex.Navitir.Device.Service
             if (failedList.Count > 0)
             {
                 List<Task> taskList = new List<Task>();
-                for (int i = 0; i < failedList.Count; i++)
+                List<PointID> retryList = new List<PointID>(failedList);
+                for (int i = 0; i < retryList.Count; i++)
                 {
-                    InspectionPoint inspect = inspectionPointList.Find((InspectionPoint a) => { return string.Equals(a.ID, failedList[i].ID); });
+                    InspectionPoint inspect = inspectionPointList.Find((InspectionPoint a) => { return string.Equals(a.ID, retryList[i].ID); });
                     taskList.Add(SynTemplateToLocal(inspect));
                 }
                 Task.WaitAll(taskList.ToArray());
@@ -195,18 +201,24 @@ namespace PelriBex.Navitir.Device.Service
 
         void DeleteFailed(PointID pointID)
         {
-            PointID dataId = failedList.Find((PointID a) => { return string.Equals(a.ID, pointID.ID); });
-            if (dataId != null)
+            lock (listLock)
             {
-                failedList.Remove(dataId);
+                PointID dataId = failedList.Find((PointID a) => { return string.Equals(a.ID, pointID.ID); });
+                if (dataId != null)
+                {
+                    failedList.Remove(dataId);
+                }
             }
         }
         void AddFailed(PointID pointID)
         {
-            PointID dataId = failedList.Find((PointID a) => { return string.Equals(a.ID, pointID.ID); });
-            if (dataId == null)
+            lock (listLock)
             {
-                failedList.Add(pointID);
+                PointID dataId = failedList.Find((PointID a) => { return string.Equals(a.ID, pointID.ID); });
+                if (dataId == null)
+                {
+                    failedList.Add(pointID);
+                }
             }
         }
     }
