@@ -375,6 +375,7 @@ namespace PelriBex.Navitir.Device.DataBase.DAO
                         con = dataContext.CreateDbConnection();
                         continue;
                     }                   
+                    throw ex;
                 }
             }
             return default(Model);
