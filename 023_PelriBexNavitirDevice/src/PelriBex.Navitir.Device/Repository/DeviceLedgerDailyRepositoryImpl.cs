@@ -191,7 +191,7 @@ namespace PelriBex.Navitir.Device.Repository
         {
             Result<DeviceModel> deviceModelResult = DeviceModelManager.GetDeviceModel(deviceID);
             if (!deviceModelResult.IsSuccess)
-                return null;
+                return new Result<PointDailyData>(false) { Code = deviceModelResult.Code, Message = deviceModelResult.Message };
             IDAOBase<DailyItemDataModel> dailyDAO = DAOFactory<DailyItemDataModel>.CreateDAO(deviceModelResult.Data);
             IDAOBase<DailyItemROIModel> dailyItemTargetDAO =
                 DAOFactory<DailyItemROIModel>.CreateDAO(deviceModelResult.Data);
