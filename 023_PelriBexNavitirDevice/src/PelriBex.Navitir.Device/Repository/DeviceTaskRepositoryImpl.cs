@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.Device.Repository
         {
 
             Result<Model.DeviceModel> getDeviceModelResult = DeviceModelManager.GetDeviceModel(deviceID);
-            if (!getDeviceModelResult.IsSuccess) { return default(Result<List<TaskData>>); }
+            if (!getDeviceModelResult.IsSuccess) { return new Result<List<TaskData>>(false) { Message = getDeviceModelResult.Message }; }
 
             IDAOBase<TaskModel> taskDAO = DAOFactory<TaskModel>.CreateDAO(getDeviceModelResult.Data);
 
@@ -65,7 +65,7 @@ namespace PelriBex.Navitir.Device.Repository
         {
 
             Result<Model.DeviceModel> getDeviceModelResult = DeviceModelManager.GetDeviceModel(deviceID);
-            if (!getDeviceModelResult.IsSuccess) { return default(Result<TaskData>); }
+            if (!getDeviceModelResult.IsSuccess) { return new Result<TaskData>(false) { Message = getDeviceModelResult.Message }; }
 
             IDAOBase<TaskModel> taskDAO = DAOFactory<TaskModel>.CreateDAO(getDeviceModelResult.Data);
             IDAOBase<TaskItemModel> taskItemDAO = DAOFactory<TaskItemModel>.CreateDAO(getDeviceModelResult.Data);
