@@ -168,7 +168,10 @@ namespace PelriBex.Navitir.Device.Service
                 }
                 else
                 {
-                    AddFailed(inspectDataID);
+                    lock (objLock)
+                    {
+                        AddFailed(inspectDataID);
+                    }
                     synDeviceDailyListener.OnInspectDataFailed(ledgerID, deviceID, inspectDataID, synFileResult.Message);
                 }
                 synDeviceDailyListener.OnDailyProcess(ledgerID, deviceID, dailyInspectDataList.Count, successList.Count);//回调设备点检记录下载处理中
