@@ -66,11 +66,11 @@ namespace PelriBex.OTA.Base
                 {
                     if (i > 0)
                     {
-                        sb.AppendFormat("&{0}={1}", key, ParameterCollection[key]);
+                        sb.AppendFormat("&{0}={1}", key, Uri.EscapeDataString(ParameterCollection[key] ?? string.Empty));
                     }
                     else
                     {
-                        sb.AppendFormat("{0}={1}", key, ParameterCollection[key]);
+                        sb.AppendFormat("{0}={1}", key, Uri.EscapeDataString(ParameterCollection[key] ?? string.Empty));
                     }
                     i++;
                 }
