@@ -328,6 +328,50 @@ namespace NaviTiR.Tests
             Assert.Equal("DC daily", File.ReadAllText(readDaily.DCPath));
         }
 
+        /// <summary>
+        /// Records what a daily sync reports (SynDailyBaseController shows it).
+        /// </summary>
+        class DailyListener : ISynDailyListener
+        {
+            public bool Completed;
+            public string Failed;
+            public void OnBegin(LedgerID ledgerID) { }
+            public void OnComplate(LedgerID ledgerID, List<InspectDataID> successList, List<InspectDataID> failedList) { Completed = true; }
+            public void OnFailed(LedgerID ledgerID, string message) { Failed = message; }
+            public void OnDailyBegin(LedgerID ledgerID, List<InspectDataID> inspectDataIDList) { }
+            public void OnInspectDataBegin(LedgerID ledgerID, InspectDataID inspectDataID) { }
+            public void OnInspectDataSuccess(LedgerID ledgerID, InspectDataID inspectDataID) { }
+            public void OnInspectDataFailed(LedgerID ledgerID, InspectDataID inspectDataID, string message) { }
+            public void OnDailyProcess(LedgerID ledgerID, int totalCount, int value) { }
+            public void OnDailyComplate(LedgerID ledgerID) { }
+        }
+
+        [Fact]
+        public void Daily_SyncedAfterTheTokenExpired_ReportsTheFailure_NotACompletion()
+        {
+            Join();
+            server.TokenSeconds = 2;
+            try
+            {
+                LoggedIn();
+                Ledger ledger = SavedLedger("日常站");
+                Assert.True(IoCHelper.GetInstance<ILedgerDailyRepository>().Save(ledger, new DailyInspectData
+                {
+                    ID = Guid.NewGuid().ToString("N"), PointID = ledger.InspectionPointList[0].ID, IRPath = "daily-IR.jpg", DCPath = "daily-DC.jpg",
+                    ShotDateTime = new DateTime(2024, 6, 3, 10, 0, 0), UpdateTicks = 1000, TargetList = new List<TargetData>(), AttachmentList = new List<AttachData>()
+                }));
+                System.Threading.Thread.Sleep(2500);
+                var listener = new DailyListener();
+                new UploadLedgerDailyService().Upload(new LedgerID(ledger.ID), listener);
+                Assert.False(listener.Completed);
+                Assert.Equal(LanguageUtil.GetLanguageStr("ResUserLoginError"), listener.Failed);
+            }
+            finally
+            {
+                server.TokenSeconds = 7200;
+            }
+        }
+
         [Fact]
         public void ExpiredToken_AnsweredAsTokenError_AndTheLoginEventTellsTheProgram()
         {
