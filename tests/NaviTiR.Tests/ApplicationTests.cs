@@ -240,6 +240,14 @@ namespace NaviTiR.Tests
             Assert.Equal("接头", view.TargetInspectDataViewList.Single().TargetName);
             Assert.Equal(1, view.GeneralDefectCount);
             Assert.Null(new QueryLocalLedgerDailyService().GetPointInspectData(new LedgerID(ledger.ID), new PointID(ledger.InspectionPointList[1].ID)));
+
+            // Saved again with another target: the first stays in the file as deleted, and reads back so.
+            request.InspectionTargetList = new List<DetectionTargetDTO> { new DetectionTargetDTO { Id = "1", Name = "引线", X = 10, Y = 10, Width = 20, Height = 20, Emissivity = 0.9f, DefectRuleList = new List<DiagnosisRuleDTO>() } };
+            saved = new SavePointTemplateService().Save(new QueryLocalLedgerService().GetLedger(new LedgerID(ledger.ID)).Data, point, request);
+            Assert.True(saved.IsSuccess, saved.Message);
+            template = new QueryLocalLedgerService().GetPointTemplate(new PointTemplateRequest(ledger.ID, point.ID)).Data;
+            Assert.Equal(new[] { "接头", "引线" }, template.DetectionTargetList.Select(t => t.Name));
+            Assert.Equal(new[] { "引线" }, template.DetectionTargetList.Where(t => !t.IsDeleted).Select(t => t.Name));
         }
 
         [Fact]
