@@ -182,6 +182,7 @@ namespace NaviTiR.Tests
             Assert.Equal(ledger.InspectionPointList.Select(p => p.ID + p.Part + p.Phase), read.InspectionPointList.Select(p => p.ID + p.Part + p.Phase));
             InspectionPoint readPoint = read.GetInspectionPoint(new PointID(point.ID));
             Assert.Equal(point.UpdateTicks, readPoint.UpdateTicks);
+            Assert.Equal(point.UpdateDate, readPoint.UpdateDate); // the template's date, not the point's creation
             Assert.Equal(templateBytes, new[] { readPoint.DatFilePath, readPoint.Template.IRPath, readPoint.Template.DCPath, readPoint.Template.ORBPath }.Select(File.ReadAllBytes));
             Assert.Equal("R1", readPoint.Template.InspectionTargetList.Single().Name);
         }
