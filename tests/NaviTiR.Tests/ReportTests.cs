@@ -175,6 +175,28 @@ namespace NaviTiR.Tests
         }
 
         [Fact]
+        public void TaskReport_WithARecordThatHasNoTargets_IsStillMade()
+        {
+            Join();
+            var ledger = SavedLedger();
+            var shot = new DateTime(2024, 5, 2, 9, 0, 0);
+            var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "无区域检测", LedgerID = ledger.ID, CreatedDate = shot, TaskItemDataList = new List<TaskItemData>() };
+            task.TaskItemDataList.Add(new TaskItemData
+            {
+                ID = Guid.NewGuid().ToString("N"), TaskID = task.ID, PointID = ledger.InspectionPointList[0].ID, IRPath = "N-IR.jpg", DCPath = "N-DC.jpg",
+                ShotDate = shot, ModifiedDate = shot, TargetList = new List<TargetData>(), AttachmentList = new List<AttachData>()
+            });
+            Assert.True(IoCHelper.GetInstance<ITaskRepository>().Save(task).IsSuccess);
+            IoCHelper.GetInstance<ICacheProvider>().Remove<TaskData>(new CacheDataKey(task.ID));
+            IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID)).TaskItemDataList.ForEach(i => IRImage(i.IRPath));
+            string saveFilePath = Path.Combine(Root, "task-no-targets.docx");
+
+            Generate(new ReportManagerTaskController(new List<string> { task.ID }), "ResTaskReport", saveFilePath);
+
+            Assert.Contains("高压套管", ReadReport(saveFilePath, out _));
+        }
+
+        [Fact]
         public void PointInspectionReport_FromShippedTemplate_HoldsLedgerPointTemperaturesAndImages()
         {
             Join();
