@@ -238,7 +238,8 @@ namespace NaviTiR.Tests
         }
 
         /// <summary>
-        /// The equipment window: it loads, the user names the region and the equipment, adds points, and saves.
+        /// The equipment window: it loads, the user names the region and the equipment, adds points,
+        /// presses ▲ on the first row and ▼ on the last (the buttons are always enabled), and saves.
         /// </summary>
         static Func<EquipmentBaseController, bool> EquipmentForm(EquipmentView form, string region, string equipment, string no)
         {
@@ -250,6 +251,10 @@ namespace NaviTiR.Tests
                 if (form.NewPoints != null)
                 {
                     controller.Add();
+                    form.SelectTestPointName = form.Ports[0].Name;
+                    controller.MoveRow(PelriBex.Navitir.Controller.Types.MoveType.Up);
+                    form.SelectTestPointName = form.Ports[form.Ports.Count - 1].Name;
+                    controller.MoveRow(PelriBex.Navitir.Controller.Types.MoveType.Down);
                 }
                 if (!controller.Check())
                 {
