@@ -11,12 +11,14 @@ using System.Threading;
 using NaviTiR.Stubs.Device;
 using Newtonsoft.Json.Linq;
 using NORVAVAN.PdmIR.Application;
+using NORVAVAN.PdmIR.Application.Daily.DTO;
 using NORVAVAN.PdmIR.Application.Daily.Service;
 using NORVAVAN.PdmIR.Application.Device.DTO;
 using NORVAVAN.PdmIR.Application.Device.Service;
 using NORVAVAN.PdmIR.Application.Ledger;
 using NORVAVAN.PdmIR.Application.Ledger.DTO;
 using NORVAVAN.PdmIR.Application.Ledger.Request;
+using NORVAVAN.PdmIR.Application.Task.Request;
 using NORVAVAN.PdmIR.Application.Task.Service;
 using PelriBex.Navitir.Types;
 using Xunit;
@@ -132,6 +134,10 @@ namespace NaviTiR.Tests
 
             server.Stop();
             Assert.Null(WaitFor(() => DetectDeviceService.GetInstance().GetDevice(deviceID), d => d == null));
+            // Asked for once lost, its tasks and inspection data are a failed result, not a null reference.
+            Assert.False(new QueryDeviceTaskService().QueryTask(deviceID).IsSuccess);
+            Assert.False(new QueryDeviceTaskService().GetTaskItem(new TaskItemID("T1", "I1"), deviceID).IsSuccess);
+            Assert.False(new QueryDeviceLedgerDailyService().GetInspectData(new LedgerID("L1"), new InspectDataDTO { ID = "D1", PointID = "P1" }, deviceID).IsSuccess);
         }
 
         [Fact]
