@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using NORVAVAN.PdmIR.Application.Daily.Service;
+using NORVAVAN.PdmIR.Application.Task.DTO;
 using NORVAVAN.PdmIR.Application.Task.Service;
 using NORVAVAN.PdmIR.Domain;
 using NORVAVAN.PdmIR.Domain.Daily.Entity;
@@ -173,6 +174,35 @@ namespace NaviTiR.Tests
             Assert.Equal(2, Listed(view, task.ID).ComplatedCount);
             TaskData back = IoCHelper.GetInstance<ITaskRepository>().GetTask(new TaskID(task.ID));
             Assert.All(back.TaskItemDataList, i => Assert.Equal("IR " + i.PointID, File.ReadAllText(i.IRPath)));
+        }
+
+        [Fact]
+        public void TaskSyn_ATaskLedgerFailing_TheTaskIsNotUploaded_AndTheSyncCompletes_RunAfterRun()
+        {
+            TestSystem.Start();
+            var controller = new UploadTaskController(new List<TaskInfoDTO> { new TaskInfoDTO { ID = "t1", Name = "t1" }, new TaskInfoDTO { ID = "t2", Name = "t2" } });
+            var view = new RecordingView();
+            controller.BindView(view);
+            var templates = new List<PointID> { new PointID("p1") };
+            var none = new List<PointID>();
+            var items = new List<InspectDataID>();
+
+            // the first task's ledger fails to upload, the second's and its task upload
+            controller.OnFailed(new LedgerID("l1"), "offline");
+            Assert.False(controller.SynLedgerHaveSuccess());
+            controller.OnComplate(new LedgerID("l2"), templates, none);
+            Assert.True(controller.SynLedgerHaveSuccess());
+            controller.OnComplate(new TaskID("t2"), items, items);
+            Assert.True(view.SynDone.IsSet);
+
+            // synced again: now the second task's ledger fails, after the first task was uploaded
+            view.SynDone.Reset();
+            controller.OnComplate(new LedgerID("l1"), templates, none);
+            controller.OnComplate(new TaskID("t1"), items, items);
+            Assert.False(view.SynDone.IsSet);
+            controller.OnFailed(new LedgerID("l2"), "offline");
+            Assert.False(controller.SynLedgerHaveSuccess());
+            Assert.True(view.SynDone.IsSet);
         }
 
         [Fact]
