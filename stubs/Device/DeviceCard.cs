@@ -1,4 +1,4 @@
-// Stand-in IR camera (issue 10, PLAN.md "stubs/Device"): the camera's storage, laid out as its SD card the way
+// Stand-in IR camera: the camera's storage, laid out as its SD card the way
 // 023's removable-drive path reads it: `.config_lite` (DeviceConfig JSON), `Navitir/Navitir.db` (the device schema,
 // Navitir.sql) and the ledger, task and daily image folders. The HTTP API of DeviceServer works on this same folder.
 using System;

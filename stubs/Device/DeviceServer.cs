@@ -1,4 +1,4 @@
-// Stand-in IR camera (issue 10, PLAN.md "stubs/Device"): answers the WiFi discovery of 024's WiFiUdpDetector on
+// Stand-in IR camera: answers the WiFi discovery of 024's WiFiUdpDetector on
 // 127.0.0.1 with its config and HttpAddress, and serves the device HTTP API that 023's Api classes call
 // (/template/download, /daily_task/download, /task/download, /template/upload, /ledger/sync, /data/download,
 // header `token`), on its DeviceCard. Downloads answer the zip with HTTP 200; API answers are {code, message, data},

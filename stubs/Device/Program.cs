@@ -1,4 +1,4 @@
-// Stand-in IR camera (issue 10, PLAN.md "stubs/Device"), run alone:
+// Stand-in IR camera, run alone:
 //   mono Device.exe --port N [--discovery-port M] [--dir DIR] [--serial SN]   serves DIR as the camera on 127.0.0.1
 //   mono Device.exe --sdcard DIR [--serial SN]                                lays DIR out as the camera's SD card
 using System;

@@ -27,7 +27,7 @@ using DeviceStatus = NORVAVAN.PdmIR.Application.Device.ValObject.DeviceStatus;
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The device area's per-device window and batch import (issue 17) through their root controllers
+    /// The device area's per-device window and batch import through their root controllers
     /// (DeviceManagerController.CreateDeviceController, DeviceImportLedgerController) with recording views,
     /// against stand-in cameras (stubs/Device) on 127.0.0.1, detected as DeviceTests detects them.
     /// </summary>

@@ -26,7 +26,7 @@ using LedgerTestPointVO = PelriBex.Navitir.Controller.VO.Ledger.LedgerTestPointV
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// The ledger-management and home jobs (issue 15) through their root controllers (LedgerLocalController,
+    /// The ledger-management and home jobs through their root controllers (LedgerLocalController,
     /// LedgerCloudController, MainLedgerController), each view a small recording implementation of its interface.
     /// </summary>
     public class LedgerViewTests

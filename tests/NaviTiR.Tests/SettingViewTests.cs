@@ -26,7 +26,7 @@ using VOUserType = PelriBex.Navitir.Controller.VO.User.UserType;
 namespace NaviTiR.Tests
 {
     /// <summary>
-    /// Issue 18: the Setting area's jobs (local users, cloud account, the local web service and its client apps) through
+    /// The Setting area's jobs (local users, cloud account, the local web service and its client apps) through
     /// their 020 controllers, each driven by a small recording view in place of the program's window.
     /// </summary>
     public class SettingViewTests
