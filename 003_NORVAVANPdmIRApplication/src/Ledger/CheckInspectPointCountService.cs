@@ -162,7 +162,6 @@ namespace NORVAVAN.PdmIR.Application.Ledger
 
             AppServiceResult<InspectionPointInfoDTO> appServiceResult;
             int localLedgerCnt = localLedger == null ? 0 : localLedger.InspectionPointList.Count;
-            int existInspecPointCnt = inspectPointsInfo.LocalExistInspectionPointList.Count;
             int newInspecPointCnt = inspectPointsInfo.NewInspectionPointList.Count;
             if (localLedgerCnt
                 + newInspecPointCnt

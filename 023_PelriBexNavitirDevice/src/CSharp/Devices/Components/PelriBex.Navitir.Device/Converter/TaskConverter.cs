@@ -84,10 +84,6 @@ namespace PelriBex.Navitir.Device.Converter
                 taskItemData.DCPath = Path.Combine(task.DataDirectory, itemModel.GetDCFileName());
 
                 var modifiedDate = string.IsNullOrEmpty(itemModel.UpdateDate) ? Convert.ToDateTime(itemModel.CreateDate) : Convert.ToDateTime(itemModel.UpdateDate);
-                if (string.IsNullOrEmpty(itemModel.UpdateDate))
-                {
-                    modifiedDate = Convert.ToDateTime(itemModel.CreateDate);
-                }
 
                 taskItemData.ShotDate = modifiedDate;
                 taskItemData.ModifiedDate = modifiedDate;
