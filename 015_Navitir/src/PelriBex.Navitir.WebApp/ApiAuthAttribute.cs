@@ -30,11 +30,11 @@ namespace PelriBex.Navitir.WebApp
                 {
                     if (model == null)
                     {
-                        apiResult.IsFailed(1005);
+                        apiResult.IsFailed(ApiCode.Login_Token_Invalid);
                     }
                     else if (model.IsExpired())
                     {
-                        apiResult.IsFailed(1004);
+                        apiResult.IsFailed(ApiCode.Login_Token_Expire);
                     }
 
                     actionContext.Response = new HttpResponseMessage();
@@ -52,7 +52,7 @@ namespace PelriBex.Navitir.WebApp
                 else
                 {
                     //未授权
-                    apiResult.IsFailed(1005);
+                    apiResult.IsFailed(ApiCode.Login_Token_Invalid);
                     actionContext.Response = new HttpResponseMessage();
                     actionContext.Response.StatusCode = HttpStatusCode.Unauthorized;
                     actionContext.Response.Content = new ObjectContent<ApiResult>(apiResult, new JsonMediaTypeFormatter());

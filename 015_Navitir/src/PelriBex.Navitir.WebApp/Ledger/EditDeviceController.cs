@@ -29,14 +29,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 || ledgerModel.DeviceInfo == null || string.IsNullOrEmpty(ledgerModel.DeviceInfo.Name)
             )
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
             if (ledgerModel.DeviceInfo.InspectPointList == null ||
                 ledgerModel.DeviceInfo.InspectPointList.Count <= 0)
             {
-                result.IsFailed(2010);
+                result.IsFailed(ApiCode.Ledger_Device_HaveOneInspectPoint);
                 return result;
             }
 
@@ -44,7 +44,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerModel.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -54,7 +54,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     string.Equals(a.Name, ledgerModel.DeviceInfo.Name))
             )
             {
-                result.IsFailed(2004);
+                result.IsFailed(ApiCode.Ledger_Device_Exist);
                 return result;
             }
 
@@ -63,7 +63,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
             if (!dr.IsSuccess)
             {
-                result.IsFailed(9003);
+                result.IsFailed(ApiCode.Add_Fail);
                 return result;
             }
 
@@ -82,14 +82,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 string.IsNullOrEmpty(ledgerModel.LocationID)
                 || string.IsNullOrEmpty(ledgerModel.DeviceID) || string.IsNullOrEmpty(ledgerModel.Device))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
             if (ledgerModel.InspectPointInfoList == null ||
                 ledgerModel.InspectPointInfoList.Count <= 0)
             {
-                result.IsFailed(2010);
+                result.IsFailed(ApiCode.Ledger_Device_HaveOneInspectPoint);
                 return result;
             }
 
@@ -97,7 +97,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerModel.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -107,7 +107,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 ledger.LocationList.Find(a => string.Equals(a.Name.StringToBase64(), ledgerModel.LocationID));
             if (loarDto == null)
             {
-                result.IsFailed(2003);
+                result.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return result;
             }
 
@@ -117,7 +117,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     string.Equals(a.Name.StringToBase64(), ledgerModel.DeviceID)
                 ))
             {
-                result.IsFailed(2005);
+                result.IsFailed(ApiCode.Ledger_Device_NotExist);
                 return result;
             }
 
@@ -127,7 +127,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     string.Equals(a.Name, ledgerModel.Device)
                 ))
             {
-                result.IsFailed(2004);
+                result.IsFailed(ApiCode.Ledger_Device_Exist);
                 return result;
             }
 
@@ -136,7 +136,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
             if (!dr.IsSuccess)
             {
-                result.IsFailed(9005);
+                result.IsFailed(ApiCode.Update_Fail);
                 return result;
             }
 
@@ -155,7 +155,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 string.IsNullOrEmpty(ledgerModel.LocationID) ||
                 string.IsNullOrEmpty(ledgerModel.DeviceID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -163,7 +163,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerModel.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -173,7 +173,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 ledger.LocationList.Find(a => string.Equals(a.Name.StringToBase64(), ledgerModel.LocationID));
             if (loarDto == null)
             {
-                result.IsFailed(2003);
+                result.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return result;
             }
 
@@ -184,13 +184,13 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (deviceDTO == null)
             {
-                result.IsFailed(2005);
+                result.IsFailed(ApiCode.Ledger_Device_NotExist);
                 return result;
             }
 
             if (ledger.DeviceList.FindAll(a => string.Equals(a.LocationID, loarDto.ID)).Count == 1)
             {
-                result.IsFailed(2011);
+                result.IsFailed(ApiCode.Ledger_Location_HaveOneDevice);
                 return result;
             }
 
@@ -201,7 +201,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
             if (!dr.IsSuccess)
             {
-                result.IsFailed(9007);
+                result.IsFailed(ApiCode.Delete_Fail);
                 return result;
             }
 
@@ -219,7 +219,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (ledgerModel == null || string.IsNullOrEmpty(ledgerModel.LedgerID) ||
                 string.IsNullOrEmpty(ledgerModel.LocationID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -227,7 +227,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerModel.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -237,7 +237,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 ledger.LocationList.Find(a => string.Equals(a.Name.StringToBase64(), ledgerModel.LocationID));
             if (loarDto == null)
             {
-                result.IsFailed(2003);
+                result.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return result;
             }
 
@@ -246,7 +246,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 ledger.DeviceList.FindAll(a => string.Equals(a.LocationID, loarDto.ID));
             if (locationDevices.Count != ledgerModel.Devices.Length)
             {
-                result.IsFailed(2005);
+                result.IsFailed(ApiCode.Ledger_Device_NotExist);
                 return result;
             }
 
@@ -258,7 +258,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
                 if (deviceDTO == null)
                 {
-                    result.IsFailed(2005);
+                    result.IsFailed(ApiCode.Ledger_Device_NotExist);
                     return result;
                 }
 
@@ -270,7 +270,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult sr = new SaveLocalLedgerService().Save(ledger);
             if (!sr.IsSuccess)
             {
-                result.IsFailed(9001);
+                result.IsFailed(ApiCode.Save_Fail);
                 return result;
             }
 

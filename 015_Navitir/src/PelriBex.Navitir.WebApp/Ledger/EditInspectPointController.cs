@@ -27,7 +27,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 string.IsNullOrEmpty(testPointInfoModel.LedgerID) ||
                 string.IsNullOrEmpty(testPointInfoModel.ID) || string.IsNullOrEmpty(testPointInfoModel.Part) )
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -35,7 +35,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(testPointInfoModel.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -46,7 +46,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (inspectionPointDTO == null)
             {
-                result.IsFailed(2007);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return result;
             }
             
@@ -56,7 +56,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                        && string.Equals(testPointInfoModel.Phase+"_"+testPointInfoModel.Part,a.Phase+"_"+a.Part))
             )
             {
-                result.IsFailed(2006);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_Exist);
                 return result;
             }
 
@@ -65,7 +65,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
             if (!dr.IsSuccess)
             {
-                result.IsFailed(9005);
+                result.IsFailed(ApiCode.Update_Fail);
                 return result;
             }
 
@@ -82,7 +82,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (inspectPointID == null || string.IsNullOrEmpty(inspectPointID.LedgerID) ||
                 string.IsNullOrEmpty(inspectPointID.PointID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -90,7 +90,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(inspectPointID.LedgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -101,14 +101,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (inspectionPointDTO == null)
             {
-                result.IsFailed(2007);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return result;
             }
 
             if (ledger.InspectionPointList.FindAll(a => string.Equals(a.DeviceID, inspectionPointDTO.DeviceID)
             ).Count <= 1)
             {
-                result.IsFailed(2010);
+                result.IsFailed(ApiCode.Ledger_Device_HaveOneInspectPoint);
                 return result;
             }
 
@@ -117,7 +117,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             DevServiceResult dr = new SaveLocalLedgerService().Save(ledger);
             if (!dr.IsSuccess)
             {
-                result.IsFailed(9007);
+                result.IsFailed(ApiCode.Delete_Fail);
                 return result;
             }
 

@@ -33,7 +33,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 || string.IsNullOrEmpty(addLedgerInfoModel.LedgerInfo.Name)
                 || string.IsNullOrEmpty(addLedgerInfoModel.DeviceInfo.Name))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -41,7 +41,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (addLedgerInfoModel.DeviceInfo.InspectPointList == null ||
                 addLedgerInfoModel.DeviceInfo.InspectPointList.Count <= 0)
             {
-                result.IsFailed(2009);
+                result.IsFailed(ApiCode.Ledger_Site_HaveOneInspectPoint);
                 return result;
             }
 
@@ -53,7 +53,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 var exist = ledgerInfoList.Data.Exists(a => string.Equals(a.Name, addLedgerInfoModel.LedgerInfo.Name));
                 if (exist)
                 {
-                    result.IsFailed(2000);
+                    result.IsFailed(ApiCode.Ledger_Site_Exist);
                     return result;
                 }
             }
@@ -63,7 +63,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var saveResult = saveService.Save(ledgerDTO);
             if (!saveResult.IsSuccess)
             {
-                result.IsFailed(9001);
+                result.IsFailed(ApiCode.Save_Fail);
                 return result;
             }
 
@@ -85,7 +85,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (ledgerID == null || string.IsNullOrEmpty(ledgerID.ID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -93,7 +93,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var getResult = queryLedgerService.GetLedger(new Types.LedgerID(ledgerID.ID));
             if (!getResult.IsSuccess || getResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
@@ -102,7 +102,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var deleteResult = deleteLedgerService.Delete(new DeleteLedgerRequest(ledgerID.ID));
             if (!deleteResult.IsSuccess)
             {
-                apiResult.IsFailed(9007);
+                apiResult.IsFailed(ApiCode.Delete_Fail);
                 return apiResult;
             }
             apiResult.IsSuccess();
@@ -123,7 +123,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (ledgerModel == null || string.IsNullOrEmpty(ledgerModel.ID) || string.IsNullOrEmpty(ledgerModel.Name))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -131,21 +131,21 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var ledgerList = queryLedgerService.QueryLedger();
             if (!ledgerList.IsSuccess)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             var data = ledgerList.Data;
             var ledger = data.Find(a => string.Equals(a.ID, ledgerModel.ID));
             if (ledger == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
             //检查重名
             if (data.Exists(a => string.Equals(a.Name, ledgerModel.Name) && !string.Equals(a.ID, ledgerModel.ID)))
             {
-                apiResult.IsFailed(2000);
+                apiResult.IsFailed(ApiCode.Ledger_Site_Exist);
                 return apiResult;
             }
 
@@ -155,7 +155,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var saveResult = saveService.Save(ledger);
             if (!saveResult.IsSuccess)
             {
-                apiResult.IsFailed(9005);
+                apiResult.IsFailed(ApiCode.Update_Fail);
                 return apiResult;
             }
             apiResult.IsSuccess();

@@ -34,7 +34,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (ledgerModel == null || string.IsNullOrEmpty(ledgerModel.LedgerID) ||
                 string.IsNullOrEmpty(ledgerModel.OldName) || string.IsNullOrEmpty(ledgerModel.Name))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -42,7 +42,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var getResult = queryLedgerService.GetLedger(new Types.LedgerID(ledgerModel.LedgerID));
             if (!getResult.IsSuccess || getResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
@@ -60,7 +60,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             //原记录不存在
             if (oldLocation == null)
             {
-                apiResult.IsFailed(2003);
+                apiResult.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return apiResult;
             }
 
@@ -70,7 +70,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 if (string.Equals(item.Name, ledgerModel.Name) &&
                     !string.Equals(item.Name.StringToBase64(), ledgerModel.OldName))
                 {
-                    apiResult.IsFailed(2002);
+                    apiResult.IsFailed(ApiCode.Ledger_Location_Exist);
                     return apiResult;
                 }
             }
@@ -81,7 +81,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var saveResult = saveService.Save(ledger);
             if (!saveResult.IsSuccess)
             {
-                apiResult.IsFailed(9005);
+                apiResult.IsFailed(ApiCode.Update_Fail);
                 return apiResult;
             }
             apiResult.IsSuccess();
@@ -104,7 +104,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (ledgerModel == null || string.IsNullOrEmpty(ledgerModel.LedgerID) ||
                 string.IsNullOrEmpty(ledgerModel.OldName))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -112,7 +112,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var getResult = queryLedgerService.GetLedger(new Types.LedgerID(ledgerModel.LedgerID));
             if (!getResult.IsSuccess || getResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
@@ -130,13 +130,13 @@ namespace PelriBex.Navitir.WebApp.Ledger
             //原记录不存在
             if (deleteLocation == null)
             {
-                apiResult.IsFailed(2003);
+                apiResult.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return apiResult;
             }
 
             if (ledger.LocationList.Count == 1)
             {
-                apiResult.IsFailed(2008);
+                apiResult.IsFailed(ApiCode.Ledger_Site_HaveOneLocation);
                 return apiResult;
             }
 
@@ -149,7 +149,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var saveResult = saveService.Save(ledger);
             if (!saveResult.IsSuccess)
             {
-                apiResult.IsFailed(9007);
+                apiResult.IsFailed(ApiCode.Delete_Fail);
                 return apiResult;
             }
             apiResult.IsSuccess();
@@ -171,7 +171,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (ledgerModel == null || string.IsNullOrEmpty(ledgerModel.LedgerID) || 
                 ledgerModel.Locations == null || ledgerModel.Locations.Length == 0)
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -179,14 +179,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var getResult = queryLedgerService.GetLedger(new Types.LedgerID(ledgerModel.LedgerID));
             if (!getResult.IsSuccess || getResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
             var ledger = getResult.Data;
             if (ledgerModel.Locations == null || ledgerModel.Locations.Length != ledger.LocationList.Count)
             {
-                apiResult.IsFailed(2003);
+                apiResult.IsFailed(ApiCode.Ledger_Location_NotExist);
                 return apiResult;
             }
 
@@ -196,7 +196,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 var model = ledger.LocationList.Find(a => string.Equals(a.Name.StringToBase64(), item));
                 if (model == null)
                 {
-                    apiResult.IsFailed(2003);
+                    apiResult.IsFailed(ApiCode.Ledger_Location_NotExist);
                     return apiResult;
                 }
                 sortList.Add(model);
@@ -208,7 +208,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var saveResult = saveService.Save(ledger);
             if (!saveResult.IsSuccess)
             {
-                apiResult.IsFailed(9001);
+                apiResult.IsFailed(ApiCode.Save_Fail);
                 return apiResult;
             }
             apiResult.IsSuccess();

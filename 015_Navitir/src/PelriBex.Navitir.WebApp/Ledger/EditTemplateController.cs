@@ -34,7 +34,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             ApiResult<TemplateImageResponseModel> result = new ApiResult<TemplateImageResponseModel>();
             if (!Request.Content.IsMimeMultipartContent("form-data"))
             {
-                result.IsFailed(9009);
+                result.IsFailed(ApiCode.Upload_Fail);
                 return result;
             }
 
@@ -73,7 +73,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 {
                     if (!FileUtil.WriteByteToFile(await httpContent.ReadAsByteArrayAsync(), irImagePath))
                     {
-                        result.IsFailed(2015);
+                        result.IsFailed(ApiCode.Ledger_TemplateImage_Error);
                         return result;
                     }
                     count++;
@@ -82,13 +82,13 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (count != 3)
             {
-                result.IsFailed(9009);
+                result.IsFailed(ApiCode.Upload_Fail);
                 return result;
             }
 
             if (string.IsNullOrEmpty(ledgerID) || string.IsNullOrEmpty(pointID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -97,20 +97,20 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new QueryLocalLedgerService().GetLedger(new LedgerID(ledgerID));
             if (!r.IsSuccess || r.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
             if (!r.Data.InspectionPointList.Exists(a => string.Equals(a.ID, pointID)))
             {
-                result.IsFailed(2007);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return result;
             }
 
             IRAdapter irDevice = new IRAdapter();
             if (!irDevice.Open(irImagePath))
             {
-                result.IsFailed(2015);
+                result.IsFailed(ApiCode.Ledger_TemplateImage_Error);
                 return result;
             }
 
@@ -153,7 +153,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 templateTargetInfoModel.InspectTargetList == null ||
                 templateTargetInfoModel.InspectTargetList.Count < 1)
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -162,14 +162,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 if (templateTargetInfoModel.InspectTargetList.FindAll(a =>
                         string.Equals(target.Id, a.Id)).Count > 1)
                 {
-                    result.IsFailed(9998);
+                    result.IsFailed(ApiCode.Request_Parm_Error);
                     return result;
                 }
 
                 int id;
                 if (!int.TryParse(target.Id, out id))
                 {
-                    result.IsFailed(9998);
+                    result.IsFailed(ApiCode.Request_Parm_Error);
                     return result;
                 }
             }
@@ -180,7 +180,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                     .LedgerID));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                result.IsFailed(2001);
+                result.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return result;
             }
 
@@ -190,14 +190,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (!ledgerDto.InspectionPointList.Exists(a =>
                     string.Equals(a.ID, templateTargetInfoModel.PointID)))
             {
-                result.IsFailed(2007);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return result;
             }
 
             if (templateTargetInfoModel.InspectTargetList == null ||
                 templateTargetInfoModel.InspectTargetList.Count <= 0)
             {
-                result.IsFailed(2016);
+                result.IsFailed(ApiCode.Ledger_Template_HaveOneTarget);
                 return result;
             }
 
@@ -210,7 +210,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                         templateTargetInfoModel.LedgerID, templateTargetInfoModel.PointID));
                 if (!pointRequest.IsSuccess || pointRequest.Data == null)
                 {
-                    result.IsFailed(2015);
+                    result.IsFailed(ApiCode.Ledger_TemplateImage_Error);
                     return result;
                 }
 
@@ -225,7 +225,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 imageCache = SaveImage(irPath, dcPath, templateTargetInfoModel.ViewType);
                 if (imageCache == null)
                 {
-                    result.IsFailed(2015);
+                    result.IsFailed(ApiCode.Ledger_TemplateImage_Error);
                     return result;
                 }
             }
@@ -234,14 +234,14 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 imageCache = TemplateFileCache.Get(templateTargetInfoModel.FileCacheId);
                 if (imageCache == null)
                 {
-                    result.IsFailed(2017);
+                    result.IsFailed(ApiCode.Ledger_Template_CacheFile_NotExist);
                     return result;
                 }
 
                 if (SaveImage(imageCache.IRFilePath, imageCache.DCFilePath, templateTargetInfoModel.ViewType) ==
                     null)
                 {
-                    result.IsFailed(2015);
+                    result.IsFailed(ApiCode.Ledger_TemplateImage_Error);
                     return result;
                 }
             }
@@ -253,7 +253,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 new PointID(templateTargetInfoModel.PointID), request);
             if (!r.IsSuccess)
             {
-                result.IsFailed(9005);
+                result.IsFailed(ApiCode.Update_Fail);
                 return result;
             }
 

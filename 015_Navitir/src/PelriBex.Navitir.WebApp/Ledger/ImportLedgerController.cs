@@ -39,7 +39,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var result = new ApiResult<ImportLedgerInfoModel>();
             if (!Request.Content.IsMimeMultipartContent("form-data"))
             {
-                result.IsFailed(9009);
+                result.IsFailed(ApiCode.Upload_Fail);
                 return result;
             }
 
@@ -74,7 +74,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             
             if (fileData == null)
             {
-                result.IsFailed(9009);
+                result.IsFailed(ApiCode.Upload_Fail);
                 return result;
             }
 
@@ -82,7 +82,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var path = Path.Combine(Path.GetTempPath(), fileName + (fileType == LedgerFileType.EXCEL ? ".xlsx" : ".zip"));
             if (!FileUtil.WriteByteToFile(fileData, path))
             {
-                result.IsFailed(9009);
+                result.IsFailed(ApiCode.Upload_Fail);
                 return result;
             }
             
@@ -116,13 +116,13 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (ledgerID == null || string.IsNullOrEmpty(ledgerID.ID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
             var ledgerDTO = ImportFileCache.Get(ledgerID.ID);
             if (ledgerDTO == null)
             {
-                result.IsFailed(2017);
+                result.IsFailed(ApiCode.Ledger_Template_CacheFile_NotExist);
                 return result;
             }
 
@@ -152,26 +152,26 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (inspectPointID == null || string.IsNullOrEmpty(inspectPointID.LedgerID) ||
                 string.IsNullOrEmpty(inspectPointID.PointID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
             var ledger = ImportFileCache.Get(inspectPointID.LedgerID);
             if (ledger == null)
             {
-                result.IsFailed(2017);
+                result.IsFailed(ApiCode.Ledger_Template_CacheFile_NotExist);
                 return result;
             }
 
             var pointDTO = ledger.InspectionPointList.Find(a => string.Equals(a.ID, inspectPointID.PointID));
             if (pointDTO == null)
             {
-                result.IsFailed(2007);
+                result.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return result;
             }
             if (pointDTO.Template == null)
             {
-                result.IsFailed(2018);
+                result.IsFailed(ApiCode.Ledger_Template_NotExist);
                 return result;
             }
 

@@ -51,7 +51,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
 
             if (ledgerID == null || string.IsNullOrEmpty(ledgerID.ID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -63,7 +63,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
                 apiResult.IsSuccess(ledgerDetail);
                 return apiResult;
             }
-            apiResult.IsFailed(2001);
+            apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
             return apiResult;
         }
 
@@ -81,7 +81,7 @@ namespace PelriBex.Navitir.WebApp.Ledger
             if (inspectPointID == null || string.IsNullOrEmpty(inspectPointID.LedgerID) ||
                 string.IsNullOrEmpty(inspectPointID.PointID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
 
@@ -89,13 +89,13 @@ namespace PelriBex.Navitir.WebApp.Ledger
             var ledgerResult = ledgerService.GetLedger(new Types.LedgerID(inspectPointID.LedgerID));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
 
             if (!ledgerResult.Data.InspectionPointList.Exists(a => string.Equals(a.ID, inspectPointID.PointID)))
             {
-                apiResult.IsFailed(2007);
+                apiResult.IsFailed(ApiCode.Ledger_InspectPoint_NotExist);
                 return apiResult;
             }
 

@@ -14,7 +14,7 @@ namespace PelriBex.Navitir.WebApp.Login
             ApiResult<string> result = new ApiResult<string>();
             if (userLoginModel == null)
             {
-                result.IsFailed(1000);
+                result.IsFailed(ApiCode.Login_Request_Null);
                 return result;
             }
             var serviceResult = LoginWebAppService.Instance().Login(new LoginCommand(userLoginModel.Name, userLoginModel.Password));

@@ -22,13 +22,13 @@ namespace PelriBex.Navitir.WebApp.Login
             UserCacheModel cache = LoginUserManager.Get(token);
             if(cache == null)
             {
-                result.IsFailed(1002);
+                result.IsFailed(ApiCode.Login_UserName_NotExist);
                 return result;
             }
             UserDTO dto = QueryWebAppService.Instance().GetLoginWebAppUser(cache.UserCode);
             if (dto == null)
             {
-                result.IsFailed(1002);
+                result.IsFailed(ApiCode.Login_UserName_NotExist);
                 return result;
             }
             CloudUserDTO cloudDTO = LoginService.Instance().GetCloudUser(dto);

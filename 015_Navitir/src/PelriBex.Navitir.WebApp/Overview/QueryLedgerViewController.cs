@@ -29,12 +29,12 @@ namespace PelriBex.Navitir.WebApp.Overview
             {
                 if (!DateTime.TryParse(queryDate.StartDate, out startDate))
                 {
-                    result.IsFailed(2019);
+                    result.IsFailed(ApiCode.DateFormat_Error);
                     return result;
                 }
                 if (!DateTime.TryParse(queryDate.EndDate, out endDate))
                 {
-                    result.IsFailed(2019);
+                    result.IsFailed(ApiCode.DateFormat_Error);
                     return result;
                 }
                 endDate = endDate.AddDays(1);
@@ -69,7 +69,7 @@ namespace PelriBex.Navitir.WebApp.Overview
             var result = new ApiResult<LedgerInspectPointInfoModel>();
             if (queryLedgerDate == null || string.IsNullOrEmpty(queryLedgerDate.LedgerID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
             var startDate = DateTime.MinValue;
@@ -77,14 +77,14 @@ namespace PelriBex.Navitir.WebApp.Overview
 
             if (!string.IsNullOrEmpty(queryLedgerDate.StartDate) && !DateTime.TryParse(queryLedgerDate.StartDate, out startDate))
             {
-                result.IsFailed(2019);
+                result.IsFailed(ApiCode.DateFormat_Error);
                 return result;
             }
             if (!string.IsNullOrEmpty(queryLedgerDate.EndDate))
             {
                 if (!DateTime.TryParse(queryLedgerDate.EndDate, out endDate))
                 {
-                    result.IsFailed(2019);
+                    result.IsFailed(ApiCode.DateFormat_Error);
                     return result;
                 }
                 endDate = endDate.AddDays(1);

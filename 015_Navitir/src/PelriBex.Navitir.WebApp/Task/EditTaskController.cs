@@ -27,7 +27,7 @@ namespace PelriBex.Navitir.WebApp.Task
             ApiResult result = new ApiResult();
             if (taskIDModel == null || string.IsNullOrEmpty(taskIDModel.ID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -62,7 +62,7 @@ namespace PelriBex.Navitir.WebApp.Task
             ApiResult result = new ApiResult();
             if (taskItemID == null || string.IsNullOrEmpty(taskItemID.TaskID) || string.IsNullOrEmpty(taskItemID.TaskItemID))
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -76,7 +76,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!queryTaskResult.Data.TaskItemList.Exists(a => string.Equals(a.ID, taskItemID.TaskItemID)))
             {
-                result.IsFailed(2020);
+                result.IsFailed(ApiCode.Task_Item_NotFind);
                 return result;
             }
 
@@ -103,7 +103,7 @@ namespace PelriBex.Navitir.WebApp.Task
             ApiResult result = new ApiResult();
             if (updateTaskItemInfoModel == null || string.IsNullOrEmpty(updateTaskItemInfoModel.TaskID) || string.IsNullOrEmpty(updateTaskItemInfoModel.TaskItemID) || updateTaskItemInfoModel.TargetInfoList == null || updateTaskItemInfoModel.TargetInfoList.Count < 1)
             {
-                result.IsFailed(9998);
+                result.IsFailed(ApiCode.Request_Parm_Error);
                 return result;
             }
 
@@ -118,7 +118,7 @@ namespace PelriBex.Navitir.WebApp.Task
             TaskItemDTO dto = queryTaskResult.Data.TaskItemList.Find(a => string.Equals(a.ID, updateTaskItemInfoModel.TaskItemID));
             if (dto == null)
             {
-                result.IsFailed(2020);
+                result.IsFailed(ApiCode.Task_Item_NotFind);
                 return result;
             }
 

@@ -40,7 +40,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (queryDate == null || string.IsNullOrEmpty(queryDate.LedgerID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
 
                 return apiResult;
             }
@@ -50,7 +50,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!string.IsNullOrEmpty(queryDate.StartDate) && !DateTime.TryParse(queryDate.StartDate, out startTime))
             {
-                apiResult.IsFailed(2019);
+                apiResult.IsFailed(ApiCode.DateFormat_Error);
 
                 return apiResult;
             }
@@ -59,7 +59,7 @@ namespace PelriBex.Navitir.WebApp.Task
             {
                 if (!DateTime.TryParse(queryDate.EndDate, out endTime))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
 
                     return apiResult;
                 }
@@ -98,7 +98,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (taskIDInfoModel == null || string.IsNullOrEmpty(taskIDInfoModel.ID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
 
                 return apiResult;
             }
@@ -121,7 +121,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
 
                 return apiResult;
             }
@@ -199,7 +199,7 @@ namespace PelriBex.Navitir.WebApp.Task
                 || string.IsNullOrEmpty(taskItemIDModel.TaskID)
                 || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
 
                 return apiResult;
             }
@@ -222,7 +222,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
 
                 return apiResult;
             }
@@ -232,7 +232,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (taskItemDto == null)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
 
                 return apiResult;
             }
@@ -257,7 +257,7 @@ namespace PelriBex.Navitir.WebApp.Task
                 || string.IsNullOrEmpty(taskItemIDModel.TaskID)
                 || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
 
                 return apiResult;
             }
@@ -280,7 +280,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
 
                 return apiResult;
             }
@@ -291,7 +291,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (taskItemDto == null)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
 
                 return apiResult;
             }
@@ -315,7 +315,7 @@ namespace PelriBex.Navitir.WebApp.Task
                 || string.IsNullOrEmpty(taskItemIDModel.TaskID)
                 || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
 
                 return apiResult;
             }
@@ -338,7 +338,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
 
                 return apiResult;
             }
@@ -349,7 +349,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (taskItemDto == null)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
 
                 return apiResult;
             }
@@ -358,7 +358,7 @@ namespace PelriBex.Navitir.WebApp.Task
 
             if (attachementDto == null)
             {
-                apiResult.IsFailed(2021);
+                apiResult.IsFailed(ApiCode.Task_Attachment_NotFind);
                 return apiResult;
             }
             apiResult.IsSuccess(TaskConvert.ToTaskItemAttachInfoModel(attachementDto));

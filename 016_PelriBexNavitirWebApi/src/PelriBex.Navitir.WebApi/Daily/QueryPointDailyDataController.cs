@@ -52,7 +52,7 @@ namespace PelriBex.Navitir.WebApi.Daily
             var ledger = new NORVAVAN.PdmIR.Application.Ledger.QueryLocalLedgerService().GetLedger(new Navitir.Types.PointID(inspectionPointId));
             if (ledger == null)
             {
-                result.IsFailed(20003);
+                result.IsFailed(ApiCode.Ledger_Point_NotExist);
                 return result;
             }
 

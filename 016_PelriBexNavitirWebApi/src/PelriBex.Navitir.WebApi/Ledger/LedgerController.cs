@@ -68,7 +68,7 @@ namespace PelriBex.Navitir.WebApi.Ledger
             var ledgerResult = queryLocalLedgerService.GetLedger(new Navitir.Types.LedgerID(siteId));
             if (!ledgerResult.IsSuccess)
             {
-                result.IsFailed(20002);
+                result.IsFailed(ApiCode.Ledger_Not_Exist);
                 result.Message = ledgerResult.Message;
                 return result;
             }

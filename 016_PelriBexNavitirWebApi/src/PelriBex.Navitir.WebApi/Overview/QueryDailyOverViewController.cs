@@ -35,7 +35,7 @@ namespace PelriBex.Navitir.WebApi.Overview
             AppServiceResult<LedgerDTO> ledgerResult = new NORVAVAN.PdmIR.Application.Ledger.QueryLocalLedgerService().GetLedger(new Navitir.Types.LedgerID(siteId));
             if (!ledgerResult.IsSuccess)
             {
-                result.IsFailed(20002);
+                result.IsFailed(ApiCode.Ledger_Not_Exist);
                 return result;
             }
 

@@ -34,7 +34,7 @@ namespace PelriBex.Navitir.WebApi.Overview
             var siteResult = siteService.GetLedger(new LedgerID(siteId));
             if (!siteResult.IsSuccess)
             {
-                result.IsFailed(20002);
+                result.IsFailed(ApiCode.Ledger_Not_Exist);
                 return result;
             }
             var isCheck= false;

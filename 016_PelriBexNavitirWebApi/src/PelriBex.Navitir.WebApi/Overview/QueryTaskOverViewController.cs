@@ -28,7 +28,7 @@ namespace PelriBex.Navitir.WebApi.Overview
             var taskResult = taskService.GetTask(new TaskID(taskId));
             if (!taskResult.IsSuccess)
             {
-                result.IsFailed(30002);
+                result.IsFailed(ApiCode.Task_Not_Exist);
                 return result;
             }
             var taskDto = taskResult.Data;

@@ -62,7 +62,7 @@ namespace PelriBex.Navitir.WebApi.Task
             var ledgerDTO = new QueryLocalLedgerService().GetLedger(new PointID(inspectionPointId));
             if (ledgerDTO == null)
             {
-                result.IsFailed(20003);
+                result.IsFailed(ApiCode.Ledger_Point_NotExist);
                 return result;
             }
             var tasks = new QueryLocalTaskService().QueryTask().Data.FindAll(t=>string.Equals(t.LedgerID, ledgerDTO.ID));

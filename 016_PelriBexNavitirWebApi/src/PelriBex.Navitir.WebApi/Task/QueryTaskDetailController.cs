@@ -47,7 +47,7 @@ namespace PelriBex.Navitir.WebApi.Task
             var appResult = this.queryTaskService.GetTask(new TaskID(taskId));
             if (!appResult.IsSuccess)
             {
-                result.IsFailed(30002);
+                result.IsFailed(ApiCode.Task_Not_Exist);
                 return result;
             }
             var task = appResult.Data;

@@ -62,7 +62,7 @@ namespace PelriBex.Navitir.WebApi.Task
                 //验证台账是否存在
                 if (!verifyLocalLedgerService.ExistLedger(new LedgerID(siteId)))
                 {
-                    result.IsFailed(20002);
+                    result.IsFailed(ApiCode.Ledger_Not_Exist);
                     return result;
                 }
                 lid = new LedgerID(siteId);

@@ -35,7 +35,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             ApiResult<DailyLedgerInfoModel> apiResult = new ApiResult<DailyLedgerInfoModel>();
             if (queryLedgerDate == null || string.IsNullOrEmpty(queryLedgerDate.LedgerID) || string.IsNullOrEmpty(queryLedgerDate.SerialNumber))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             DateTime startDate = DateTime.MinValue;
@@ -44,7 +44,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             {
                 if (!DateTime.TryParse(queryLedgerDate.StartDate, out startDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
             }
@@ -52,7 +52,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             {
                 if (!DateTime.TryParse(queryLedgerDate.EndDate, out endDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
                 endDate = endDate.AddDays(1);
@@ -61,7 +61,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(queryLedgerDate.LedgerID), new DeviceID(queryLedgerDate.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             LedgerDTO ledgerDTO = ledgerResult.Data;
@@ -73,7 +73,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
                  new DeviceID(queryLedgerDate.SerialNumber));
             if (!ledgerDaily.IsSuccess)
             {
-                apiResult.IsFailed(9010);
+                apiResult.IsFailed(ApiCode.Query_NotFind);
                 return apiResult;
             }
             LedgerDailyViewDTO dailyViewDTO = ledgerDaily.Data;
@@ -115,7 +115,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             ApiResult<DailyTargetInfoModel> apiResult = new ApiResult<DailyTargetInfoModel>();
             if (queryLedgerDate == null || string.IsNullOrEmpty(queryLedgerDate.LedgerID) || string.IsNullOrEmpty(queryLedgerDate.PointID) || string.IsNullOrEmpty(queryLedgerDate.SerialNumber))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             DateTime startDate = DateTime.MinValue;
@@ -124,7 +124,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             {
                 if (!DateTime.TryParse(queryLedgerDate.StartDate, out startDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
             }
@@ -132,7 +132,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             {
                 if (!DateTime.TryParse(queryLedgerDate.EndDate, out endDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
                 endDate = endDate.AddDays(1);
@@ -141,7 +141,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(queryLedgerDate.LedgerID), new DeviceID(queryLedgerDate.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             //读取台账采集数据
@@ -154,7 +154,7 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
                  );
             if (!ledgerDaily.IsSuccess)
             {
-                apiResult.IsFailed(9010);
+                apiResult.IsFailed(ApiCode.Query_NotFind);
                 return apiResult;
             }
             PointInspectDataViewDTO dailyViewDTO = ledgerDaily.Data;

@@ -35,7 +35,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             ApiResult<LedgerTaskViewInfoModel> apiResult = new ApiResult<LedgerTaskViewInfoModel>();
             if (queryDate == null || string.IsNullOrEmpty(queryDate.LedgerID) || string.IsNullOrEmpty(queryDate.SerialNumber))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             DateTime startDate = DateTime.MinValue;
@@ -44,7 +44,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             {
                 if (!DateTime.TryParse(queryDate.StartDate, out startDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
             }
@@ -52,7 +52,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             {
                 if (!DateTime.TryParse(queryDate.EndDate, out endDate))
                 {
-                    apiResult.IsFailed(2019);
+                    apiResult.IsFailed(ApiCode.DateFormat_Error);
                     return apiResult;
                 }
                 endDate = endDate.AddDays(1);
@@ -83,7 +83,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             ApiResult<TaskInfoModel> apiResult = new ApiResult<TaskInfoModel>();
             if (queryDeviceTaskInfoModel == null || string.IsNullOrEmpty(queryDeviceTaskInfoModel.ID) || string.IsNullOrEmpty(queryDeviceTaskInfoModel.SerialNumber))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             var result = new QueryDeviceTaskService().GetTask(new TaskID(queryDeviceTaskInfoModel.ID), new DeviceID(queryDeviceTaskInfoModel.SerialNumber));
@@ -97,7 +97,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(taskDTO.LedgerID), new DeviceID(queryDeviceTaskInfoModel.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             LedgerDTO ledgerDTO = ledgerResult.Data;
@@ -161,7 +161,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             ApiResult<TaskItemModel> apiResult = new ApiResult<TaskItemModel>();
             if (taskItemIDModel == null || string.IsNullOrEmpty(taskItemIDModel.TaskID) || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             var taskResult = new QueryDeviceTaskService().GetTask(new TaskID(taskItemIDModel.TaskID), new DeviceID(taskItemIDModel.SerialNumber));
@@ -175,14 +175,14 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(taskDTO.LedgerID), new DeviceID(taskItemIDModel.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             LedgerDTO ledgerDTO = ledgerResult.Data;
             var result = new QueryDeviceTaskService().GetTaskItem(new TaskItemID(taskItemIDModel.TaskID, taskItemIDModel.TaskItemID), new DeviceID(taskItemIDModel.SerialNumber));//任务条目查询条件传任务方案ID及任务条目ID(ID_TaskID)
             if (!result.IsSuccess)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
                 return apiResult;
             }
             TaskItemDTO taskItem = result.Data;
@@ -201,7 +201,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             ApiResult<TaskItemAttachModels> apiResult = new ApiResult<TaskItemAttachModels>();
             if (taskItemIDModel == null || string.IsNullOrEmpty(taskItemIDModel.TaskID) || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             var taskResult = new QueryDeviceTaskService().GetTask(new TaskID(taskItemIDModel.TaskID), new DeviceID(taskItemIDModel.SerialNumber));
@@ -215,13 +215,13 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(taskDTO.LedgerID), new DeviceID(taskItemIDModel.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             TaskItemDTO taskItemDTO = taskDTO.TaskItemList.Find(a => string.Equals(a.ID, taskItemIDModel.TaskItemID));
             if (taskItemDTO == null)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
                 return apiResult;
             }
             apiResult.IsSuccess(TaskConvert.ToTaskItemAttachmentModel(taskItemDTO));
@@ -239,7 +239,7 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             ApiResult<TaskItemAttachInfoModel> apiResult = new ApiResult<TaskItemAttachInfoModel>();
             if (taskItemIDModel == null || string.IsNullOrEmpty(taskItemIDModel.TaskID) || string.IsNullOrEmpty(taskItemIDModel.TaskItemID))
             {
-                apiResult.IsFailed(9998);
+                apiResult.IsFailed(ApiCode.Request_Parm_Error);
                 return apiResult;
             }
             var taskResult = new QueryDeviceTaskService().GetTask(new TaskID(taskItemIDModel.TaskID), new DeviceID(taskItemIDModel.SerialNumber));
@@ -253,20 +253,20 @@ namespace PelriBex.Navitir.WebApp.Device.Task
             var ledgerResult = new QueryDeviceLedgerService().GetLedger(new LedgerID(taskDTO.LedgerID), new DeviceID(taskItemIDModel.SerialNumber));
             if (!ledgerResult.IsSuccess || ledgerResult.Data == null)
             {
-                apiResult.IsFailed(2001);
+                apiResult.IsFailed(ApiCode.Ledger_Site_NotExist);
                 return apiResult;
             }
             TaskItemDTO taskItemDTO = taskDTO.TaskItemList.Find(a => string.Equals(a.ID, taskItemIDModel.TaskItemID));
             if (taskItemDTO == null)
             {
-                apiResult.IsFailed(2020);
+                apiResult.IsFailed(ApiCode.Task_Item_NotFind);
                 return apiResult;
             }
             //附件的ID为附件文件名称的Base64
             AttachmentDTO attachmentDTO = taskItemDTO.AttachmentList?.Find(a => string.Equals(PelriBex.XCloud.Infrastructure.Utils.FileUtil.StringToBase64String(System.IO.Path.GetFileName(a.IRPath)), taskItemIDModel.AttachementID));
             if (attachmentDTO == null)
             {
-                apiResult.IsFailed(2021);
+                apiResult.IsFailed(ApiCode.Task_Attachment_NotFind);
                 return apiResult;
             }
             apiResult.IsSuccess(TaskConvert.ToTaskItemAttachInfoModel(attachmentDTO));
