@@ -151,6 +151,7 @@ namespace NaviTiR.Tests
                     JObject login = Send(client, HttpMethod.Post, web + "web/login", null, new { userCode = user.Code, password = PasswordUtil.Encryption(user.Password) });
                     Assert.Equal(1, (int)login["code"]);
                     string token = (string)login["data"];
+                    Assert.Null(JObject.Parse(Encoding.UTF8.GetString(new JWT.JwtBase64UrlEncoder().Decode(token.Split('.')[1])))["Password"]);
 
                     string name = "网站" + Guid.NewGuid().ToString("N").Substring(0, 6);
                     var add = new { site = new { name }, location = new { name = "1号间隔" }, device = new { name = "主变", deviceNo = "T1", testPoints = new[] { new { part = "套管", phase = "A" }, new { part = "套管", phase = "B" } } } };

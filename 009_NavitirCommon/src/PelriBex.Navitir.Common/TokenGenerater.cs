@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using JWT;
 using JWT.Serializers;
 using JWT.Algorithms;
@@ -9,8 +10,18 @@ namespace PelriBex.Navitir.Common
 {
     public class TokenGenerater
     {
-        private static readonly String KEY = "YOUR_JWT_SECRET_KEY";
+        private static readonly String KEY = NewKey();//签名密钥：每次启动随机生成
         private const string TIMEOUT = "timeout";
+
+        private static String NewKey()
+        {
+            byte[] key = new byte[32];
+            using (var random = RandomNumberGenerator.Create())
+            {
+                random.GetBytes(key);
+            }
+            return Convert.ToBase64String(key);
+        }
         /// <summary>
         /// 创建Token
         /// </summary>

@@ -49,7 +49,6 @@ namespace NORVAVAN.PdmIR.Application.Login
             {
                 TokenModel model = TokenModel.Create();
                 model.Add("Name", command.UserName);
-                model.Add("Password", command.Password);
                 String token = new TokenGenerater().Encode(model);
 
                 LoginUserManager.Add(token, command.UserName);
