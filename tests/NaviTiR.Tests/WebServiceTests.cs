@@ -179,6 +179,8 @@ namespace NaviTiR.Tests
                     Assert.Equal(1, (int)tasks["code"]);
                     Assert.Equal(new[] { 1, 1, 1 }, new[] { (int)tasks["data"]["critical"], (int)tasks["data"]["normal"], tasks["data"]["tasks"].Count() });
                     Assert.Equal(2019, (int)Send(client, HttpMethod.Post, web + "web/task/query", token, new { ledgerID, startDate = "five" })["code"]);
+                    JObject noLedger = Send(client, HttpMethod.Post, web + "web/ledger/overview/detail", token, new { ledgerID = "none" });
+                    Assert.Equal(LanguageUtil.GetLanguageStr("ResNotFoundTheLedger"), (string)noLedger["message"]);
 
                     // the point's template, as the template screen saves it: a daily record is read against it
                     string image = Path.Combine(TestSystem.Root, Guid.NewGuid().ToString("N") + ".jpg");

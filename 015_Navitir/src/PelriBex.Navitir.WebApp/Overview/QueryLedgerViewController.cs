@@ -97,6 +97,10 @@ namespace PelriBex.Navitir.WebApp.Overview
             {
                 result.IsSuccess(queryLedgerStatisticsResult.Data.ToLedgerInspectPointInfoModel());
             }
+            else
+            {
+                result.IsFailed(queryLedgerStatisticsResult.Message);
+            }
             return result;
         }
 

@@ -114,6 +114,10 @@ namespace PelriBex.Navitir.WebApp.Device.Overview
             {
                 ret.IsSuccess(LedgerConvert.ToLedgerInspectPointInfoModel(p.Data));
             }
+            else
+            {
+                ret.IsFailed(p.Message);
+            }
             return ret;
         }
     }
