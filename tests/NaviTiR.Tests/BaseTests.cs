@@ -25,6 +25,10 @@ namespace NaviTiR.Tests
             public int Value;
         }
 
+        public class CrowdEvent : IEvent
+        {
+        }
+
         [Fact]
         public void EventBus_DeliversToSubscribedHandlers_SyncAndAsync_AndStopsAfterUnsubscribe()
         {
@@ -40,6 +44,21 @@ namespace NaviTiR.Tests
             EventBus.Current.Publish(new AsyncPingEvent { Value = 7 });
             Assert.True(done.Wait(5000));
             Assert.Equal(7, asyncGot);
+
+            // handlers subscribed from two threads at once are all kept
+            int crowd = 0;
+            ThreadStart subscribe = () =>
+            {
+                for (int i = 0; i < 2000; i++)
+                {
+                    EventBus.Current.Subscribe<CrowdEvent>(e => Interlocked.Increment(ref crowd));
+                }
+            };
+            var threads = new[] { new Thread(subscribe), new Thread(subscribe) };
+            Array.ForEach(threads, t => t.Start());
+            Array.ForEach(threads, t => t.Join());
+            EventBus.Current.Publish(new CrowdEvent());
+            Assert.Equal(4000, crowd);
         }
 
         [Fact]

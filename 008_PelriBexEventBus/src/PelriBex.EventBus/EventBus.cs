@@ -30,7 +30,12 @@ namespace PelriBex.EventBus
 
             if (this.EventHandlers.ContainsKey(eventType))
             {
-                Array.ForEach(this.EventHandlers[eventType].ToArray(), (x) => x?.Handle(evt));
+                IEventHandler[] handlers;
+                lock (this.EventHandlers)
+                {
+                    handlers = this.EventHandlers[eventType].ToArray();
+                }
+                Array.ForEach(handlers, (x) => x?.Handle(evt));
             }
         }
 
@@ -43,18 +48,21 @@ namespace PelriBex.EventBus
 
                 List<IEventHandler> eventHandlers = null;
 
-                //  create event handlers for event, if it not exists
-                if (!this.EventHandlers.ContainsKey(eventType))
+                lock (this.EventHandlers)
                 {
-                    eventHandlers = this.EventHandlers[eventType] = new List<IEventHandler>();
-                }
-                else
-                {
-                    eventHandlers = this.EventHandlers[eventType];
-                }
+                    //  create event handlers for event, if it not exists
+                    if (!this.EventHandlers.ContainsKey(eventType))
+                    {
+                        eventHandlers = this.EventHandlers[eventType] = new List<IEventHandler>();
+                    }
+                    else
+                    {
+                        eventHandlers = this.EventHandlers[eventType];
+                    }
 
-                //  add handler
-                eventHandlers.Add(handler);
+                    //  add handler
+                    eventHandlers.Add(handler);
+                }
             }
         }
 
@@ -65,9 +73,12 @@ namespace PelriBex.EventBus
             {
                 var eventType = typeof(TEvent);
 
-                if (this.EventHandlers.ContainsKey(eventType))
+                lock (this.EventHandlers)
                 {
-                    this.EventHandlers[eventType].Remove(handler);
+                    if (this.EventHandlers.ContainsKey(eventType))
+                    {
+                        this.EventHandlers[eventType].Remove(handler);
+                    }
                 }
             }
         }
