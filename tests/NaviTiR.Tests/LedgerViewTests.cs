@@ -76,6 +76,7 @@ namespace NaviTiR.Tests
             public LedgerTreeVO Tree;
             public List<string> Messages = new List<string>();
             public bool Saved;
+            public bool Closed;
             public LedgerTreeVO LedgerTreeData { set { Tree = value; } }
             public TreeNodeTag SelectedTreeNodeTag { get; set; }
             public SelectLedgerTreeVO SelectLedgerTree { get; set; } = new SelectLedgerTreeVO { Type = TreeNodeType.Site };
@@ -94,7 +95,7 @@ namespace NaviTiR.Tests
             public EnumAsk AskOKCancel(string message) { return EnumAsk.Yes; }
             public void OnSucceed(string message) { Saved = true; }
             public void TreeCollapse() { }
-            public void CloseForm() { }
+            public void CloseForm() { Closed = true; }
             public bool ShowAddTestPointForm(TestPointAddBaseController controller) { return false; }
             public bool ShowAddSiteForm(SiteBaseController controller) { return false; }
             public bool ShowEditBayForm(BayEditController controller) { return false; }
@@ -185,6 +186,14 @@ namespace NaviTiR.Tests
             view.SearchText = name;
             ledgerList.Filter();
             Assert.Single(view.Ledgers);
+
+            // a ledger gone from the database: its edit form says so and closes
+            var gone = new LedgerDetailView();
+            var edit = new LedgerDetailEditController(new LedgerInfoDTO { ID = Guid.NewGuid().ToString("N") });
+            edit.BindView(gone);
+            edit.LoadData();
+            Assert.Equal(new[] { LanguageUtil.GetLanguageStr("ResSiteNoFound") }, gone.Messages);
+            Assert.True(gone.Closed);
         }
 
         class RowsView : ILedgerUpLoadViewModel, ILedgerDownLoadViewModel

@@ -26,6 +26,12 @@ namespace PelriBex.Navitir.Controller.Ledger
             {
                 this.ledgerDTO = result.Data;
             }
+            else
+            {
+                this.view.ShowMessage(result.Message);
+                this.view.CloseForm();
+                return;
+            }
             this.view.LedgerTreeData = GetLedgerTreeVO();
             this.view.SetSelectedTreeItem(null);
         }
