@@ -180,7 +180,7 @@ namespace NaviTiR.Tests
             var task = new TaskData { ID = Guid.NewGuid().ToString("N"), Name = "巡检任务", CreatedDate = new DateTime(2024, 5, 6), LedgerID = ledger.ID, TaskItemDataList = new List<TaskItemData>() };
             for (int i = 0; i < defects.Length; i++)
             {
-                var item = new TaskItemData { ID = Guid.NewGuid().ToString("N"), TaskID = task.ID, PointID = ledger.InspectionPointList[i].ID, IRPath = "t-IR.jpg", DCPath = "t-DC.jpg", ShotDate = new DateTime(2024, 5, 6, 9, i, 0), ModifiedDate = new DateTime(2024, 5, 6, 9, i, 0), AttachmentList = new List<AttachData>() };
+                var item = new TaskItemData { ID = Guid.NewGuid().ToString("N"), TaskID = task.ID, PointID = ledger.InspectionPointList[i].ID, IRPath = "t-IR.jpg", DCPath = "t-DC.jpg", ShotDate = new DateTime(2024, 5, 6, 9, i, 0), ModifiedDate = new DateTime(2024, 5, 6, 9, i, 0), UserName = "巡检员", AttachmentList = new List<AttachData>() };
                 item.TargetList = new List<TargetData> { new TargetData { ID = "1", TaskItemID = item.ID, Name = "R1", MaxTemperature = 60f + i, SystemDefectType = defects[i] } };
                 task.TaskItemDataList.Add(item);
             }
@@ -258,6 +258,7 @@ namespace NaviTiR.Tests
             var query = new QueryLocalTaskService();
 
             TaskDTO read = query.QueryTask(new LedgerID(ledger.ID), new QueryTime(DateTime.MinValue, DateTime.MaxValue)).Data.Single();
+            Assert.Equal(new[] { "巡检员", "巡检员" }, IoCHelper.GetInstance<ITaskRepository>().QueryList(new LedgerID(ledger.ID)).Single().TaskItemDataList.Select(i => i.UserName));
             Assert.Equal(ledger.Name, read.LedgerName);
             Assert.Equal(2, read.TaskItemList.Count);
             Assert.Equal(new[] { 1, 1, 0 }, new[] { read.GeneralDefectCount, read.NormalDefectCount, read.CriticalDefectCount });

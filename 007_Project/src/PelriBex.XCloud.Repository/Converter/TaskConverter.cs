@@ -146,6 +146,7 @@ namespace PelriBex.XCloud.Repository.Converter
             taskItemModel.ShotDate = taskItemData.ShotDate.ToString("yyyy-MM-dd HH:mm:ss");
             taskItemModel.SystemDefectType = (int)taskItemData.SystemDefectType;
             taskItemModel.UserDefectType = (int)taskItemData.UserDefectType;
+            taskItemModel.UserName = taskItemData.UserName;
             taskItemModel.ModifiedDate = taskItemData.ModifiedDate.ToString("yyyy-MM-dd HH:mm:ss");
             taskItemModel.EquipmentLedgerId = taskItemData.PointID;
             /* 以下数据库字段必须较原有IR软件检均为？,原因见T-343*/
