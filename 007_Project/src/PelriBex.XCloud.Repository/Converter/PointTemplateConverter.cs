@@ -73,6 +73,7 @@ namespace PelriBex.XCloud.Repository.Converter
                 IRPath = System.IO.Path.GetFileName(pointTemplate.IRPath),
                 ORBPath = System.IO.Path.GetFileName(pointTemplate.ORBPath),
                 UpdateTicks = pointTemplate.UpdateTicks,
+                TemplateState = (int)pointTemplate.State,
                 DetectionTargetList = new List<DetectionTargetModel>(),
             };
             pointTemplate.InspectionTargetList?.ForEach(a =>
