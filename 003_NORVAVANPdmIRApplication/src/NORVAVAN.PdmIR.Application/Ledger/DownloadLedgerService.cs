@@ -4,6 +4,7 @@ using NORVAVAN.PdmIR.Domain.Ledger.Repository;
 using System;
 
 
+using NORVAVAN.PdmIR.Domain.Helper;
 using NORVAVAN.PdmIR.Domain.Ledger.Service;
 
 using NORVAVAN.PdmIR.Domain.Ledger.Repository;
@@ -19,6 +20,8 @@ namespace NORVAVAN.PdmIR.Application.Ledger
 
         private readonly ICloudLedgerRepository cloudLedgerRepository;
 
+        private IUnitOfWork unitWork = IoCHelper.GetInstance<IUnitOfWork>();
+
         public DownloadLedgerService()
         {
             this.cloudLedgerRepository = IoCHelper.GetInstance<ICloudLedgerRepository>();
@@ -29,11 +32,18 @@ namespace NORVAVAN.PdmIR.Application.Ledger
             var ledgerResult = cloudLedgerRepository.GetLedger(ledgerID);
             if (ledgerResult.IsSuccess)
             {
+                unitWork.Begin();
                 var result = new DownloadLedgerDomainService().Download(ledgerResult.Data);
                 if (result.IsSuccess)
+                {
+                    unitWork.Commit();
                     return AppServiceResult.Successed();
+                }
                 else
+                {
+                    unitWork.Rollback();
                     return AppServiceResult.Failed(result.Message);
+                }
             }
             else
             {
