@@ -14,7 +14,9 @@ namespace PelriBex.NaviTiR.View.Device {
                                          IIPSegmentSettingNotice {
         public SettingIPForm() {
             InitializeComponent();
-            this.DataContext = new IPSegmentSettingViewModel(this);
+            var model = new IPSegmentSettingViewModel(this);
+            this.DataContext = model;
+            this.Closed += (s, e) => model.ClosedCommand.Execute(null);
         }
 
         public IPSegmentModel GetSelectData() => dataGridView.SelectedItem as IPSegmentModel;

@@ -124,6 +124,11 @@ namespace PelriBex.NaviTiR.ViewModel.Device
             }
         }
 
+        public ICommand ClosedCommand
+        {
+            get { return new DelegateCommand(obj => controller.Release()); }
+        }
+
         public bool AskYesORNo(string message)
         {
             if (notice.ShowQuestion(message, MessageBoxButtonType.OKCancel) == MessageBoxResult.OK)

@@ -48,6 +48,10 @@ namespace PelriBex.Navitir.Controller.Device {
             Load();
         }
 
+        public void Release() {
+            NetworkChange.NetworkAddressChanged -= new NetworkAddressChangedEventHandler(AddressChangedCallback);
+        }
+
         private bool CheckChangeEnable() {
             if ((DateTime.Now - firstChangeTime).TotalSeconds < 3) {
                 firstChangeTime = DateTime.Now;
