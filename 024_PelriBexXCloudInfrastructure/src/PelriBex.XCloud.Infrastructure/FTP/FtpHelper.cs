@@ -84,8 +84,8 @@ namespace PelriBex.XCloud.Infrastructure.FTP
                 try
                 {
                     FtpWebRequest request = Request(ToFtpPath(remoteDir) + "/" + Path.GetFileName(localFile), WebRequestMethods.Ftp.UploadFile);
-                    using (Stream stream = request.GetRequestStream())
                     using (FileStream file = File.OpenRead(localFile))
+                    using (Stream stream = request.GetRequestStream())
                     {
                         file.CopyTo(stream);
                     }
